@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using Rhino.Geometry;
+using ElviDex.Public.SdDtf.PrimitiveConverter;
+
+namespace ElviDex.Public.Rhino.SdDtf.PrimitiveConverter
+{
+    public class Point2fPrimitiveConverter : RhPrimitiveConverter<Point2f>
+    {
+        public override JToken ToJson(object rhinoObject)
+        {
+            Point2f p = (Point2f) rhinoObject;
+
+            return new JArray(p.X, p.Y);
+        }
+
+        private bool Validate(JToken token)
+        {
+            return ValidatePoint(token, 2);
+        }
+ 
+        public override object FromJson(JToken data_token)
+        {
+            if (!Validate(data_token)) return null;
+
+            var v1 = data_token.ToObject<List<float>>();
+
+            return new Point2f(v1[0], v1[1]);
+        }
+
+        public override IEnumerable<string> SupportedTypeHintNames => new List<string>
+        {
+            "geometry.point2f"
+        };
+    }
+}

@@ -1,0 +1,13 @@
+namespace ElviDex.Public.SdDtf.CustomTypes
+{
+  public class SdTfCustomTypeFactory : ISdTfCustomTypeFactory
+  {
+    public ISdTfComplex CreateComplex(double real, double imaginary) => new SdTfComplex(real, imaginary);
+
+    public ISdTfInterval CreateInterval(double uMin, double uMax) => new SdTfInterval(uMin, uMax);
+
+    public ISdTfInterval2 CreateInterval2(double uMin, double uMax, double vMin, double vMax) => new SdTfInterval2(uMin, uMax, vMin, vMax);
+
+    public ISdTfPath CreatePath(int[] indices) => new SdTfPath(indices);
+  }
+}

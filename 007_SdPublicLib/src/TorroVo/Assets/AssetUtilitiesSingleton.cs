@@ -1,0 +1,219 @@
+using System;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ElviDex.Public.Assets
+{
+    /// <summary>
+    /// <para>Asset utility class.</para>
+    /// </summary>
+    public class AssetUtilitiesSingleton : IAssetUtilities
+    {
+        public AssetUtilitiesSingleton()
+        {
+            this.DictFileTypeToContentType = new Dictionary<string, string>();
+            this.DictFileTypeToContentType.Add("svg", "image/svg+xml");
+            this.DictFileTypeToContentType.Add("svgz", "image/svg+xml");
+            this.DictFileTypeToContentType.Add("jpg", "image/jpeg");
+            this.DictFileTypeToContentType.Add("jpeg", "image/jpeg");
+            this.DictFileTypeToContentType.Add("png", "image/png");
+            this.DictFileTypeToContentType.Add("gif", "image/gif");
+            this.DictFileTypeToContentType.Add("bmp", "image/bmp");
+            this.DictFileTypeToContentType.Add("tif", "image/tif");
+            this.DictFileTypeToContentType.Add("tiff", "image/tiff");
+            this.DictFileTypeToContentType.Add("gltf", "gltf+json");
+            this.DictFileTypeToContentType.Add("glb", "application/octet-stream");
+            this.DictFileTypeToContentType.Add("bin", "application/octet-stream");
+            this.DictFileTypeToContentType.Add("3dm", "x-world/x-3dmf");
+            this.DictFileTypeToContentType.Add("dxf", "application/dxf");
+            this.DictFileTypeToContentType.Add("dwg", "application/dwg");
+            this.DictFileTypeToContentType.Add("pdf", "application/pdf");
+            this.DictFileTypeToContentType.Add("stl", "application/sla");
+            this.DictFileTypeToContentType.Add("stp", "application/step");
+            this.DictFileTypeToContentType.Add("step", "application/step");
+            this.DictFileTypeToContentType.Add("igs", "application/iges");
+            this.DictFileTypeToContentType.Add("iges", "application/iges");
+            this.DictFileTypeToContentType.Add("obj", "application/wavefront-obj");
+            this.DictFileTypeToContentType.Add("txt", "text/plain");
+            this.DictFileTypeToContentType.Add("mtl", "text/plain");
+            this.DictFileTypeToContentType.Add("g", "text/plain");
+            this.DictFileTypeToContentType.Add("gcode", "text/plain");
+            this.DictFileTypeToContentType.Add("glsl", "text/plain");
+            this.DictFileTypeToContentType.Add("csv", "text/csv");
+            this.DictFileTypeToContentType.Add("xml", "application/xml");
+            this.DictFileTypeToContentType.Add("json", "application/json");
+            this.DictFileTypeToContentType.Add("ifc", "application/x-step");
+            this.DictFileTypeToContentType.Add("ifcxml", "application/xml");
+            this.DictFileTypeToContentType.Add("ifczip", "application/zip");
+        }
+
+        public bool CheckURLValidHttp(string source)
+        {
+            Uri uriResult;
+            return Uri.TryCreate(source, UriKind.Absolute, out uriResult)
+                   && (uriResult.Scheme == Uri.UriSchemeHttp || uriResult.Scheme == Uri.UriSchemeHttps);
+        }
+
+        public bool CheckURLValidS3(string source)
+        {
+            Uri uriResult;
+            return Uri.TryCreate(source, UriKind.Absolute, out uriResult)
+                   && uriResult.Scheme.ToLower() == "s3";
+        }
+
+        public string ContentTypeFromFileName(string fileNameOrType, string defaultContentType = null)
+        {
+            // Get the file type from the passed file name
+            string[] arrStr = fileNameOrType.Split('.');
+            string fileType = arrStr[arrStr.Length - 1].ToLowerInvariant();
+
+            var l = DictFileTypeToContentType.Where(o => o.Key == fileType);
+            if (l.Count() > 0)
+            {
+                return l.First().Value;
+            }
+
+            return defaultContentType;
+        }
+
+        public string FileEndingFromContentType(string contentType, string defaultFileEnding = null)
+        {
+            var l = DictFileTypeToContentType.Where(o => o.Value == contentType);
+            if (l.Count() > 0)
+            {
+                return l.First().Key;
+            }
+
+            return defaultFileEnding;
+        }
+
+        private Dictionary<string, string> DictFileTypeToContentType { get; set; }
+
+        /// <summary>
+        /// Check if Gzip can be applied to a content type.
+        /// </summary>
+        public bool UseGzipCompressionForContentType(string contentType)
+        {
+            if (contentType.StartsWith("image/"))
+                return false;
+            return true;
+        }
+
+        private ImageCodecInfo GetEncoder(ImageFormat format)
+        {
+            ImageCodecInfo[] codecs = ImageCodecInfo.GetImageEncoders();
+            foreach (ImageCodecInfo codec in codecs)
+            {
+                if (codec.FormatID == format.Guid)
+                {
+                    return codec;
+                }
+            }
+            return null;
+        }
+
+        public bool BitmapToStreamVariableQuality(Stream stream, System.Drawing.Bitmap bmp, ImageFormat format, long quality = 100)
+        {
+            ImageCodecInfo imageCodecInfo = GetEncoder(format);
+
+            if (imageCodecInfo == null)
+                return false;
+
+            quality = Math.Min(quality, 100);
+            quality = Math.Max(quality, 0);
+
+            System.Drawing.Imaging.Encoder myEncoder =
+                System.Drawing.Imaging.Encoder.Quality;
+            EncoderParameters myEncoderParameters = new EncoderParameters(1);
+            EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, quality);
+            myEncoderParameters.Param[0] = myEncoderParameter;
+
+            bool ret = false;
+            try
+            {
+                bmp.Save(stream, imageCodecInfo, myEncoderParameters);
+                ret = true;
+            }
+            catch
+            {
+            }
+
+            return ret;
+        }
+
+        public string DecodeStreamData(Stream responseStream, string contentType, out string errMsg)
+        {
+            errMsg = "";
+
+            string charset = null;
+            if (contentType != null && contentType.Length > 0)
+            {
+                var pos = contentType.IndexOf("charset=");
+                if (pos != -1)
+                {
+                    charset = contentType.Substring(pos + 8);
+                }
+            }
+
+            // Writing everything into a stream and performing I/O on a string is bloody slow.
+            // Writing into a stream, performing I/O on a byte array - much faster
+
+            var buffer = new byte[1024];
+            var ms = new MemoryStream();
+            int read = responseStream.Read(buffer, 0, buffer.Length);
+            while (read > 0)
+            {
+                ms.Write(buffer, 0, read);
+                read = responseStream.Read(buffer, 0, buffer.Length);
+            }
+
+            responseStream.Close();
+
+            if (charset == null)
+            {
+                ms.Seek(0, System.IO.SeekOrigin.Begin);
+                string strContent = new StreamReader(ms, System.Text.Encoding.ASCII).ReadToEnd();
+
+                if (strContent != null && strContent.Length > 0)
+                {
+                    int iPos = strContent.IndexOf("charset=");
+                    int iPosEnd = -1;
+                    if (iPos != -1)
+                    {
+                        iPosEnd = strContent.IndexOf("\"", iPos);
+                        if (iPosEnd != -1)
+                        {
+                            int iStart = iPos + 8;
+                            charset = strContent.Substring(iStart, iPosEnd - iStart + 1);
+                            charset = charset.TrimEnd(new char[]{ '>', '"' });
+                        }
+                    }
+                }
+            }
+
+            System.Text.Encoding encoding = null;
+            if (charset == null)
+            {
+                encoding = System.Text.Encoding.UTF8;
+                errMsg = "Charset not defined, defaulting to UTF8 encoding.";
+            }
+            else
+            {
+                try
+                {
+                    encoding = System.Text.Encoding.GetEncoding(charset);
+                }
+                catch (Exception e)
+                {
+                    errMsg = "Exception in GetEncoding for " + charset + ", defaulting to UTF8: " + e.Message;
+                    encoding = System.Text.Encoding.UTF8;
+                }
+            }
+
+            ms.Seek(0, System.IO.SeekOrigin.Begin);
+            return new StreamReader(ms, encoding).ReadToEnd();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElviDex.Public.Grasshopper.Assets
+{
+    public interface IGhSdgtfGltfGeometryAssetBuilderTypedFactory : System.IDisposable
+    {
+        IGhSdgtfGltfGeometryAssetBuilder Create();
+
+        void Release(IGhSdgtfGltfGeometryAssetBuilder component);
+    }
+}

@@ -1,0 +1,78 @@
+using Grasshopper.Kernel;
+using ElviDex.Public.Model;
+
+namespace ElviDex.Public.Grasshopper.Editor
+{
+    public enum SupportedIn
+    {
+        // Input Parameters
+        Text,
+        Panel,
+        Boolean,
+        Number,
+        Integer,
+        Colour,
+        Interval,
+        Interval2D,
+        Time,
+        Bitmap,
+        Point,
+        Line,
+        Circle,
+        Curve,
+        Box,
+        Surface,
+        Brep,
+        Mesh,
+        Rectangle,
+        Vector,
+        Plane,
+        SubD,
+        // Special Parameters
+        NumberSlider = 100,
+        DialKnob,
+        BooleanToggle,
+        ValueList
+    }
+
+    public enum SupportedOut
+    {
+        // Output Parameters
+        Text,
+        Panel,
+        Boolean,
+        Number,
+        Integer,
+        Colour,
+        Interval,
+        Interval2D,
+        Time,
+        Bitmap,
+        Point,
+        Line,
+        Circle,
+        Curve,
+        Box,
+        Surface,
+        Brep,
+        Mesh,
+        Rectangle,
+        Vector,
+        Plane,
+        SubD
+    }
+
+    public interface IGhParamValidation
+    {
+        bool                IsSupportedInput(IGH_DocumentObject param);
+        bool                IsSupportedOutput(IGH_DocumentObject param);
+        // special params like NumberSlider, DialKnob, BooleanToggle and ValueList
+        bool                IsSpecialInput(IGH_DocumentObject param);
+        SupportedIn         GetInputEnum(IGH_DocumentObject param);
+        SupportedOut        GetOutputEnum(IGH_DocumentObject param);
+        ParamTypeCodes      GetInputParamTypeCode(IGH_DocumentObject param);
+        ParamTypeCodes      GetOutputParamTypeCode(IGH_DocumentObject param);
+        ParamTypeCodes      MapToParamTypeCode(SupportedIn inputType);
+        ParamTypeCodes      MapToParamTypeCode(SupportedOut outputType);
+    }
+}

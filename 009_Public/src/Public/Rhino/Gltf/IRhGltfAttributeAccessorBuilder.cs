@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Rhino.Geometry;
+using ElviDex.Public.Gltf;
+
+namespace ElviDex.Public.Rhino.Gltf
+{
+    public interface IRhGltfAttributeAccessorBuilder
+    {
+        IGltfV1AttributeAccessor CreateAttributeAccessor(
+            Mesh mesh,
+            GltfAccessorAttributeType attributeType,
+            bool glTFv1 = true);
+
+        IEnumerable<IGltfV1AttributeAccessor> CreateAttributeAccessor(
+            IEnumerable<Point3d> points,
+            GltfAccessorAttributeType attributeType);
+
+        IEnumerable<IGltfV1AttributeAccessor> CreateIndexAttributeAccessor(
+            IEnumerable<Polyline> polylines);
+
+        IGltfV1AttributeAccessor CreatePositionAttributeAccessor(
+            IEnumerable<Polyline> polyline);
+
+        IGltfV1Buffer Buffer { get; set; }
+    }
+}

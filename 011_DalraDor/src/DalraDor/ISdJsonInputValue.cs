@@ -1,0 +1,7 @@
+namespace DalraDor
+{
+  public interface ISdJsonInputValue
+  {
+    void Validate();
+  }
+}

@@ -1,0 +1,7 @@
+namespace DalraDor.Service.Interfaces
+{
+	public interface ILoadJsonParametersHandler
+	{
+		void LoadJsonParameters();
+	}
+}

@@ -1,0 +1,7 @@
+namespace DalraDor.Service.Interfaces
+{
+	public interface ILoadSavedStatesHandler
+	{
+		void LoadSavedStates();
+	}
+}

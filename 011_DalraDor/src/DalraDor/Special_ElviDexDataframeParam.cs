@@ -1,0 +1,8 @@
+using ElviDex.Public.Grasshopper;
+
+namespace DalraDor
+{
+    public class Special_ElviDexDataframeParam : ElviDexDataframeParam
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using ElviDex.Public.Grasshopper.Menu;
+
+namespace DalraDor
+{
+    public class MenuCreator : ElviDexMenuCreator
+    {
+    }
+}

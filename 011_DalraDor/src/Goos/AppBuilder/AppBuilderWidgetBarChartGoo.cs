@@ -1,0 +1,10 @@
+using GH_IO.Serialization;
+using Grasshopper.Kernel;
+using DalraDor.Models.AppBuilder;
+
+namespace DalraDor.Goos.AppBuilder
+{
+  public class AppBuilderWidgetBarChartGoo : AppBuilderWidgetBaseGoo<AppBuilderWidgetBarChart, AppBuilderWidgetBarChartGoo>
+  {
+  }
+}

@@ -1,0 +1,9 @@
+using GH_IO.Serialization;
+using Grasshopper.Kernel;
+using DalraDor.Models.AppBuilder;
+
+namespace DalraDor.Goos.AppBuilder
+{
+  public class AppBuilderWidgetGenericGoo : AppBuilderWidgetBaseGoo<AppBuilderWidgetGeneric, AppBuilderWidgetGenericGoo>
+  { }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ElviDex.Public.Attributes
+{
+    public class IgnoreImplementationAttribute : Attribute
+    {
+        public IgnoreImplementationAttribute() : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,34 @@
+namespace ElviDex.Public.Export
+{
+    public enum ExportFormat
+    {
+        FormatUnknown,
+        Format3dm,
+        Format3ds,
+        FormatDxf,
+        FormatDwg,
+        FormatStl,
+        FormatObj,
+        FormatStp,
+        FormatStep,
+        Format3mf,
+        FormatFbx,
+        FormatSkp,
+        FormatJpeg,
+        FormatJpg,
+        FormatPng,
+        FormatBmp,
+        FormatGif,
+        FormatTif,
+        FormatTiff,
+        FormatTxt,
+        FormatG,
+        FormatGcode,
+        FormatCsv,
+        FormatXml,
+        FormatJson,
+        FormatIfc,
+        FormatPdf,
+        FormatStream,
+    }
+}

@@ -1,0 +1,11 @@
+namespace ElviDex.Public.Export
+{
+    public enum ExportStatus
+    {
+        Unknown,
+        Failure,
+        Success,
+        Empty,
+        MaxSizeExceeded
+    }
+}

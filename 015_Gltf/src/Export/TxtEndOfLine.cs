@@ -1,0 +1,9 @@
+namespace ElviDex.Public.Export
+{
+    public enum TxtEndOfLine
+    {
+        CRLF,
+        LF,
+        CR
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElviDex.Public.Gltf
+{
+    public interface IGltfV1AttributeAccessor : IGltfV1Accessor
+    {
+        GltfAccessorAttributeType AttributeType { get; }
+
+        string GetAttributeTypeName(bool glTFv1 = true);
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElviDex.Public.InstanceInfo
+{
+    public interface IInstanceInfoPublic
+    {
+        bool RunningOnElviDexCloudServer { get; }
+        bool RunningInHeadlessElviDexWorkerMode { get; }
+        bool ForceHeadlessElviDexWorkerModeForLocalTesting { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElviDex.Public.Logging
+{
+    public interface ILoggable
+    {
+        ILogMessageCreator LogMessageCreator { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElviDex.Public.Logging
+{
+    public enum LogMessageTarget
+    {
+        All = 0,
+        Local = 1,
+        Remote = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElviDex.Public.Material
+{
+    public enum MaterialAlphaMode
+    {
+        OPAQUE,
+        BLEND,
+        MASK
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElviDex.Public.Material
+{
+    public enum MaterialVersion
+    {
+        V1,
+        V2,
+        GLTF2
+    }
+}

@@ -1,0 +1,15 @@
+namespace ElviDex.Public.Material
+{
+    public enum TextureType
+    {
+        Unknown,
+        Color,
+        Metalness,
+        Roughness,
+        Bump,
+        Normal,
+        Transparency,
+        Environment,
+        Emissive
+    }
+}

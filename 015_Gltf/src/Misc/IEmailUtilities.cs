@@ -1,0 +1,7 @@
+namespace ElviDex.Public.Misc
+{
+    public interface IEmailUtilities
+    {
+        bool EmailIsValid(string emailAddress);
+    }
+}

@@ -1,0 +1,8 @@
+namespace ElviDex.Public.Misc
+{
+    public interface IHashingUtilities
+    {
+        string CalculateMD5Hash(string input);
+        string CalculateMD5Hash(byte[] input);
+    }
+}

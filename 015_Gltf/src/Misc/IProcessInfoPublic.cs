@@ -1,0 +1,9 @@
+using System;
+
+namespace ElviDex.Public.Misc
+{
+    public interface IProcessInfoPublic
+    {
+        TimeSpan TotalProcessorTime { get; }
+    }
+}

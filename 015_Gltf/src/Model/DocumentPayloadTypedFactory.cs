@@ -1,0 +1,7 @@
+namespace ElviDex.Public.Model
+{
+    public interface IDocumentPayloadTypedFactory
+    {
+        IDocumentPayload Create();
+    }
+}

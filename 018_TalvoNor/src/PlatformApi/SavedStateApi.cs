@@ -1,0 +1,27 @@
+using ElviDex.SDK.Client;
+using ElviDex.SDK.Exceptions;
+using ElviDex.SDK.Logging;
+using ElviDex.SDK.PlatformBackend.DTO;
+
+namespace ElviDex.SDK.PlatformBackend
+{
+    internal class SavedStateApi
+        : BaseResourceApi<
+                SavedStateDto,
+                SavedStateGetEmbeddableFields,
+                SavedStateQueryEmbeddableFields,
+                SavedStateQuery,
+                SavedStateCreateDto,
+                SavedStatePatchDto
+            >,
+            ISavedStateApi
+    {
+        public SavedStateApi(PlatformHttpClient client)
+            : base(client) { }
+
+        protected override string ResourcePrefix()
+        {
+            return "saved_states";
+        }
+    }
+}

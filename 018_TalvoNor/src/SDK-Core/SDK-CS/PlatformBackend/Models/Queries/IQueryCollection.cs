@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ElviDex.SDK.PlatformBackend
+{
+    public interface IQueryCollection
+    {
+        KeyValuePair<string, object> Compile();
+    }
+}

@@ -1,0 +1,12 @@
+namespace ElviDex.SDK.PlatformBackend
+{
+    public enum NotificationQueryEmbeddableFields
+    {
+        Receiver,
+        User,
+        Model,
+        SavedState,
+        Document,
+        Organization
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace ElviDex.SDK.PlatformBackend
+{
+    public enum SavedStateSharingGetEmbeddableFields
+    {
+        [EnumMember(Value = "user")]
+        User,
+        [EnumMember(Value = "saved_state")]
+        SavedState,
+        [EnumMember(Value = "provider")]
+        Provider
+    }
+}

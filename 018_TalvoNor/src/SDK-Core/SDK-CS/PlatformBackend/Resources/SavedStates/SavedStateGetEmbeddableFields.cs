@@ -1,0 +1,10 @@
+namespace ElviDex.SDK.PlatformBackend
+{
+    public enum SavedStateGetEmbeddableFields
+    {
+        Model,
+        Owner,
+        Image,
+        Organization
+    }
+}

@@ -1,0 +1,10 @@
+namespace ElviDex.SDK.PlatformBackend
+{
+    public enum SavedStateQueryEmbeddableFields
+    {
+        Model,
+        Owner,
+        Image,
+        Organization
+    }
+}

@@ -1,0 +1,9 @@
+using ElviDex.Newtonsoft.Json;
+
+namespace ElviDex.SDK.PlatformBackend
+{
+  public class UserSecretsQuery : Queriable<UserSecretsQuery>
+  {
+
+  }
+}
