@@ -30,5 +30,15 @@ namespace ElviDex.Public.Export
         FormatIfc,
         FormatPdf,
         FormatStream,
+        FormatDoc,
+        FormatDocx,
+        FormatGltf,
+        FormatGlb,
+        FormatIges,
+        FormatUsda,
+        FormatUsdz,
+        FormatJs,
+        FormatTs,
+        FormatHtml,
     }
 }

@@ -10,5 +10,7 @@ namespace ElviDex.Public.Export
         bool SetExportFormat(string fileExtension);
 
         string GetFileExtension();
+
+        IExportUtilities ExportUtilities { get; }
     }
 }

@@ -4,6 +4,7 @@ namespace ElviDex.Public.Logging
     {
         All = 0,
         Local = 1,
-        Remote = 2
+        Remote = 2,
+        Default = All
     }
 }

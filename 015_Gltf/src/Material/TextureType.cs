@@ -10,6 +10,24 @@ namespace ElviDex.Public.Material
         Normal,
         Transparency,
         Environment,
-        Emissive
+        Emissive,
+
+        // the names the implementation (Material) and the callers use for the same textures
+        Bitmap = Color,
+        BaseColor = Color,
+        BASECOLOR = Color,
+        COLOR = Color,
+        DiffuseColor = Color,
+        MetallicMap = Metalness,
+        MetallicRoughness = Metalness,
+        RoughnessMap = Roughness,
+        BumpMap = Bump,
+        BUMP = Bump,
+        NormalMap = Normal,
+        TransparencyMap = Transparency,
+        TRANSPARENCY = Transparency,
+        AlphaMap = Transparency,
+        Opacity = Transparency,
+        EmissiveMap = Emissive
     }
 }

@@ -9,7 +9,7 @@ namespace ElviDex.Public.Misc
         dynamic Value { get; }        
         bool CastTo<T>(out T target, CultureInfo cultureInfo = null);
 
-        string ValueToString(CultureInfo cultureInfo = null);
+        string ValueToString(CultureInfo cultureInfo = null, IPropertySerializationSettings serializationSettings = null);
         PropertyType ValueType { get; }
         bool IsNumeric { get; }
     }

@@ -17,7 +17,7 @@ namespace ElviDex.Public.Misc
         void AddProperty(IProperty property);
         void AddProperties(IPropertyList propertyList);
 
-        IPropertyFactory PropertyFactory { get; set; }
-        ICultureInfoProvider CultureInfoProvider { get; set; }
+        IPropertyFactory PropertyFactory { get; }
+        ICultureInfoProvider CultureInfoProvider { get; }
     }
 }

@@ -5,13 +5,13 @@ namespace ElviDex.Public.Model.ParameterValueParsing
 {
     public interface IParameterSdtfParseResult : IEquatable<IParameterSdtfParseResult>
     {
-        string AssetId { get; }
+        string AssetIdOrUrl { get; }
         string ChunkId { get; }
         string ChunkName { get; }
         string Value { get; }
 
         // Whether this is an asset-id-based value. Only valid if IsCorrectSdtfFormatOrEmpty is true.
-        bool HasAsset { get; }
+        bool HasAssetIdOrUrl { get; }
 
         // Whether this holds a value, or if value holds only an identifier to be retrieved
         bool HasValue { get; }

@@ -1,6 +1,5 @@
 using ElviDex.Newtonsoft.Json;
 using ElviDex.Newtonsoft.Json.Linq;
-using ElviDex.Public.SdDtf.Geometry;
 using ElviDex.Public.SdDtf.Reader;
 using System.IO;
 

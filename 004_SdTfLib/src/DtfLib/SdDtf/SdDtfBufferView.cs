@@ -1,7 +1,6 @@
 using ElviDex.Newtonsoft.Json;
 using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.Common.Assets;
-using ElviDex.Public.SdDtf.Geometry;
 using ElviDex.Public.SdDtf.Reader;
 using ElviDex.Public.SdDtf.Writer;
 using System.IO;

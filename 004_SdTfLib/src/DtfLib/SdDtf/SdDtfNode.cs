@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviDex.Newtonsoft.Json;
 using ElviDex.Newtonsoft.Json.Linq;
-using ElviDex.Public.SdDtf.Geometry;
 using ElviDex.Public.SdDtf.Reader;
 using ElviDex.Public.SdDtf.Writer;
 using ElviDex.Public.SdDtf;
@@ -91,14 +90,9 @@ namespace ElviDex.Public.SdDtf
             }
             if (content.TryGetValue("nodes", out JToken nodesToken) && nodesToken.Type == JTokenType.Array)
             {
-                var ids = nodesToken.Values<int>();
-                var nodeList = new List<ISdDtfNode>();
-                foreach (int serial in ids)
-                {
-                    ISdDtfNode node = context.Nodes.ElementAt(serial);
-                    nodeList.Add(node);
-                };
-                this.Nodes = nodeList;
+                var ids = nodesToken.Values<int>().ToList();
+                // resolved when used: the nodes are read before context.Nodes is set
+                this.Nodes = ids.Select(serial => context.Nodes.ElementAt(serial));
             }
             if (content.TryGetValue("typeHint", out JToken typeHintToken) && typeHintToken.Type == JTokenType.Integer)
             {

@@ -145,7 +145,7 @@ namespace ElviDex.Public.SdDtf.Factory
 
     public ISdDtfSerializationOptionsReadWrite CreateSerializationOptions(string copywrite)
     {
-      return new SdDtfSerializationOptions();
+      return new SdDtfSerializationOptions(copywrite);
     }
 
     public ISdDtfTypeHint CreateTypeHint(string name)

@@ -104,7 +104,7 @@ namespace ElviDex.Public.Material
             FlatShading = false;
             DoubleSided = true;
             Emissive = Color.Black;
-            AlphaMode = MaterialAlphaMode.Opaque;
+            AlphaMode = MaterialAlphaMode.OPAQUE;
             AlphaCutoff = 0.5;
 
             _textures = new Dictionary<TextureType, ITexture>();

@@ -57,7 +57,7 @@ namespace ElviDex.Public.Misc
         }
         public Int64 ToLongNumericISO8601()
         {
-            return Convert.ToInt64(DateTime.ToStringNumericISO8601());
+            return Convert.ToInt64(DateTime.ToStringNumericISO8601().Replace(".", ""));
         }
         public Int64 ToUnixTime()
         {

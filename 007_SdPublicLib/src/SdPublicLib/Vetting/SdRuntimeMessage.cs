@@ -1,4 +1,3 @@
-using ElviDex.Public.RuntimeMessages;
 using System;
 
 namespace ElviDex.Public.Vetting

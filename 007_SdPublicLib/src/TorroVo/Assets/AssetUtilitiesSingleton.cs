@@ -3,6 +3,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using ElviDex.Common.Assets;
 
 namespace ElviDex.Public.Assets
 {
@@ -90,6 +91,40 @@ namespace ElviDex.Public.Assets
         }
 
         private Dictionary<string, string> DictFileTypeToContentType { get; set; }
+
+        /// <summary>
+        /// True for the content types that only say "binary data" and tell nothing about the format.
+        /// </summary>
+        public bool IsBinaryContentType(string contentType)
+        {
+            var mediaType = contentType?.Split(';')[0].Trim().ToLowerInvariant();
+            return mediaType == "application/octet-stream" || mediaType == "binary/octet-stream";
+        }
+
+        public string GZIP { get { return "gzip"; } }
+
+        public Stream GzipCompress(Stream stream)
+        {
+            var compressed = new MemoryStream();
+            stream.Seek(0, SeekOrigin.Begin);
+            using (var gzip = new System.IO.Compression.GZipStream(compressed, System.IO.Compression.CompressionMode.Compress, true))
+            {
+                stream.CopyTo(gzip);
+            }
+            compressed.Seek(0, SeekOrigin.Begin);
+            return compressed;
+        }
+
+        public Stream GzipDecompress(Stream stream)
+        {
+            var decompressed = new MemoryStream();
+            using (var gzip = new System.IO.Compression.GZipStream(stream, System.IO.Compression.CompressionMode.Decompress, true))
+            {
+                gzip.CopyTo(decompressed);
+            }
+            decompressed.Seek(0, SeekOrigin.Begin);
+            return decompressed;
+        }
 
         /// <summary>
         /// Check if Gzip can be applied to a content type.

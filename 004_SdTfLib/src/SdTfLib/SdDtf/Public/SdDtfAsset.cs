@@ -101,7 +101,7 @@ namespace ElviDex.Public.SdDtf
                 if (CacheToplevelProperties && ToplevelPropertyCache.ContainsKey("Items"))
                     return (IEnumerable<ISdDtfDataItem>)ToplevelPropertyCache["Items"];
 
-                var items = Nodes.Where(n => n.Items != null).SelectMany(n => n.Items).Distinct().ToList();
+                var items = Chunks.Concat(Nodes).Where(n => n.Items != null).SelectMany(n => n.Items).Distinct().ToList();
 
                 if (CacheToplevelProperties)
                 {
@@ -200,7 +200,7 @@ namespace ElviDex.Public.SdDtf
                 if (CacheToplevelProperties && ToplevelPropertyCache.ContainsKey("TypeHints"))
                     return (IEnumerable<ISdDtfTypeHint>)ToplevelPropertyCache["TypeHints"];
 
-                var typehints = Nodes.Where(c => ((IHasTypeHint)c).TypeHint != null)
+                var typehints = Chunks.Concat(Nodes).Where(c => ((IHasTypeHint)c).TypeHint != null)
                 .Select(c => ((IHasTypeHint)c).TypeHint).Distinct()
                 .Concat(Items.Where(c => ((IHasTypeHint)c).TypeHint != null)
                 .Select(c => ((IHasTypeHint)c).TypeHint).Distinct())
@@ -230,7 +230,7 @@ namespace ElviDex.Public.SdDtf
                     return (IEnumerable<ISdDtfAttributes>)ToplevelPropertyCache["Attributes"];
 
                 var attributes = Items.Where(i => i.Attributes != null).Select(i => i.Attributes).Distinct()
-                .Concat(Chunks.Where(chunk => chunk.Attributes != null).Select(chunk => chunk.Attributes).Distinct()).ToList();
+                .Concat(Chunks.Concat(Nodes).Where(chunk => chunk.Attributes != null).Select(chunk => chunk.Attributes).Distinct()).ToList();
 
                 if (CacheToplevelProperties)
                 {

@@ -100,6 +100,15 @@ namespace ElviDex.Public.SdDtf
     {
       return _innerDictionary.ToDictionary(p => p.Key, p => (object)p.Value.Value);
     }
+    public ISdDtfBase LoadFromJObject(JObject content, ISdDtfDeserializationContext context)
+    {
+      foreach (var pair in content)
+      {
+        if (pair.Value is JObject item)
+          _innerDictionary[pair.Key] = context.ComponentFactory.CreateDataItem(item, context);
+      }
+      return this;
+    }
     public bool TryGetValue(string key, out ISdDtfDataItem value)
     {
       if (this._innerDictionary.ContainsKey(key))

@@ -6,9 +6,11 @@ namespace ElviDex.Public.Aws.InstanceInfo
     {
         public IInstanceInfoAwsPublic InstanceInfoAwsPublic { private get; set; }
 
-        public bool RunningOnElviDex
+        public bool RunningOnElviDexCloudServer
         {
             get { return InstanceInfoAwsPublic.RunningOnEC2; }
         }
+
+        public bool DisableHeadlessElviDexWorkerMode => false;
     }
 }

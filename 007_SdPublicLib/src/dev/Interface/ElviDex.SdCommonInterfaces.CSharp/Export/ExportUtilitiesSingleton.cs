@@ -114,7 +114,7 @@ namespace ElviDex.Public.Export
             switch (format)
             {
                 case ExportFormat.Format3dm:
-                case ExportFormat.format3ds:
+                case ExportFormat.Format3ds:
                 case ExportFormat.FormatDoc:
                 case ExportFormat.FormatFbx:
                 case ExportFormat.FormatGltf:

@@ -1,0 +1,6 @@
+namespace ElviDex.Public.SdDtf
+{
+  public interface IMaterialSdDtfDataItem : ISdDtfDataItem
+  {
+  }
+}

@@ -1,0 +1,6 @@
+namespace ElviDex.Public.SdDtf.Reader
+{
+  public interface ISdDtfAccessorReader : ISdDtfComponentReaderBase<ISdDtfAccessor>
+  {
+  }
+}

@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace ElviDex.Public.SdDtf
+{
+  public interface IBitmapSdDtfBufferView : ISdDtfBufferView
+  {
+    Bitmap Bitmap { get; }
+  }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace ElviDex.Public.SdDtf
+{
+  public interface IExtendedPrimitiveSdDtfDataItem : ISdDtfDataItem
+  {
+    Type Type { get; }
+    T GetValue<T>();
+  }
+}

@@ -1,0 +1,7 @@
+namespace ElviDex.Public.SdDtf
+{
+  public interface IHasTypeHint
+  {
+    ISdDtfTypeHint TypeHint { get; }
+  }
+}

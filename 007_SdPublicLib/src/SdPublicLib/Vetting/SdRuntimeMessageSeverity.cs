@@ -1,0 +1,8 @@
+namespace ElviDex.Public.Vetting
+{
+  public enum SdRuntimeMessageSeverity
+  {
+    WARNING,
+    ERROR
+  }
+}

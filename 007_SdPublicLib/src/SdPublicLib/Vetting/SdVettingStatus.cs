@@ -1,0 +1,9 @@
+namespace ElviDex.Public.Vetting
+{
+  public enum SdVettingStatus
+  {
+    SUCCESS,
+    WARNING,
+    ERROR
+  }
+}

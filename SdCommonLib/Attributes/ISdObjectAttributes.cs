@@ -1,0 +1,9 @@
+namespace ElviDex.Common.Attributes
+{
+    /// <summary>
+    /// Attributes of an object, with values of any type.
+    /// </summary>
+    public interface ISdObjectAttributes : ISdObjectAttributesGeneric<object>
+    {
+    }
+}
