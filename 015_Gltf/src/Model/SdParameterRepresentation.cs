@@ -14,9 +14,10 @@ namespace ElviDex.Public.Model
     public enum ParamDataStructure
     {
         Unknown = -1,
-        Item = 0,
-        List = 1,
-        Tree = 2
+        ITEM = 0,
+        LIST = 1,
+        Tree = 2,
+        Empty = 3
     }
 
     /// <summary>
@@ -27,14 +28,15 @@ namespace ElviDex.Public.Model
         Unknown = 0,
         // General Simple Params
         Bool = 101,
-        Integer = 104,
-        Number = 105,
+        Int = 104,
+        Float = 105,
         String = 106,
-        Time = 116,
+        Date = 116,
         Color = 117,
-        Domain = 118,
-        Domain2D = 119,
-        Bitmap = 120,
+        Interval = 118,
+        Interval2 = 119,
+        Image = 120,
+        File = 121,
         // RH Params
         Point = 201,
         Vector = 202,
@@ -47,7 +49,7 @@ namespace ElviDex.Public.Model
         Surface = 209,
         Brep = 210,
         Mesh = 211,
-        Subdiv = 212,
+        SubD = 212,
         Object = 999
     }
 
