@@ -1,5 +1,4 @@
 using ElviDex.SDK.Client;
-using ElviDex.SDK.Logging;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces.Generic;
 using ElviDex.SDK.PlatformBackend.DTO;
 using ElviDex.SDK.PlatformBackend.DTO.Response;

@@ -1,8 +1,6 @@
 using System.Net.Http;
 using System.Threading.Tasks;
 using ElviDex.SDK.Client;
-using ElviDex.SDK.Exceptions;
-using ElviDex.SDK.Logging;
 using ElviDex.SDK.PlatformBackend.DTO;
 
 namespace ElviDex.SDK.PlatformBackend

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using ElviDex.SDK.Client;
-using ElviDex.SDK.Exceptions;
-using ElviDex.SDK.Logging;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces.Generic;
 using ElviDex.SDK.PlatformBackend.DTO;
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ElviDex.SDK.Client;
-using ElviDex.SDK.Exceptions;
-using ElviDex.SDK.Logging;
 using ElviDex.SDK.PlatformBackend.DTO;
 
 namespace ElviDex.SDK.PlatformBackend

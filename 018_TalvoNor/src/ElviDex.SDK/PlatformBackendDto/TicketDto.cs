@@ -1,4 +1,4 @@
-using Newtonsoft.Json;
+using ElviDex.Newtonsoft.Json;
 using System.Collections.Generic;
 
 namespace ElviDex.SDK.PlatformBackend.DTO

@@ -1,4 +1,4 @@
-using Newtonsoft.Json;
+using ElviDex.Newtonsoft.Json;
 
 namespace ElviDex.SDK.PlatformBackend.DTO
 {

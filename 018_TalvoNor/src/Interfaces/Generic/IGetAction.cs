@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using ElviDex.SDK.PlatformBackend.DTO;
 using System;
-using ElviDex.SDK.PlatformBackend.Client.Resources.Base;
-using System.Collections.Immutable;
 
 namespace ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces.Generic
 {

@@ -1,5 +1,4 @@
 using ElviDex.SDK.Client;
-using ElviDex.SDK.PlatformBackend.Client.Actions;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces.Generic;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using ElviDex.SDK.Client;
 using ElviDex.SDK.PlatformBackend.DTO;
-using ElviDex.SDK.PlatformBackend.Client.Actions;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces.Generic;
 
 namespace ElviDex.SDK.PlatformBackend

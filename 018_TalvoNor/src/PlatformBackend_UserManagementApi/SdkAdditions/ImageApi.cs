@@ -1,4 +1,3 @@
-using ElviDex.SDK.PlatformBackend.Client.Actions;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces.Generic;
 using ElviDex.SDK.PlatformBackend.DTO;

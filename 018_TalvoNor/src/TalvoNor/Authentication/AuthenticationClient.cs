@@ -1,4 +1,3 @@
-using ElviDex.SDK.Authentication.Client.Request;
 using ElviDex.SDK.Authentication.DTO;
 using ElviDex.SDK.Client;
 using ElviDex.SDK.Util;

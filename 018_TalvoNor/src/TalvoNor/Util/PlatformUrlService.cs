@@ -1,5 +1,4 @@
 using System;
-using System.Reflection.Metadata;
 
 namespace ElviDex.SDK.Util
 {
@@ -14,7 +13,12 @@ namespace ElviDex.SDK.Util
 		/// </summary>
 		Model_Edit,
 		Model_View,
-		Settings_Backend
+		Settings_Backend,
+		Preview,
+		BackendSystems,
+		SettingsModel,
+		ModelSlug,
+		Model
 	}
 
 	public interface IPlatformUrlService

@@ -18,7 +18,6 @@ using ElviDex.Newtonsoft.Json;
 using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.SDK.Util;
 using System.IO;
-using SdContainer;
 using ModelFileTypeEnum = ElviDex.SDK.GeometryBackend.DTO.ModelFileTypeEnum;
 using ModelStatusEnum = ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum;
 

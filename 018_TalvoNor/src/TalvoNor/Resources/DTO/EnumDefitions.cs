@@ -38,6 +38,14 @@ namespace ElviDex.SDK.GeometryBackend.DTO
         NoOutputDataForDefaultParameterValues,
         [System.Runtime.Serialization.EnumMember(Value = "modelwithoutgeometryoutput")]
         ModelWithoutGeometryOutput,
+        [System.Runtime.Serialization.EnumMember(Value = "scheduled")]
+        Scheduled,
+        [System.Runtime.Serialization.EnumMember(Value = "processing")]
+        Processing,
+        [System.Runtime.Serialization.EnumMember(Value = "finished")]
+        Finished,
+        [System.Runtime.Serialization.EnumMember(Value = "terminated")]
+        Terminated,
     }
 
 

@@ -1,5 +1,5 @@
 using ElviDex.SDK.Stargate;
-using Newtonsoft.Json;
+using ElviDex.Newtonsoft.Json;
 
 namespace ElviDex.SDK.Stargate.DTO
 {

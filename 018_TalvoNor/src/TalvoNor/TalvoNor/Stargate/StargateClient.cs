@@ -7,8 +7,6 @@ using ElviDex.SDK.Stargate.Commands;
 using ElviDex.SDK.Stargate.Commands.Interfaces;
 using ElviDex.SDK.Stargate.DTO;
 using ElviDex.SDK.Stargate.Dto.Commands;
-using ElviDex.SDK.Stargate.Interfaces;
-using ElviDex.SDK.Stargate.SessionWatcher;
 using ElviDex.SDK.Stargate.Validators;
 using System;
 using System.Collections.Generic;

@@ -4,28 +4,6 @@ using System.Runtime.Serialization;
 
 namespace ElviDex.SDK.GeometryBackend.DTO;
 
-/// <summary>
-/// Various types of computations in Geometry Backend model.
-/// </summary>
-[JsonConverter(typeof(ModelComputationStatusEnumConverter))]
-public enum ModelComputationStatusEnum
-{
-    [EnumMember(Value = "scheduled")]
-    Scheduled,
-
-    [EnumMember(Value = "processing")]
-    Processing,
-
-    [EnumMember(Value = "finished")]
-    Finished,
-
-    [EnumMember(Value = "terminated")]
-    Terminated,
-
-    [EnumMember(Value = "unknown")]
-    Unknown,
-}
-
 /// <inheritdoc/>
 public class ModelComputationStatusEnumConverter : StringEnumConverter
 {
@@ -107,40 +85,6 @@ public class ModelCleanupProcessTypeEnumConverter : StringEnumConverter
     }
 }
 
-/// <summary>
-/// Represents the scope of a token.
-/// </summary>
-[JsonConverter(typeof(TokenScopeEnumConverter))]
-public enum TokenScopeEnum
-{
-    [EnumMember(Value = "read")]
-    Read,
-
-    [EnumMember(Value = "write")]
-    Write,
-
-    [EnumMember(Value = "execute")]
-    Execute,
-
-    [EnumMember(Value = "execute_cache")]
-    ExecuteCache,
-
-    [EnumMember(Value = "upload")]
-    Upload,
-
-    [EnumMember(Value = "create")]
-    Create,
-
-    [EnumMember(Value = "update")]
-    Update,
-
-    [EnumMember(Value = "delete")]
-    Delete,
-
-    [EnumMember(Value = "unknown")]
-    Unknown,
-}
-
 /// <inheritdoc/>
 public class TokenScopeEnumConverter : StringEnumConverter
 {
@@ -168,49 +112,6 @@ public class TokenScopeEnumConverter : StringEnumConverter
             return TokenScopeEnum.Unknown;
         }
     }
-}
-
-/// <summary>
-/// Represents a typehint for any binary output data (outputs and exports).
-/// </summary>
-[JsonConverter(typeof(OutputChunkTypehintEnumConverter))]
-public enum OutputChunkTypehintEnum
-{
-    [EnumMember(Value = "unknown")]
-    Unknown,
-
-    [EnumMember(Value = "image/png")]
-    ImagePng,
-
-    [EnumMember(Value = "image/jpeg")]
-    ImageJpeg,
-
-    [EnumMember(Value = "text/html")]
-    TextHtml,
-
-    [EnumMember(Value = "text/plain")]
-    TextPlain,
-
-    [EnumMember(Value = "text/csv")]
-    TextCsv,
-
-    [EnumMember(Value = "application/json")]
-    ApplicationJson,
-
-    [EnumMember(Value = "application/xml")]
-    ApplicationXml,
-
-    [EnumMember(Value = "application/octet-stream")]
-    ApplicationOctetStream,
-
-    [EnumMember(Value = "model/gltf-binary")]
-    ModelGltfBinary,
-
-    [EnumMember(Value = "model/usdz")]
-    ModelUsdz,
-
-    [EnumMember(Value = "video/quicktime")]
-    VideoQuicktime,
 }
 
 /// <inheritdoc/>
@@ -242,25 +143,6 @@ public class OutputChunkTypehintEnumConverter : StringEnumConverter
     }
 }
 
-/// <summary>
-/// Represents the type of a model.
-/// </summary>
-[JsonConverter(typeof(ModelFileTypeEnumConverter))]
-public enum ModelFileTypeEnum
-{
-    [EnumMember(Value = "3dm")]
-    Rhino3dm,
-
-    [EnumMember(Value = "gh")]
-    GhGrasshopper,
-
-    [EnumMember(Value = "json")]
-    JsonReadonly,
-
-    [EnumMember(Value = "unknown")]
-    Unknown,
-}
-
 /// <inheritdoc/>
 public class ModelFileTypeEnumConverter : StringEnumConverter
 {
@@ -288,22 +170,6 @@ public class ModelFileTypeEnumConverter : StringEnumConverter
             return ModelFileTypeEnum.Unknown;
         }
     }
-}
-
-/// <summary>
-/// Represents the status of a model.
-/// </summary>
-[JsonConverter(typeof(ModelStatusEnumConverter))]
-public enum ModelStatusEnum
-{
-    [EnumMember(Value = "enabled")]
-    Enabled,
-
-    [EnumMember(Value = "disabled")]
-    Disabled,
-
-    [EnumMember(Value = "unknown")]
-    Unknown,
 }
 
 /// <inheritdoc/>
@@ -335,22 +201,6 @@ public class ModelStatusEnumConverter : StringEnumConverter
     }
 }
 
-/// <summary>
-/// Represents the trust level of a model.
-/// </summary>
-[JsonConverter(typeof(ModelTrustEnumConverter))]
-public enum ModelTrustEnum
-{
-    [EnumMember(Value = "trusted")]
-    Trusted,
-
-    [EnumMember(Value = "untrusted")]
-    Untrusted,
-
-    [EnumMember(Value = "unknown")]
-    Unknown,
-}
-
 /// <inheritdoc/>
 public class ModelTrustEnumConverter : StringEnumConverter
 {
@@ -378,25 +228,6 @@ public class ModelTrustEnumConverter : StringEnumConverter
             return ModelTrustEnum.Unknown;
         }
     }
-}
-
-/// <summary>
-/// Represents how the parameter is structured.
-/// </summary>
-[JsonConverter(typeof(ParameterStructureEnumConverter))]
-public enum ParameterStructureEnum
-{
-    [EnumMember(Value = "item")]
-    Item,
-
-    [EnumMember(Value = "list")]
-    List,
-
-    [EnumMember(Value = "tree")]
-    Tree,
-
-    [EnumMember(Value = "unknown")]
-    Unknown,
 }
 
 /// <inheritdoc/>
@@ -493,43 +324,6 @@ public class ExportTypeEnumConverter : StringEnumConverter
 
 #region Configuration Specification Enums
 
-/// <summary>
-/// Represents how the parameter should be visualized.
-/// </summary>
-[JsonConverter(typeof(ParameterVisualisationEnumConverter))]
-public enum ParameterVisualisationEnum
-{
-    [EnumMember(Value = "number_slider")]
-    NumberSlider,
-
-    [EnumMember(Value = "string_interaction")]
-    StringInteraction,
-
-    [EnumMember(Value = "treeview_interaction")]
-    TreeviewInteraction,
-
-    [EnumMember(Value = "boolean_toggle")]
-    BooleanToggle,
-
-    [EnumMember(Value = "color_picker")]
-    ColorPicker,
-
-    [EnumMember(Value = "dropdown_single")]
-    DropdownSingle,
-
-    [EnumMember(Value = "dropdown_multi")]
-    DropdownMulti,
-
-    [EnumMember(Value = "image_picker")]
-    ImagePicker,
-
-    [EnumMember(Value = "file_upload")]
-    FileUpload,
-
-    [EnumMember(Value = "unknown")]
-    Unknown,
-}
-
 /// <inheritdoc/>
 public class ParameterVisualisationEnumConverter : StringEnumConverter
 {
@@ -557,74 +351,6 @@ public class ParameterVisualisationEnumConverter : StringEnumConverter
             return ParameterVisualisationEnum.Unknown;
         }
     }
-}
-
-/// <summary>
-/// Represents the type of a parameter.
-/// </summary>
-[JsonConverter(typeof(ParameterTypeEnumConverter))]
-public enum ParameterTypeEnum
-{
-    /// <summary>
-    /// Parameter is a number.
-    /// </summary>
-    [EnumMember(Value = "Int")]
-    Int,
-
-    /// <summary>
-    /// Parameter is a decimal number.
-    /// </summary>
-    [EnumMember(Value = "Float")]
-    Float,
-
-    /// <summary>
-    /// Parameter is a boolean.
-    /// </summary>
-    [EnumMember(Value = "Bool")]
-    Bool,
-
-    /// <summary>
-    /// Parameter is a string.
-    /// </summary>
-    [EnumMember(Value = "String")]
-    String,
-
-    /// <summary>
-    /// Parameter is an enumeration.
-    /// </summary>
-    [EnumMember(Value = "Enum")]
-    Enum,
-
-    /// <summary>
-    /// Parameter is a geometry.
-    /// Needs to be encoded with the https://www.npmjs.com/package/comlink package.
-    /// </summary>
-    [EnumMember(Value = "Com")]
-    Com,
-
-    /// <summary>
-    /// Parameter is an image.
-    /// </summary>
-    [EnumMember(Value = "Image")]
-    Image,
-
-    /// <summary>
-    /// Parameter is a color.
-    /// </summary>
-    [EnumMember(Value = "Color")]
-    Color,
-
-    /// <summary>
-    /// Parameter is a dictionary.
-    /// </summary>
-    [EnumMember(Value = "Dict")]
-    Dict,
-
-    /// <summary>
-    /// Parameter is an unknown type.
-    /// </summary>
-    [EnumMember(Value = "unknown")]
-    Unknown,
 }
 
 /// <inheritdoc/>

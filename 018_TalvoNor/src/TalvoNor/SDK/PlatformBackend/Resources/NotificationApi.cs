@@ -4,7 +4,6 @@ using ElviDex.SDK.PlatformBackend.DTO;
 using ElviDex.SDK.PlatformBackend.Client.Resources;
 using ElviDex.SDK.Client;
 using System.Threading.Tasks;
-using ElviDex.SDK.Exception;
 
 namespace ElviDex.SDK.PlatformBackend
 {

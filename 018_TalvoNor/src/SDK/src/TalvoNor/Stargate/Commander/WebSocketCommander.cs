@@ -5,7 +5,6 @@ using System;
 using System.Threading.Tasks;
 using ElviDex.SDK.Stargate.Client.Interfaces;
 using ElviDex.SDK.Stargate.Dto;
-using ElviDex.SDK.Stargate.Util;
 using ElviDex.Newtonsoft.Json.Linq;
 
 namespace ElviDex.SDK.Stargate.Commander

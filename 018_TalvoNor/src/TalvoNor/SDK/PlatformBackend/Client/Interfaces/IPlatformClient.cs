@@ -1,5 +1,4 @@
 using ElviDex.SDK.Authentication;
-using ElviDex.SDK.Authentication.Anonymous;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces;
 using System;
 using System.Drawing;
