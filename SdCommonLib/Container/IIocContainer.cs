@@ -8,6 +8,7 @@ namespace ElviDex.Common.Container
         T Resolve<T>();
         T Resolve<T>(object arguments);
         object Resolve(Type type);
+        IEnumerable<T> ResolveAll<T>();
         void Release(object obj);
         void SetPreferredImplementation(Type service, Type implementation);
     }

@@ -42,7 +42,7 @@ namespace ElviDex.SDK.GeometryBackend
             var maxDelay = -1;
             string message = null;
 
-            foreach (var (_, value) in ResultDto.Outputs)
+            foreach (var value in ResultDto.Outputs.Values)
             {
                 if (value.Delay.HasValue)
                     maxDelay = System.Math.Max(maxDelay, value.Delay.Value);

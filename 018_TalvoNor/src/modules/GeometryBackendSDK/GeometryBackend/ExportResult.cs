@@ -42,7 +42,7 @@ namespace ElviDex.SDK.GeometryBackend
             var maxDelay = -1;
             string message = null;
 
-            foreach (var (_, value) in ResultDto.Exports)
+            foreach (var value in ResultDto.Exports.Values)
             {
                 if (value.Delay.HasValue)
                     maxDelay = System.Math.Max(maxDelay, value.Delay.Value);
@@ -57,7 +57,7 @@ namespace ElviDex.SDK.GeometryBackend
 
             if (ResultDto.Outputs != null)
             {
-                foreach (var (_, value) in ResultDto.Outputs)
+                foreach (var value in ResultDto.Outputs.Values)
                 {
                     if (value.Delay.HasValue)
                         maxDelay = System.Math.Max(maxDelay, value.Delay.Value);

@@ -13,30 +13,30 @@ namespace ElviDex.SDK.GeometryBackend
         public GeometryBackendContext(
             IPlatformClient platformClient,
             IGeometryBackendClient geometryBackendClient,
-            IGeometryBackendTokenGenerator tokenGenerator,
             string token,
             string ticket,
             string platformModelId,
             string geometryBackendModelId,
             IEnumerable<TokenScopeEnum> scopes,
             string baseRequestUri,
-            GeometryBackendResultDto modelData,
+            GeometryBackendResultDto resultDto,
             HttpHeadersType defaultRequestHeaders,
-            ModelPublicDto platformModelData)
+            IGeometryBackendTokenGenerator tokenCreator = null,
+            ModelPublicDto modelDto = null)
         {
             PlatformClient = platformClient;
             GeometryBackendClient = geometryBackendClient;
-            TokenGenerator = tokenGenerator;
+            TokenGenerator = tokenCreator;
             Token = token;
             Ticket = ticket;
             PlatformModelId = platformModelId;
             GeometryBackendModelId = geometryBackendModelId;
             Scopes = scopes;
             BaseRequestUri = baseRequestUri;
-            ModelData = modelData;
-            PlatformModelData = platformModelData;
+            ModelData = resultDto;
+            PlatformModelData = modelDto;
             DefaultRequestHeaders = defaultRequestHeaders;
-            SessionId = modelData.SessionId;
+            SessionId = resultDto.SessionId;
         }
         
         #region Public Properties

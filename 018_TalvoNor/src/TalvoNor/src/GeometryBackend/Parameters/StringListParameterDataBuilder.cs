@@ -23,7 +23,7 @@ namespace ElviDex.SDK.GeometryBackend
                 else
                 {
                     string[] values = (parameter.Visualization == ParameterVisualisationEnum.Checklist) ?
-                        stringVal.Split(',', StringSplitOptions.RemoveEmptyEntries) :
+                        stringVal.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries) :
                         new string[] { stringVal };
 
                     foreach (var val in values)

@@ -21,5 +21,8 @@ namespace ElviDex.SDK.GeometryBackend
 
         /// <inheritdoc />
         public abstract bool IsSupported(object data, ParameterTypeEnum parameterType);
+
+        /// <inheritdoc />
+        public bool IsSupported(GeometryBackendParameterDto parameter, object data) => IsSupported(data, parameter.Type);
     }
 }
