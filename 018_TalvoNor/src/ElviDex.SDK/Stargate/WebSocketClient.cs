@@ -63,11 +63,11 @@ public class WebSocketClient : IWebSocketClient, IDisposable
     private void Init(IStargateWebSocket ws)
     {
         // cleanup any old handlers
-        ws.OnOpen.Clear();
-        ws.OnClose.Clear();
-        ws.OnDisconnect.Clear();
-        ws.OnError.Clear();
-        ws.OnMessage.Clear();
+        ws.OnOpen = null;
+        ws.OnClose = null;
+        ws.OnDisconnect = null;
+        ws.OnError = null;
+        ws.OnMessage = null;
 
         // setup anew
         ws.OnClose += _ =>
