@@ -398,7 +398,7 @@ namespace ElviDex.SDK.Authentication
         /// <returns>A free TCP port number assigned by the system.</returns>
         int FreeTcpPort()
         {
-            using TcpListener l = new(IPAddress.Any, 0);
+            TcpListener l = new(IPAddress.Any, 0);
             l.Start();
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();

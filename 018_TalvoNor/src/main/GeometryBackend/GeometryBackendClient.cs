@@ -269,7 +269,7 @@ namespace ElviDex.SDK.GeometryBackend
             var ext = info.Extension.StartsWith(".") ? info.Extension.Substring(1) : info.Extension;
             if ( ext != "ghx" && ext != "gh" )
                 throw new ArgumentException("Unsupported file type");
-            dto.FileType = ext == "ghx" ? PlatformBackend.DTO.ModelFileTypeEnum.GHX : PlatformBackend.DTO.ModelFileTypeEnum.GH;
+            dto.FileType = ext == "ghx" ? PlatformBackend.DTO.ModelFileTypeEnum.GrasshopperXml : PlatformBackend.DTO.ModelFileTypeEnum.GrasshopperBinary;
             if (string.IsNullOrEmpty(dto.Filename))
                 dto.Filename = info.Name;
             using (var stream = new FileStream(filePath, FileMode.Open))
@@ -1017,7 +1017,7 @@ namespace ElviDex.SDK.GeometryBackend
             {
                 var info = new FileInfo(filePath);
                 var ext = info.Extension.StartsWith(".") ? info.Extension.Substring(1) : info.Extension;
-                var fileType = ext == "ghx" ? ModelFileTypeEnum.GHX : ext == "gh" ? ModelFileTypeEnum.GH : (ModelFileTypeEnum)(-1);
+                var fileType = ext == "ghx" ? ModelFileTypeEnum.GrasshopperXml : ext == "gh" ? ModelFileTypeEnum.GrasshopperBinary : (ModelFileTypeEnum)(-1);
                 return await UploadModel(context, stream, fileType);
             }
         }

@@ -60,17 +60,20 @@ namespace ElviDex.SDK.Stargate.Commands
             {
                 case DummyCommandTypeEnum.DUMMY_NO_REPLY_EXAMPLE:
                     DummyCommandPayloadValidator.IsNoReplyExampleCommandDto(payload.Data);
-                    return InvokeHandler<DummyNoReplyExampleCommandDto>(payload, payload.Data, userNoReplyExampledHandler);
+                    return InvokeHandler<DummyNoReplyExampleCommandDto>(payload, payload.Data, AsHandler(userNoReplyExampledHandler));
                 case DummyCommandTypeEnum.DUMMY_ACK_REPLY_EXAMPLE:
                     DummyCommandPayloadValidator.IsAckReplyExampleCommandDto(payload.Data);
-                    return InvokeHandler<DummyAckReplyExampleCommandDto>(payload, payload.Data, userAckReplyExampleHandler);
+                    return InvokeHandler<DummyAckReplyExampleCommandDto>(payload, payload.Data, AsHandler(userAckReplyExampleHandler));
                 case DummyCommandTypeEnum.DUMMY_BATCH_REPLY_EXAMPLE:
                     DummyCommandPayloadValidator.IsBatchReplyExampleCommandDto(payload.Data);
-                    return InvokeHandler<DummyBatchReplyExampleCommandDto, DummyBatchReplyExampleReplyDto>(payload, payload.Data, userBatchReplyExampleHandler);
+                    return InvokeHandler<DummyBatchReplyExampleCommandDto, DummyBatchReplyExampleReplyDto>(payload, payload.Data, AsHandler(userBatchReplyExampleHandler));
                 default:
                     throw new StargateException($"Can not handle command {payload.Command}");
             }
         }
+
+        private static ICommandHandler<Tdata, object> AsHandler<Tdata>(Func<Tdata, Task> handler) => handler == null ? null : new CommandHandler<Tdata, object>(async data => { await handler(data); return null; });
+        private static ICommandHandler<Tdata, Treply> AsHandler<Tdata, Treply>(Func<Tdata, Task<Treply>> handler) => handler == null ? null : new CommandHandler<Tdata, Treply>(handler);
 
         /// <summary>
         /// Processes a reply (OK) message for a command by invoking callback with a data object.

@@ -1,5 +1,5 @@
 using System;
-using ElviDex.SDK.Stargate.Dto;
+using ElviDex.SDK.Stargate.DTO;
 
 namespace ElviDex.SDK.Stargate.Client
 {

@@ -1,0 +1,16 @@
+namespace ElviDex.SDK.PlatformBackend.DTO;
+
+using System.Collections.Generic;
+using ElviDex.Newtonsoft.Json;
+
+/// <summary>
+/// DTO for updating an access domain.
+/// </summary>
+public class DomainPatchDto
+{
+    /// <summary>
+    /// Name of the access domain.
+    /// </summary>
+    [JsonProperty("name")]
+    public string Name { get; set; }
+}

@@ -1,0 +1,429 @@
+using System;
+using System.Runtime.Serialization;
+using ElviDex.Newtonsoft.Json;
+
+namespace ElviDex.SDK.PlatformBackend.DTO
+{
+    /// <summary>
+    /// Policies by which a model is shared.
+    /// </summary>
+    [JsonConverter(typeof(PolicyAliasModelEnumConverter))]
+    public enum PolicyAliasModelEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "view")]
+        View = 1,
+        [EnumMember(Value = "export")]
+        Export = 2,
+        [EnumMember(Value = "edit")]
+        Edit = 3
+    }
+
+    /// <summary>
+    /// Policies by which a saved state is shared.
+    /// </summary>
+    [JsonConverter(typeof(PolicyAliasSavedStateEnumConverter))]
+    public enum PolicyAliasSavedStateEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "view")]
+        View = 1,
+        [EnumMember(Value = "edit")]
+        Edit = 2
+    }
+
+    /// <summary>
+    /// Policies granted on a user.
+    /// </summary>
+    [JsonConverter(typeof(PolicyAliasUserEnumConverter))]
+    public enum PolicyAliasUserEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "view")]
+        View = 1
+    }
+
+    /// <summary>
+    /// Policies granted on an organization.
+    /// </summary>
+    [JsonConverter(typeof(PolicyAliasOrganizationEnumConverter))]
+    public enum PolicyAliasOrganizationEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "view")]
+        View = 1
+    }
+
+    /// <summary>
+    /// The kind of resource a policy applies to.
+    /// </summary>
+    [JsonConverter(typeof(PolicyTypeEnumConverter))]
+    public enum PolicyTypeEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "model")]
+        Model = 1,
+        [EnumMember(Value = "saved_state")]
+        SavedState = 2,
+        [EnumMember(Value = "user")]
+        User = 3,
+        [EnumMember(Value = "organization")]
+        Organization = 4
+    }
+
+    /// <summary>
+    /// Operations the requesting user may perform on a model.
+    /// </summary>
+    [JsonConverter(typeof(PermissionModelEnumConverter))]
+    public enum PermissionModelEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "get")]
+        Get = 1,
+        [EnumMember(Value = "patch")]
+        Patch = 2,
+        [EnumMember(Value = "delete")]
+        Delete = 3,
+        [EnumMember(Value = "get-token-scope-group-view")]
+        GetTokenScopeGroupView = 4,
+        [EnumMember(Value = "get-token-scope-group-export")]
+        GetTokenScopeGroupExport = 5,
+        [EnumMember(Value = "get-token-scope-group-owner")]
+        GetTokenScopeGroupOwner = 6,
+        [EnumMember(Value = "get-token-scope-group-analytics")]
+        GetTokenScopeGroupAnalytics = 7
+    }
+
+    /// <summary>
+    /// Operations the requesting user may perform on a saved state.
+    /// </summary>
+    [JsonConverter(typeof(PermissionSavedStateEnumConverter))]
+    public enum PermissionSavedStateEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "get")]
+        Get = 1,
+        [EnumMember(Value = "patch")]
+        Patch = 2,
+        [EnumMember(Value = "delete")]
+        Delete = 3
+    }
+
+    /// <summary>
+    /// Operations the requesting user may perform on a user.
+    /// </summary>
+    [JsonConverter(typeof(PermissionUserEnumConverter))]
+    public enum PermissionUserEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "get")]
+        Get = 1,
+        [EnumMember(Value = "patch")]
+        Patch = 2,
+        [EnumMember(Value = "delete")]
+        Delete = 3
+    }
+
+    /// <summary>
+    /// Operations the requesting user may perform on an organization.
+    /// </summary>
+    [JsonConverter(typeof(PermissionOrganizationEnumConverter))]
+    public enum PermissionOrganizationEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "get")]
+        Get = 1,
+        [EnumMember(Value = "patch")]
+        Patch = 2,
+        [EnumMember(Value = "delete")]
+        Delete = 3
+    }
+
+    /// <summary>
+    /// Whether a policy allows or denies a permission.
+    /// </summary>
+    [JsonConverter(typeof(PermissionStatusEnumConverter))]
+    public enum PermissionStatusEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "allowed")]
+        Allowed = 1,
+        [EnumMember(Value = "denied")]
+        Denied = 2
+    }
+
+    /// <summary>
+    /// Account features a policy or API client requires.
+    /// </summary>
+    [JsonConverter(typeof(RequiredFeatureEnumConverter))]
+    public enum RequiredFeatureEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "sharing")]
+        Sharing = 1,
+        [EnumMember(Value = "organization")]
+        Organization = 2
+    }
+
+    /// <summary>
+    /// The kind of a model ticket.
+    /// </summary>
+    [JsonConverter(typeof(TicketTypeEnumConverter))]
+    public enum TicketTypeEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "")]
+        Embedding = 1,
+        [EnumMember(Value = "backend")]
+        Backend = 2
+    }
+
+    /// <summary>
+    /// Scopes of a backend-system token of a user.
+    /// </summary>
+    [JsonConverter(typeof(UserTokenScopeEnumConverter))]
+    public enum UserTokenScopeEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "group.analytics")]
+        GroupAnalytics = 1
+    }
+
+    /// <summary>
+    /// Scopes of a backend-system token of an organization.
+    /// </summary>
+    [JsonConverter(typeof(OrganizationTokenScopeEnumConverter))]
+    public enum OrganizationTokenScopeEnum
+    {
+        Unknown = 0,
+        [EnumMember(Value = "group.analytics")]
+        GroupAnalytics = 1
+    }
+
+}
+
+#nullable enable
+
+namespace ElviDex.SDK.PlatformBackend.DTO
+{
+    public class PolicyAliasModelEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PolicyAliasModelEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PolicyAliasModelEnum.Unknown;
+            }
+        }
+    }
+
+    public class PolicyAliasSavedStateEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PolicyAliasSavedStateEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PolicyAliasSavedStateEnum.Unknown;
+            }
+        }
+    }
+
+    public class PolicyAliasUserEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PolicyAliasUserEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PolicyAliasUserEnum.Unknown;
+            }
+        }
+    }
+
+    public class PolicyAliasOrganizationEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PolicyAliasOrganizationEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PolicyAliasOrganizationEnum.Unknown;
+            }
+        }
+    }
+
+    public class PolicyTypeEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PolicyTypeEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PolicyTypeEnum.Unknown;
+            }
+        }
+    }
+
+    public class PermissionModelEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PermissionModelEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PermissionModelEnum.Unknown;
+            }
+        }
+    }
+
+    public class PermissionSavedStateEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PermissionSavedStateEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PermissionSavedStateEnum.Unknown;
+            }
+        }
+    }
+
+    public class PermissionUserEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PermissionUserEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PermissionUserEnum.Unknown;
+            }
+        }
+    }
+
+    public class PermissionOrganizationEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PermissionOrganizationEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PermissionOrganizationEnum.Unknown;
+            }
+        }
+    }
+
+    public class PermissionStatusEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public PermissionStatusEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return PermissionStatusEnum.Unknown;
+            }
+        }
+    }
+
+    public class RequiredFeatureEnumConverter : ElviDex.Newtonsoft.Json.Converters.StringEnumConverter
+    {
+        public RequiredFeatureEnumConverter()
+        {
+            AllowIntegerValues = false;
+        }
+
+        public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return RequiredFeatureEnum.Unknown;
+            }
+        }
+    }
+
+}
