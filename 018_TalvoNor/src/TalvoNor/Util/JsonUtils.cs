@@ -34,11 +34,16 @@ namespace ElviDex.SDK.Util
 	public static class PathUtil
 	{
 		/// <summary>
-		/// The folder of the assembly that declares the type.
+		/// The folder the assembly that declares the type was loaded from (its original folder when the host shadow-copies it).
 		/// </summary>
 		public static string GetAssemblyPath(System.Type type)
 		{
-			return System.IO.Path.GetDirectoryName(type.Assembly.Location);
+			var assembly = type.Assembly;
+			var codeBase = assembly.CodeBase;
+			var path = !string.IsNullOrEmpty(codeBase) && System.Uri.TryCreate(codeBase, System.UriKind.Absolute, out var uri) && uri.IsFile
+				? uri.LocalPath
+				: assembly.Location;
+			return System.IO.Path.GetDirectoryName(path);
 		}
 	}
 }
