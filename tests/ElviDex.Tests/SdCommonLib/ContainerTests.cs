@@ -37,6 +37,14 @@ namespace ElviDex.Tests.SdCommonLib
         }
 
         [Fact]
+        public void StartUpAppliesTheConfigurationsOfTheLoadedAssemblies()
+        {
+            // TalvoNor's IocConfigurationTalvoNor prefers the JSON-file SDK environment off Windows
+            var environment = SdtfTests.Container.Resolve<ElviDex.SDK.Util.ISdkEnvironment>();
+            Assert.IsType<ElviDex.SDK.Util.SdkEnvironmentJsonConfigSingleton>(environment);
+        }
+
+        [Fact]
         public void PreferredImplementationWins()
         {
             var container = Initializer.InitializeContainer(typeof(ContainerTests).Assembly, new[] { "SdCommonLib", "SdPublicLib" });

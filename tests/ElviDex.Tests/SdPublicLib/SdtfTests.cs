@@ -18,7 +18,7 @@ namespace ElviDex.Tests.SdPublicLib
         /// </summary>
         internal static readonly IIocContainer Container = Initializer.InitializeContainer(
             typeof(SdtfTests).Assembly,
-            new List<string> { "SdCommonInterfaces", "SdCommonLib", "SdPublicInterfaces", "SdPublicLib", "SdTfInterfaces", "SdTfLib", "SdAwsConnectorPublicLib" });
+            new List<string> { "SdCommonInterfaces", "SdCommonLib", "SdPublicInterfaces", "SdPublicLib", "SdTfInterfaces", "SdTfLib", "SdAwsConnectorPublicLib", "TalvoNor", "TalvoNor.SdTf" });
 
         private static string WriteSampleAsset()
         {
