@@ -150,9 +150,9 @@ namespace ElviDex.Public.Gltf
     {
         private object overriddenValue;
 
-        public GltfV1PropertyId(string type)
+        public GltfV1PropertyId(string defaultId)
         {
-            Type = type;
+            Type = defaultId;
         }
 
         private string Type { get; set; }

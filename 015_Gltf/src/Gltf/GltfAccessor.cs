@@ -28,13 +28,13 @@ namespace ElviDex.Public.Gltf
 
     public enum GltfAccessorComponentType
     {
-        GltfComponentTypeByte = 5120,
-        GltfComponentTypeUnsignedByte = 5121,
-        GltfComponentTypeShort = 5122,
-        GltfComponentTypeUnsignedShort = 5123,
-        GltfComponentTypeInt = 5124,
-        GltfComponentTypeUnsignedInt = 5125,
-        GltfComponentTypeFloat = 5126
+        BYTE = 5120,
+        UNSIGNED_BYTE = 5121,
+        SHORT = 5122,
+        UNSIGNED_SHORT = 5123,
+        INT = 5124,
+        UNSIGNED_INT = 5125,
+        FLOAT = 5126
     }
 
     public interface IGltfV1Accessor : IGltfV1Base

@@ -4,6 +4,6 @@ namespace ElviDex.Public.Gltf
     {
         GltfAccessorAttributeType AttributeType { get; }
 
-        string GetAttributeTypeName(bool glTFv1 = true);
+        string GetAttributeTypeName(IGltfBuilderOptions options);
     }
 }

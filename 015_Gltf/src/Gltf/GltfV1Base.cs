@@ -6,10 +6,10 @@ namespace ElviDex.Public.Gltf
     public interface IGltfPropertyId
     {
         /// Property value. Do not set, use Override instead.
-        dynamic Value { get; }
+        object Value { get; }
         int Serial { set; }
-        dynamic VersionSpecificRepresentation(bool glTFv1 = true);
-        void Override(dynamic value);
+        object VersionSpecificRepresentation(IGltfBuilderOptions options);
+        void Override(object value);
     }
 
     public interface IGltfV1Extension
@@ -22,7 +22,7 @@ namespace ElviDex.Public.Gltf
     {
         IGltfPropertyId Id { get; }
 
-        JObject ToJObject(bool glTFv1 = true);
+        JObject ToJObject(IGltfBuilderOptions options);
 
         /// Extensions
         IEnumerable<IGltfV1Extension> Extensions { get; }

@@ -5,9 +5,9 @@ namespace ElviDex.Public.Gltf
 {
     public enum GltfBufferViewTarget
     {
-        None = 0,
-        GltfBufferViewTargetArrayBuffer = 34962,
-        GltfBufferViewTargetElementArrayBuffer = 34963,
+        NONE = 0,
+        ARRAY_BUFFER = 34962,
+        ELEMENT_ARRAY_BUFFER = 34963,
     }
 
     public interface IGltfV1BufferView : IGltfV1Base

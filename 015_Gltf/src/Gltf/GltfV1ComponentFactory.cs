@@ -12,6 +12,7 @@ namespace ElviDex.Public.Gltf
     /// </summary>
     public interface IGltfV1ComponentFactory
     {
+        IGltfBuilderOptions GltfBuilderOptions(bool useGlTFv1, bool mergeMeshes);
         IGltfV1Buffer GltfV1Buffer();
         IGltfV1Buffer GltfV1Buffer(Stream stream);
         IGltfV1BufferView GltfV1BufferView(
@@ -43,7 +44,7 @@ namespace ElviDex.Public.Gltf
 
         IGltfV1Mesh GltfV1Mesh(
             IEnumerable<IGltfV1MeshPrimitive> primitives,
-            string name);
+            string name = null);
 
         IGltfV1Node GltfV1Node(
             IGltfV1Mesh mesh,
@@ -56,7 +57,7 @@ namespace ElviDex.Public.Gltf
 
         IGltfV1Node GltfV1NullNode();
 
-        IGltfV1Node GltfV1Node(IEnumerable<IGltfV1Node> children, string name);
+        IGltfV1Node GltfV1Node(IEnumerable<IGltfV1Node> children, string name = null);
 
         IGltfV1Node GltfV1Node(IEnumerable<IGltfV1Node> children, string name, float[] matrix);
 
@@ -66,7 +67,7 @@ namespace ElviDex.Public.Gltf
 
         IGltfV1Asset GltfV1Asset(IEnumerable<IGltfV1Scene> scenes);
 
-        IGltfV1Asset GltfV1Asset(IEnumerable<IGltfV1Node> nodes, string sceneName);
+        IGltfV1Asset GltfV1Asset(IEnumerable<IGltfV1Node> nodes, string sceneName = null);
 
         IGltfV1Material GltfV1Material(IMaterial material, Dictionary<ITexture, IGltfV1Texture> gltfTextureMap = null);
 
@@ -77,8 +78,8 @@ namespace ElviDex.Public.Gltf
 
         IGltfV1Image GltfV1Image(
             string uri,
-            string mimeType,
-            IGltfV1BufferView bufferView);
+            string mimeType = null,
+            IGltfV1BufferView bufferView = null);
 
         IGltfV1Image GltfV1Image(
             System.Drawing.Bitmap bitmap,

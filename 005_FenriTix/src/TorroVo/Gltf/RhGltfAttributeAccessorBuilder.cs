@@ -98,11 +98,11 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
       var byteOffset = i * componentSize;
       IGltfV1AttributeAccessor accessor = ComponentFactory.GltfV1AttributeAccessor(bufferView, byteOffset,
         (componentSize == 2)
-          ? GltfAccessorComponentType.GL_UNSIGNED_SHORT
-          : GltfAccessorComponentType.GL_UNSIGNED_INT,
+          ? GltfAccessorComponentType.UNSIGNED_SHORT
+          : GltfAccessorComponentType.UNSIGNED_INT,
         count,
         GltfAccessorType.SCALAR,
-        GltfAccessorAttributeType.Indices);
+        GltfAccessorAttributeType.INDICES);
       accessors.Add(accessor);
     }
 
@@ -171,11 +171,11 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
 
       IGltfV1AttributeAccessor accessor = ComponentFactory.GltfV1AttributeAccessor(bufferView, byteOffset,
         (componentSize == 2)
-          ? GltfAccessorComponentType.GL_UNSIGNED_SHORT
-          : GltfAccessorComponentType.GL_UNSIGNED_INT,
+          ? GltfAccessorComponentType.UNSIGNED_SHORT
+          : GltfAccessorComponentType.UNSIGNED_INT,
         (uint)count,
         GltfAccessorType.SCALAR,
-        GltfAccessorAttributeType.Indices);
+        GltfAccessorAttributeType.INDICES);
 
       accessors.Add(accessor);
     }
@@ -215,10 +215,10 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
       GltfBufferViewTarget.ARRAY_BUFFER);
 
     IGltfV1AttributeAccessor accessor = ComponentFactory.GltfV1AttributeAccessor(bufferView, 0,
-      GltfAccessorComponentType.GL_FLOAT,
+      GltfAccessorComponentType.FLOAT,
       (uint)vertexCount,
       GltfAccessorType.VEC3,
-      GltfAccessorAttributeType.Position,
+      GltfAccessorAttributeType.POSITION,
       boundingBox.Min.ToFloatArray(),
       boundingBox.Max.ToFloatArray());
 
@@ -265,10 +265,10 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
       GltfBufferViewTarget.ARRAY_BUFFER);
 
     IGltfV1AttributeAccessor accessor = ComponentFactory.GltfV1AttributeAccessor(bufferView, 0,
-      GltfAccessorComponentType.GL_FLOAT,
+      GltfAccessorComponentType.FLOAT,
       (uint)vertexCount,
       GltfAccessorType.VEC3,
-      GltfAccessorAttributeType.Position,
+      GltfAccessorAttributeType.POSITION,
       boundingBox.Min.ToFloatArray(),
       boundingBox.Max.ToFloatArray());
 
@@ -293,10 +293,10 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
     var bufferView = ComponentFactory.GltfV1BufferView(Buffer, byteOffset, byteSize,
       GltfBufferViewTarget.ARRAY_BUFFER);
     return ComponentFactory.GltfV1AttributeAccessor(bufferView, 0,
-      GltfAccessorComponentType.GL_FLOAT,
+      GltfAccessorComponentType.FLOAT,
       (uint)vertexCount,
       GltfAccessorType.VEC3,
-      GltfAccessorAttributeType.Position,
+      GltfAccessorAttributeType.POSITION,
       boundingBox.Min.ToFloatArray(),
       boundingBox.Max.ToFloatArray());
   }
@@ -360,10 +360,10 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
     var bufferView = ComponentFactory.GltfV1BufferView(Buffer, byteOffset, byteSize,
       GltfBufferViewTarget.ARRAY_BUFFER);
     return ComponentFactory.GltfV1AttributeAccessor(bufferView, 0,
-      GltfAccessorComponentType.GL_FLOAT,
+      GltfAccessorComponentType.FLOAT,
       (uint)vertexCount,
       GltfAccessorType.VEC3,
-      GltfAccessorAttributeType.Normal);
+      GltfAccessorAttributeType.NORMAL);
   }
 
   private IGltfV1AttributeAccessor CreateAttributeAccessor_TEXCOORD(Mesh mesh, IGltfBuilderOptions options)
@@ -393,10 +393,10 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
     var bufferView = ComponentFactory.GltfV1BufferView(Buffer, byteOffset, byteSize,
       GltfBufferViewTarget.ARRAY_BUFFER);
     return ComponentFactory.GltfV1AttributeAccessor(bufferView, 0,
-      GltfAccessorComponentType.GL_FLOAT,
+      GltfAccessorComponentType.FLOAT,
       (uint)vertexCount,
       GltfAccessorType.VEC2,
-      GltfAccessorAttributeType.TexCoord0);
+      GltfAccessorAttributeType.TEXCOORD_0);
   }
 
   private IGltfV1AttributeAccessor CreateAttributeAccessor_COLOR(Mesh mesh)
@@ -425,10 +425,10 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
     var bufferView = ComponentFactory.GltfV1BufferView(Buffer, byteOffset, componentCount,
       GltfBufferViewTarget.ARRAY_BUFFER);
     return ComponentFactory.GltfV1AttributeAccessor(bufferView, 0,
-      GltfAccessorComponentType.GL_UNSIGNED_BYTE,
+      GltfAccessorComponentType.UNSIGNED_BYTE,
       (uint)vertexCount,
       GltfAccessorType.VEC4,
-      GltfAccessorAttributeType.Color,
+      GltfAccessorAttributeType.COLOR,
       normalized: true);
   }
 
@@ -466,11 +466,11 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
       GltfBufferViewTarget.ELEMENT_ARRAY_BUFFER);
     return ComponentFactory.GltfV1AttributeAccessor(bufferView, 0,
       (componentSize == 2)
-        ? GltfAccessorComponentType.GL_UNSIGNED_SHORT
-        : GltfAccessorComponentType.GL_UNSIGNED_INT,
+        ? GltfAccessorComponentType.UNSIGNED_SHORT
+        : GltfAccessorComponentType.UNSIGNED_INT,
       (uint)componentCount,
       GltfAccessorType.SCALAR,
-      GltfAccessorAttributeType.Indices);
+      GltfAccessorAttributeType.INDICES);
   }
 
   public IGltfV1AttributeAccessor CreateAttributeAccessor(Mesh mesh,
@@ -486,19 +486,19 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
 
     switch (attributeType)
     {
-      case GltfAccessorAttributeType.Position:
+      case GltfAccessorAttributeType.POSITION:
         accessor = CreateAttributeAccessor_POSITION(mesh);
         break;
-      case GltfAccessorAttributeType.Normal:
+      case GltfAccessorAttributeType.NORMAL:
         accessor = CreateAttributeAccessor_NORMAL(mesh);
         break;
-      case GltfAccessorAttributeType.TexCoord0:
+      case GltfAccessorAttributeType.TEXCOORD_0:
         accessor = CreateAttributeAccessor_TEXCOORD(mesh, options);
         break;
-      case GltfAccessorAttributeType.Color:
+      case GltfAccessorAttributeType.COLOR:
         accessor = CreateAttributeAccessor_COLOR(mesh);
         break;
-      case GltfAccessorAttributeType.Indices:
+      case GltfAccessorAttributeType.INDICES:
         accessor = CreateAttributeAccessor_FACES(mesh);
         break;
     }
@@ -519,15 +519,15 @@ public class RhGltfAttributeAccessorBuilder : IRhGltfAttributeAccessorBuilder
 
     switch (attributeType)
     {
-      case GltfAccessorAttributeType.Position:
+      case GltfAccessorAttributeType.POSITION:
         accessor = CreateAttributeAccessor_POSITION(points);
         break;
-      case GltfAccessorAttributeType.Indices:
+      case GltfAccessorAttributeType.INDICES:
         accessor = CreateAttributeAccessor_POINTINDICES(points.Count());
         break;
-      case GltfAccessorAttributeType.Normal:
-      case GltfAccessorAttributeType.TexCoord0:
-      case GltfAccessorAttributeType.Color:
+      case GltfAccessorAttributeType.NORMAL:
+      case GltfAccessorAttributeType.TEXCOORD_0:
+      case GltfAccessorAttributeType.COLOR:
         break;
     }
 

@@ -116,7 +116,7 @@ namespace ElviDex.Public.Sdgtf
     public JObject ToJObject()
     {
       return JObject.FromObject(
-          value: new
+          o: new
           {
             transformations = Transformations?.Select(t => t.Id.Value),
             degree = Degree,

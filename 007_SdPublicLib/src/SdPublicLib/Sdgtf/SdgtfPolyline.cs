@@ -78,7 +78,7 @@ namespace ElviDex.Public.Sdgtf
     public JObject ToJObject()
     {
       return JObject.FromObject(
-          value: new
+          o: new
           {
             transformations = Transformations?.Select(t => t.Id.Value),
             accessors = Accessors.Select(a => a).ToDictionary(a => Enum.GetName(typeof(SdgtfAccessorName), a.Name), a => a.Id.Value)

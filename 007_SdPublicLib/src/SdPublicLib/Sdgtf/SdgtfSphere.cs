@@ -69,7 +69,7 @@ namespace ElviDex.Public.Sdgtf
     public JObject ToJObject()
     {
       return JObject.FromObject(
-          value: new
+          o: new
           {
             accessors = Accessors.Select(a => a).ToDictionary(a => Enum.GetName(typeof(SdgtfAccessorName), a.Name), a => a.Id.Value)
           },

@@ -1,6 +1,5 @@
 using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.Newtonsoft.Json;
-using ElviDex.Public.Converters;
 using ElviDex.Public.Misc;
 using System;
 using System.Collections.Generic;
@@ -152,7 +151,7 @@ namespace ElviDex.Public.Sdgtf
     public JObject ToJObject()
     {
       return JObject.FromObject(
-          value: new
+          o: new
           {
             transformations = Transformations?.Select(t => t.Id.Value),
             accessors = Accessors.Select(a => a).ToDictionary(a => Enum.GetName(typeof(SdgtfAccessorName), a.Name), a => a.Id.Value),

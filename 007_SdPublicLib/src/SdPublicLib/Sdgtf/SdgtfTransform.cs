@@ -34,7 +34,7 @@ namespace ElviDex.Public.Sdgtf
     /// <returns></returns>
     public JObject ToJObject()
     {
-      return JObject.FromObject(Matrix);
+      return JObject.FromObject(new { matrix = Matrix });
     }
   }
 }

@@ -44,9 +44,9 @@ namespace ElviDex.Public.Gltf
       {
         if (AttributeType == GltfAccessorAttributeType.COLOR)
           return "COLOR_0";
-        if (AttributeType == GltfAccessorAttributeType.JOINTS)
+        if (AttributeType == GltfAccessorAttributeType.JOINT)
           return "JOINTS_0";
-        if (AttributeType == GltfAccessorAttributeType.WEIGHTS)
+        if (AttributeType == GltfAccessorAttributeType.WEIGHT)
           return "WEIGHTS_0";
       }
       return Enum.GetName(typeof(GltfAccessorAttributeType), AttributeType);

@@ -81,7 +81,8 @@ namespace ElviDex.Public.Gltf
       return JObject.FromObject(new
       {
         byteLength = ByteLength,
-        uri = Uri
+        // glTF 1.0 requires a uri; KHR_binary_glTF's body buffer has "data:,"
+        uri = Uri ?? (options.UseGlTFv1 ? "data:," : null)
       },
         new ElviDex.Newtonsoft.Json.JsonSerializer()
         {

@@ -138,7 +138,7 @@ namespace ElviDex.Public.Rhino.Gltf
 				polylineMaterialTuplesEnumerator.MoveNext();
 
 				IGltfV1MeshPrimitive primitive = ComponentFactory.GltfV1MeshPrimitive(polylineMaterial, index,
-					new List<IGltfV1AttributeAccessor>() { positionAttribute }, GltfMeshPrimitiveMode.Line
+					new List<IGltfV1AttributeAccessor>() { positionAttribute }, GltfMeshPrimitiveMode.LINES
 				);
 
 				yield return primitive;
@@ -175,7 +175,7 @@ namespace ElviDex.Public.Rhino.Gltf
 		/// Rhino mesh <see cref="Mesh"/> and optional Gltf material <see cref="IGltfV1Material"/>.
 		///
 		/// Rhino meshes are often constructed from polygons with more than three vertices, hence the mesh primitive
-		/// mode <see cref="GltfMeshPrimitiveMode.Triangle"/> cannot be guaranteed. The indices of each triangle primitive
+		/// mode <see cref="GltfMeshPrimitiveMode.TRIANGLES"/> cannot be guaranteed. The indices of each triangle primitive
 		/// must follow a sufficient winding order (e.g. counter-clockwise).
 		/// 
 		/// @see https://registry.khronos.org/glTF/specs/1.0/glTF-1.0.html#meshes
@@ -192,7 +192,7 @@ namespace ElviDex.Public.Rhino.Gltf
 				Buffer = ComponentFactory.GltfV1Buffer();
 			}
 			AttributeAccessorBuilder.Buffer = Buffer;
-			IGltfV1AttributeAccessor indexAccessor = AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.TRIANGLE_VERTEX_INDEX, options);
+			IGltfV1AttributeAccessor indexAccessor = AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.INDICES, options);
 			if (indexAccessor is null)
 			{
 				return null;
@@ -209,20 +209,20 @@ namespace ElviDex.Public.Rhino.Gltf
 			
 			if(material is null || !material.Material.FlatShading)
 			{
-				IGltfV1AttributeAccessor normal = AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.VERTEX_NORMAL, options);
+				IGltfV1AttributeAccessor normal = AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.NORMAL, options);
 				if(normal is not null)
 				{
 					attributes.Add(normal);
 				}
 			}
 
-			IGltfV1AttributeAccessor vertexColor = AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.VERTEX_COLOR, options);
+			IGltfV1AttributeAccessor vertexColor = AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.COLOR, options);
 			if (vertexColor is not null)
 			{
 				attributes.Add(vertexColor);
 			}
 
-			IGltfV1AttributeAccessor texCoord = AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.TEX_COORD, options);
+			IGltfV1AttributeAccessor texCoord = AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.TEXCOORD_0, options);
 			if (texCoord is not null)
 			{
 				attributes.Add(texCoord);
@@ -279,7 +279,7 @@ namespace ElviDex.Public.Rhino.Gltf
 			IGltfV1AttributeAccessor positionAttribute = AttributeAccessorBuilder.CreateAttributeAccessor(points, GltfAccessorAttributeType.POSITION).ElementAt(0);
 
 			// Indexing by point
-			IEnumerable<IGltfV1AttributeAccessor> indices = AttributeAccessorBuilder.CreateAttributeAccessor(points, GltfAccessorAttributeType.TRIANGLE_VERTEX_INDEX);
+			IEnumerable<IGltfV1AttributeAccessor> indices = AttributeAccessorBuilder.CreateAttributeAccessor(points, GltfAccessorAttributeType.INDICES);
 
 			IEnumerator<Tuple<Point3d, IGltfV1Material>> materialEnumerator = pointMaterialTuples.GetEnumerator();
 			materialEnumerator.MoveNext();
@@ -289,7 +289,7 @@ namespace ElviDex.Public.Rhino.Gltf
 				materialEnumerator.MoveNext();
 
 				IGltfV1MeshPrimitive primitive = ComponentFactory.GltfV1MeshPrimitive(material, index,
-					new List<IGltfV1AttributeAccessor>() { positionAttribute }, GltfMeshPrimitiveMode.Point
+					new List<IGltfV1AttributeAccessor>() { positionAttribute }, GltfMeshPrimitiveMode.POINTS
 				);
 
 				yield return primitive;

@@ -160,7 +160,7 @@ namespace ElviDex.Public.Gltf
       {
         if (CacheToplevelProperties && ToplevelPropertyCache.ContainsKey("BufferViews"))
           return (IEnumerable<IGltfV1BufferView>)ToplevelPropertyCache["BufferViews"];
-        var list = Accessors.Select(a => a.BufferView).Concat(Images.Where(i => i.BufferView != null).Select(i => i.BufferView).Distinct().ToList());
+        var list = Accessors.Select(a => a.BufferView).Concat(Images.Where(i => i.BufferView != null).Select(i => i.BufferView)).Distinct().ToList();
         EnumerateProperties<IGltfV1BufferView>(list);
         ToplevelPropertyCache["BufferViews"] = list;
         return list;
@@ -392,8 +392,8 @@ namespace ElviDex.Public.Gltf
           buffers = Buffers.Select(o => o).ToDictionary(o => o.Id.Value, o => o.ToJObject(options)),
           // Fixed properties
           asset = new { generator = "ElviDexGltfV1Writer", premultipliedAlpha = true, profile = new { api = "WebGL", version = "1.0.2" }, version = 1 },
-          // Extensions, if any
-          extensionsUsed = extensions.Count > 0 ? extensions.Select(kvp => kvp.Key) : null,
+          // Extensions: the binary body (KHR_binary_glTF), the materials and any others
+          extensionsUsed = new[] { "KHR_binary_glTF" }.Concat(Materials.Any() ? new[] { GltfV1Material.MaterialsCommonExtension } : new string[0]).Concat(extensions.Keys),
         }, new JsonSerializer() { NullValueHandling = NullValueHandling.Ignore });
       }
       else
