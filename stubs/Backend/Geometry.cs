@@ -43,7 +43,7 @@ static class Geometry
                     Action("export", s + "/export", "PUT"), Action("export-cache", s + "/export/cache", "PUT"),
                     Action("file-upload", s + "/file/upload", "POST"), Action("sdtf-upload", s + "/sdtf/upload", "POST"),
                     Action("defaultparam", Http.BaseUrl(c) + api + "/model/" + guid + "/parameter/defval", "PATCH"));
-                result["outputs"] = Outputs(store, geo, Resolve(geo, new Dictionary<string, string>()), Http.BaseUrl(c));
+                result["outputs"] = Outputs(store, geo, Resolve(store, geo, new Dictionary<string, string>()), Http.BaseUrl(c));
                 return Reply(result);
             }
         });
@@ -64,7 +64,7 @@ static class Geometry
             lock (store.Sync)
             {
                 var geo = store.GeoModels[guid];
-                Resolve(geo, values);
+                Resolve(store, geo, values);
                 foreach (var (id, value) in values)
                     geo.Defaults[id] = value;
                 return Reply(new JsonObject { ["parameters"] = Definition(geo)["parameters"]!.DeepClone() });
@@ -94,7 +94,7 @@ static class Geometry
             lock (store.Sync)
             {
                 var geo = store.GeoModels[session.ModelGuid];
-                return Reply(new JsonObject { ["outputs"] = Outputs(store, geo, Resolve(geo, values), Http.BaseUrl(c)) });
+                return Reply(new JsonObject { ["outputs"] = Outputs(store, geo, Resolve(store, geo, values), Http.BaseUrl(c)) });
             }
         });
         app.MapPut(api + "/session/{sid}/output/cache", async (HttpContext c, string sid) =>
@@ -111,7 +111,7 @@ static class Geometry
             lock (store.Sync)
             {
                 var geo = store.GeoModels[session.ModelGuid];
-                var resolved = Resolve(geo, Values(Http.Get(body, "parameters")));
+                var resolved = Resolve(store, geo, Values(Http.Get(body, "parameters")));
                 var exportIds = Http.Get(body, "exports") switch
                 {
                     JsonArray a => a.Select(Http.Text).ToList(),
@@ -172,7 +172,7 @@ static class Geometry
             var values = Values(Http.Get(await Http.ReadJson(c), "parameters"));
             lock (store.Sync)
             {
-                var resolved = Resolve(store.GeoModels[session.ModelGuid], values);
+                var resolved = Resolve(store, store.GeoModels[session.ModelGuid], values);
                 var state = new JsonObject
                 {
                     ["id"] = Store.NewId(), ["modelId"] = session.ModelGuid, ["createdate"] = DateTime.UtcNow.ToString("o"),
@@ -226,7 +226,7 @@ static class Geometry
             if (model["allow_webhook"]?.GetValue<bool>() != true)
                 throw HttpError.Platform(403, "Forbidden", "Webhooks are not allowed for this model.");
             var geo = store.GeoModels[(string)model["guid"]];
-            var resolved = Resolve(geo, Values(JsonNode.Parse(raw.Length == 0 ? "{}" : Encoding.UTF8.GetString(raw))));
+            var resolved = Resolve(store, geo, Values(JsonNode.Parse(raw.Length == 0 ? "{}" : Encoding.UTF8.GetString(raw))));
             return Reply(exportId == null
                 ? new JsonObject { ["outputs"] = Outputs(store, geo, resolved, Http.BaseUrl(c)) }
                 : new JsonObject { ["exports"] = Exports(store, geo, resolved, new List<string> { exportId }, Http.BaseUrl(c)) });
@@ -338,12 +338,12 @@ static class Geometry
         var exports = new JsonObject();
         if (geo.Status == "confirmed")
         {
-            void Param(string name, string type, string defval, double min, double max, int order)
+            void Param(string name, string type, string defval, double? min, double? max, int order)
             {
                 var id = Id(geo, name);
                 parameters[id] = new JsonObject
                 {
-                    ["id"] = id, ["name"] = name, ["displayname"] = name, ["type"] = type, ["structure"] = "item",
+                    ["id"] = id, ["name"] = name, ["displayname"] = name, ["type"] = type, ["structure"] = type == "sNumber" ? "list" : "item",
                     ["defval"] = geo.Defaults.GetValueOrDefault(id, defval), ["min"] = min, ["max"] = max,
                     ["decimalplaces"] = type == "Float" ? 2 : null, ["order"] = order, ["hidden"] = false,
                 };
@@ -351,6 +351,8 @@ static class Geometry
             Param("Width", "Float", "10", 1, 100, 0);
             Param("Height", "Float", "5", 1, 100, 1);
             Param("Label", "String", "Box", 0, 64, 2);
+            // numbers given as an uploaded sdTF asset: when given, the box's height is their sum
+            Param("Heights", "sNumber", "", null, null, 3);
             var box = Id(geo, "output/Box");
             outputs[box] = new JsonObject
             {
@@ -367,15 +369,20 @@ static class Geometry
         (body as JsonObject ?? new JsonObject()).Where(kv => kv.Value != null).ToDictionary(kv => kv.Key, kv => Http.Text(kv.Value));
 
     /// <summary>Checks the values against the parameter definitions and fills in the defaults.</summary>
-    static SortedDictionary<string, string> Resolve(GeoModel geo, Dictionary<string, string> values)
+    static SortedDictionary<string, string> Resolve(Store store, GeoModel geo, Dictionary<string, string> values)
     {
         var parameters = (JsonObject)Definition(geo)["parameters"];
         var resolved = new SortedDictionary<string, string>(StringComparer.Ordinal);
         foreach (var (id, value) in values)
         {
             var p = parameters[id] ?? throw HttpError.Geometry(400, "SdParameterValidationError", $"Unknown parameter '{id}'.");
-            double min = (double)p["min"], max = (double)p["max"];
-            if ((string)p["type"] == "Float")
+            double min = (double?)p["min"] ?? 0, max = (double?)p["max"] ?? 0;
+            if ((string)p["type"] == "sNumber")
+            {
+                if (value.Length > 0 && SdtfNumbers(store, value) == null)
+                    throw HttpError.Geometry(400, "SdParameterValidationError", $"Parameter '{p["name"]}': '{value}' names no uploaded sdTF asset with numbers.");
+            }
+            else if ((string)p["type"] == "Float")
             {
                 if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) || d < min || d > max)
                     throw HttpError.Geometry(400, "SdParameterValidationError", $"Parameter '{p["name"]}': '{value}' is not a number in [{min}, {max}].");
@@ -401,13 +408,13 @@ static class Geometry
         foreach (var (id, node) in outputs)
         {
             var output = (JsonObject)node;
-            var (width, height, label) = Box(geo, resolved);
+            var (width, height, label) = Box(store, geo, resolved);
             output["version"] = version;
             output["bbmin"] = new JsonArray(0, 0, 0);
             output["bbmax"] = new JsonArray(width, width, height);
             output["content"] = new JsonArray(
                 Content(store, geo, $"output/{id}/{version}.glb", Assets.Glb(width, height, label), "glb", "model/gltf-binary", baseUrl),
-                Content(store, geo, $"output/{id}/{version}.sdtf", Assets.Sdtf(width, height, label), "sdtf", "model/vnd.sdtf", baseUrl));
+                Content(store, geo, $"output/{id}/{version}.sdtf", Assets.Sdtf(width, height, label, Id(geo, "chunk/Box")), "sdtf", "model/vnd.sdtf", baseUrl));
         }
         store.Computations[geo.Guid + "/" + version] = resolved;
         return outputs;
@@ -421,7 +428,7 @@ static class Geometry
         foreach (var id in exportIds)
         {
             var export = (JsonObject)(definitions[id ?? ""]?.DeepClone() ?? throw HttpError.Geometry(400, "SdExportNotFoundError", $"Unknown export '{id}'."));
-            var (width, height, label) = Box(geo, resolved);
+            var (width, height, label) = Box(store, geo, resolved);
             export["version"] = version;
             export["filename"] = label;
             export["content"] = new JsonArray(Content(store, geo, $"export/{id}/{version}.glb", Assets.Glb(width, height, label), "glb", "model/gltf-binary", baseUrl));
@@ -445,10 +452,37 @@ static class Geometry
         return result;
     }
 
-    static (double, double, string) Box(GeoModel geo, SortedDictionary<string, string> resolved) => (
+    static (double, double, string) Box(Store store, GeoModel geo, SortedDictionary<string, string> resolved) => (
         double.Parse(resolved[Id(geo, "Width")], CultureInfo.InvariantCulture),
-        double.Parse(resolved[Id(geo, "Height")], CultureInfo.InvariantCulture),
+        resolved[Id(geo, "Heights")].Length > 0 ? SdtfNumbers(store, resolved[Id(geo, "Heights")]).Sum() : double.Parse(resolved[Id(geo, "Height")], CultureInfo.InvariantCulture),
         resolved[Id(geo, "Label")]);
+
+    /// <summary>
+    /// The numbers of one chunk of an uploaded sdTF asset; the value is the asset id or {"asset": {"id", "chunk": {"id", "name"}}}
+    /// (the chunk by id or by its Name attribute, else the first chunk). Null if there is no such asset or chunk.
+    /// </summary>
+    static List<double> SdtfNumbers(Store store, string value)
+    {
+        JsonNode reference = null;
+        try { reference = value.TrimStart().StartsWith("{") ? JsonNode.Parse(value) : null; } catch (System.Text.Json.JsonException) { return null; }
+        var asset = Http.Get(reference, "asset");
+        var id = reference == null ? value : Http.Str(asset, "id");
+        if (id == null || !store.Assets.TryGetValue("sdtf/" + id, out var data) || data.Data.Length < 20)
+            return null;
+        JsonNode content;
+        try { content = JsonNode.Parse(Encoding.UTF8.GetString(data.Data, 20, (int)BitConverter.ToUInt32(data.Data, 12))); } catch (Exception) { return null; }
+        var chunk = Http.Get(asset, "chunk");
+        string chunkId = Http.Str(chunk, "id"), chunkName = Http.Str(chunk, "name");
+        var attributes = content["attributes"] as JsonArray;
+        var found = (content["chunks"] as JsonArray ?? new JsonArray()).FirstOrDefault(c =>
+            chunkId != null ? (string)c["name"] == chunkId
+            : chunkName == null || (c["attributes"] is JsonValue a && Http.Str(Http.Get(attributes?[(int)a], "Name"), "value") == chunkName));
+        if (found == null)
+            return null;
+        var items = content["items"] as JsonArray;
+        return (found["items"] as JsonArray ?? new JsonArray()).Select(i => items?[(int)i]?["value"])
+            .Where(v => v is JsonValue n && n.TryGetValue<double>(out _)).Select(v => v.GetValue<double>()).ToList();
+    }
 
     static JsonObject Content(Store store, GeoModel geo, string path, byte[] data, string format, string contentType, string baseUrl)
     {

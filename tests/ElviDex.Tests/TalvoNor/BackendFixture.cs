@@ -47,14 +47,17 @@ namespace ElviDex.Tests.TalvoNor
 
             sdkConfig = Path.Combine(PathUtil.GetAssemblyPath(typeof(ElviDex.SDK.TalvoNor)), "sdkconfig.json");
             File.WriteAllText(sdkConfig, $"{{\"PlatformApiEndpoint\": \"{BaseUrl}\", \"AuthenticationApiEndpoint\": \"{BaseUrl}\"}}");
-            // the assemblies the Stargate plug-in (010) names; those not built here are skipped
+            // the assemblies the Stargate plug-in (010) names (those not built here are skipped), from the test's folder
+            // (xunit runs a shadow copy of the test assembly)
             container = Initializer.InitializeContainer(typeof(BackendFixture).Assembly,
-                new[] { "SdCommonLib", "SdPublicLib", "SdTfLib", "TalvoNor", "TalvoNor.SdTf" });
+                new[] { "SdCommonLib", "SdPublicLib", "SdTfLib", "TalvoNor", "TalvoNor.SdTf" }, AppDomain.CurrentDomain.BaseDirectory);
         }
 
         public int Port { get; }
 
         public string BaseUrl { get; }
+
+        public IIocContainer Container => container;
 
         /// <summary>A new SDK (its own sign-in state), resolved as 017 resolves it; the tests run one after the other
         /// and share one client id, so one entry of the SDK environment holds their refresh token.</summary>

@@ -1,4 +1,6 @@
 using System.Text;
+using ElviDex.Public.SdDtf;
+using ElviDex.Public.SdDtf.Factory;
 using ElviDex.SDK;
 using ElviDex.SDK.GeometryBackend;
 using ElviDex.SDK.PlatformBackend.DTO;
@@ -60,6 +62,24 @@ namespace ElviDex.Tests.TalvoNor
             var context = await sdk.GeometryBackendClient.GetSessionContext("box", sdk.PlatformClient);
             await Assert.ThrowsAsync<GeometryBackendSdParameterValidationError>(() =>
                 sdk.GeometryBackendClient.ComputeOutputs(context, new Dictionary<string, string> { [ParameterId(context, "Width")] = "500" }));
+        }
+    
+        /// <summary>A value given as sdTF (017's remote computation): the SDK uploads the asset, the computation reads its chunk.</summary>
+        [Fact]
+        public async Task SdtfValueIsUploadedAndComputed()
+        {
+            var sdk = await backend.SignedIn();
+            var context = await sdk.GeometryBackendClient.GetSessionContext("box", sdk.PlatformClient);
+            var factory = backend.Container.Resolve<ISdDtfComponentFactory>();
+            ISdDtfDataItem Number(double value) => factory.CreateSystemPrimitiveDataItem(value, factory.CreateTypeHint("double"), null);
+            var chunk = factory.CreateChunk("c1", null, new[] { Number(2), Number(3.5) }, factory.CreateTypeHint("double"),
+                factory.CreateAttributes(new Dictionary<string, object> { { "Name", factory.CreateSystemPrimitiveDataItem("heights", factory.CreateTypeHint("string"), null) } }));
+            var value = new ParameterData(ParameterId(context, "Heights"), null, null,
+                new ParameterDataAdvanced(factory.CreateAsset(new[] { chunk }), new ParameterDataAdvancedAsset(null, new ParameterDataAdvancedAssetChunk(null, "heights"))));
+
+            var uploaded = await sdk.GeometryBackendClient.UploadSdtfAsset(context, new[] { value });
+            var result = await sdk.GeometryBackendClient.ComputeOutputs(context, uploaded);
+            Assert.Equal(5.5, result.ResultDto.Outputs.Values.Single().BoundingBoxMax[2]);
         }
     }
 }
