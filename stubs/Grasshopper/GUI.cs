@@ -1,0 +1,171 @@
+// Stand-in for Grasshopper's editor types (Grasshopper.GUI, Grasshopper.GUI.Canvas): there is no editor window. The
+// canvas holds the document a host shows and runs "invoked" work at once; the editor holds a menu strip; menu text
+// boxes and custom items keep their values; drawing draws nothing.
+using System.Drawing;
+using System.Windows.Forms;
+using Grasshopper.Kernel;
+
+namespace Grasshopper.GUI.Canvas
+{
+  public enum GH_CanvasChannel { Groups = 0, Wires = 10, Objects = 20, Overlay = 30, First = 0, Last = 30 }
+  public enum GH_ObjectResponse { Ignore = 0, Capture = 1, Release = 2, Handled = 3 }
+  public enum GH_Palette { Normal = 0, Hidden = 1, Black = 2, White = 3, Grey = 4, Pink = 5, Brown = 6, Blue = 7, Warning = 8, Error = 9, Locked = 10, Transparent = 11 }
+
+  /// <summary>A rounded box with text as the canvas draws it; with no canvas, rendering draws nothing.</summary>
+  public class GH_Capsule : IDisposable
+  {
+    GH_Capsule(RectangleF box, string text) { Box = box; Text = text; }
+    public RectangleF Box { get; }
+    public string Text { get; }
+    public static GH_Capsule CreateTextCapsule(RectangleF box, RectangleF textbox, GH_Palette palette, string text, Font font, int radius, int highlight) => new GH_Capsule(box, text);
+    public void Render(Graphics graphics, bool selected, bool locked, bool hidden) { }
+    public void Dispose() { }
+  }
+
+  public class GH_PaletteStyle
+  {
+    public GH_PaletteStyle(Color fill, Color edge, Color text) { Fill = fill; Edge = edge; Text = text; }
+    public Color Fill { get; set; }
+    public Color Edge { get; set; }
+    public Color Text { get; set; }
+  }
+
+  public class GH_Viewport
+  {
+    public PointF Tx { get; set; }
+    public float Zoom { get; set; } = 1f;
+    public RectangleF VisibleRegion { get; set; } = new RectangleF(0, 0, 1000, 800);
+    public PointF MidPoint => new PointF(VisibleRegion.X + VisibleRegion.Width / 2, VisibleRegion.Y + VisibleRegion.Height / 2);
+    /// <summary>Control coordinates to canvas coordinates.</summary>
+    public void Unproject(ref PointF pt) => pt = new PointF(pt.X / Zoom - Tx.X, pt.Y / Zoom - Tx.Y);
+    public void ComputeProjection() { }
+  }
+
+  public class GH_Canvas : IWin32Window
+  {
+    GH_Document m_document;
+    public GH_Document Document
+    {
+      get => m_document;
+      set { var old = m_document; m_document = value; if (old != value) DocumentChanged?.Invoke(this, new GH_CanvasDocumentChangedEventArgs(old, value)); }
+    }
+    public bool IsDocument => m_document != null;
+    public GH_Viewport Viewport { get; } = new GH_Viewport();
+    public Graphics Graphics => null;
+    public IntPtr Handle => IntPtr.Zero;
+    public int RegenCount { get; private set; }
+    public void ScheduleRegen(int delay) => RegenCount++;
+    public void Refresh() => RegenCount++;
+    public void Invalidate() => RegenCount++;
+    public void Invalidate(Rectangle rc) => RegenCount++;
+    public Point PointToClient(Point p) => p;
+    public Point PointToScreen(Point p) => p;
+    public object Invoke(Delegate method) => method.DynamicInvoke();
+    public object Invoke(Delegate method, params object[] args) => method.DynamicInvoke(args);
+    public IAsyncResult BeginInvoke(Delegate method) => BeginInvoke(method, new object[0]);
+    public IAsyncResult BeginInvoke(Delegate method, params object[] args)
+    {
+      var tcs = new System.Threading.Tasks.TaskCompletionSource<object>();
+      try { tcs.SetResult(method.DynamicInvoke(args)); } catch (Exception e) { tcs.SetException(e); }
+      return tcs.Task;
+    }
+    public event EventHandler<GH_CanvasDocumentChangedEventArgs> DocumentChanged;
+  }
+
+  public class GH_CanvasDocumentChangedEventArgs : EventArgs
+  {
+    public GH_CanvasDocumentChangedEventArgs(GH_Document oldDocument, GH_Document newDocument) { OldDocument = oldDocument; NewDocument = newDocument; }
+    public GH_Document OldDocument { get; }
+    public GH_Document NewDocument { get; }
+  }
+}
+
+namespace Grasshopper.GUI
+{
+  public class GH_CanvasMouseEvent : EventArgs
+  {
+    public GH_CanvasMouseEvent(PointF canvasLocation, MouseButtons button) { CanvasLocation = canvasLocation; Button = button; }
+    public PointF CanvasLocation { get; }
+    public float CanvasX => CanvasLocation.X;
+    public float CanvasY => CanvasLocation.Y;
+    public MouseButtons Button { get; }
+  }
+
+  /// <summary>The editor: holds the main menu strip (no window).</summary>
+  public class GH_DocumentEditor : IWin32Window
+  {
+    public MenuStrip MainMenuStrip { get; set; }
+    public IntPtr Handle => IntPtr.Zero;
+    public bool Visible { get; set; }
+    public void FadeIn() { }
+    public void FadeOut() { }
+  }
+
+  public class GH_TooltipDisplayEventArgs : EventArgs
+  {
+    public string Title { get; set; }
+    public string Text { get; set; }
+    public string Description { get; set; }
+    public Bitmap Icon { get; set; }
+    public Bitmap Diagram { get; set; }
+  }
+
+  /// <summary>A text field in a menu: a ToolStripTextBox whose key and text events reach the handlers.</summary>
+  public class GH_MenuTextBox
+  {
+    public delegate void KeyDownEventHandler(GH_MenuTextBox sender, KeyEventArgs e);
+    public delegate void TextChangedEventHandler(GH_MenuTextBox sender, string text);
+    public GH_MenuTextBox(ToolStrip menu, string text, bool lockOnFocus)
+    {
+      Menu = menu; OriginalText = text;
+      TextBoxItem = new ToolStripTextBox { Text = text };
+      TextBoxItem.KeyDown += (s, e) => KeyDownHandler?.Invoke(this, e);
+      TextBoxItem.TextChanged += (s, e) => TextChangedHandler?.Invoke(this, TextBoxItem.Text);
+    }
+    public ToolStrip Menu { get; }
+    public ToolStripTextBox TextBoxItem { get; }
+    public KeyDownEventHandler KeyDownHandler { get; set; }
+    public TextChangedEventHandler TextChangedHandler { get; set; }
+    public string Text { get => TextBoxItem.Text; set => TextBoxItem.Text = value; }
+    public string OriginalText { get; set; }
+    public void CloseEntireMenuStructure() { }
+  }
+
+  /// <summary>A custom control in a menu.</summary>
+  public class GH_MenuCustomControl
+  {
+    public GH_MenuCustomControl(ToolStrip menu, Control control, bool lockOnFocus) { Menu = menu; Control = control; }
+    public ToolStrip Menu { get; }
+    public Control Control { get; }
+  }
+}
+
+// Namespaces the project imports without using any of their types.
+namespace Grasshopper.GUI.Gradient { internal static class NamespaceAnchor { } }
+namespace Grasshopper.GUI.HTML { internal static class NamespaceAnchor { } }
+namespace Grasshopper.GUI.Codeblocks { internal static class NamespaceAnchor { } }
+namespace Grasshopper.Kernel.Parameters.Hints { internal static class NamespaceAnchor { } }
+namespace Grasshopper.Kernel.Types.Transforms { internal static class NamespaceAnchor { } }
+
+namespace Grasshopper.Kernel
+{
+  public static class GH_FontServer
+  {
+    public static Font NewFont(FontFamily family, float emSize, FontStyle style) => new Font(family, emSize, style);
+  }
+}
+
+namespace Grasshopper.Getters
+{
+  /// <summary>Asks for a plane in Rhino: the host's script answers with a Plane (or a Point3d, giving a world-XY plane there).</summary>
+  public static class GH_PlaneGetter
+  {
+    public static Kernel.Types.GH_Plane GetPlane()
+    {
+      var a = Rhino.Runtime.HostScript.Next("Plane");
+      if (a is Rhino.Geometry.Plane p) return new Kernel.Types.GH_Plane(p);
+      if (a is Rhino.Geometry.Point3d o) return new Kernel.Types.GH_Plane(new Rhino.Geometry.Plane(o, Rhino.Geometry.Vector3d.XAxis, Rhino.Geometry.Vector3d.YAxis));
+      return null;
+    }
+  }
+}

@@ -1,0 +1,133 @@
+// Stand-in for RhinoCommon's text, dot, dimension, hatch and revolved-surface types (Rhino.Geometry): plain data
+// with their placement; text layout and dimension rendering are not here.
+using Rhino.DocObjects;
+
+namespace Rhino.Geometry
+{
+  [Serializable]
+  public class TextDot : GeometryBase
+  {
+    public TextDot(string text, Point3d location) { Text = text; Point = location; }
+    public Point3d Point { get; set; }
+    public string Text { get; set; }
+    public string SecondaryText { get; set; }
+    public int FontHeight { get; set; } = 14;
+    public string FontFace { get; set; } = "Arial";
+    public override ObjectType ObjectType => ObjectType.TextDot;
+    public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(Point, Point);
+    public override bool Transform(Transform xform) { Point = xform * Point; return true; }
+    protected override GeometryBase DuplicateGeometry() => new TextDot(Text, Point) { SecondaryText = SecondaryText, FontHeight = FontHeight, FontFace = FontFace };
+  }
+
+  /// <summary>Common part of texts and dimensions: a plane and the text shown.</summary>
+  [Serializable]
+  public abstract class AnnotationBase : GeometryBase
+  {
+    public Plane Plane { get; set; } = Plane.WorldXY;
+    public string PlainText { get; set; }
+    public string RichText { get => PlainText; set => PlainText = value; }
+    public double TextHeight { get; set; } = 1.0;
+    public override ObjectType ObjectType => ObjectType.Annotation;
+    public override bool Transform(Transform xform) { var p = Plane; p.Transform(xform); Plane = p; return true; }
+    protected abstract IEnumerable<Point3d> Points();
+    public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(Points());
+    protected T CopyTo<T>(T other) where T : AnnotationBase { other.Plane = Plane; other.PlainText = PlainText; other.TextHeight = TextHeight; return other; }
+  }
+
+  [Serializable]
+  public class TextEntity : AnnotationBase
+  {
+    public string Text { get => PlainText; set => PlainText = value; }
+    public static TextEntity Create(string text, Plane plane, object style, bool wrapped, double rectWidth, double rotationRadians) => new TextEntity { PlainText = text, Plane = plane };
+    protected override IEnumerable<Point3d> Points() { yield return Plane.Origin; }
+    protected override GeometryBase DuplicateGeometry() => CopyTo(new TextEntity());
+  }
+
+  /// <summary>A dimension as its defining points in its plane's coordinates.</summary>
+  [Serializable]
+  public abstract class Dimension : AnnotationBase
+  {
+    internal Point2d[] DefPoints = new Point2d[0];
+    protected override IEnumerable<Point3d> Points() { var p = Plane; return DefPoints.Select(d => p.PointAt(d.X, d.Y)); }
+    protected T CopyDim<T>(T other) where T : Dimension { CopyTo(other); other.DefPoints = (Point2d[])DefPoints.Clone(); return other; }
+    internal static Point2d In(Plane p, Point3d q) { p.ClosestParameter(q, out var s, out var t); return new Point2d(s, t); }
+  }
+
+  [Serializable]
+  public class LinearDimension : Dimension
+  {
+    public static LinearDimension Create(AnnotationType dimType, object dimStyle, Plane plane, Vector3d horizontal, Point3d defpoint1, Point3d defpoint2, Point3d dimlinepoint, double rotationInPlane) =>
+      new LinearDimension { Plane = plane, DefPoints = new[] { In(plane, defpoint1), In(plane, defpoint2), In(plane, dimlinepoint) } };
+    public double NumericValue => DefPoints.Length < 2 ? 0 : DefPoints[0].DistanceTo(DefPoints[1]);
+    protected override GeometryBase DuplicateGeometry() => CopyDim(new LinearDimension());
+  }
+
+  [Serializable]
+  public class AngularDimension : Dimension
+  {
+    public static AngularDimension Create(object dimStyle, Plane plane, Vector3d horizontal, Point3d centerpoint, Point3d defpoint1, Point3d defpoint2, Point3d dimlinepoint) =>
+      new AngularDimension { Plane = plane, DefPoints = new[] { In(plane, centerpoint), In(plane, defpoint1), In(plane, defpoint2), In(plane, dimlinepoint) } };
+    protected override GeometryBase DuplicateGeometry() => CopyDim(new AngularDimension());
+  }
+
+  [Serializable]
+  public class RadialDimension : Dimension
+  {
+    public static RadialDimension Create(object dimStyle, AnnotationType dimtype, Plane plane, Point3d centerpoint, Point3d radiuspoint, Point3d dimlinepoint) =>
+      new RadialDimension { Plane = plane, DefPoints = new[] { In(plane, centerpoint), In(plane, radiuspoint), In(plane, dimlinepoint) } };
+    protected override GeometryBase DuplicateGeometry() => CopyDim(new RadialDimension());
+  }
+
+  [Serializable]
+  public class OrdinateDimension : Dimension
+  {
+    protected override GeometryBase DuplicateGeometry() => CopyDim(new OrdinateDimension());
+  }
+
+  [Serializable]
+  public class Leader : Dimension
+  {
+    protected override GeometryBase DuplicateGeometry() => CopyDim(new Leader());
+  }
+
+  [Serializable]
+  public class Centermark : Dimension
+  {
+    protected override GeometryBase DuplicateGeometry() => CopyDim(new Centermark());
+  }
+
+  public enum AnnotationType { Unset = 0, Aligned = 1, Angular = 2, Diameter = 3, Radius = 4, Rotated = 5, Ordinate = 6, ArcLen = 7, CenterMark = 8, Text = 9, Leader = 10, Angular3pt = 11 }
+
+  /// <summary>A hatch as its boundary curves and pattern; fills are not computed.</summary>
+  [Serializable]
+  public class Hatch : GeometryBase
+  {
+    public List<Curve> Boundaries { get; } = new List<Curve>();
+    public int PatternIndex { get; set; }
+    public double PatternRotation { get; set; }
+    public double PatternScale { get; set; } = 1.0;
+    public static Hatch[] Create(Curve curve, int hatchPatternIndex, double rotationRadians, double scale, double tolerance) =>
+      curve == null || !curve.IsClosed ? new Hatch[0] : new[] { new Hatch { PatternIndex = hatchPatternIndex, PatternRotation = rotationRadians, PatternScale = scale, Boundaries = { curve.DuplicateCurve() } } };
+    public Curve[] Get3dCurves(bool outer) => Boundaries.Select(c => c.DuplicateCurve()).ToArray();
+    public override ObjectType ObjectType => ObjectType.Hatch;
+    public override BoundingBox GetBoundingBox(bool accurate) { var b = BoundingBox.Unset; foreach (var c in Boundaries) b.Union(c.GetBoundingBox(accurate)); return b; }
+    public override bool Transform(Transform xform) { foreach (var c in Boundaries) c.Transform(xform); return true; }
+    protected override GeometryBase DuplicateGeometry() { var h = new Hatch { PatternIndex = PatternIndex, PatternRotation = PatternRotation, PatternScale = PatternScale }; h.Boundaries.AddRange(Boundaries.Select(c => c.DuplicateCurve())); return h; }
+  }
+
+  /// <summary>A surface of revolution, kept as its NURBS form.</summary>
+  [Serializable]
+  public class RevSurface : NurbsSurface
+  {
+    RevSurface(NurbsSurface s) : base(s.Dimension, s.IsRational, s.OrderU, s.OrderV, s.Points.CountU, s.Points.CountV)
+    {
+      for (int i = 0; i < s.Points.CountU; i++) for (int j = 0; j < s.Points.CountV; j++) Points.SetControlPoint(i, j, s.Points.GetControlPoint(i, j));
+      for (int i = 0; i < s.KnotsU.Count; i++) KnotsU[i] = s.KnotsU[i];
+      for (int i = 0; i < s.KnotsV.Count; i++) KnotsV[i] = s.KnotsV[i];
+    }
+    public static RevSurface CreateFromSphere(Sphere sphere) => new RevSurface(FromShape(sphere));
+    public static RevSurface CreateFromCylinder(Cylinder cylinder) => new RevSurface(FromShape(cylinder));
+    public static RevSurface CreateFromCone(Cone cone) => new RevSurface(FromShape(cone));
+    public static RevSurface CreateFromTorus(Torus torus) => new RevSurface(FromShape(torus));
+  }
+}

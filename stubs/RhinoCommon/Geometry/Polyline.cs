@@ -1,0 +1,67 @@
+// Stand-in for RhinoCommon's RhinoList/Point3dList/Polyline (Rhino.Collections, Rhino.Geometry): lists of points with plain maths.
+using Rhino.Geometry;
+
+namespace Rhino.Collections
+{
+  public class RhinoList<T> : List<T>
+  {
+    public RhinoList() { }
+    public RhinoList(int capacity) : base(capacity) { }
+    public RhinoList(IEnumerable<T> collection) : base(collection) { }
+    public T First => Count > 0 ? this[0] : default;
+    public T Last => Count > 0 ? this[Count - 1] : default;
+  }
+
+  public class Point3dList : RhinoList<Point3d>
+  {
+    public Point3dList() { }
+    public Point3dList(int capacity) : base(capacity) { }
+    public Point3dList(IEnumerable<Point3d> collection) : base(collection) { }
+    public Point3dList(params Point3d[] points) : base(points) { }
+    public BoundingBox BoundingBox => new BoundingBox(this);
+    public void Add(double x, double y, double z) => Add(new Point3d(x, y, z));
+    public void Transform(Transform xform) { for (int i = 0; i < Count; i++) this[i] = xform * this[i]; }
+    public int ClosestIndex(Point3d testPoint)
+    {
+      int best = -1; double d = double.MaxValue;
+      for (int i = 0; i < Count; i++) { var di = this[i].DistanceToSquared(testPoint); if (di < d) { d = di; best = i; } }
+      return best;
+    }
+  }
+}
+
+namespace Rhino.Geometry
+{
+  public class Polyline : Rhino.Collections.Point3dList
+  {
+    public Polyline() { }
+    public Polyline(int capacity) : base(capacity) { }
+    public Polyline(IEnumerable<Point3d> collection) : base(collection) { }
+    public bool IsValid => Count >= 2 && this.All(p => p.IsValid);
+    public bool IsClosed => Count >= 4 && this[0].DistanceTo(this[Count - 1]) <= RhinoMath.ZeroTolerance;
+    public int SegmentCount => System.Math.Max(0, Count - 1);
+    public double Length { get { double l = 0; for (int i = 1; i < Count; i++) l += this[i - 1].DistanceTo(this[i]); return l; } }
+    public Line SegmentAt(int index) => new Line(this[index], this[index + 1]);
+    public Line[] GetSegments() => Enumerable.Range(0, SegmentCount).Select(SegmentAt).ToArray();
+    public Point3d PointAt(double t)
+    {
+      if (Count == 0) return Point3d.Unset;
+      int i = (int)System.Math.Floor(t);
+      if (i < 0) return this[0];
+      if (i >= SegmentCount) return this[Count - 1];
+      return SegmentAt(i).PointAt(t - i);
+    }
+    public Point3d CenterPoint()
+    {
+      // length-weighted centroid of the segments
+      double l = 0; var c = new Vector3d();
+      foreach (var s in GetSegments()) { var sl = s.Length; c += new Vector3d(s.PointAt(0.5)) * sl; l += sl; }
+      return l > 0 ? new Point3d(c / l) : (Count > 0 ? this[0] : Point3d.Unset);
+    }
+    public Polyline Duplicate() => new Polyline(this);
+    public PolylineCurve ToPolylineCurve() => new PolylineCurve(this);
+    public NurbsCurve ToNurbsCurve() => ToPolylineCurve().ToNurbsCurve();
+    public static Polyline CreateInscribedPolygon(Circle circle, int sideCount) =>
+      new Polyline(Enumerable.Range(0, sideCount + 1).Select(i => circle.PointAt(2 * System.Math.PI * (i % sideCount) / sideCount)));
+  }
+}

@@ -1,0 +1,312 @@
+// Stand-in for RhinoCommon's user input (Rhino.Input, Rhino.Input.Custom): every Get* takes its answer from the
+// host's script (Rhino.Runtime.HostScript): points, objects, options, strings and numbers, Enter or Cancel.
+using Rhino.Commands;
+using Rhino.DocObjects;
+using Rhino.Geometry;
+using Rhino.Input.Custom;
+using Rhino.Runtime;
+
+namespace Rhino.Input
+{
+  public enum GetResult { NoResult = 0, Cancel = 1, Nothing = 2, Option = 3, Number = 4, Color = 5, Undo = 6, Miss = 7, Point = 8, Point2d = 9, Line2d = 10, Rectangle2d = 11, Object = 12, String = 13, CustomMessage = 14, Timeout = 15, Circle = 16, Plane = 17, Cylinder = 18, Sphere = 19, Angle = 20, Distance = 21, Direction = 22, Frame = 23, ExitRhino = 0x0fffffff }
+  public enum GetFileNameMode { Open = 0, OpenTemplate = 1, OpenImage = 2, OpenRhinoOnly = 3, OpenTextFile = 4, OpenWorksession = 5, Import = 6, Attach = 7, LoadPlugIn = 8, Save = 9, SaveSmall = 10, SaveTemplate = 11, SaveImage = 12, Export = 13, SaveTextFile = 14, SaveWorksession = 15 }
+
+  public static class RhinoGet
+  {
+    public static Result GetOneObject(string prompt, bool acceptNothing, ObjectType filter, out ObjRef rhObject)
+    {
+      var go = new GetObject { GeometryFilter = filter, AcceptNothingValue = acceptNothing };
+      go.SetCommandPrompt(prompt); go.Get();
+      rhObject = go.ObjectCount > 0 ? go.Object(0) : null;
+      return go.CommandResult();
+    }
+    public static Result GetOneObject(string prompt, bool acceptNothing, GetObjectGeometryFilter filter, out ObjRef objref)
+    {
+      var go = new GetObject { AcceptNothingValue = acceptNothing };
+      go.SetCustomGeometryFilter(filter); go.SetCommandPrompt(prompt); go.Get();
+      objref = go.ObjectCount > 0 ? go.Object(0) : null;
+      return go.CommandResult();
+    }
+    public static Result GetMultipleObjects(string prompt, bool acceptNothing, ObjectType filter, out ObjRef[] rhObjects)
+    {
+      var go = new GetObject { GeometryFilter = filter, AcceptNothingValue = acceptNothing };
+      go.SetCommandPrompt(prompt); go.GetMultiple(1, 0);
+      rhObjects = go.Objects();
+      return go.CommandResult();
+    }
+    public static Result GetMultipleObjects(string prompt, bool acceptNothing, GetObjectGeometryFilter filter, out ObjRef[] rhObjects)
+    {
+      var go = new GetObject { AcceptNothingValue = acceptNothing };
+      go.SetCustomGeometryFilter(filter); go.SetCommandPrompt(prompt); go.GetMultiple(1, 0);
+      rhObjects = go.Objects();
+      return go.CommandResult();
+    }
+    public static Result GetPoint(string prompt, bool acceptNothing, out Point3d point)
+    {
+      var gp = new GetPoint { AcceptNothingValue = acceptNothing }; gp.SetCommandPrompt(prompt); gp.Get();
+      point = gp.Result() == GetResult.Point ? gp.Point() : Point3d.Unset;
+      return gp.CommandResult();
+    }
+    public static Result GetString(string prompt, bool acceptNothing, ref string outputString)
+    {
+      var gs = new GetString { AcceptNothingValue = acceptNothing }; gs.SetCommandPrompt(prompt); gs.SetDefaultString(outputString);
+      if (gs.Get() == GetResult.String) outputString = gs.StringResult();
+      return gs.CommandResult();
+    }
+    public static Result GetNumber(string prompt, bool acceptNothing, ref double outputNumber)
+    {
+      var gn = new GetNumber { AcceptNothingValue = acceptNothing }; gn.SetCommandPrompt(prompt); gn.SetDefaultNumber(outputNumber);
+      if (gn.Get() == GetResult.Number) outputNumber = gn.Number();
+      return gn.CommandResult();
+    }
+    public static Result GetInteger(string prompt, bool acceptNothing, ref int outputNumber)
+    {
+      double d = outputNumber; var rc = GetNumber(prompt, acceptNothing, ref d); outputNumber = (int)d; return rc;
+    }
+    public static Result GetBool(string prompt, bool acceptNothing, string offPrompt, string onPrompt, ref bool boolValue)
+    {
+      var a = HostScript.Next(prompt + " <" + (boolValue ? onPrompt : offPrompt) + ">");
+      if (a == HostScript.Cancel) return Result.Cancel;
+      if (a == HostScript.Enter) return Result.Success;
+      if (a is bool b) boolValue = b;
+      else if (a is string s) boolValue = string.Equals(s.TrimStart('_'), onPrompt, StringComparison.OrdinalIgnoreCase);
+      return Result.Success;
+    }
+    /// <summary>The file name typed at the command line; Enter takes the default.</summary>
+    public static string GetFileNameScripted(GetFileNameMode mode, string defaultName)
+    {
+      var a = HostScript.Next("File name to " + mode.ToString().ToLowerInvariant() + " <" + defaultName + ">");
+      if (a == HostScript.Cancel) return null;
+      if (a == HostScript.Enter) return defaultName;
+      return a as string;
+    }
+  }
+}
+
+namespace Rhino.Input.Custom
+{
+  public delegate bool GetObjectGeometryFilter(RhinoObject rhObject, GeometryBase geometry, ComponentIndex componentIndex);
+
+  public class OptionToggle
+  {
+    public OptionToggle(bool initialValue, string offValue, string onValue) { InitialValue = CurrentValue = initialValue; OffValue = offValue; OnValue = onValue; }
+    public bool InitialValue { get; }
+    public bool CurrentValue { get; set; }
+    internal string OffValue { get; }
+    internal string OnValue { get; }
+  }
+
+  public class OptionDouble
+  {
+    public OptionDouble(double initialValue) { InitialValue = CurrentValue = initialValue; }
+    public OptionDouble(double initialValue, double lowerLimit, double upperLimit) : this(initialValue) { Min = lowerLimit; Max = upperLimit; }
+    public double InitialValue { get; }
+    public double CurrentValue { get; set; }
+    internal double Min = double.MinValue, Max = double.MaxValue;
+  }
+
+  public class OptionInteger
+  {
+    public OptionInteger(int initialValue) { InitialValue = CurrentValue = initialValue; }
+    public OptionInteger(int initialValue, int lowerLimit, int upperLimit) : this(initialValue) { Min = lowerLimit; Max = upperLimit; }
+    public int InitialValue { get; }
+    public int CurrentValue { get; set; }
+    internal int Min = int.MinValue, Max = int.MaxValue;
+  }
+
+  public class CommandLineOption
+  {
+    internal CommandLineOption(int index, string englishName) { Index = index; EnglishName = englishName; }
+    public int Index { get; }
+    public string EnglishName { get; }
+    public string LocalName => EnglishName;
+    public int CurrentListOptionIndex { get; internal set; } = -1;
+    internal OptionToggle Toggle; internal OptionDouble Double; internal OptionInteger Integer; internal string[] List;
+  }
+
+  /// <summary>What all the Get* classes share: the prompt, the options, and reading an answer from the host's script.</summary>
+  public abstract class GetBaseClass : IDisposable
+  {
+    readonly List<CommandLineOption> m_options = new List<CommandLineOption>();
+    protected string Prompt { get; private set; }
+    internal bool AcceptNothingValue { get; set; }
+    GetResult m_result = GetResult.NoResult;
+    CommandLineOption m_option;
+    internal string m_string; internal double m_number = RhinoMath.UnsetValue;
+    public void SetCommandPrompt(string prompt) => Prompt = prompt;
+    public void SetCommandPromptDefault(string defaultValue) { }
+    public void AcceptNothing(bool enable) => AcceptNothingValue = enable;
+    public void AcceptEnterWhenDone(bool enable) => AcceptNothingValue = enable;
+    public void AcceptNumber(bool enable, bool acceptZero) { }
+    public void AcceptString(bool enable) { }
+    public void AcceptUndo(bool enable) { }
+    public void EnableTransparentCommands(bool enable) { }
+    public void ClearCommandOptions() => m_options.Clear();
+    public int AddOption(string englishOption) => Add(new CommandLineOption(m_options.Count + 1, englishOption));
+    public int AddOption(string englishOption, string englishOptionValue) => AddOption(englishOption);
+    public int AddOptionToggle(string englishName, ref OptionToggle toggleValue) => Add(new CommandLineOption(m_options.Count + 1, englishName) { Toggle = toggleValue });
+    public int AddOptionDouble(string englishName, ref OptionDouble numberValue) => Add(new CommandLineOption(m_options.Count + 1, englishName) { Double = numberValue });
+    public int AddOptionInteger(string englishName, ref OptionInteger intValue) => Add(new CommandLineOption(m_options.Count + 1, englishName) { Integer = intValue });
+    public int AddOptionList(string englishOptionName, IEnumerable<string> listValues, int listCurrentIndex) => Add(new CommandLineOption(m_options.Count + 1, englishOptionName) { List = listValues.ToArray(), CurrentListOptionIndex = listCurrentIndex });
+    int Add(CommandLineOption o) { m_options.Add(o); return o.Index; }
+    public CommandLineOption Option() => m_option;
+    public int OptionIndex() => m_option?.Index ?? -1;
+    public GetResult Result() => m_result;
+    public Result CommandResult() => m_result switch
+    {
+      GetResult.Cancel => Commands.Result.Cancel,
+      GetResult.Nothing => Commands.Result.Nothing,
+      GetResult.NoResult => Commands.Result.Nothing,
+      _ => Commands.Result.Success,
+    };
+    public string StringResult() => m_string;
+    public double Number() => m_number;
+    public virtual void Dispose() { }
+
+    /// <summary>Reads answers until one is not an option: options are applied and reported as GetResult.Option.</summary>
+    internal GetResult Ask(string suffix, Func<object, GetResult> interpret)
+    {
+      m_option = null;
+      var opts = m_options.Count == 0 ? "" : " (" + string.Join(" ", m_options.Select(Describe)) + ")";
+      var a = HostScript.Next(Prompt + opts + suffix);
+      if (a == HostScript.Cancel) return m_result = GetResult.Cancel;
+      if (a == HostScript.Enter) return m_result = GetResult.Nothing;
+      if (a is string s && TryOption(s)) return m_result = GetResult.Option;
+      return m_result = interpret(a);
+    }
+    static string Describe(CommandLineOption o) =>
+      o.Toggle != null ? o.EnglishName + "=" + (o.Toggle.CurrentValue ? o.Toggle.OnValue : o.Toggle.OffValue)
+      : o.Double != null ? o.EnglishName + "=" + o.Double.CurrentValue
+      : o.Integer != null ? o.EnglishName + "=" + o.Integer.CurrentValue
+      : o.List != null && o.CurrentListOptionIndex >= 0 && o.CurrentListOptionIndex < o.List.Length ? o.EnglishName + "=" + o.List[o.CurrentListOptionIndex]
+      : o.EnglishName;
+    bool TryOption(string answer)
+    {
+      var parts = answer.TrimStart('_').Split(new[] { '=' }, 2);
+      var o = m_options.FirstOrDefault(x => string.Equals(x.EnglishName, parts[0], StringComparison.OrdinalIgnoreCase));
+      if (o == null) return false;
+      var value = parts.Length > 1 ? parts[1].TrimStart('_') : null;
+      if (o.Toggle != null)
+        o.Toggle.CurrentValue = value == null ? !o.Toggle.CurrentValue : string.Equals(value, o.Toggle.OnValue, StringComparison.OrdinalIgnoreCase) || (!string.Equals(value, o.Toggle.OffValue, StringComparison.OrdinalIgnoreCase) && bool.TryParse(value, out var b) && b);
+      else if (o.Double != null && value != null && double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var d))
+        o.Double.CurrentValue = RhinoMath.Clamp(d, o.Double.Min, o.Double.Max);
+      else if (o.Integer != null && value != null && int.TryParse(value, out var i))
+        o.Integer.CurrentValue = RhinoMath.Clamp(i, o.Integer.Min, o.Integer.Max);
+      else if (o.List != null && value != null)
+        o.CurrentListOptionIndex = Array.FindIndex(o.List, v => string.Equals(v, value, StringComparison.OrdinalIgnoreCase));
+      m_option = o;
+      return true;
+    }
+  }
+
+  public class GetOption : GetBaseClass
+  {
+    public GetResult Get() => Ask("", a => GetResult.NoResult);
+  }
+
+  public class GetString : GetBaseClass
+  {
+    string m_default;
+    public void SetDefaultString(string defaultValue) => m_default = defaultValue;
+    public GetResult Get() => GetLiteralString();
+    public GetResult GetLiteralString()
+    {
+      var r = Ask(m_default == null ? "" : " <" + m_default + ">", a => { m_string = Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture); return GetResult.String; });
+      if (r == GetResult.Nothing && m_default != null) { m_string = m_default; return GetResult.String; }
+      return r;
+    }
+  }
+
+  public class GetNumber : GetBaseClass
+  {
+    double m_default = RhinoMath.UnsetValue;
+    public void SetDefaultNumber(double defaultNumber) => m_default = defaultNumber;
+    public void SetLowerLimit(double lowerLimit, bool strictlyGreaterThan) { }
+    public void SetUpperLimit(double upperLimit, bool strictlyLessThan) { }
+    public GetResult Get()
+    {
+      var r = Ask(m_default == RhinoMath.UnsetValue ? "" : " <" + m_default + ">", a =>
+      {
+        try { m_number = Convert.ToDouble(a, System.Globalization.CultureInfo.InvariantCulture); return GetResult.Number; }
+        catch (FormatException) { return GetResult.NoResult; }
+      });
+      if (r == GetResult.Nothing && m_default != RhinoMath.UnsetValue) { m_number = m_default; return GetResult.Number; }
+      return r;
+    }
+  }
+
+  public class GetInteger : GetNumber
+  {
+    public new int Number() => (int)base.Number();
+  }
+
+  public class GetPointDrawEventArgs : EventArgs
+  {
+    internal GetPointDrawEventArgs(GetPoint source, Point3d point) { Source = source; CurrentPoint = point; }
+    public GetPoint Source { get; }
+    public Point3d CurrentPoint { get; }
+    public Display.DisplayPipeline Display { get; } = new Display.DisplayPipeline();
+    public Display.RhinoViewport Viewport => RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport;
+  }
+
+  public class GetPoint : GetBaseClass
+  {
+    Point3d m_point = Point3d.Unset;
+    public Point3d Point() => m_point;
+    public void SetBasePoint(Point3d basePoint, bool showDistanceInStatusBar) { }
+    public void ConstrainToConstructionPlane(bool throughBasePoint) { }
+    public void PermitObjectSnap(bool permit) { }
+    public event EventHandler<GetPointDrawEventArgs> DynamicDraw;
+    /// <summary>Called with each picked point (Rhino calls it as the mouse moves); draws nothing here.</summary>
+    protected virtual void OnDynamicDraw(GetPointDrawEventArgs e) => DynamicDraw?.Invoke(this, e);
+    public GetResult Get() => Get(false);
+    public GetResult Get(bool onMouseUp)
+    {
+      return Ask("", a =>
+      {
+        if (a is Point3d p) { m_point = p; OnDynamicDraw(new GetPointDrawEventArgs(this, p)); return GetResult.Point; }
+        return GetResult.NoResult;
+      });
+    }
+  }
+
+  public class GetObject : GetBaseClass
+  {
+    readonly List<ObjRef> m_objects = new List<ObjRef>();
+    GetObjectGeometryFilter m_filter;
+    public ObjectType GeometryFilter { get; set; } = ObjectType.AnyObject;
+    public bool GroupSelect { get; set; }
+    public bool SubObjectSelect { get; set; }
+    public bool DeselectAllBeforePostSelect { get; set; }
+    public bool OneByOnePostSelect { get; set; }
+    public bool ObjectsWerePreselected => false;
+    public int ObjectCount => m_objects.Count;
+    public ObjRef Object(int index) => m_objects[index];
+    public ObjRef[] Objects() => m_objects.ToArray();
+    public void EnablePreSelect(bool enable, bool ignoreUnacceptablePreselectedObjects) { }
+    public void EnablePostSelect(bool enable) { }
+    public void EnableClearObjectsOnEntry(bool enable) { }
+    public void EnableUnselectObjectsOnExit(bool enable) { }
+    public void EnableHighlight(bool enable) { }
+    public void SetCustomGeometryFilter(GetObjectGeometryFilter filter) => m_filter = filter;
+    public virtual bool CustomGeometryFilter(RhinoObject rhObject, GeometryBase geometry, ComponentIndex componentIndex) => m_filter?.Invoke(rhObject, geometry, componentIndex) ?? true;
+    public GetResult Get() => GetMultiple(1, 1);
+    /// <summary>Picks the answered objects of the active document that pass the filters; max 0 means any number.</summary>
+    public GetResult GetMultiple(int minimumNumber, int maximumNumber)
+    {
+      m_objects.Clear();
+      return Ask("", a =>
+      {
+        var items = a is System.Collections.IEnumerable e && !(a is string) ? e.Cast<object>() : new[] { a };
+        foreach (var item in items)
+        {
+          var o = item switch { ObjRef r => r.Object(), RhinoObject ro => ro, Guid g => RhinoDoc.ActiveDoc.Objects.FindId(g), string s when Guid.TryParse(s, out var g2) => RhinoDoc.ActiveDoc.Objects.FindId(g2), _ => null };
+          if (o == null || (o.ObjectType & GeometryFilter) == 0 || !CustomGeometryFilter(o, o.Geometry, ComponentIndex.Unset)) continue;
+          m_objects.Add(new ObjRef(o));
+          if (maximumNumber > 0 && m_objects.Count >= maximumNumber) break;
+        }
+        return m_objects.Count >= System.Math.Max(1, minimumNumber) ? GetResult.Object : GetResult.Nothing;
+      });
+    }
+  }
+}
