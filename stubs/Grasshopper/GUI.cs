@@ -7,9 +7,9 @@ using Grasshopper.Kernel;
 
 namespace Grasshopper.GUI.Canvas
 {
-  public enum GH_CanvasChannel { Groups = 0, Wires = 10, Objects = 20, Overlay = 30, First = 0, Last = 30 }
-  public enum GH_ObjectResponse { Ignore = 0, Capture = 1, Release = 2, Handled = 3 }
-  public enum GH_Palette { Normal = 0, Hidden = 1, Black = 2, White = 3, Grey = 4, Pink = 5, Brown = 6, Blue = 7, Warning = 8, Error = 9, Locked = 10, Transparent = 11 }
+  public enum GH_CanvasChannel { Wires = 10, Objects = 20 }
+  public enum GH_ObjectResponse { Ignore = 0, Handled = 3 }
+  public enum GH_Palette { Normal = 0 }
 
   /// <summary>A rounded box with text as the canvas draws it; with no canvas, rendering draws nothing.</summary>
   public class GH_Capsule : IDisposable
@@ -38,7 +38,6 @@ namespace Grasshopper.GUI.Canvas
     public PointF MidPoint => new PointF(VisibleRegion.X + VisibleRegion.Width / 2, VisibleRegion.Y + VisibleRegion.Height / 2);
     /// <summary>Control coordinates to canvas coordinates.</summary>
     public void Unproject(ref PointF pt) => pt = new PointF(pt.X / Zoom - Tx.X, pt.Y / Zoom - Tx.Y);
-    public void ComputeProjection() { }
   }
 
   public class GH_Canvas : IWin32Window
@@ -49,19 +48,14 @@ namespace Grasshopper.GUI.Canvas
       get => m_document;
       set { var old = m_document; m_document = value; if (old != value) DocumentChanged?.Invoke(this, new GH_CanvasDocumentChangedEventArgs(old, value)); }
     }
-    public bool IsDocument => m_document != null;
     public GH_Viewport Viewport { get; } = new GH_Viewport();
     public Graphics Graphics => null;
     public IntPtr Handle => IntPtr.Zero;
     public int RegenCount { get; private set; }
     public void ScheduleRegen(int delay) => RegenCount++;
     public void Refresh() => RegenCount++;
-    public void Invalidate() => RegenCount++;
     public void Invalidate(Rectangle rc) => RegenCount++;
     public Point PointToClient(Point p) => p;
-    public Point PointToScreen(Point p) => p;
-    public object Invoke(Delegate method) => method.DynamicInvoke();
-    public object Invoke(Delegate method, params object[] args) => method.DynamicInvoke(args);
     public IAsyncResult BeginInvoke(Delegate method) => BeginInvoke(method, new object[0]);
     public IAsyncResult BeginInvoke(Delegate method, params object[] args)
     {
@@ -86,8 +80,6 @@ namespace Grasshopper.GUI
   {
     public GH_CanvasMouseEvent(PointF canvasLocation, MouseButtons button) { CanvasLocation = canvasLocation; Button = button; }
     public PointF CanvasLocation { get; }
-    public float CanvasX => CanvasLocation.X;
-    public float CanvasY => CanvasLocation.Y;
     public MouseButtons Button { get; }
   }
 
@@ -96,18 +88,13 @@ namespace Grasshopper.GUI
   {
     public MenuStrip MainMenuStrip { get; set; }
     public IntPtr Handle => IntPtr.Zero;
-    public bool Visible { get; set; }
     public void FadeIn() { }
-    public void FadeOut() { }
   }
 
   public class GH_TooltipDisplayEventArgs : EventArgs
   {
     public string Title { get; set; }
     public string Text { get; set; }
-    public string Description { get; set; }
-    public Bitmap Icon { get; set; }
-    public Bitmap Diagram { get; set; }
   }
 
   /// <summary>A text field in a menu: a ToolStripTextBox whose key and text events reach the handlers.</summary>
@@ -128,7 +115,6 @@ namespace Grasshopper.GUI
     public TextChangedEventHandler TextChangedHandler { get; set; }
     public string Text { get => TextBoxItem.Text; set => TextBoxItem.Text = value; }
     public string OriginalText { get; set; }
-    public void CloseEntireMenuStructure() { }
   }
 
   /// <summary>A custom control in a menu.</summary>

@@ -6,7 +6,7 @@ using Rhino.Geometry;
 
 namespace Rhino.Display
 {
-  public enum PointStyle { Simple = 0, ControlPoint = 1, ActivePoint = 2, X = 3, RoundSimple = 4, RoundControlPoint = 5, RoundActivePoint = 6, Square = 7, Circle = 8, Triangle = 9, Heart = 10, Chevron = 11, Clover = 12, Tag = 13, Asterisk = 14, Pin = 15, ArrowTail = 16, ArrowTip = 17, RoundTriangle = 18 }
+  public enum PointStyle { RoundSimple = 4, RoundTriangle = 18 }
 
   public class RhinoView
   {
@@ -20,10 +20,8 @@ namespace Rhino.Display
   {
     internal RhinoViewport(string name) { Name = name; }
     public string Name { get; set; }
-    public Plane ConstructionPlane() => Plane.WorldXY;
     /// <summary>A top view at one pixel per unit, y down.</summary>
     public Point2d WorldToClient(Point3d worldPoint) => new Point2d(worldPoint.X, -worldPoint.Y);
-    public bool ZoomBoundingBox(BoundingBox box) => box.IsValid;
   }
 
   public class Text3d
@@ -45,25 +43,9 @@ namespace Rhino.Display
     public void PushModelTransform(Transform xform) => m_transforms.Push(ModelTransform * xform);
     public void PopModelTransform() { if (m_transforms.Count > 0) m_transforms.Pop(); }
     public void Draw3dText(Text3d text, Color color) { }
-    public void DrawPoint(Point3d point, Color color) { }
-    public void DrawPoint(Point3d point, PointStyle style, int radius, Color color) { }
     public void DrawPoints(IEnumerable<Point3d> points, PointStyle style, int radius, Color color) { }
-    public void DrawLine(Line line, Color color) { }
-    public void DrawLine(Line line, Color color, int thickness) { }
     public void DrawPolyline(IEnumerable<Point3d> polyline, Color color) { }
-    public void DrawPolyline(IEnumerable<Point3d> polyline, Color color, int thickness) { }
-    public void DrawCurve(Curve curve, Color color) { }
     public void DrawCurve(Curve curve, Color color, int thickness) { }
-    public void DrawMeshShaded(Mesh mesh, DisplayMaterial material) { }
-    public void DrawMeshWires(Mesh mesh, Color color) { }
-    public void DrawBrepShaded(Brep brep, DisplayMaterial material) { }
-    public void DrawBrepWires(Brep brep, Color color) { }
-    public void DrawBrepWires(Brep brep, Color color, int wireDensity) { }
-    public void DrawDot(Point3d worldPosition, string text) { }
-    public void DrawDot(Point3d worldPosition, string text, Color dotColor, Color textColor) { }
-    public void DrawBox(BoundingBox box, Color color) { }
-    public void DrawSphere(Sphere sphere, Color color) { }
-    public void DrawArrow(Line line, Color color) { }
   }
 
   /// <summary>A shaded-display material: colours, transparency, shine and textures.</summary>
@@ -101,10 +83,8 @@ namespace Rhino.Display
     public bool SetTransparencyTexture(Texture texture, bool front) { m_textures[TextureType.Transparency] = texture; return true; }
     public bool SetTransparencyTexture(string filename, bool front) => SetTransparencyTexture(new Texture { FileName = filename, TextureType = TextureType.Transparency }, front);
     public bool SetBumpTexture(string filename, bool front) => SetBumpTexture(new Texture { FileName = filename, TextureType = TextureType.Bump }, front);
-    public bool SetEnvironmentTexture(string filename, bool front) => SetEnvironmentTexture(new Texture { FileName = filename, TextureType = TextureType.Emap }, front);
     public Texture GetBumpTexture(bool front) => m_textures.TryGetValue(TextureType.Bump, out var t) ? t : null;
     public bool SetBumpTexture(Texture texture, bool front) { m_textures[TextureType.Bump] = texture; return true; }
-    public Texture GetEnvironmentTexture(bool front) => m_textures.TryGetValue(TextureType.Emap, out var t) ? t : null;
     public bool SetEnvironmentTexture(Texture texture, bool front) { m_textures[TextureType.Emap] = texture; return true; }
   }
 }
@@ -117,18 +97,16 @@ namespace Rhino.Render
     RenderMaterial(Material material) { Material = material; Id = Guid.NewGuid(); }
     internal Material Material { get; }
     public Guid Id { get; }
-    public string Name { get => Material.Name; set => Material.Name = value; }
     public RhinoDoc DocumentAssoc { get; internal set; }
     public static RenderMaterial CreateBasicMaterial(Material material) => new RenderMaterial(material ?? new Material());
     public static RenderMaterial CreateBasicMaterial(Material material, RhinoDoc doc) => CreateBasicMaterial(material);
     internal static RenderMaterial FromMaterial(Material material, RhinoDoc doc) => material.RenderMaterialCache ??= new RenderMaterial(material) { DocumentAssoc = doc };
-    public Material SimulatedMaterial(RenderTexture.TextureGeneration tg) => Material;
     public Material ToMaterial(RenderTexture.TextureGeneration tg) => Material;
   }
 
   public class RenderTexture
   {
-    public enum TextureGeneration { Allow = 0, Disallow = 1, Skip = 2 }
+    public enum TextureGeneration { Skip = 2 }
   }
 
   public class RenderMaterialTable : IEnumerable<RenderMaterial>
@@ -136,8 +114,6 @@ namespace Rhino.Render
     readonly List<RenderMaterial> m_items = new List<RenderMaterial>();
     readonly RhinoDoc m_doc;
     internal RenderMaterialTable(RhinoDoc doc) { m_doc = doc; }
-    public int Count => m_items.Count;
-    public RenderMaterial this[int index] => m_items[index];
     public bool Add(RenderMaterial c)
     {
       if (m_items.Contains(c)) return false;
@@ -145,7 +121,6 @@ namespace Rhino.Render
       if (m_doc.Materials.Find(c.Material.Id, true) < 0) m_doc.Materials.Add(c.Material);
       return true;
     }
-    public RenderMaterial Find(Guid id) => m_items.FirstOrDefault(m => m.Id == id);
     public IEnumerator<RenderMaterial> GetEnumerator() => m_items.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }

@@ -10,9 +10,6 @@ namespace Rhino.FileIO
   public class File3dmWriteOptions
   {
     public int Version { get; set; } = 8;
-    public bool SaveRenderMeshes { get; set; } = true;
-    public bool SaveAnalysisMeshes { get; set; }
-    public bool SaveUserData { get; set; } = true;
   }
 
   [Serializable]
@@ -22,14 +19,12 @@ namespace Rhino.FileIO
     public GeometryBase Geometry { get; }
     public ObjectAttributes Attributes { get; }
     public Guid Id => Attributes.ObjectId;
-    public string Name => Attributes.Name;
   }
 
   [Serializable]
   public class File3dmObjectTable : IEnumerable<File3dmObject>
   {
     readonly List<File3dmObject> m_items = new List<File3dmObject>();
-    public int Count => m_items.Count;
     public File3dmObject FindId(Guid id) => m_items.FirstOrDefault(o => o.Id == id);
     public Guid Add(GeometryBase geometry, ObjectAttributes attributes)
     {
@@ -40,19 +35,11 @@ namespace Rhino.FileIO
       return a.ObjectId;
     }
     public Guid AddPoint(Point3d point) => Add(new Point(point), null);
-    public Guid AddPoint(Point3d point, ObjectAttributes attributes) => Add(new Point(point), attributes);
     public Guid AddCurve(Curve curve) => Add(curve, null);
-    public Guid AddCurve(Curve curve, ObjectAttributes attributes) => Add(curve, attributes);
     public Guid AddSurface(Surface surface) => Add(surface, null);
-    public Guid AddSurface(Surface surface, ObjectAttributes attributes) => Add(surface, attributes);
     public Guid AddBrep(Brep brep) => Add(brep, null);
-    public Guid AddBrep(Brep brep, ObjectAttributes attributes) => Add(brep, attributes);
     public Guid AddMesh(Mesh mesh) => Add(mesh, null);
-    public Guid AddMesh(Mesh mesh, ObjectAttributes attributes) => Add(mesh, attributes);
     public Guid AddSubD(SubD subd) => Add(subd, null);
-    public Guid AddSubD(SubD subd, ObjectAttributes attributes) => Add(subd, attributes);
-    public Guid AddExtrusion(Extrusion extrusion) => Add(extrusion, null);
-    public bool Delete(Guid id) => m_items.RemoveAll(o => o.Id == id) > 0;
     public IEnumerator<File3dmObject> GetEnumerator() => m_items.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }
@@ -63,7 +50,6 @@ namespace Rhino.FileIO
     public File3dm() { Objects = new File3dmObjectTable(); }
     File3dm(File3dmObjectTable objects) { Objects = objects; }
     public File3dmObjectTable Objects { get; }
-    public string ApplicationName { get; set; } = "Rhinoceros";
     public int ArchiveVersion { get; private set; } = 8;
 
     public byte[] ToByteArray() => ToByteArray(new File3dmWriteOptions());

@@ -8,30 +8,16 @@ using Rhino.Runtime;
 
 namespace Rhino.Input
 {
-  public enum GetResult { NoResult = 0, Cancel = 1, Nothing = 2, Option = 3, Number = 4, Color = 5, Undo = 6, Miss = 7, Point = 8, Point2d = 9, Line2d = 10, Rectangle2d = 11, Object = 12, String = 13, CustomMessage = 14, Timeout = 15, Circle = 16, Plane = 17, Cylinder = 18, Sphere = 19, Angle = 20, Distance = 21, Direction = 22, Frame = 23, ExitRhino = 0x0fffffff }
-  public enum GetFileNameMode { Open = 0, OpenTemplate = 1, OpenImage = 2, OpenRhinoOnly = 3, OpenTextFile = 4, OpenWorksession = 5, Import = 6, Attach = 7, LoadPlugIn = 8, Save = 9, SaveSmall = 10, SaveTemplate = 11, SaveImage = 12, Export = 13, SaveTextFile = 14, SaveWorksession = 15 }
+  public enum GetResult { NoResult = 0, Cancel = 1, Nothing = 2, Option = 3, Number = 4, Point = 8, Object = 12, String = 13 }
+  public enum GetFileNameMode { Export = 13 }
 
   public static class RhinoGet
   {
-    public static Result GetOneObject(string prompt, bool acceptNothing, ObjectType filter, out ObjRef rhObject)
-    {
-      var go = new GetObject { GeometryFilter = filter, AcceptNothingValue = acceptNothing };
-      go.SetCommandPrompt(prompt); go.Get();
-      rhObject = go.ObjectCount > 0 ? go.Object(0) : null;
-      return go.CommandResult();
-    }
     public static Result GetOneObject(string prompt, bool acceptNothing, GetObjectGeometryFilter filter, out ObjRef objref)
     {
       var go = new GetObject { AcceptNothingValue = acceptNothing };
       go.SetCustomGeometryFilter(filter); go.SetCommandPrompt(prompt); go.Get();
       objref = go.ObjectCount > 0 ? go.Object(0) : null;
-      return go.CommandResult();
-    }
-    public static Result GetMultipleObjects(string prompt, bool acceptNothing, ObjectType filter, out ObjRef[] rhObjects)
-    {
-      var go = new GetObject { GeometryFilter = filter, AcceptNothingValue = acceptNothing };
-      go.SetCommandPrompt(prompt); go.GetMultiple(1, 0);
-      rhObjects = go.Objects();
       return go.CommandResult();
     }
     public static Result GetMultipleObjects(string prompt, bool acceptNothing, GetObjectGeometryFilter filter, out ObjRef[] rhObjects)
@@ -41,36 +27,11 @@ namespace Rhino.Input
       rhObjects = go.Objects();
       return go.CommandResult();
     }
-    public static Result GetPoint(string prompt, bool acceptNothing, out Point3d point)
-    {
-      var gp = new GetPoint { AcceptNothingValue = acceptNothing }; gp.SetCommandPrompt(prompt); gp.Get();
-      point = gp.Result() == GetResult.Point ? gp.Point() : Point3d.Unset;
-      return gp.CommandResult();
-    }
-    public static Result GetString(string prompt, bool acceptNothing, ref string outputString)
-    {
-      var gs = new GetString { AcceptNothingValue = acceptNothing }; gs.SetCommandPrompt(prompt); gs.SetDefaultString(outputString);
-      if (gs.Get() == GetResult.String) outputString = gs.StringResult();
-      return gs.CommandResult();
-    }
     public static Result GetNumber(string prompt, bool acceptNothing, ref double outputNumber)
     {
       var gn = new GetNumber { AcceptNothingValue = acceptNothing }; gn.SetCommandPrompt(prompt); gn.SetDefaultNumber(outputNumber);
       if (gn.Get() == GetResult.Number) outputNumber = gn.Number();
       return gn.CommandResult();
-    }
-    public static Result GetInteger(string prompt, bool acceptNothing, ref int outputNumber)
-    {
-      double d = outputNumber; var rc = GetNumber(prompt, acceptNothing, ref d); outputNumber = (int)d; return rc;
-    }
-    public static Result GetBool(string prompt, bool acceptNothing, string offPrompt, string onPrompt, ref bool boolValue)
-    {
-      var a = HostScript.Next(prompt + " <" + (boolValue ? onPrompt : offPrompt) + ">");
-      if (a == HostScript.Cancel) return Result.Cancel;
-      if (a == HostScript.Enter) return Result.Success;
-      if (a is bool b) boolValue = b;
-      else if (a is string s) boolValue = string.Equals(s.TrimStart('_'), onPrompt, StringComparison.OrdinalIgnoreCase);
-      return Result.Success;
     }
     /// <summary>The file name typed at the command line; Enter takes the default.</summary>
     public static string GetFileNameScripted(GetFileNameMode mode, string defaultName)
@@ -99,7 +60,6 @@ namespace Rhino.Input.Custom
   public class OptionDouble
   {
     public OptionDouble(double initialValue) { InitialValue = CurrentValue = initialValue; }
-    public OptionDouble(double initialValue, double lowerLimit, double upperLimit) : this(initialValue) { Min = lowerLimit; Max = upperLimit; }
     public double InitialValue { get; }
     public double CurrentValue { get; set; }
     internal double Min = double.MinValue, Max = double.MaxValue;
@@ -108,7 +68,6 @@ namespace Rhino.Input.Custom
   public class OptionInteger
   {
     public OptionInteger(int initialValue) { InitialValue = CurrentValue = initialValue; }
-    public OptionInteger(int initialValue, int lowerLimit, int upperLimit) : this(initialValue) { Min = lowerLimit; Max = upperLimit; }
     public int InitialValue { get; }
     public int CurrentValue { get; set; }
     internal int Min = int.MinValue, Max = int.MaxValue;
@@ -119,7 +78,6 @@ namespace Rhino.Input.Custom
     internal CommandLineOption(int index, string englishName) { Index = index; EnglishName = englishName; }
     public int Index { get; }
     public string EnglishName { get; }
-    public string LocalName => EnglishName;
     public int CurrentListOptionIndex { get; internal set; } = -1;
     internal OptionToggle Toggle; internal OptionDouble Double; internal OptionInteger Integer; internal string[] List;
   }
@@ -134,23 +92,9 @@ namespace Rhino.Input.Custom
     CommandLineOption m_option;
     internal string m_string; internal double m_number = RhinoMath.UnsetValue;
     public void SetCommandPrompt(string prompt) => Prompt = prompt;
-    public void SetCommandPromptDefault(string defaultValue) { }
-    public void AcceptNothing(bool enable) => AcceptNothingValue = enable;
-    public void AcceptEnterWhenDone(bool enable) => AcceptNothingValue = enable;
-    public void AcceptNumber(bool enable, bool acceptZero) { }
-    public void AcceptString(bool enable) { }
-    public void AcceptUndo(bool enable) { }
-    public void EnableTransparentCommands(bool enable) { }
-    public void ClearCommandOptions() => m_options.Clear();
     public int AddOption(string englishOption) => Add(new CommandLineOption(m_options.Count + 1, englishOption));
-    public int AddOption(string englishOption, string englishOptionValue) => AddOption(englishOption);
     public int AddOptionToggle(string englishName, ref OptionToggle toggleValue) => Add(new CommandLineOption(m_options.Count + 1, englishName) { Toggle = toggleValue });
-    public int AddOptionDouble(string englishName, ref OptionDouble numberValue) => Add(new CommandLineOption(m_options.Count + 1, englishName) { Double = numberValue });
-    public int AddOptionInteger(string englishName, ref OptionInteger intValue) => Add(new CommandLineOption(m_options.Count + 1, englishName) { Integer = intValue });
-    public int AddOptionList(string englishOptionName, IEnumerable<string> listValues, int listCurrentIndex) => Add(new CommandLineOption(m_options.Count + 1, englishOptionName) { List = listValues.ToArray(), CurrentListOptionIndex = listCurrentIndex });
     int Add(CommandLineOption o) { m_options.Add(o); return o.Index; }
-    public CommandLineOption Option() => m_option;
-    public int OptionIndex() => m_option?.Index ?? -1;
     public GetResult Result() => m_result;
     public Result CommandResult() => m_result switch
     {
@@ -221,8 +165,6 @@ namespace Rhino.Input.Custom
   {
     double m_default = RhinoMath.UnsetValue;
     public void SetDefaultNumber(double defaultNumber) => m_default = defaultNumber;
-    public void SetLowerLimit(double lowerLimit, bool strictlyGreaterThan) { }
-    public void SetUpperLimit(double upperLimit, bool strictlyLessThan) { }
     public GetResult Get()
     {
       var r = Ask(m_default == RhinoMath.UnsetValue ? "" : " <" + m_default + ">", a =>
@@ -237,7 +179,6 @@ namespace Rhino.Input.Custom
 
   public class GetInteger : GetNumber
   {
-    public new int Number() => (int)base.Number();
   }
 
   public class GetPointDrawEventArgs : EventArgs
@@ -246,16 +187,12 @@ namespace Rhino.Input.Custom
     public GetPoint Source { get; }
     public Point3d CurrentPoint { get; }
     public Display.DisplayPipeline Display { get; } = new Display.DisplayPipeline();
-    public Display.RhinoViewport Viewport => RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport;
   }
 
   public class GetPoint : GetBaseClass
   {
     Point3d m_point = Point3d.Unset;
     public Point3d Point() => m_point;
-    public void SetBasePoint(Point3d basePoint, bool showDistanceInStatusBar) { }
-    public void ConstrainToConstructionPlane(bool throughBasePoint) { }
-    public void PermitObjectSnap(bool permit) { }
     public event EventHandler<GetPointDrawEventArgs> DynamicDraw;
     /// <summary>Called with each picked point (Rhino calls it as the mouse moves); draws nothing here.</summary>
     protected virtual void OnDynamicDraw(GetPointDrawEventArgs e) => DynamicDraw?.Invoke(this, e);
@@ -278,16 +215,13 @@ namespace Rhino.Input.Custom
     public bool GroupSelect { get; set; }
     public bool SubObjectSelect { get; set; }
     public bool DeselectAllBeforePostSelect { get; set; }
-    public bool OneByOnePostSelect { get; set; }
     public bool ObjectsWerePreselected => false;
     public int ObjectCount => m_objects.Count;
     public ObjRef Object(int index) => m_objects[index];
     public ObjRef[] Objects() => m_objects.ToArray();
     public void EnablePreSelect(bool enable, bool ignoreUnacceptablePreselectedObjects) { }
-    public void EnablePostSelect(bool enable) { }
     public void EnableClearObjectsOnEntry(bool enable) { }
     public void EnableUnselectObjectsOnExit(bool enable) { }
-    public void EnableHighlight(bool enable) { }
     public void SetCustomGeometryFilter(GetObjectGeometryFilter filter) => m_filter = filter;
     public virtual bool CustomGeometryFilter(RhinoObject rhObject, GeometryBase geometry, ComponentIndex componentIndex) => m_filter?.Invoke(rhObject, geometry, componentIndex) ?? true;
     public GetResult Get() => GetMultiple(1, 1);

@@ -7,9 +7,9 @@ using System.Runtime.InteropServices;
 namespace Rhino.Commands
 {
   public enum Result { Success = 0, Cancel = 1, Nothing = 2, Failure = 3, UnknownCommand = 4, CancelModelessDialog = 5, ExitRhino = 0x0fffffff }
-  public enum RunMode { Interactive = 0, Scripted = 1 }
+  public enum RunMode { Scripted = 1 }
   [Flags]
-  public enum Style { None = 0, Hidden = 1, ScriptRunner = 2, Transparent = 4, DoNotRepeat = 8, NotUndoable = 16 }
+  public enum Style { Hidden = 1, ScriptRunner = 2 }
 
   [AttributeUsage(AttributeTargets.Class)]
   public sealed class CommandStyleAttribute : Attribute
@@ -23,8 +23,6 @@ namespace Rhino.Commands
     static readonly List<Command> s_commands = new List<Command>();
     protected Command() { lock (s_commands) s_commands.Add(this); }
     public abstract string EnglishName { get; }
-    public virtual string LocalName => EnglishName;
-    public virtual Guid Id => GetType().GetCustomAttribute<GuidAttribute>() is GuidAttribute g ? new Guid(g.Value) : GetType().GUID;
     public PlugIns.PlugIn PlugIn { get; internal set; }
     public Result LastResult { get; private set; }
     protected abstract Result RunCommand(RhinoDoc doc, RunMode mode);
@@ -38,8 +36,8 @@ namespace Rhino.Commands
 
 namespace Rhino.PlugIns
 {
-  public enum LoadReturnCode { Success = 1, ErrorShowDialog = 0, ErrorNoDialog = -1 }
-  public enum PlugInLoadTime { Disabled = 0, AtStartup = 1, WhenNeeded = 2, WhenNeededIgnoreDockingBars = 6, WhenNeededOrOptionsDialog = 10, WhenNeededOrTabbedDockBar = 18 }
+  public enum LoadReturnCode { Success = 1 }
+  public enum PlugInLoadTime { WhenNeeded = 2 }
   public enum WriteFileResult { Failure = 0, Success = 1, Cancel = 2 }
   public enum LoadPlugInResult { Success = 0, SuccessAlreadyLoaded = 1, ErrorUnknown = 2 }
 
@@ -48,11 +46,7 @@ namespace Rhino.PlugIns
     static readonly List<PlugIn> s_plugins = new List<PlugIn>();
     readonly List<Commands.Command> m_commands = new List<Commands.Command>();
     public Assembly Assembly => GetType().Assembly;
-    public string Name => Assembly.GetName().Name;
-    public string Version => Assembly.GetName().Version.ToString();
     public Guid Id => Assembly.GetCustomAttribute<GuidAttribute>() is GuidAttribute g ? new Guid(g.Value) : GetType().GUID;
-    public virtual PlugInLoadTime LoadTime => PlugInLoadTime.WhenNeeded;
-    public Collections.ArchivableDictionary Settings { get; } = new Collections.ArchivableDictionary();
     protected virtual LoadReturnCode OnLoad(ref string errorMessage) => LoadReturnCode.Success;
     protected virtual void OnShutdown() { }
     public Commands.Command[] GetCommands() => m_commands.ToArray();
@@ -112,7 +106,6 @@ namespace Rhino.PlugIns
   {
     readonly List<(string description, string[] extensions)> m_types = new List<(string, string[])>();
     public int AddFileType(string description, string extension) => AddFileType(description, new[] { extension });
-    public int AddFileType(string description, string extension1, string extension2) => AddFileType(description, new[] { extension1, extension2 });
     public int AddFileType(string description, IEnumerable<string> extensions) { m_types.Add((description, extensions.Select(e => e.TrimStart('.')).ToArray())); return m_types.Count - 1; }
     internal int IndexOf(string extension) => m_types.FindIndex(t => t.extensions.Any(e => string.Equals(e, extension, StringComparison.OrdinalIgnoreCase)));
   }
@@ -123,14 +116,5 @@ namespace Rhino.FileIO
   public class FileWriteOptions
   {
     public bool WriteSelectedObjectsOnly { get; set; }
-    public bool WriteGeometryOnly { get; set; }
-    public bool WriteUserData { get; set; } = true;
-    public bool IncludeHistory { get; set; }
-    public bool IncludeRenderMeshes { get; set; } = true;
-    public bool IncludePreviewImage { get; set; }
-    public bool SuppressDialogBoxes { get; set; } = true;
-    public bool UpdateDocumentPath { get; set; }
-    public int FileVersion { get; set; } = 8;
-    public Geometry.Transform Xform { get; set; } = Geometry.Transform.Identity;
   }
 }

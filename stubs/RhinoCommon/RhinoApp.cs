@@ -12,13 +12,8 @@ namespace Rhino
   {
     static readonly object s_lock = new object();
     public static Version Version => new Version(8, 0, 0, 0);
-    public static Version ExeVersion => Version;
-    public static int ExeServiceRelease => 0;
-    public static string Name => "Rhinoceros";
     public static bool InvokeRequired => false;
     public static System.Windows.Forms.IWin32Window MainApplicationWindow => null;
-    public static IntPtr MainWindowHandle() => IntPtr.Zero;
-    public static bool IsRunningHeadless => true;
 
     public static void Write(string message) { lock (s_lock) Console.Out.Write(message); }
     public static void Write(string format, params object[] args) => Write(string.Format(format, args));
@@ -26,7 +21,6 @@ namespace Rhino
     public static void WriteLine(string message) { lock (s_lock) Console.Out.WriteLine(message); }
     public static void WriteLine(string format, params object[] args) => WriteLine(string.Format(format, args));
     public static void WriteLine(string format, object arg0) => WriteLine(string.Format(format, arg0));
-    public static void SetCommandPrompt(string prompt) => WriteLine(prompt);
 
     public static void InvokeOnUiThread(Delegate method, params object[] args) => method.DynamicInvoke(args);
     public static event EventHandler Idle;
@@ -55,8 +49,6 @@ namespace Rhino
       WriteLine("Unknown command: " + tokens[0]);
       return false;
     }
-    public static Commands.Result ExecuteCommand(RhinoDoc document, string commandName) =>
-      RunScript(document.RuntimeSerialNumber, commandName, false) ? Commands.Result.Success : Commands.Result.Failure;
   }
 }
 

@@ -36,14 +36,10 @@ namespace Rhino
 
     public uint RuntimeSerialNumber { get; }
     public string Name { get; set; }
-    public string Path { get; set; }
     public bool Modified { get; set; }
-    public bool IsHeadless => true;
     public UnitSystem ModelUnitSystem { get; set; } = UnitSystem.Millimeters;
     public double ModelAbsoluteTolerance { get; set; } = 0.001;
-    public double ModelRelativeTolerance { get; set; } = 0.01;
     public double ModelAngleToleranceRadians { get; set; } = RhinoMath.ToRadians(1.0);
-    public double ModelAngleToleranceDegrees { get => RhinoMath.ToDegrees(ModelAngleToleranceRadians); set => ModelAngleToleranceRadians = RhinoMath.ToRadians(value); }
     public ObjectTable Objects { get; }
     public LayerTable Layers { get; }
     public MaterialTable Materials { get; }
@@ -69,8 +65,6 @@ namespace Rhino
         foreach (var o in Objects.ToList()) Objects.Transform(o.Id, Transform.Scale(Point3d.Origin, factor), true);
       ModelUnitSystem = newUnitSystem;
     }
-    public uint BeginUndoRecord(string description) => 1;
-    public bool EndUndoRecord(uint undoRecordSerialNumber) => true;
     public void Dispose() { lock (s_docs) { s_docs.Remove(this); if (s_active == this) s_active = null; } CloseDocument?.Invoke(null, new DocumentEventArgs(this)); }
 
     public static event EventHandler<DocumentEventArgs> NewDocument;
@@ -105,7 +99,6 @@ namespace Rhino
     public DocumentOpenEventArgs(RhinoDoc doc, string fileName, bool merge) : base(doc) { FileName = fileName; Merge = merge; }
     public string FileName { get; }
     public bool Merge { get; }
-    public bool Reference => false;
   }
 }
 
@@ -115,7 +108,6 @@ namespace Rhino.DocObjects
   {
     public RhinoObjectEventArgs(RhinoObject o) { TheObject = o; }
     public RhinoObject TheObject { get; }
-    public Guid ObjectId => TheObject.Id;
   }
 
   public class RhinoReplaceObjectEventArgs : EventArgs
@@ -123,8 +115,6 @@ namespace Rhino.DocObjects
     public RhinoReplaceObjectEventArgs(RhinoObject oldObject, RhinoObject newObject) { OldRhinoObject = oldObject; NewRhinoObject = newObject; }
     public RhinoObject OldRhinoObject { get; }
     public RhinoObject NewRhinoObject { get; }
-    public Guid ObjectId => OldRhinoObject.Id;
-    public RhinoDoc Document => NewRhinoObject.Document;
   }
 
   public class RhinoObjectSelectionEventArgs : EventArgs
@@ -148,12 +138,7 @@ namespace Rhino.DocObjects
     public bool LockedObjects { get; set; } = true;
     public bool HiddenObjects { get; set; }
     public bool DeletedObjects { get; set; }
-    public bool IncludeLights { get; set; }
-    public bool IncludeGrips { get; set; }
-    public bool ActiveObjects { get; set; } = true;
-    public bool ReferenceObjects { get; set; } = true;
     public bool SelectedObjectsFilter { get; set; }
-    public bool VisibleFilter { get; set; }
     public ObjectType ObjectTypeFilter { get; set; } = ObjectType.AnyObject;
     public int LayerIndexFilter { get; set; } = -1;
     public string NameFilter { get; set; }
@@ -181,7 +166,6 @@ namespace Rhino.DocObjects.Tables
 
     public Guid Add(GeometryBase geometry) => Add(geometry, null);
     public Guid Add(GeometryBase geometry, ObjectAttributes attributes) => geometry == null ? Guid.Empty : AddObject(new RhinoObject(Document, geometry.Duplicate(), attributes?.Duplicate())).Id;
-    public Guid Add(GeometryBase geometry, ObjectAttributes attributes, object history, bool reference) => Add(geometry, attributes);
     internal RhinoObject AddObject(RhinoObject o)
     {
       if (o.Attributes.LayerIndex < 0 || o.Attributes.LayerIndex >= Document.Layers.Count) o.Attributes.LayerIndex = Document.Layers.CurrentLayerIndex;
@@ -190,49 +174,21 @@ namespace Rhino.DocObjects.Tables
     }
     public Guid AddPoint(Point3d point) => AddPoint(point, null);
     public Guid AddPoint(Point3d point, ObjectAttributes attributes) => Add(new Geometry.Point(point), attributes);
-    public Guid AddPoint(Point3f point) => AddPoint(new Point3d(point));
-    public Guid AddPointCloud(IEnumerable<Point3d> points) => Add(new PointCloud(points));
-    public Guid AddPointCloud(PointCloud cloud, ObjectAttributes attributes) => Add(cloud, attributes);
     public Guid AddLine(Line line) => AddLine(line, null);
     public Guid AddLine(Line line, ObjectAttributes attributes) => Add(new LineCurve(line), attributes);
-    public Guid AddLine(Point3d from, Point3d to) => AddLine(new Line(from, to));
-    public Guid AddPolyline(IEnumerable<Point3d> points) => AddPolyline(points, null);
     public Guid AddPolyline(IEnumerable<Point3d> points, ObjectAttributes attributes) => Add(new PolylineCurve(points), attributes);
-    public Guid AddCurve(Curve curve) => Add(curve);
-    public Guid AddCurve(Curve curve, ObjectAttributes attributes) => Add(curve, attributes);
-    public Guid AddArc(Arc arc) => AddArc(arc, null);
     public Guid AddArc(Arc arc, ObjectAttributes attributes) => Add(new ArcCurve(arc), attributes);
-    public Guid AddCircle(Circle circle) => AddCircle(circle, null);
     public Guid AddCircle(Circle circle, ObjectAttributes attributes) => Add(new ArcCurve(circle), attributes);
-    public Guid AddEllipse(Ellipse ellipse) => AddEllipse(ellipse, null);
     public Guid AddEllipse(Ellipse ellipse, ObjectAttributes attributes) => Add(ellipse.ToNurbsCurve(), attributes);
-    public Guid AddRectangle(Rectangle3d rectangle) => AddRectangle(rectangle, null);
     public Guid AddRectangle(Rectangle3d rectangle, ObjectAttributes attributes) => Add(rectangle.ToPolyline().ToPolylineCurve(), attributes);
-    public Guid AddBox(Box box) => AddBox(box, null);
     public Guid AddBox(Box box, ObjectAttributes attributes) => Add(Brep.CreateFromBox(box), attributes);
-    public Guid AddSphere(Sphere sphere) => AddSphere(sphere, null);
     public Guid AddSphere(Sphere sphere, ObjectAttributes attributes) => Add(Brep.CreateFromSphere(sphere), attributes);
-    public Guid AddSurface(Surface surface) => Add(surface);
-    public Guid AddSurface(Surface surface, ObjectAttributes attributes) => Add(surface, attributes);
-    public Guid AddBrep(Brep brep) => Add(brep);
-    public Guid AddBrep(Brep brep, ObjectAttributes attributes) => Add(brep, attributes);
-    public Guid AddExtrusion(Extrusion extrusion) => Add(extrusion);
-    public Guid AddExtrusion(Extrusion extrusion, ObjectAttributes attributes) => Add(extrusion, attributes);
-    public Guid AddMesh(Mesh mesh) => Add(mesh);
     public Guid AddMesh(Mesh mesh, ObjectAttributes attributes) => Add(mesh, attributes);
-    public Guid AddSubD(SubD subd) => Add(subd);
-    public Guid AddSubD(SubD subd, ObjectAttributes attributes) => Add(subd, attributes);
-    public Guid AddTextDot(TextDot dot) => Add(dot);
     public Guid AddTextDot(TextDot dot, ObjectAttributes attributes) => Add(dot, attributes);
-    public Guid AddText(TextEntity text) => Add(text);
     public Guid AddText(TextEntity text, ObjectAttributes attributes) => Add(text, attributes);
-    public Guid AddHatch(Hatch hatch) => Add(hatch);
     public Guid AddHatch(Hatch hatch, ObjectAttributes attributes) => Add(hatch, attributes);
-    public Guid AddLinearDimension(LinearDimension dimension) => Add(dimension);
     public Guid AddLinearDimension(LinearDimension dimension, ObjectAttributes attributes) => Add(dimension, attributes);
-    public Guid AddAngularDimension(AngularDimension dimension) => Add(dimension);
     public Guid AddAngularDimension(AngularDimension dimension, ObjectAttributes attributes) => Add(dimension, attributes);
-    public Guid AddRadialDimension(RadialDimension dimension) => Add(dimension);
     public Guid AddRadialDimension(RadialDimension dimension, ObjectAttributes attributes) => Add(dimension, attributes);
     public Guid AddInstanceObject(int instanceDefinitionIndex, Transform instanceXform) => AddInstanceObject(instanceDefinitionIndex, instanceXform, null);
     public Guid AddInstanceObject(int instanceDefinitionIndex, Transform instanceXform, ObjectAttributes attributes) =>
@@ -240,15 +196,8 @@ namespace Rhino.DocObjects.Tables
 
     public RhinoObject FindId(Guid id) => m_items.FirstOrDefault(o => o.Id == id && !o.IsDeleted);
     public RhinoObject Find(Guid id) => FindId(id);
-    public GeometryBase FindGeometry(Guid id) => FindId(id)?.Geometry;
     public RhinoObject[] FindByLayer(Layer layer) => Live.Where(o => o.Attributes.LayerIndex == layer.Index).ToArray();
-    public RhinoObject[] FindByLayer(string layerName) { var l = Document.Layers.FindName(layerName); return l == null ? new RhinoObject[0] : FindByLayer(l); }
     public RhinoObject[] FindByObjectType(ObjectType filter) => Live.Where(o => (o.ObjectType & filter) != 0).ToArray();
-    public RhinoObject[] FindByUserString(string key, string value, bool caseSensitive) =>
-      Live.Where(o => string.Equals(o.Attributes.GetUserString(key), value, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase)).ToArray();
-    public IEnumerable<RhinoObject> GetObjectList(ObjectType typeFilter) => FindByObjectType(typeFilter);
-    public IEnumerable<RhinoObject> GetObjectList(ObjectEnumeratorSettings settings) => FindByFilter(settings);
-    public IEnumerable<RhinoObject> GetSelectedObjects(bool includeLights, bool includeGrips) => Live.Where(o => o.IsSelected(false)).ToArray();
     public RhinoObject[] FindByFilter(ObjectEnumeratorSettings s) => (s.DeletedObjects ? m_items : Live).Where(o =>
       (o.ObjectType & s.ObjectTypeFilter) != 0
       && (!s.SelectedObjectsFilter || o.IsSelected(false))
@@ -259,8 +208,6 @@ namespace Rhino.DocObjects.Tables
 
     public bool Delete(Guid objectId, bool quiet) { var o = FindId(objectId); return o != null && Delete(o, quiet); }
     public bool Delete(RhinoObject obj, bool quiet) { if (obj == null || obj.IsDeleted) return false; obj.IsDeleted = true; Document.FireDelete(obj); return true; }
-    public bool Delete(RhinoObject obj, bool quiet, bool ignoreModes) => Delete(obj, quiet);
-    public bool Delete(ObjRef objref, bool quiet) => Delete(objref.Object(), quiet);
     public int Delete(IEnumerable<Guid> objectIds, bool quiet) => objectIds.Count(id => Delete(id, quiet));
     public bool Replace(Guid objectId, GeometryBase geometry) { var o = FindId(objectId); return o != null && ReplaceGeometry(o, geometry); }
     public bool Replace(ObjRef objref, GeometryBase geometry) => objref.Object() != null && ReplaceGeometry(objref.Object(), geometry);
@@ -275,8 +222,6 @@ namespace Rhino.DocObjects.Tables
       return true;
     }
     public bool ModifyAttributes(RhinoObject obj, ObjectAttributes newAttributes, bool quiet) { if (obj == null) return false; var a = newAttributes.Duplicate(); a.ObjectId = obj.Id; obj.Attributes = a; return true; }
-    public bool ModifyAttributes(Guid objectId, ObjectAttributes newAttributes, bool quiet) => ModifyAttributes(FindId(objectId), newAttributes, quiet);
-    public bool ModifyAttributes(ObjRef objref, ObjectAttributes newAttributes, bool quiet) => ModifyAttributes(objref.Object(), newAttributes, quiet);
     public Guid Transform(Guid objectId, Transform xform, bool deleteOriginal)
     {
       var o = FindId(objectId); if (o == null) return Guid.Empty;
@@ -296,9 +241,6 @@ namespace Rhino.DocObjects.Tables
       Document.FireDeselectAll(sel.Length);
       return sel.Length;
     }
-    public bool Show(Guid objectId, bool ignoreLayerMode) { var o = FindId(objectId); if (o == null) return false; o.Attributes.Visible = true; return true; }
-    public bool Hide(Guid objectId, bool ignoreLayerMode) { var o = FindId(objectId); if (o == null) return false; o.Attributes.Visible = false; return true; }
-    public BoundingBox BoundingBox { get { var b = BoundingBox.Unset; foreach (var o in Live) b.Union(o.Geometry.GetBoundingBox(true)); return b; } }
     public void Clear() { foreach (var o in Live.ToList()) Delete(o, true); }
   }
 
@@ -306,7 +248,6 @@ namespace Rhino.DocObjects.Tables
   {
     internal LayerTable(RhinoDoc doc) : base(doc) { }
     public int CurrentLayerIndex { get; private set; }
-    public Layer CurrentLayer => m_items[CurrentLayerIndex];
     public bool SetCurrentLayerIndex(int layerIndex, bool quiet) { if (layerIndex < 0 || layerIndex >= Count) return false; CurrentLayerIndex = layerIndex; return true; }
     public int Add(Layer layer)
     {
@@ -325,33 +266,21 @@ namespace Rhino.DocObjects.Tables
     public Layer FindIndex(int index) => index >= 0 && index < m_items.Count ? m_items[index] : null;
     public int FindByFullPath(string layerPath, int notFoundReturnValue) =>
       m_items.FirstOrDefault(l => !l.IsDeleted && string.Equals(l.FullPath, layerPath, StringComparison.OrdinalIgnoreCase))?.Index ?? notFoundReturnValue;
-    public bool Delete(int layerIndex, bool quiet)
-    {
-      if (layerIndex == CurrentLayerIndex || layerIndex < 0 || layerIndex >= Count) return false;
-      foreach (var o in Document.Objects.FindByLayer(m_items[layerIndex])) Document.Objects.Delete(o, true);
-      m_items[layerIndex].IsDeleted = true; return true;
-    }
   }
 
   public class MaterialTable : RhinoDocCommonTable<Material>
   {
     internal MaterialTable(RhinoDoc doc) : base(doc) { }
-    public int CurrentMaterialIndex { get; set; } = -1;
     public int Add() => Add(new Material());
     public int Add(Material material) { material.Index = m_items.Count; m_items.Add(material); return material.Index; }
     public int Add(Material material, bool reference) => Add(material);
-    public int Find(string materialName, bool ignoreDeletedMaterials) => m_items.FindIndex(m => m.Name == materialName && !(ignoreDeletedMaterials && m.IsDeleted));
     public int Find(Guid materialId, bool ignoreDeletedMaterials) => m_items.FindIndex(m => m.Id == materialId && !(ignoreDeletedMaterials && m.IsDeleted));
-    public Material FindIndex(int index) => index >= 0 && index < m_items.Count ? m_items[index] : null;
-    public bool Modify(Material newSettings, int materialIndex, bool quiet) { newSettings.Index = materialIndex; m_items[materialIndex] = newSettings; return true; }
-    public bool DeleteAt(int materialIndex) { if (materialIndex < 0 || materialIndex >= Count) return false; m_items[materialIndex].IsDeleted = true; return true; }
   }
 
   public class InstanceDefinitionTable : RhinoDocCommonTable<InstanceDefinition>
   {
     internal InstanceDefinitionTable(RhinoDoc doc) : base(doc) { }
     public override IEnumerator<InstanceDefinition> GetEnumerator() => m_items.Where(d => !d.IsDeleted).ToList().GetEnumerator();
-    public int Add(string name, string description, Point3d basePoint, IEnumerable<GeometryBase> geometry) => Add(name, description, basePoint, geometry, null);
     public int Add(string name, string description, Point3d basePoint, GeometryBase geometry, ObjectAttributes attributes) => Add(name, description, basePoint, new[] { geometry }, new[] { attributes });
     public int Add(string name, string description, Point3d basePoint, IEnumerable<GeometryBase> geometry, IEnumerable<ObjectAttributes> attributes)
     {
@@ -370,7 +299,6 @@ namespace Rhino.DocObjects.Tables
       return def.Index;
     }
     public InstanceDefinition Find(string instanceDefinitionName) => m_items.FirstOrDefault(d => !d.IsDeleted && string.Equals(d.Name, instanceDefinitionName, StringComparison.OrdinalIgnoreCase));
-    public InstanceDefinition Find(string instanceDefinitionName, bool ignoreDeletedInstanceDefinitions) => Find(instanceDefinitionName);
     public InstanceDefinition FindId(Guid id) => m_items.FirstOrDefault(d => d.Id == id && !d.IsDeleted);
     public bool Delete(int idefIndex, bool deleteReferences, bool quiet)
     {
@@ -381,38 +309,28 @@ namespace Rhino.DocObjects.Tables
       foreach (var r in refs) Document.Objects.Delete(r, true);
       def.IsDeleted = true; return true;
     }
-    public bool Delete(InstanceDefinition idef) => idef != null && Delete(idef.Index, true, true);
   }
 
   public class GroupTable : RhinoDocCommonTable<string>
   {
     internal GroupTable(RhinoDoc doc) : base(doc) { }
-    public int Add() => Add((string)null);
     public int Add(string groupName) { m_items.Add(groupName ?? "Group" + (m_items.Count + 1)); return m_items.Count - 1; }
-    public int Add(IEnumerable<Guid> objectIds) => Add(null, objectIds);
     public int Add(string groupName, IEnumerable<Guid> objectIds)
     {
       var index = Add(groupName);
       foreach (var id in objectIds) Document.Objects.FindId(id)?.Attributes.AddToGroup(index);
       return index;
     }
-    public string GroupName(int groupIndex) => m_items[groupIndex];
-    public int Find(string groupName) => m_items.IndexOf(groupName);
-    public RhinoObject[] GroupMembers(int groupIndex) => Document.Objects.Where(o => o.Attributes.GetGroupList()?.Contains(groupIndex) == true).ToArray();
   }
 
   public class StringTable
   {
     readonly Dictionary<string, string> m_values = new Dictionary<string, string>();
-    public int Count => m_values.Count;
     public string SetString(string key, string value) { m_values.TryGetValue(key, out var old); if (value == null) m_values.Remove(key); else m_values[key] = value; return old; }
     public string SetString(string section, string entry, string value) => SetString(section + "\\" + entry, value);
     public string GetValue(string key) => m_values.TryGetValue(key, out var v) ? v : null;
     public string GetValue(string section, string entry) => GetValue(section + "\\" + entry);
     public void Delete(string key) => m_values.Remove(key);
-    public void Delete(string section, string entry) => Delete(section + "\\" + entry);
-    public string GetKey(int i) => m_values.Keys.ElementAt(i);
-    public string GetValue(int i) => m_values.Values.ElementAt(i);
   }
 
   public class ViewTable : IEnumerable<Display.RhinoView>
@@ -425,7 +343,6 @@ namespace Rhino.DocObjects.Tables
     /// <summary>Counts redraws: the stand-in has no screen.</summary>
     public int RedrawCount { get; private set; }
     public void Redraw() => RedrawCount++;
-    public Display.RhinoView[] GetViewList(bool includeStandardViews, bool includePageViews) => m_views.ToArray();
     public IEnumerator<Display.RhinoView> GetEnumerator() => m_views.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }

@@ -20,8 +20,6 @@ namespace Grasshopper.Kernel
   public interface IGH_Component : IGH_ActiveObject, IGH_PreviewObject, IGH_BakeAwareObject
   {
     GH_ComponentParamServer Params { get; }
-    string Message { get; set; }
-    int RunCount { get; }
     GH_DataComparison DataComparison { get; set; }
   }
 
@@ -47,7 +45,6 @@ namespace Grasshopper.Kernel
     internal GH_ComponentParamServer(IGH_Component owner) { m_owner = owner; }
     public List<IGH_Param> Input { get; } = new List<IGH_Param>();
     public List<IGH_Param> Output { get; } = new List<IGH_Param>();
-    public IGH_Component Owner => m_owner;
     public bool RegisterInputParam(IGH_Param new_param) => RegisterInputParam(new_param, Input.Count);
     public bool RegisterInputParam(IGH_Param new_param, int index) => Register(Input, new_param, index, GH_ParamKind.input);
     public bool RegisterOutputParam(IGH_Param new_param) => RegisterOutputParam(new_param, Output.Count);
@@ -68,13 +65,6 @@ namespace Grasshopper.Kernel
       if (isolate) foreach (var r in param.Recipients.ToList()) r.RemoveSource(param);
       return true;
     }
-    public bool UnregisterParameter(IGH_Param param) => UnregisterInputParameter(param) || UnregisterOutputParameter(param);
-    public int IndexOfInputParam(string name) => Input.FindIndex(p => p.Name == name);
-    public int IndexOfOutputParam(string name) => Output.FindIndex(p => p.Name == name);
-    public int IndexOfInputParam(Guid id) => Input.FindIndex(p => p.InstanceGuid == id);
-    public int IndexOfOutputParam(Guid id) => Output.FindIndex(p => p.InstanceGuid == id);
-    public bool IsInputParam(IGH_Param param) => Input.Contains(param);
-    public bool IsOutputParam(IGH_Param param) => Output.Contains(param);
     public IEnumerator<IGH_Param> GetEnumerator() => Input.Concat(Output).GetEnumerator();
     /// <summary>The first nickname made of the given characters (then pairs of them, and so on) that no parameter uses.</summary>
     public static string InventUniqueNickname(string characters, IEnumerable<IGH_Param> existingParameters)
@@ -92,7 +82,7 @@ namespace Grasshopper.Kernel
     public void OnParametersChanged() => ParameterChanged?.Invoke(this, new GH_ParamServerEventArgs(GH_ParameterSide.Input, -1));
     public event EventHandler<GH_ParamServerEventArgs> ParameterChanged;
     public event EventHandler<GH_ParamServerEventArgs> ParameterSourcesChanged;
-    internal void OnSourcesChanged(IGH_Param p) => ParameterSourcesChanged?.Invoke(this, new GH_ParamServerEventArgs(GH_ParameterSide.Input, Input.IndexOf(p)));
+    internal void OnSourcesChanged(IGH_Param p) => ParameterSourcesChanged?.Invoke(this, new GH_ParamServerEventArgs(Input.Contains(p) ? GH_ParameterSide.Input : GH_ParameterSide.Output, Input.Contains(p) ? Input.IndexOf(p) : Output.IndexOf(p)));
   }
 
   public interface IGH_DataAccess
@@ -111,12 +101,7 @@ namespace Grasshopper.Kernel
     bool SetDataList(string paramName, System.Collections.IEnumerable data);
     bool SetDataTree(int paramIndex, IGH_DataTree tree);
     bool SetDataTree(int paramIndex, IGH_Structure tree);
-    GH_Path ParameterTargetPath(int paramIndex);
-    int ParameterTargetIndex(int paramIndex);
     void AbortComponentSolution();
-    void DisableGapLogic();
-    void DisableGapLogic(int paramIndex);
-    void IncrementIteration();
   }
 
   public abstract class GH_Component : GH_ActiveObject, IGH_Component
@@ -164,31 +149,24 @@ namespace Grasshopper.Kernel
       public int AddTextParameter(string name, string nickname, string description, GH_ParamAccess access, IEnumerable<string> @default) => Add<Param_String, GH_String>(name, nickname, description, access, @default);
       public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Number, GH_Number>(name, nickname, description, access, null);
       public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access, double @default) => Add<Param_Number, GH_Number>(name, nickname, description, access, One(@default));
-      public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access, IEnumerable<double> @default) => Add<Param_Number, GH_Number>(name, nickname, description, access, @default);
       public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Integer, GH_Integer>(name, nickname, description, access, null);
       public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access, int @default) => Add<Param_Integer, GH_Integer>(name, nickname, description, access, One(@default));
-      public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access, IEnumerable<int> @default) => Add<Param_Integer, GH_Integer>(name, nickname, description, access, @default);
       public int AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Boolean, GH_Boolean>(name, nickname, description, access, null);
       public int AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access, bool @default) => Add<Param_Boolean, GH_Boolean>(name, nickname, description, access, One(@default));
-      public int AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access, IEnumerable<bool> @default) => Add<Param_Boolean, GH_Boolean>(name, nickname, description, access, @default);
       public int AddColourParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Colour, GH_Colour>(name, nickname, description, access, null);
       public int AddColourParameter(string name, string nickname, string description, GH_ParamAccess access, Color @default) => Add<Param_Colour, GH_Colour>(name, nickname, description, access, One(@default));
       public int AddPointParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Point, GH_Point>(name, nickname, description, access, null);
       public int AddPointParameter(string name, string nickname, string description, GH_ParamAccess access, Rhino.Geometry.Point3d @default) => Add<Param_Point, GH_Point>(name, nickname, description, access, One(@default));
-      public int AddVectorParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Vector, GH_Vector>(name, nickname, description, access, null);
       public int AddVectorParameter(string name, string nickname, string description, GH_ParamAccess access, Rhino.Geometry.Vector3d @default) => Add<Param_Vector, GH_Vector>(name, nickname, description, access, One(@default));
       public int AddPlaneParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Plane, GH_Plane>(name, nickname, description, access, null);
       public int AddPlaneParameter(string name, string nickname, string description, GH_ParamAccess access, Rhino.Geometry.Plane @default) => Add<Param_Plane, GH_Plane>(name, nickname, description, access, One(@default));
       public int AddIntervalParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Interval, GH_Interval>(name, nickname, description, access, null);
-      public int AddIntervalParameter(string name, string nickname, string description, GH_ParamAccess access, Rhino.Geometry.Interval @default) => Add<Param_Interval, GH_Interval>(name, nickname, description, access, One(@default));
       public int AddTransformParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Transform, GH_Transform>(name, nickname, description, access, null);
       public int AddBoxParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Box, GH_Box>(name, nickname, description, access, null);
       public int AddCurveParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Curve, GH_Curve>(name, nickname, description, access, null);
       public int AddSurfaceParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Surface, GH_Surface>(name, nickname, description, access, null);
-      public int AddBrepParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Brep, GH_Brep>(name, nickname, description, access, null);
       public int AddMeshParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Mesh, GH_Mesh>(name, nickname, description, access, null);
       public int AddGeometryParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Geometry, IGH_GeometricGoo>(name, nickname, description, access, null);
-      public int AddLineParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Line, GH_Line>(name, nickname, description, access, null);
     }
 
     public class GH_InputParamManager : GH_ParamManager
@@ -440,12 +418,7 @@ namespace Grasshopper.Kernel
         foreach (var (path, items) in tree.Items) Out[paramIndex].AddVolatileDataList(path, items.ToList());
         return true;
       }
-      public GH_Path ParameterTargetPath(int paramIndex) => m_masterPath;
-      public int ParameterTargetIndex(int paramIndex) => m_item;
       public void AbortComponentSolution() => m_abort = true;
-      public void DisableGapLogic() { }
-      public void DisableGapLogic(int paramIndex) { }
-      public void IncrementIteration() => Iteration++;
     }
   }
 
@@ -478,7 +451,6 @@ namespace Grasshopper.Kernel
     protected List<Task<T>> TaskList { get; } = new List<Task<T>>();
     protected bool InPreSolve { get; set; }
     public bool UseTasks { get; set; } = true;
-    public System.Threading.CancellationToken CancelToken { get; private set; } = System.Threading.CancellationToken.None;
     int m_solveIndex;
     protected bool GetSolveResults(IGH_DataAccess DA, out T result)
     {

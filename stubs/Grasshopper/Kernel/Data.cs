@@ -8,7 +8,7 @@ using Grasshopper.Kernel.Types;
 namespace Grasshopper.Kernel.Data
 {
   public enum GH_GraftMode { None = 0, GraftAll = 1, IgnoreNulls = 2, IgnoreInvalids = 3 }
-  public enum GH_SimplifyMode { None = 0, CollapseLeadingOverlaps = 1, CollapseAllOverlaps = 2 }
+  public enum GH_SimplifyMode { None = 0, CollapseAllOverlaps = 2 }
 
   [Serializable]
   public class GH_Path : IComparable<GH_Path>, IEquatable<GH_Path>
@@ -25,17 +25,7 @@ namespace Grasshopper.Kernel.Data
     public bool Valid => m_indices.All(i => i >= 0);
     public GH_Path AppendElement(int element) => new GH_Path(this, element);
     public GH_Path PrependElement(int element) => new GH_Path(new[] { element }.Concat(m_indices).ToArray());
-    public GH_Path CullElement() => new GH_Path(m_indices.Take(Math.Max(0, m_indices.Length - 1)).ToArray());
-    public GH_Path CullFirstElement() => new GH_Path(m_indices.Skip(1).ToArray());
-    public GH_Path Increment(int index) => Increment(index, 1);
     public GH_Path Increment(int index, int offset) { var a = (int[])m_indices.Clone(); a[index] += offset; return new GH_Path(a); }
-    public bool IsAncestor(GH_Path potential_descendant, ref int generation_gap)
-    {
-      if (potential_descendant.Length <= Length) return false;
-      for (int i = 0; i < Length; i++) if (m_indices[i] != potential_descendant.m_indices[i]) return false;
-      generation_gap = potential_descendant.Length - Length; return true;
-    }
-    public bool IsCoincident(GH_Path other) => Equals(other);
     public int CompareTo(GH_Path other)
     {
       if (other is null) return 1;
@@ -48,7 +38,6 @@ namespace Grasshopper.Kernel.Data
     public static bool operator ==(GH_Path a, GH_Path b) => a is null ? b is null : a.Equals(b);
     public static bool operator !=(GH_Path a, GH_Path b) => !(a == b);
     public override string ToString() => "{" + string.Join(";", m_indices.Select(i => i.ToString(CultureInfo.InvariantCulture))) + "}";
-    public string ToString(bool includeBraces) => includeBraces ? ToString() : string.Join(";", m_indices);
     public static bool TryParse(string str, out GH_Path path)
     {
       path = null;
@@ -60,7 +49,6 @@ namespace Grasshopper.Kernel.Data
       for (int i = 0; i < parts.Length; i++) if (!int.TryParse(parts[i].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out idx[i])) return false;
       path = new GH_Path(idx); return true;
     }
-    public bool FromString(string path) { if (!TryParse(path, out var p)) return false; m_indices = p.m_indices; return true; }
   }
 
   /// <summary>The shape both GH_Structure and DataTree share: paths in order, each with a branch of items.</summary>
@@ -121,7 +109,6 @@ namespace Grasshopper.Kernel.Data
     void Clear();
     void Flatten(GH_Path path = null);
     void Graft(GH_GraftMode mode);
-    void Graft(bool graftEmptyBranches);
     void Simplify(GH_SimplifyMode mode);
     string TopologyDescription { get; }
     string DataDescription(bool includeIndices, bool includePaths);
@@ -141,7 +128,6 @@ namespace Grasshopper.Kernel.Data
     public int BranchCount => m_data.Map.Count;
     public int DataCount => m_data.Map.Values.Sum(b => b.Count);
     public bool IsEmpty => DataCount == 0;
-    public List<T> this[GH_Path path] => get_Branch(path) as List<T>;
     public IList get_Branch(GH_Path path) => m_data.Map.TryGetValue(path, out var b) ? b : null;
     public IList get_Branch(int index) => m_data.Map.Values[index];
     public GH_Path get_Path(int index) => m_data.Map.Keys[index];
@@ -162,23 +148,18 @@ namespace Grasshopper.Kernel.Data
       while (b.Count < index) b.Add(default);
       b.Insert(index, data);
     }
-    public bool RemovePath(GH_Path path) => m_data.Map.Remove(path);
     public void MergeStructure(GH_Structure<T> other) { foreach (var kv in other.m_data.Map) m_data.Ensure(kv.Key).AddRange(kv.Value); }
     public IGH_StructureEnumerator AllData(bool skipNulls) => new StructureEnumerator(m_data.All.Where(x => !skipNulls || x != null).Cast<IGH_Goo>());
-    public IEnumerable<T> FlattenData() => m_data.All.ToList();
     public void Clear() => m_data.Map.Clear();
-    public void ClearData() { foreach (var b in m_data.Map.Values) b.Clear(); }
     public void Flatten(GH_Path path = null) => m_data.Flatten(path);
     public void Graft(GH_GraftMode mode)
     {
       if (mode == GH_GraftMode.None) return;
       m_data.Graft(true, mode == GH_GraftMode.IgnoreNulls ? (x => x == null) : mode == GH_GraftMode.IgnoreInvalids ? (x => x == null || !x.IsValid) : (Func<T, bool>)null);
     }
-    public void Graft(bool graftEmptyBranches) => m_data.Graft(graftEmptyBranches);
     public void Simplify(GH_SimplifyMode mode) => m_data.Simplify(mode);
     public void Reverse() => m_data.Reverse();
     public GH_Structure<T> Duplicate() => new GH_Structure<T>(this, false);
-    public GH_Structure<T> ShallowDuplicate() => new GH_Structure<T>(this, true);
     public string TopologyDescription => string.Join(Environment.NewLine, m_data.Map.Select(kv => kv.Key + " (N = " + kv.Value.Count + ")"));
     public string DataDescription(bool includeIndices, bool includePaths)
     {
@@ -247,9 +228,6 @@ namespace Grasshopper
 
   public interface IGH_DataTree
   {
-    IList<GH_Path> Paths { get; }
-    int BranchCount { get; }
-    int DataCount { get; }
   }
 
   /// <summary>A tree of plain values (what script components and SetDataTree use).</summary>
@@ -257,36 +235,16 @@ namespace Grasshopper
   {
     readonly PathMap<T> m_data = new PathMap<T>();
     public DataTree() { }
-    public DataTree(DataTree<T> other) { foreach (var kv in other.m_data.Map) m_data.Ensure(kv.Key).AddRange(kv.Value); }
-    public DataTree(IEnumerable<T> data, GH_Path path) { AddRange(data, path); }
     public IList<GH_Path> Paths => m_data.Map.Keys.ToList();
-    public List<List<T>> Branches => m_data.Map.Values.ToList();
     public int BranchCount => m_data.Map.Count;
-    public int DataCount => m_data.Map.Values.Sum(b => b.Count);
     public List<T> Branch(GH_Path path) => m_data.Map.TryGetValue(path, out var b) ? b : null;
-    public List<T> Branch(params int[] path) => Branch(new GH_Path(path));
-    public List<T> Branch(int index) => m_data.Map.Values[index];
-    public GH_Path Path(int index) => m_data.Map.Keys[index];
-    public T this[GH_Path path, int index] { get => m_data.Map[path][index]; set => m_data.Map[path][index] = value; }
     public bool PathExists(GH_Path path) => m_data.Map.ContainsKey(path);
-    public bool PathExists(params int[] path) => PathExists(new GH_Path(path));
-    public bool ItemExists(GH_Path path, int index) => m_data.Map.TryGetValue(path, out var b) && index >= 0 && index < b.Count;
     public List<T> EnsurePath(GH_Path path) => m_data.Ensure(path);
-    public List<T> EnsurePath(params int[] path) => m_data.Ensure(new GH_Path(path));
     public void Add(T data) => Add(data, new GH_Path(0));
     public void Add(T data, GH_Path path) => m_data.Ensure(path).Add(data);
-    public void AddRange(IEnumerable<T> data) => AddRange(data, new GH_Path(0));
     public void AddRange(IEnumerable<T> data, GH_Path path) => m_data.Ensure(path).AddRange(data);
-    public void Insert(T data, GH_Path path, int index) => m_data.Ensure(path).Insert(index, data);
-    public bool RemovePath(GH_Path path) => m_data.Map.Remove(path);
     public void MergeTree(DataTree<T> other) { foreach (var kv in other.m_data.Map) m_data.Ensure(kv.Key).AddRange(kv.Value); }
-    public List<T> AllData() => m_data.All.ToList();
     public void Clear() => m_data.Map.Clear();
-    public void Flatten() => m_data.Flatten(null);
-    public void Flatten(GH_Path path) => m_data.Flatten(path);
-    public void Graft(bool allowEmptyBranches) => m_data.Graft(allowEmptyBranches);
-    public void SimplifyPaths() => m_data.Simplify(GH_SimplifyMode.CollapseAllOverlaps);
-    public string TopologyDescription => string.Join(Environment.NewLine, m_data.Map.Select(kv => kv.Key + " (N = " + kv.Value.Count + ")"));
     public override string ToString() => "Tree {P:" + BranchCount + "}";
     IEnumerable<(GH_Path, IEnumerable<object>)> IPathItems.Items => m_data.Map.Select(kv => (kv.Key, kv.Value.Cast<object>()));
   }

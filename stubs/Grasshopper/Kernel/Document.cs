@@ -15,7 +15,6 @@ namespace Grasshopper.Kernel
     public GH_DocObjectEventArgs(GH_Document document, IEnumerable<IGH_DocumentObject> objects) { Document = document; Objects = objects.ToList().AsReadOnly(); }
     public GH_Document Document { get; }
     public System.Collections.ObjectModel.ReadOnlyCollection<IGH_DocumentObject> Objects { get; }
-    public int ObjectCount => Objects.Count;
   }
 
   public class GH_SolutionEventArgs : EventArgs
@@ -25,7 +24,6 @@ namespace Grasshopper.Kernel
     public TimeSpan Duration { get; }
   }
 
-  public enum GH_ProcessStep { PreProcess = 0, Process = 1, PostProcess = 2 }
   public enum GH_SolutionState { Unknown = 0, Busy = 1, Finished = 2 }
 
   public class GH_Document
@@ -38,7 +36,6 @@ namespace Grasshopper.Kernel
     public Guid DocumentID { get; private set; }
     public string FilePath { get; set; }
     public string DisplayName => FilePath == null ? "unnamed" : System.IO.Path.GetFileNameWithoutExtension(FilePath);
-    public bool IsFilePathDefined => !string.IsNullOrEmpty(FilePath);
     public bool Enabled { get; set; } = true;
     public bool IsModified { get; set; }
     public GH_SolutionState SolutionState { get; private set; } = GH_SolutionState.Unknown;
@@ -49,7 +46,6 @@ namespace Grasshopper.Kernel
     public int ObjectCount => m_objects.Count;
     public IEnumerable<IGH_ActiveObject> ActiveObjects() => m_objects.OfType<IGH_ActiveObject>();
     public void Modified() => IsModified = true;
-    public void DestroyObjectTable() { m_objects.Clear(); }
 
     public delegate void ObjectsAddedEventHandler(object sender, GH_DocObjectEventArgs e);
     public delegate void ObjectsDeletedEventHandler(object sender, GH_DocObjectEventArgs e);
@@ -122,7 +118,6 @@ namespace Grasshopper.Kernel
       RunScheduled();
     }
     public void ExpireSolution() { foreach (var o in ActiveObjects()) o.ClearData(); }
-    public void RequestAbortSolution() => AbortRequested = true;
     /// <summary>Runs the callback and a new solution after the delay; scheduled during a solution, it runs when that ends.</summary>
     public void ScheduleSolution(int delay) => ScheduleSolution(delay, null);
     public void ScheduleSolution(int delay, GH_ScheduleDelegate callback)
@@ -141,20 +136,6 @@ namespace Grasshopper.Kernel
       NewSolution(false);
     }
 
-    public bool Write(GH_IWriter writer)
-    {
-      writer.SetGuid("DocumentID", DocumentID);
-      var defs = writer.CreateChunk("DefinitionObjects");
-      defs.SetInt32("ObjectCount", m_objects.Count);
-      for (int i = 0; i < m_objects.Count; i++)
-      {
-        var c = defs.CreateChunk("Object", i);
-        c.SetGuid("GUID", m_objects[i].ComponentGuid);
-        c.SetString("Name", m_objects[i].Name ?? "");
-        m_objects[i].Write(c.CreateChunk("Container"));
-      }
-      return true;
-    }
   }
 
   public class GH_DocumentServer : IEnumerable<GH_Document>
@@ -175,20 +156,11 @@ namespace Grasshopper.Kernel
 
   public abstract class GH_AssemblyInfo
   {
-    public virtual string Name => GetType().Assembly.GetName().Name;
-    public virtual Bitmap Icon => null;
-    public virtual string Description => string.Empty;
     public virtual Guid Id => Guid.Empty;
-    public virtual string AuthorName => string.Empty;
-    public virtual string AuthorContact => string.Empty;
     public virtual string Version => GetType().Assembly.GetName().Version.ToString();
-    public virtual string AssemblyVersion => Version;
-    public virtual GH_LibraryLicense License => GH_LibraryLicense.unset;
     public Assembly Assembly => GetType().Assembly;
-    public string Location => Assembly.Location;
   }
 
-  public enum GH_LibraryLicense { unset = 0, opensource = 1, free = 2, commercial = 3, developer = 4 }
 
   public abstract class GH_AssemblyPriority
   {
@@ -200,15 +172,11 @@ namespace Grasshopper.Kernel
     Guid Guid { get; }
     IGH_InstanceDescription Desc { get; }
     Type Type { get; }
-    GH_Exposure Exposure { get; }
-    GH_ObjectType Kind { get; }
-    Bitmap Icon { get; }
     bool Obsolete { get; }
-    Guid LibraryGuid { get; }
     IGH_DocumentObject CreateInstance();
   }
 
-  public enum GH_ObjectType { None = 0, CompiledObject = 1, UserObject = 2 }
+  public enum GH_ObjectType { CompiledObject = 1 }
 
   public class GH_ObjectProxy : IGH_ObjectProxy
   {
@@ -221,7 +189,6 @@ namespace Grasshopper.Kernel
     public IGH_InstanceDescription Desc { get; }
     public Type Type { get; }
     public GH_Exposure Exposure { get; }
-    public GH_ObjectType Kind => GH_ObjectType.CompiledObject;
     public Bitmap Icon { get; }
     public bool Obsolete { get; }
     public Guid LibraryGuid { get; }
@@ -239,8 +206,6 @@ namespace Grasshopper.Kernel
     public List<GH_AssemblyInfo> Libraries => m_libraries.ToList();
     public void AddCategoryIcon(string category, Bitmap icon) => m_categoryIcons[category] = icon;
     public void AddCategorySymbolName(string category, char symbol) => m_categorySymbols[category] = symbol;
-    public void AddCategoryShortName(string category, string shortName) => m_categoryShortNames[category] = shortName;
-    public Bitmap GetCategoryIcon(string category) => m_categoryIcons.TryGetValue(category, out var b) ? b : null;
     public IGH_ObjectProxy EmitObjectProxy(Guid id) => m_proxies.FirstOrDefault(p => p.Guid == id);
     public IGH_DocumentObject EmitObject(Guid id) => EmitObjectProxy(id)?.CreateInstance();
     public IGH_ObjectProxy FindObjectByName(string name, bool allowNickName, bool allowLegacy) =>
@@ -291,9 +256,7 @@ namespace Grasshopper
     public static GH_Canvas ActiveCanvas { get; set; }
     public static GH_DocumentEditor DocumentEditor { get; set; }
     public static Eto.Forms.Window EtoDocumentEditor { get; set; }
-    public static bool IsDocumentEditorLoaded => DocumentEditor != null;
     public static void RedrawCanvas() => ActiveCanvas?.Refresh();
-    public static void RedrawAll() => ActiveCanvas?.Refresh();
   }
 
   public enum GH_SettingsType { @bool = 0, integer = 1, floating_point = 2, text = 3, colour = 4 }
@@ -307,19 +270,14 @@ namespace Grasshopper
     public bool ConstainsEntry(string key) => m_values.ContainsKey(key);
     public GH_SettingsType EntryType(string key) => m_values.TryGetValue(key, out var v) ? v switch { bool _ => GH_SettingsType.@bool, int _ => GH_SettingsType.integer, double _ => GH_SettingsType.floating_point, Color _ => GH_SettingsType.colour, _ => GH_SettingsType.text } : GH_SettingsType.text;
     public List<string> EntryNames() => m_values.Keys.ToList();
-    public void SetValue(string key, bool value) => m_values[key] = value;
     public void SetValue(string key, int value) => m_values[key] = value;
     public void SetValue(string key, double value) => m_values[key] = value;
     public void SetValue(string key, string value) => m_values[key] = value ?? string.Empty;
-    public void SetValue(string key, Color value) => m_values[key] = value;
-    public bool GetValue(string key, bool @default) => m_values.TryGetValue(key, out var v) && v is bool b ? b : @default;
     public int GetValue(string key, int @default) => m_values.TryGetValue(key, out var v) && v is int i ? i : @default;
     public double GetValue(string key, double @default) => m_values.TryGetValue(key, out var v) ? (v is double d ? d : v is int i ? i : @default) : @default;
     public string GetValue(string key, string @default) => m_values.TryGetValue(key, out var v) && v is string s ? s : @default;
-    public Color GetValue(string key, Color @default) => m_values.TryGetValue(key, out var v) && v is Color c ? c : @default;
     public bool DeleteValue(string key) => m_values.Remove(key);
     public void Clear() => m_values.Clear();
-    public void WritePersistentSettings() { }
   }
 
   public static class Versioning

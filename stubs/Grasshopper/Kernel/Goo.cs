@@ -17,7 +17,6 @@ namespace Grasshopper.Kernel
 
   public interface IGH_PreviewData
   {
-    BoundingBox ClippingBox { get; }
     void DrawViewportWires(GH_PreviewWireArgs args);
     void DrawViewportMeshes(GH_PreviewMeshArgs args);
   }
@@ -47,19 +46,14 @@ namespace Grasshopper.Kernel.Types
   public interface IGH_GeometricGoo : IGH_Goo
   {
     BoundingBox Boundingbox { get; }
-    Guid ReferenceID { get; set; }
-    bool IsReferencedGeometry { get; }
-    bool IsGeometryLoaded { get; }
     BoundingBox GetBoundingBox(Transform xform);
     IGH_GeometricGoo Transform(Transform xform);
     IGH_GeometricGoo Morph(SpaceMorph xmorph);
     IGH_GeometricGoo DuplicateGeometry();
-    bool LoadGeometry();
-    bool LoadGeometry(RhinoDoc doc);
-    void ClearCaches();
   }
 
-  public interface IGH_GooProxy { IGH_Goo ProxyOwner { get; } }
+
+  public interface IGH_GooProxy { }
 
   public abstract class GH_Goo<T> : IGH_Goo
   {
@@ -488,11 +482,8 @@ namespace Grasshopper.Kernel.Types
   [Serializable]
   public struct UVInterval
   {
-    public UVInterval(Interval u, Interval v) { U = u; V = v; }
     public Interval U { get; set; }
     public Interval V { get; set; }
-    public Interval U0 => U;
-    public Interval V0 => V;
     public bool IsValid => U.IsValid && V.IsValid;
   }
 
@@ -629,14 +620,12 @@ namespace Grasshopper.Kernel.Types
     public abstract IGH_GeometricGoo Transform(Transform xform);
     public abstract IGH_GeometricGoo Morph(SpaceMorph xmorph);
     public abstract IGH_GeometricGoo DuplicateGeometry();
-    public virtual bool LoadGeometry() => LoadGeometry(RhinoDoc.ActiveDoc);
     public virtual bool LoadGeometry(RhinoDoc doc)
     {
       if (!IsReferencedGeometry || doc == null) return IsGeometryLoaded;
       var o = doc.Objects.FindId(ReferenceID);
       return o != null && CastFrom(o.Geometry);
     }
-    public virtual void ClearCaches() { if (IsReferencedGeometry) m_value = default; }
     public override IGH_Goo Duplicate() => DuplicateGeometry();
     public virtual bool CastTo<Q>(out Q target)
     {
@@ -669,7 +658,6 @@ namespace Grasshopper.Kernel.Types
     public override string IsValidWhyNot => m_value == null ? "No geometry" : IsValid ? string.Empty : "Invalid geometry";
     public override BoundingBox Boundingbox => m_value?.GetBoundingBox(true) ?? BoundingBox.Empty;
     public override BoundingBox GetBoundingBox(Transform xform) => BoxOf(m_value, xform);
-    public BoundingBox ClippingBox => Boundingbox;
     public override IGH_GeometricGoo Transform(Transform xform)
     {
       if (m_value == null) return null;
@@ -717,7 +705,6 @@ namespace Grasshopper.Kernel.Types
     protected abstract IEnumerable<Point3d> Points(T value);
     public override BoundingBox Boundingbox => new BoundingBox(Points(m_value));
     public override BoundingBox GetBoundingBox(Transform xform) => new BoundingBox(Points(m_value), xform);
-    public BoundingBox ClippingBox => Boundingbox;
     public override IGH_GeometricGoo Transform(Transform xform) { var r = (GH_ShapeGooBase<T>)DuplicateGeometry(); r.m_value = Transformed(m_value, xform); return r; }
     public override IGH_GeometricGoo Morph(SpaceMorph xmorph)
     {

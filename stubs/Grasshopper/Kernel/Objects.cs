@@ -11,19 +11,17 @@ using Grasshopper.GUI.Canvas;
 namespace Grasshopper.Kernel
 {
   [Flags]
-  public enum GH_Exposure { hidden = -1, primary = 2, secondary = 4, tertiary = 8, quarternary = 16, quinary = 32, senary = 64, septenary = 128, octonary = 256, dropdown = 8192, obscure = 65536 }
+  public enum GH_Exposure { hidden = -1, primary = 2, secondary = 4, tertiary = 8, quarternary = 16, quinary = 32, senary = 64, septenary = 128, dropdown = 8192, obscure = 65536 }
   public enum GH_RuntimeMessageLevel { Blank = 0, Debug = 1, Remark = 2, Warning = 10, Error = 20 }
   public enum GH_ParamAccess { item = 0, list = 1, tree = 2 }
-  public enum GH_ParamKind { unknown = -1, floating = 0, input = 1, output = 2 }
+  public enum GH_ParamKind { floating = 0, input = 1, output = 2 }
   public enum GH_ParameterSide { Input = 0, Output = 1 }
   public enum GH_DataMapping { None = 0, Flatten = 1, Graft = 2 }
-  public enum GH_SolutionPhase { Blank = 0, Collecting = 1, Collected = 2, Computing = 3, Computed = 4, Failed = 5 }
-  public enum GH_GetterResult { success = 0, cancel = 1, accept = 2 }
+  public enum GH_SolutionPhase { Blank = 0, Collecting = 1, Collected = 2, Computing = 3, Computed = 4 }
+  public enum GH_GetterResult { cancel = 1 }
   public enum GH_LoadingInstruction { Proceed = 0, Abort = 1 }
-  public enum GH_IconDisplayMode { application = 0, icon = 1, name = 2 }
   public enum GH_ParamData { @void = 0, @local = 1, remote = 2 }
-  public enum GH_ParamWireDisplay { @default = 0, faint = 1, hidden = 2 }
-  public enum GH_ObjectEventType { Unknown = 0, Sources = 1, NickName = 2, Icon = 3, Enabled = 4, Preview = 5, DataMapping = 6, Layout = 7, Options = 8, PersistentData = 9, IconDisplayMode = 10, Custom = 11 }
+  public enum GH_ObjectEventType { Sources = 1, PersistentData = 9, Custom = 11 }
 
   /// <summary>Helpers of this stand-in.</summary>
   internal static class GH_StandIn
@@ -43,10 +41,7 @@ namespace Grasshopper.Kernel
     string Category { get; set; }
     string SubCategory { get; set; }
     Guid InstanceGuid { get; }
-    bool HasCategory { get; }
-    bool HasSubCategory { get; }
     void NewInstanceGuid();
-    void NewInstanceGuid(Guid uuid);
   }
 
   public class GH_InstanceDescription : IGH_InstanceDescription
@@ -61,8 +56,6 @@ namespace Grasshopper.Kernel
     public string Category { get; set; }
     public string SubCategory { get; set; }
     public Guid InstanceGuid { get; private set; }
-    public bool HasCategory => !string.IsNullOrEmpty(Category);
-    public bool HasSubCategory => !string.IsNullOrEmpty(SubCategory);
     public void NewInstanceGuid() => InstanceGuid = Guid.NewGuid();
     public void NewInstanceGuid(Guid uuid) => InstanceGuid = uuid;
   }
@@ -73,7 +66,6 @@ namespace Grasshopper.Kernel
     GH_Exposure Exposure { get; }
     Bitmap Icon_24x24 { get; }
     IGH_Attributes Attributes { get; set; }
-    GH_IconDisplayMode IconDisplayMode { get; set; }
     bool Obsolete { get; }
     void CreateAttributes();
     GH_Document OnPingDocument();
@@ -81,10 +73,6 @@ namespace Grasshopper.Kernel
     void ExpirePreview(bool redraw);
     void AddedToDocument(GH_Document document);
     void RemovedFromDocument(GH_Document document);
-    void MovedBetweenDocuments(GH_Document oldDocument, GH_Document newDocument);
-    void DocumentContextChanged(GH_Document document, GH_DocumentContext context);
-    bool AppendMenuItems(ToolStripDropDown menu);
-    void OnObjectChanged(GH_ObjectEventType eventType);
     Guid RecordUndoEvent(string name);
     event IGH_DocumentObject.SolutionExpiredEventHandler SolutionExpired;
     event IGH_DocumentObject.ObjectChangedEventHandler ObjectChanged;
@@ -92,7 +80,6 @@ namespace Grasshopper.Kernel
     delegate void ObjectChangedEventHandler(IGH_DocumentObject sender, GH_ObjectChangedEventArgs e);
   }
 
-  public enum GH_DocumentContext { None = 0, Loaded = 1, Unloaded = 2, Open = 3, Close = 4, Lock = 5, Unlock = 6 }
 
   public class GH_SolutionExpiredEventArgs : EventArgs
   {
@@ -120,7 +107,6 @@ namespace Grasshopper.Kernel
     protected virtual Bitmap Icon => null;
     public Bitmap Icon_24x24 => Icon;
     public virtual bool Obsolete => GetType().GetCustomAttributes(typeof(ObsoleteAttribute), true).Length > 0;
-    public GH_IconDisplayMode IconDisplayMode { get; set; }
     public IGH_Attributes Attributes
     {
       get { if (m_attributes == null) CreateAttributes(); return m_attributes; }
@@ -128,7 +114,6 @@ namespace Grasshopper.Kernel
     }
     public abstract void CreateAttributes();
     public virtual GH_Document OnPingDocument() => m_document;
-    internal void SetDocument(GH_Document doc) => m_document = doc;
     public virtual void ExpireSolution(bool recompute)
     {
       ExpireData();
@@ -139,14 +124,8 @@ namespace Grasshopper.Kernel
     public virtual void ExpirePreview(bool redraw) { }
     public virtual void AddedToDocument(GH_Document document) { m_document = document; }
     public virtual void RemovedFromDocument(GH_Document document) { m_document = null; }
-    public virtual void MovedBetweenDocuments(GH_Document oldDocument, GH_Document newDocument) { m_document = newDocument; }
-    public virtual void DocumentContextChanged(GH_Document document, GH_DocumentContext context) { }
     public virtual void OnObjectChanged(GH_ObjectEventType eventType) => ObjectChanged?.Invoke(this, new GH_ObjectChangedEventArgs(this, eventType));
-    public virtual void OnObjectChanged(string customEvent) => ObjectChanged?.Invoke(this, new GH_ObjectChangedEventArgs(this, customEvent));
-    public virtual void OnDisplayExpired(bool redraw) { }
     public Guid RecordUndoEvent(string name) => OnPingDocument()?.UndoUtil.RecordGenericObjectEvent(name, this) ?? Guid.Empty;
-    public Guid RecordUndoEvent(string name, Undo.IGH_UndoAction action) => OnPingDocument()?.UndoUtil.RecordEvent(name, action) ?? Guid.Empty;
-    public virtual void OnAttributesChanged() { }
     public event IGH_DocumentObject.SolutionExpiredEventHandler SolutionExpired;
     public event IGH_DocumentObject.ObjectChangedEventHandler ObjectChanged;
     public virtual bool AppendMenuItems(ToolStripDropDown menu) { AppendAdditionalMenuItems(menu); return true; }
@@ -171,16 +150,13 @@ namespace Grasshopper.Kernel
 
     public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text) => Menu_AppendItem(menu, text, null, null, true, false);
     public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click) => Menu_AppendItem(menu, text, click, null, true, false);
-    public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click, bool enabled) => Menu_AppendItem(menu, text, click, null, enabled, false);
     public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click, bool enabled, bool @checked) => Menu_AppendItem(menu, text, click, null, enabled, @checked);
-    public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click, Image icon) => Menu_AppendItem(menu, text, click, icon, true, false);
     public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click, Image icon, bool enabled, bool @checked)
     {
       var item = new ToolStripMenuItem(text, icon, click) { Enabled = enabled, Checked = @checked };
       menu?.Items.Add(item);
       return item;
     }
-    public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click, Image icon, object tag) { var i = Menu_AppendItem(menu, text, click, icon, true, false); i.Tag = tag; return i; }
     public static ToolStripSeparator Menu_AppendSeparator(ToolStrip menu) { var s = new ToolStripSeparator(); menu?.Items.Add(s); return s; }
     /// <summary>A text box in the menu; its handlers get the GH_MenuTextBox.</summary>
     public static ToolStripTextBox Menu_AppendTextItem(ToolStrip menu, string text, GH_MenuTextBox.KeyDownEventHandler keydown, GH_MenuTextBox.TextChangedEventHandler textchanged, bool lockOnFocus)
@@ -189,8 +165,6 @@ namespace Grasshopper.Kernel
       menu?.Items.Add(box.TextBoxItem);
       return box.TextBoxItem;
     }
-    public static ToolStripTextBox Menu_AppendTextItem(ToolStrip menu, string text, GH_MenuTextBox.KeyDownEventHandler keydown, GH_MenuTextBox.TextChangedEventHandler textchanged, bool enabled, int width, bool lockOnFocus) =>
-      Menu_AppendTextItem(menu, text, keydown, textchanged, lockOnFocus);
     public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control) => new GH_MenuCustomControl(menu, control, false);
     public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, KeyEventHandler keydown) => new GH_MenuCustomControl(menu, control, false);
     public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, KeyEventHandler keydown, bool enabled, int height, bool lockOnFocus) => new GH_MenuCustomControl(menu, control, lockOnFocus);
@@ -200,17 +174,12 @@ namespace Grasshopper.Kernel
   public interface IGH_ActiveObject : IGH_DocumentObject
   {
     bool Locked { get; set; }
-    bool MutableNickName { get; set; }
     GH_SolutionPhase Phase { get; set; }
     GH_RuntimeMessageLevel RuntimeMessageLevel { get; }
-    IList<string> RuntimeMessages(GH_RuntimeMessageLevel level);
     void AddRuntimeMessage(GH_RuntimeMessageLevel level, string text);
-    void ClearRuntimeMessages();
     void ClearData();
     void CollectData();
     void ComputeData();
-    bool IsDataProvider { get; }
-    double ProcessorTime { get; }
   }
 
   public abstract class GH_ActiveObject : GH_DocumentObject, IGH_ActiveObject
@@ -222,9 +191,7 @@ namespace Grasshopper.Kernel
     /// <summary>The component a parameter is registered with.</summary>
     internal IGH_DocumentObject OwnerObject;
     public bool Locked { get; set; }
-    public bool MutableNickName { get; set; } = true;
     public GH_SolutionPhase Phase { get; set; }
-    public virtual bool IsDataProvider => false;
     public double ProcessorTime { get; protected set; }
     public GH_RuntimeMessageLevel RuntimeMessageLevel { get { lock (m_messages) return m_messages.Count == 0 ? GH_RuntimeMessageLevel.Blank : m_messages.Max(m => m.level); } }
     public IList<string> RuntimeMessages(GH_RuntimeMessageLevel level) { lock (m_messages) return m_messages.Where(m => m.level == level).Select(m => m.text).ToList(); }
@@ -244,16 +211,9 @@ namespace Grasshopper.Kernel
     public GH_Document Document { get; }
     public Rhino.Display.DisplayPipeline Display { get; }
     public Rhino.Display.RhinoViewport Viewport { get; }
-    public Color WireColour { get; set; } = Color.FromArgb(150, 0, 0);
-    public Color WireColour_Selected { get; set; } = Color.FromArgb(0, 150, 0);
-    public Rhino.Display.DisplayMaterial ShadeMaterial { get; set; } = new Rhino.Display.DisplayMaterial(Color.FromArgb(150, 0, 0));
-    public Rhino.Display.DisplayMaterial ShadeMaterial_Selected { get; set; } = new Rhino.Display.DisplayMaterial(Color.FromArgb(0, 150, 0));
-    public Rhino.Geometry.MeshingParameters MeshingParameters { get; set; } = Rhino.Geometry.MeshingParameters.Default;
-    public int DefaultCurveThickness { get; set; } = 2;
   }
   public interface IGH_PreviewArgs
   {
-    GH_Document Document { get; }
     Rhino.Display.DisplayPipeline Display { get; }
     Rhino.Display.RhinoViewport Viewport { get; }
     Color WireColour { get; }
@@ -283,10 +243,6 @@ namespace Grasshopper.Kernel
   public interface IGH_PreviewObject
   {
     bool Hidden { get; set; }
-    bool IsPreviewCapable { get; }
-    Rhino.Geometry.BoundingBox ClippingBox { get; }
-    void DrawViewportWires(IGH_PreviewArgs args);
-    void DrawViewportMeshes(IGH_PreviewArgs args);
   }
 
   public interface IGH_BakeAwareObject
@@ -299,20 +255,13 @@ namespace Grasshopper.Kernel
   public interface IGH_Attributes : GH_ISerializable
   {
     IGH_DocumentObject DocObject { get; }
-    IGH_Attributes Parent { get; set; }
     RectangleF Bounds { get; set; }
     PointF Pivot { get; set; }
     bool Selected { get; set; }
     bool HasInputGrip { get; }
-    bool HasOutputGrip { get; }
-    PointF InputGrip { get; }
-    PointF OutputGrip { get; }
-    bool IsTopLevel { get; }
     IGH_Attributes GetTopLevel { get; }
-    Guid InstanceGuid { get; }
     void ExpireLayout();
     void PerformLayout();
-    void RenderToCanvas(GH_Canvas canvas, GH_CanvasChannel channel);
   }
 
   public abstract class GH_Attributes<T> : IGH_Attributes where T : IGH_DocumentObject
@@ -326,18 +275,12 @@ namespace Grasshopper.Kernel
     public bool Selected { get; set; }
     public virtual bool HasInputGrip => false;
     public virtual bool HasOutputGrip => false;
-    public virtual PointF InputGrip => new PointF(Bounds.Left, Bounds.Top + Bounds.Height / 2);
-    public virtual PointF OutputGrip => new PointF(Bounds.Right, Bounds.Top + Bounds.Height / 2);
-    public bool IsTopLevel => Parent == null;
     public IGH_Attributes GetTopLevel => Parent == null ? this : Parent.GetTopLevel;
-    public Guid InstanceGuid => Owner?.InstanceGuid ?? Guid.Empty;
     public virtual void ExpireLayout() { }
     public void PerformLayout() => Layout();
     protected virtual void Layout() { }
-    public void RenderToCanvas(GH_Canvas canvas, GH_CanvasChannel channel) => Render(canvas, canvas?.Graphics, channel);
     protected virtual void Render(GH_Canvas canvas, Graphics graphics, GH_CanvasChannel channel) { }
     public virtual GH_ObjectResponse RespondToMouseDown(GH_Canvas sender, GH_CanvasMouseEvent e) => GH_ObjectResponse.Ignore;
-    public virtual GH_ObjectResponse RespondToMouseUp(GH_Canvas sender, GH_CanvasMouseEvent e) => GH_ObjectResponse.Ignore;
     public virtual GH_ObjectResponse RespondToMouseMove(GH_Canvas sender, GH_CanvasMouseEvent e) => GH_ObjectResponse.Ignore;
     public virtual GH_ObjectResponse RespondToMouseDoubleClick(GH_Canvas sender, GH_CanvasMouseEvent e) => GH_ObjectResponse.Ignore;
     public virtual void SetupTooltip(PointF point, GH_TooltipDisplayEventArgs e) { }
@@ -355,7 +298,6 @@ namespace Grasshopper.Kernel.Attributes
     protected override void Layout() { m_innerBounds = Bounds; }
     public override bool HasInputGrip => false;
     public override bool HasOutputGrip => false;
-    public static void RenderComponentParameters(GH_Canvas canvas, Graphics graphics, IGH_Component owner, GH_PaletteStyle style) { }
   }
 
   public class GH_FloatingParamAttributes : GH_Attributes<IGH_Param>

@@ -18,10 +18,6 @@ namespace Grasshopper.Kernel
     GH_ParamAccess Access { get; set; }
     bool Optional { get; set; }
     GH_DataMapping DataMapping { get; set; }
-    bool Reverse { get; set; }
-    bool Simplify { get; set; }
-    GH_ParamWireDisplay WireDisplay { get; set; }
-    GH_ParamData DataType { get; }
     IList<IGH_Param> Sources { get; }
     IList<IGH_Param> Recipients { get; }
     int SourceCount { get; }
@@ -30,10 +26,7 @@ namespace Grasshopper.Kernel
     void AddSource(IGH_Param source);
     void AddSource(IGH_Param source, int index);
     void RemoveSource(IGH_Param source);
-    void RemoveSource(Guid source_id);
     void RemoveAllSources();
-    bool ReplaceSource(IGH_Param old_source, IGH_Param new_source);
-    bool ReplaceSource(Guid old_source_id, IGH_Param new_source);
     void AddVolatileData(GH_Path path, int index, object data);
     void AddVolatileDataList(GH_Path path, System.Collections.IEnumerable list);
     void AddVolatileDataTree(IGH_Structure tree);
@@ -58,7 +51,6 @@ namespace Grasshopper.Kernel
     public GH_DataMapping DataMapping { get; set; }
     public bool Reverse { get; set; }
     public bool Simplify { get; set; }
-    public GH_ParamWireDisplay WireDisplay { get; set; }
     public virtual GH_ParamData DataType => SourceCount > 0 ? GH_ParamData.remote : GH_ParamData.@void;
     public IList<IGH_Param> Sources => m_sources;
     public IList<IGH_Param> Recipients => m_recipients;
@@ -67,7 +59,6 @@ namespace Grasshopper.Kernel
     IGH_Structure IGH_Param.VolatileData => m_data;
     public int VolatileDataCount => m_data.DataCount;
     public virtual bool IsPreviewCapable => false;
-    public bool Hidden { get; set; }
     public override void CreateAttributes() { m_attributes = OwnerObject != null ? new GH_LinkedParamAttributes(this, OwnerObject.Attributes) : (IGH_Attributes)new GH_FloatingParamAttributes(this); }
     public override GH_Document OnPingDocument() => OwnerObject?.OnPingDocument() ?? base.OnPingDocument();
 
@@ -77,17 +68,16 @@ namespace Grasshopper.Kernel
       if (source == null || m_sources.Contains(source)) return;
       m_sources.Insert(Math.Min(index, m_sources.Count), source);
       if (!source.Recipients.Contains(this)) source.Recipients.Add(this);
-      OnObjectChanged(GH_ObjectEventType.Sources);
+      SourcesChanged();
     }
-    public void RemoveSource(IGH_Param source) { if (m_sources.Remove(source)) { source.Recipients.Remove(this); OnObjectChanged(GH_ObjectEventType.Sources); } }
-    public void RemoveSource(Guid source_id) { var s = m_sources.FirstOrDefault(x => x.InstanceGuid == source_id); if (s != null) RemoveSource(s); }
+    public void RemoveSource(IGH_Param source) { if (m_sources.Remove(source)) { source.Recipients.Remove(this); SourcesChanged(); } }
+    void SourcesChanged() { OnObjectChanged(GH_ObjectEventType.Sources); (OwnerObject as IGH_Component)?.Params.OnSourcesChanged(this); }
     public void RemoveAllSources() { foreach (var s in m_sources.ToList()) RemoveSource(s); }
     public bool ReplaceSource(IGH_Param old_source, IGH_Param new_source)
     {
       var i = m_sources.IndexOf(old_source); if (i < 0) return false;
       RemoveSource(old_source); AddSource(new_source, i); return true;
     }
-    public bool ReplaceSource(Guid old_source_id, IGH_Param new_source) { var s = m_sources.FirstOrDefault(x => x.InstanceGuid == old_source_id); return s != null && ReplaceSource(s, new_source); }
 
     public override void ClearData() { base.ClearData(); m_data.Clear(); }
 
@@ -161,7 +151,6 @@ namespace Grasshopper.Kernel
     {
       for (int p = 0; p < tree.PathCount; p++) AddVolatileDataList(tree.get_Path(p), tree.get_Branch(p));
     }
-    public void AddVolatileDataTree<Q>(GH_Structure<Q> tree) where Q : IGH_Goo => AddVolatileDataTree((IGH_Structure)tree);
 
     public override bool Write(GH_IWriter writer)
     {
@@ -212,16 +201,10 @@ namespace Grasshopper.Kernel
       OnObjectChanged(GH_ObjectEventType.PersistentData);
     }
     public void SetPersistentData(GH_Structure<T> data) { m_persistent = data.Duplicate(); OnObjectChanged(GH_ObjectEventType.PersistentData); }
-    public void ClearPersistentData() => m_persistent.Clear();
     protected abstract GH_GetterResult Prompt_Singular(ref T value);
     protected abstract GH_GetterResult Prompt_Plural(ref List<T> values);
-    protected virtual ToolStripMenuItem Menu_CustomSingleValueItem() => null;
-    protected virtual ToolStripMenuItem Menu_CustomMultiValueItem() => null;
     protected virtual void Menu_AppendPromptOne(ToolStripDropDown menu) { }
     protected virtual void Menu_AppendPromptMore(ToolStripDropDown menu) { }
-    protected virtual void Menu_AppendDestroyPersistent(ToolStripDropDown menu) { }
-    protected virtual void Menu_AppendInternaliseData(ToolStripDropDown menu) { }
-    protected virtual void Menu_AppendExtractParameter(ToolStripDropDown menu) { }
     public override bool Write(GH_IWriter writer)
     {
       base.Write(writer);

@@ -21,7 +21,6 @@ namespace Grasshopper.GUI.Base
     public int DecimalPlaces { get; set; } = 3;
     public GH_SliderAccuracy Type { get; set; }
     public decimal Value { get => m_value; set => m_value = Fix(value); }
-    public decimal Range => m_max - m_min;
     /// <summary>Clamps to the range and rounds to the accuracy (integers; even or odd integers; decimals).</summary>
     decimal Fix(decimal v)
     {
@@ -57,7 +56,6 @@ namespace Grasshopper.Kernel.Special
     public string Name { get; set; }
     public string Expression { get; set; }
     public bool Selected { get; set; }
-    public bool IsVisible { get; set; } = true;
     /// <summary>The expression's value: a quoted text, an integer, a number, a boolean, or else the text itself.</summary>
     public IGH_Goo Value
     {
@@ -81,7 +79,6 @@ namespace Grasshopper.Kernel.Special
     public List<GH_ValueListItem> SelectedItems => ListItems.Where(i => i.Selected).ToList();
     public GH_ValueListItem FirstSelectedItem => ListItems.FirstOrDefault(i => i.Selected) ?? ListItems.FirstOrDefault();
     public void SelectItem(int index) { for (int i = 0; i < ListItems.Count; i++) ListItems[i].Selected = i == index; }
-    public void ToggleItem(int index) { if (ListMode == GH_ValueListMode.CheckList) ListItems[index].Selected = !ListItems[index].Selected; else SelectItem(index); }
     protected override IEnumerable<IGH_Goo> CurrentValues() =>
       ListMode == GH_ValueListMode.CheckList ? SelectedItems.Select(i => i.Value) : FirstSelectedItem == null ? Enumerable.Empty<IGH_Goo>() : new[] { FirstSelectedItem.Value };
     public override bool Write(GH_IWriter writer)
@@ -110,19 +107,8 @@ namespace Grasshopper.Kernel.Special
   {
     public GH_NumberSlider() : base("Number Slider", "Slider", "Numeric slider for single values") { }
     public GH_SliderBase Slider { get; } = new GH_SliderBase();
-    public decimal CurrentValue => Slider.Value;
     public string ImpliedNickName => string.IsNullOrEmpty(NickName) ? Slider.Value.ToString(CultureInfo.InvariantCulture) : NickName;
     public void SetSliderValue(decimal newValue) { Slider.Value = newValue; OnObjectChanged(GH_ObjectEventType.PersistentData); }
-    public bool TrySetSliderValue(decimal newValue) { SetSliderValue(newValue); return Slider.Value == newValue; }
-    public void SetInitCode(string code)
-    {
-      // "min<value<max"
-      var parts = code.Split('<');
-      if (parts.Length != 3) return;
-      Slider.Minimum = decimal.Parse(parts[0], CultureInfo.InvariantCulture);
-      Slider.Maximum = decimal.Parse(parts[2], CultureInfo.InvariantCulture);
-      Slider.Value = decimal.Parse(parts[1], CultureInfo.InvariantCulture);
-    }
     protected override IEnumerable<GH_Number> CurrentValues() { yield return new GH_Number((double)Slider.Value); }
     public override bool Write(GH_IWriter writer)
     {
@@ -187,10 +173,6 @@ namespace Grasshopper.Kernel.Special
   public class GH_PanelProperties
   {
     public bool Multiline { get; set; } = true;
-    public bool DrawIndices { get; set; } = true;
-    public bool DrawPaths { get; set; } = true;
-    public bool Wrap { get; set; } = true;
-    public Color Colour { get; set; } = Color.FromArgb(255, 250, 205);
   }
 
   /// <summary>A panel: with sources it passes their data on; without, its text is its data (one item per line unless multiline).</summary>
@@ -200,7 +182,6 @@ namespace Grasshopper.Kernel.Special
     public override Guid ComponentGuid => GH_StandIn.NameGuid("Grasshopper.Kernel.Special.GH_Panel");
     public string UserText { get; set; } = string.Empty;
     public GH_PanelProperties Properties { get; } = new GH_PanelProperties();
-    public void SetUserText(string text) { UserText = text ?? string.Empty; OnObjectChanged(GH_ObjectEventType.PersistentData); }
     protected override void CollectLocalData()
     {
       var path = new GH_Path(0); m_data.EnsurePath(path);
@@ -226,8 +207,6 @@ namespace Grasshopper.Kernel.Special
     public List<Guid> ObjectIDs { get; } = new List<Guid>();
     public Color Colour { get; set; } = Color.FromArgb(150, 170, 135, 226);
     public void AddObject(Guid id) { if (!ObjectIDs.Contains(id)) ObjectIDs.Add(id); }
-    public void RemoveObject(Guid id) => ObjectIDs.Remove(id);
-    public bool ContainsObject(Guid id) => ObjectIDs.Contains(id);
     public List<IGH_DocumentObject> Objects() { var doc = OnPingDocument(); return doc == null ? new List<IGH_DocumentObject>() : ObjectIDs.Select(id => doc.FindObject(id, false)).Where(o => o != null).ToList(); }
     public override bool Write(GH_IWriter writer)
     {

@@ -24,7 +24,6 @@ namespace Grasshopper.Kernel.Undo
     public GH_UndoRecord(string name, IGH_UndoAction action) : this(name) { AddAction(action); }
     public string Name { get; }
     public Guid Guid { get; }
-    public IList<IGH_UndoAction> Actions => m_actions.AsReadOnly();
     public void AddAction(IGH_UndoAction action) { if (action != null) m_actions.Add(action); }
     public void Undo(GH_Document doc) { for (int i = m_actions.Count - 1; i >= 0; i--) m_actions[i].Undo(doc); }
     public void Redo(GH_Document doc) { foreach (var a in m_actions) a.Redo(doc); }
@@ -35,13 +34,8 @@ namespace Grasshopper.Kernel.Undo
     readonly GH_Document m_doc;
     readonly Stack<GH_UndoRecord> m_undo = new Stack<GH_UndoRecord>(), m_redo = new Stack<GH_UndoRecord>();
     internal GH_UndoServer(GH_Document doc) { m_doc = doc; }
-    public int UndoCount => m_undo.Count;
-    public int RedoCount => m_redo.Count;
-    public IEnumerable<string> UndoNames => m_undo.Select(r => r.Name).ToList();
     public void PushUndoRecord(GH_UndoRecord record) { m_undo.Push(record); m_redo.Clear(); m_doc.Modified(); }
     public Guid PushUndoRecord(string name, IGH_UndoAction action) { var r = new GH_UndoRecord(name, action); PushUndoRecord(r); return r.Guid; }
-    public void Undo() { if (m_undo.Count == 0) return; var r = m_undo.Pop(); r.Undo(m_doc); m_redo.Push(r); }
-    public void Redo() { if (m_redo.Count == 0) return; var r = m_redo.Pop(); r.Redo(m_doc); m_undo.Push(r); }
     public void Clear() { m_undo.Clear(); m_redo.Clear(); }
   }
 
@@ -88,5 +82,5 @@ namespace Grasshopper.Kernel.Undo.Actions
 
 namespace Grasshopper.Kernel
 {
-  public enum GH_DataComparison { First = 0, Longer = 1, LongerOrEqual = 2, Shorter = 3, ShorterOrEqual = 4, ShortestList = 5, LongestList = 6, CrossReference = 7 }
+  public enum GH_DataComparison { Longer = 1, ShorterOrEqual = 4, ShortestList = 5, LongestList = 6 }
 }

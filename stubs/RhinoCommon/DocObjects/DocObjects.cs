@@ -18,10 +18,9 @@ namespace Rhino.DocObjects
 
   public enum ObjectColorSource { ColorFromLayer = 0, ColorFromObject = 1, ColorFromMaterial = 2, ColorFromParent = 3 }
   public enum ObjectMaterialSource { MaterialFromLayer = 0, MaterialFromObject = 1, MaterialFromParent = 3 }
-  public enum ObjectMode { Normal = 0, Hidden = 1, Locked = 2, InstanceDefinitionObject = 3 }
+  public enum ObjectMode { Normal = 0, Locked = 2 }
   public enum ObjectPlotWeightSource { PlotWeightFromLayer = 0, PlotWeightFromObject = 1, PlotWeightFromParent = 3 }
   public enum ObjectPlotColorSource { PlotColorFromLayer = 0, PlotColorFromObject = 1, PlotColorFromDisplay = 2, PlotColorFromParent = 3 }
-  public enum ObjectDecoration { None = 0, StartArrowhead = 8, EndArrowhead = 16, BothArrowhead = 24 }
 
   [Serializable]
   public class ObjectAttributes : Runtime.CommonObject
@@ -30,31 +29,22 @@ namespace Rhino.DocObjects
     List<int> m_groups = new List<int>();
     public Guid ObjectId { get; set; }
     public string Name { get; set; }
-    public string Url { get; set; }
     public int LayerIndex { get; set; }
     public int MaterialIndex { get; set; } = -1;
     public ObjectMaterialSource MaterialSource { get; set; }
     public Color ObjectColor { get; set; } = Color.Black;
     public ObjectColorSource ColorSource { get; set; }
     public Color PlotColor { get; set; } = Color.Black;
-    public int LinetypeIndex { get; set; } = -1;
     public double PlotWeight { get; set; }
     public ObjectPlotWeightSource PlotWeightSource { get; set; }
     public ObjectPlotColorSource PlotColorSource { get; set; }
     public ObjectMode Mode { get; set; }
     public bool Visible { get; set; } = true;
-    public ObjectDecoration ObjectDecoration { get; set; }
-    public int GroupCount => m_groups.Count;
     public int[] GetGroupList() => m_groups.Count == 0 ? null : m_groups.ToArray();
     public void AddToGroup(int groupIndex) { if (!m_groups.Contains(groupIndex)) m_groups.Add(groupIndex); }
-    public void RemoveFromGroup(int groupIndex) => m_groups.Remove(groupIndex);
-    public void RemoveFromAllGroups() => m_groups.Clear();
     public bool SetUserString(string key, string value) { if (value == null) m_userStrings.Remove(key); else m_userStrings[key] = value; return true; }
     public string GetUserString(string key) => m_userStrings.TryGetValue(key, out var v) ? v : null;
     public NameValueCollection GetUserStrings() { var c = new NameValueCollection(); foreach (var kv in m_userStrings) c.Add(kv.Key, kv.Value); return c; }
-    public int UserStringCount => m_userStrings.Count;
-    public bool DeleteUserString(string key) => m_userStrings.Remove(key);
-    public void DeleteAllUserStrings() => m_userStrings.Clear();
     public ObjectAttributes Duplicate()
     {
       var a = (ObjectAttributes)MemberwiseClone();
@@ -83,10 +73,6 @@ namespace Rhino.DocObjects
     public bool IsSelected(bool checkSubObjects) => m_selected;
     bool m_selected;
     public int Select(bool on) { m_selected = on; return on ? 1 : 0; }
-    public int Select(bool on, bool syncHighlight) => Select(on);
-    public bool IsSelectable() => !IsDeleted && Attributes.Visible && Attributes.Mode == ObjectMode.Normal;
-    public bool Visible => Attributes.Visible;
-    public bool CommitChanges() => Document != null && !IsDeleted;
     public GeometryBase DuplicateGeometry() => Geometry?.Duplicate();
     public Material GetMaterial(bool frontMaterial)
     {
@@ -95,7 +81,6 @@ namespace Rhino.DocObjects
         ? doc.Layers[Attributes.LayerIndex].RenderMaterialIndex : Attributes.MaterialIndex;
       return index >= 0 && index < doc.Materials.Count ? doc.Materials[index] : Material.DefaultMaterial;
     }
-    public Render.RenderMaterial RenderMaterial => Render.RenderMaterial.FromMaterial(GetMaterial(true), Document);
     public Mesh[] GetMeshes(MeshType meshType) => Geometry switch
     {
       Mesh m => new[] { m },
@@ -104,12 +89,10 @@ namespace Rhino.DocObjects
       SubD d => new[] { Mesh.CreateFromSubD(d, 0) },
       _ => new Mesh[0],
     };
-    public static ObjRef[] GetRenderMeshes(IEnumerable<RhinoObject> rhinoObjects, bool okToCreate, bool returnAllObjects) =>
-      rhinoObjects.SelectMany(o => o.GetMeshes(MeshType.Render).Select(m => new ObjRef(o, m))).ToArray();
     public override string ToString() => ObjectType + " " + Id;
   }
 
-  public enum MeshType { Default = 0, Render = 1, Analysis = 2, Preview = 3, Any = 4 }
+  public enum MeshType { Default = 0, Render = 1 }
 
   /// <summary>A block instance in a document.</summary>
   public class InstanceObject : RhinoObject
@@ -118,14 +101,6 @@ namespace Rhino.DocObjects
       : base(doc, new InstanceReferenceGeometry(definition.Id, xform), attributes) { InstanceDefinition = definition; }
     public InstanceDefinition InstanceDefinition { get; }
     public Transform InstanceXform => ((InstanceReferenceGeometry)Geometry).Xform;
-    public Point3d InsertionPoint => InstanceXform * Point3d.Origin;
-    /// <summary>The definition's objects, each transformed by this instance's transform (nested blocks are kept as instances).</summary>
-    public void Explode(bool explodeNestedInstances, out RhinoObject[] pieces, out ObjectAttributes[] pieceAttributes, out Transform[] pieceTransforms)
-    {
-      var objs = InstanceDefinition.GetObjects();
-      pieces = objs; pieceAttributes = objs.Select(o => o.Attributes.Duplicate()).ToArray();
-      var x = InstanceXform; pieceTransforms = objs.Select(o => x).ToArray();
-    }
   }
 
   [Serializable]
@@ -156,11 +131,7 @@ namespace Rhino.DocObjects
     public string Description { get; set; }
     public Point3d BasePoint { get; }
     public bool IsDeleted { get; internal set; }
-    public int ObjectCount => Objects.Count;
-    public RhinoObject Object(int index) => Objects[index];
     public RhinoObject[] GetObjects() => Objects.ToArray();
-    public InstanceObject[] GetReferences(int wheretoLook) =>
-      RhinoDoc.ActiveDoc == null ? new InstanceObject[0] : RhinoDoc.ActiveDoc.Objects.OfType<InstanceObject>().Where(o => o.InstanceDefinition == this).ToArray();
   }
 
   /// <summary>A reference to an object of a document (or to a piece of geometry that belongs to it).</summary>
@@ -171,15 +142,8 @@ namespace Rhino.DocObjects
     public ObjRef(Guid id) { m_object = RhinoDoc.ActiveDoc?.Objects.FindId(id); }
     public ObjRef(RhinoDoc doc, Guid id) { m_object = doc.Objects.FindId(id); }
     internal ObjRef(RhinoObject rhinoObject, GeometryBase geometry) { m_object = rhinoObject; m_geometry = geometry; }
-    public Guid ObjectId => m_object?.Id ?? Guid.Empty;
     public RhinoObject Object() => m_object;
     public GeometryBase Geometry() => m_geometry ?? m_object?.Geometry;
-    public Curve Curve() => Geometry() as Curve;
-    public Brep Brep() => Geometry() as Brep ?? (Geometry() as Surface)?.ToBrep();
-    public Surface Surface() => Geometry() as Surface;
-    public Mesh Mesh() => Geometry() as Mesh;
-    public Rhino.Geometry.Point Point() => Geometry() as Rhino.Geometry.Point;
-    public Geometry.ComponentIndex GeometryComponentIndex => Rhino.Geometry.ComponentIndex.Unset;
     public void Dispose() { }
   }
 
@@ -198,7 +162,6 @@ namespace Rhino.DocObjects
     public Color Color { get; set; } = Color.Black;
     public Color PlotColor { get; set; } = Color.Black;
     public int RenderMaterialIndex { get; set; } = -1;
-    public int LinetypeIndex { get; set; } = -1;
     public double PlotWeight { get; set; }
     public Render.RenderMaterial RenderMaterial
     {
@@ -206,16 +169,12 @@ namespace Rhino.DocObjects
       set { var doc = RhinoDoc.ActiveDoc; if (value == null) { RenderMaterialIndex = -1; return; } var i = doc.Materials.Find(value.Material.Id, true); RenderMaterialIndex = i >= 0 ? i : doc.Materials.Add(value.Material); }
     }
     public Layer[] GetChildren() { var doc = RhinoDoc.ActiveDoc; var c = doc.Layers.Where(l => !l.IsDeleted && l.ParentLayerId == Id).ToArray(); return c.Length == 0 ? null : c; }
-    public bool IsVisible { get; set; } = true;
-    public bool IsLocked { get; set; }
     public bool IsDeleted { get; internal set; }
-    public bool IsExpanded { get; set; }
-    public bool CommitChanges() => true;
     internal Layer Copy() => (Layer)MemberwiseClone();
     public override string ToString() => FullPath;
   }
 
-  public enum TextureType { None = 0, Bitmap = 1, Diffuse = 1, Bump = 2, Transparency = 3, Opacity = 3, Emap = 86, PBR_BaseColor = 1, PBR_Normal = 2 }
+  public enum TextureType { Bitmap = 1, Bump = 2, Transparency = 3, Emap = 86 }
 
   [Serializable]
   public class Texture
@@ -224,8 +183,6 @@ namespace Rhino.DocObjects
     public Guid Id { get; }
     public string FileName { get; set; }
     public TextureType TextureType { get; set; }
-    public bool Enabled { get; set; } = true;
-    public Transform UvwTransform { get; set; } = Transform.Identity;
   }
 
   [Serializable]
@@ -241,30 +198,13 @@ namespace Rhino.DocObjects
     public Color AmbientColor { get; set; } = Color.Black;
     public Color EmissionColor { get; set; } = Color.Black;
     public Color SpecularColor { get; set; } = Color.White;
-    public Color ReflectionColor { get; set; } = Color.White;
-    public Color TransparentColor { get; set; } = Color.White;
     public double Shine { get; set; }
     public static double MaxShine => 255.0;
     public double Transparency { get; set; }
-    public double Reflectivity { get; set; }
-    public double IndexOfRefraction { get; set; } = 1.0;
-    public bool DisableLighting { get; set; }
     public bool IsDeleted { get; internal set; }
-    public bool IsPhysicallyBased { get; set; }
-    public bool CommitChanges() => true;
     public Texture GetTexture(TextureType which) => m_textures.TryGetValue(which, out var t) ? t : null;
-    public Texture GetBitmapTexture() => GetTexture(TextureType.Bitmap);
-    public Texture GetBumpTexture() => GetTexture(TextureType.Bump);
-    public Texture GetTransparencyTexture() => GetTexture(TextureType.Transparency);
-    public Texture GetEnvironmentTexture() => GetTexture(TextureType.Emap);
     public Texture[] GetTextures() => m_textures.Values.ToArray();
     public bool SetTexture(Texture texture, TextureType which) { texture.TextureType = which; m_textures[which] = texture; return true; }
-    public bool SetBitmapTexture(string filename) => SetTexture(new Texture { FileName = filename }, TextureType.Bitmap);
-    public bool SetBitmapTexture(Texture texture) => SetTexture(texture, TextureType.Bitmap);
-    public bool SetBumpTexture(Texture texture) => SetTexture(texture, TextureType.Bump);
-    public bool SetTransparencyTexture(Texture texture) => SetTexture(texture, TextureType.Transparency);
-    public bool SetEnvironmentTexture(Texture texture) => SetTexture(texture, TextureType.Emap);
-    public void Default() { var d = DefaultMaterial; DiffuseColor = d.DiffuseColor; m_textures.Clear(); }
     internal Render.RenderMaterial RenderMaterialCache;
     public Render.RenderMaterial RenderMaterial => Render.RenderMaterial.FromMaterial(this, RhinoDoc.ActiveDoc);
   }

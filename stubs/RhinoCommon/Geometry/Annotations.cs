@@ -25,7 +25,6 @@ namespace Rhino.Geometry
   {
     public Plane Plane { get; set; } = Plane.WorldXY;
     public string PlainText { get; set; }
-    public string RichText { get => PlainText; set => PlainText = value; }
     public double TextHeight { get; set; } = 1.0;
     public override ObjectType ObjectType => ObjectType.Annotation;
     public override bool Transform(Transform xform) { var p = Plane; p.Transform(xform); Plane = p; return true; }
@@ -37,8 +36,6 @@ namespace Rhino.Geometry
   [Serializable]
   public class TextEntity : AnnotationBase
   {
-    public string Text { get => PlainText; set => PlainText = value; }
-    public static TextEntity Create(string text, Plane plane, object style, bool wrapped, double rectWidth, double rotationRadians) => new TextEntity { PlainText = text, Plane = plane };
     protected override IEnumerable<Point3d> Points() { yield return Plane.Origin; }
     protected override GeometryBase DuplicateGeometry() => CopyTo(new TextEntity());
   }
@@ -56,25 +53,18 @@ namespace Rhino.Geometry
   [Serializable]
   public class LinearDimension : Dimension
   {
-    public static LinearDimension Create(AnnotationType dimType, object dimStyle, Plane plane, Vector3d horizontal, Point3d defpoint1, Point3d defpoint2, Point3d dimlinepoint, double rotationInPlane) =>
-      new LinearDimension { Plane = plane, DefPoints = new[] { In(plane, defpoint1), In(plane, defpoint2), In(plane, dimlinepoint) } };
-    public double NumericValue => DefPoints.Length < 2 ? 0 : DefPoints[0].DistanceTo(DefPoints[1]);
     protected override GeometryBase DuplicateGeometry() => CopyDim(new LinearDimension());
   }
 
   [Serializable]
   public class AngularDimension : Dimension
   {
-    public static AngularDimension Create(object dimStyle, Plane plane, Vector3d horizontal, Point3d centerpoint, Point3d defpoint1, Point3d defpoint2, Point3d dimlinepoint) =>
-      new AngularDimension { Plane = plane, DefPoints = new[] { In(plane, centerpoint), In(plane, defpoint1), In(plane, defpoint2), In(plane, dimlinepoint) } };
     protected override GeometryBase DuplicateGeometry() => CopyDim(new AngularDimension());
   }
 
   [Serializable]
   public class RadialDimension : Dimension
   {
-    public static RadialDimension Create(object dimStyle, AnnotationType dimtype, Plane plane, Point3d centerpoint, Point3d radiuspoint, Point3d dimlinepoint) =>
-      new RadialDimension { Plane = plane, DefPoints = new[] { In(plane, centerpoint), In(plane, radiuspoint), In(plane, dimlinepoint) } };
     protected override GeometryBase DuplicateGeometry() => CopyDim(new RadialDimension());
   }
 
@@ -96,7 +86,6 @@ namespace Rhino.Geometry
     protected override GeometryBase DuplicateGeometry() => CopyDim(new Centermark());
   }
 
-  public enum AnnotationType { Unset = 0, Aligned = 1, Angular = 2, Diameter = 3, Radius = 4, Rotated = 5, Ordinate = 6, ArcLen = 7, CenterMark = 8, Text = 9, Leader = 10, Angular3pt = 11 }
 
   /// <summary>A hatch as its boundary curves and pattern; fills are not computed.</summary>
   [Serializable]
@@ -106,9 +95,6 @@ namespace Rhino.Geometry
     public int PatternIndex { get; set; }
     public double PatternRotation { get; set; }
     public double PatternScale { get; set; } = 1.0;
-    public static Hatch[] Create(Curve curve, int hatchPatternIndex, double rotationRadians, double scale, double tolerance) =>
-      curve == null || !curve.IsClosed ? new Hatch[0] : new[] { new Hatch { PatternIndex = hatchPatternIndex, PatternRotation = rotationRadians, PatternScale = scale, Boundaries = { curve.DuplicateCurve() } } };
-    public Curve[] Get3dCurves(bool outer) => Boundaries.Select(c => c.DuplicateCurve()).ToArray();
     public override ObjectType ObjectType => ObjectType.Hatch;
     public override BoundingBox GetBoundingBox(bool accurate) { var b = BoundingBox.Unset; foreach (var c in Boundaries) b.Union(c.GetBoundingBox(accurate)); return b; }
     public override bool Transform(Transform xform) { foreach (var c in Boundaries) c.Transform(xform); return true; }
@@ -125,9 +111,5 @@ namespace Rhino.Geometry
       for (int i = 0; i < s.KnotsU.Count; i++) KnotsU[i] = s.KnotsU[i];
       for (int i = 0; i < s.KnotsV.Count; i++) KnotsV[i] = s.KnotsV[i];
     }
-    public static RevSurface CreateFromSphere(Sphere sphere) => new RevSurface(FromShape(sphere));
-    public static RevSurface CreateFromCylinder(Cylinder cylinder) => new RevSurface(FromShape(cylinder));
-    public static RevSurface CreateFromCone(Cone cone) => new RevSurface(FromShape(cone));
-    public static RevSurface CreateFromTorus(Torus torus) => new RevSurface(FromShape(torus));
   }
 }

@@ -6,9 +6,9 @@ using Rhino.Geometry.Collections;
 namespace Rhino.Geometry
 {
   [Flags]
-  public enum CurveSimplifyOptions { None = 0, SplitAtFullyMultipleKnots = 1, RebuildLines = 2, RebuildArcs = 4, RebuildRationals = 8, AdjustG1 = 16, Merge = 32, All = 63 }
+  public enum CurveSimplifyOptions { All = 63 }
 
-  public enum CurveKnotStyle { Uniform = 0, Chord = 1, ChordSquareRoot = 2, UniformPeriodic = 3, ChordPeriodic = 4, ChordSquareRootPeriodic = 5 }
+  public enum CurveKnotStyle { Uniform = 0, Chord = 1, ChordSquareRoot = 2, UniformPeriodic = 3, ChordSquareRootPeriodic = 5 }
 
   [Serializable]
   public abstract class Curve : GeometryBase
@@ -21,7 +21,6 @@ namespace Rhino.Geometry
     public virtual int Dimension => 3;
     public Point3d PointAtStart => PointAt(Domain.T0);
     public Point3d PointAtEnd => PointAt(Domain.T1);
-    public Point3d PointAtNormalizedLength(double length) => PointAt(NormalizedLengthParameter(length));
     public virtual bool IsClosed => PointAtStart.DistanceTo(PointAtEnd) <= RhinoMath.ZeroTolerance;
     public virtual bool IsPeriodic => false;
     public Vector3d TangentAt(double t)
@@ -30,14 +29,11 @@ namespace Rhino.Geometry
       var t0 = System.Math.Max(d.Min, t - h); var t1 = System.Math.Min(d.Max, t + h);
       var v = PointAt(t1) - PointAt(t0); v.Unitize(); return v;
     }
-    public Vector3d TangentAtStart => TangentAt(Domain.T0);
-    public Vector3d TangentAtEnd => TangentAt(Domain.T1);
     public virtual bool IsLinear(double tolerance = RhinoMath.ZeroTolerance)
     {
       var l = new Line(PointAtStart, PointAtEnd);
       return Samples(32).All(p => l.DistanceTo(p, true) <= tolerance);
     }
-    public bool IsPlanar(double tolerance = RhinoMath.ZeroTolerance) => TryGetPlane(out _, tolerance);
     public bool TryGetPlane(out Plane plane, double tolerance = RhinoMath.ZeroTolerance)
     {
       var pts = Samples(32).ToList();
@@ -95,7 +91,6 @@ namespace Rhino.Geometry
         if (ok || n >= 4096) return new PolylineCurve(pts);
       }
     }
-    public bool TryGetEllipse(out Ellipse ellipse) { ellipse = default; return false; }
     public double GetLength(double fractionalTolerance) => GetLength();
     public virtual double GetLength()
     {
@@ -111,12 +106,6 @@ namespace Rhino.Geometry
       else if (IsClosed) t.RemoveAt(t.Count - 1);
       return t.ToArray();
     }
-    public double[] DivideByCount(int segmentCount, bool includeEnds, out Point3d[] points)
-    {
-      var t = DivideByCount(segmentCount, includeEnds);
-      points = t?.Select(PointAt).ToArray();
-      return t;
-    }
     /// <summary>Parameter at a fraction of the arc length (dense sampling with linear interpolation).</summary>
     public double NormalizedLengthParameter(double s)
     {
@@ -130,12 +119,10 @@ namespace Rhino.Geometry
         if (acc[i] >= target) { var f = acc[i] == acc[i - 1] ? 0 : (target - acc[i - 1]) / (acc[i] - acc[i - 1]); return ts[i - 1] + f * (ts[i] - ts[i - 1]); }
       return d.T1;
     }
-    public bool NormalizedLengthParameter(double s, out double t) { t = NormalizedLengthParameter(s); return true; }
     internal IEnumerable<Point3d> Samples(int count) { var d = Domain; return Enumerable.Range(0, count + 1).Select(i => PointAt(d.ParameterAt((double)i / count))); }
     public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(Samples(128));
     public Curve DuplicateCurve() => (Curve)Duplicate();
     public virtual bool Reverse() => false;
-    public PolylineCurve ToPolyline(int segmentCount) => new PolylineCurve(Samples(segmentCount));
 
     public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree) => CreateInterpolatedCurve(points, degree, CurveKnotStyle.Chord);
     public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree, CurveKnotStyle knots)
@@ -203,11 +190,9 @@ namespace Rhino.Geometry
   public class PolylineCurve : Curve
   {
     readonly Polyline m_points;
-    public PolylineCurve() { m_points = new Polyline(); }
     public PolylineCurve(IEnumerable<Point3d> points) { m_points = new Polyline(points); Domain = new Interval(0, System.Math.Max(1, m_points.SegmentCount)); }
     public int PointCount => m_points.Count;
     public Point3d Point(int index) => m_points[index];
-    public void SetPoint(int index, Point3d point) => m_points[index] = point;
     public override Interval Domain { get; set; }
     public override int Degree => 1;
     public override Point3d PointAt(double t) => m_points.PointAt(m_points.SegmentCount * Domain.NormalizedParameterAt(t));
@@ -227,8 +212,6 @@ namespace Rhino.Geometry
     public ArcCurve(Circle circle) : this(new Arc(circle, 2 * System.Math.PI)) { }
     public Arc Arc { get; private set; }
     public bool IsCompleteCircle => Arc.IsCircle;
-    public double Radius => Arc.Radius;
-    public double AngleRadians => Arc.Angle;
     public override Interval Domain { get; set; }
     public override int Degree => 2;
     public override bool IsClosed => IsCompleteCircle;
@@ -266,8 +249,6 @@ namespace Rhino.Geometry
   public class PolyCurve : Curve
   {
     readonly List<Curve> m_segments = new List<Curve>();
-    public int SegmentCount => m_segments.Count;
-    public Curve SegmentCurve(int index) => m_segments[index];
     public bool IsNested => m_segments.Any(s => s is PolyCurve);
     /// <summary>Replaces nested poly curves by their segments.</summary>
     public bool RemoveNesting()
@@ -290,8 +271,6 @@ namespace Rhino.Geometry
     }
     public Curve[] Explode() => m_segments.Select(c => c.DuplicateCurve()).ToArray();
     public bool Append(Curve curve) { m_segments.Add(curve.DuplicateCurve()); return true; }
-    public bool Append(Line line) => Append(new LineCurve(line));
-    public bool Append(Arc arc) => Append(new ArcCurve(arc));
     public override Interval Domain { get => new Interval(0, m_segments.Count); set { } }
     public override Point3d PointAt(double t)
     {
@@ -317,7 +296,6 @@ namespace Rhino.Geometry
     public double X => Location.X;
     public double Y => Location.Y;
     public double Z => Location.Z;
-    public static ControlPoint Unset => new ControlPoint(Point3d.Unset, RhinoMath.UnsetValue);
   }
 
   [Serializable]
@@ -348,7 +326,6 @@ namespace Rhino.Geometry
         for (int i = 0; i < Knots.Count; i++) Knots[i] = value.ParameterAt(d.NormalizedParameterAt(Knots[i]));
       }
     }
-    public bool MakeRational() { m_rational = true; return true; }
     /// <summary>Moves the end point onto the start when they are within the tolerance (0: any distance).</summary>
     public bool MakeClosed(double tolerance)
     {
@@ -460,14 +437,7 @@ namespace Rhino.Geometry
   {
     readonly List<Point4d> m_cvs;
     public BezierCurve(IEnumerable<Point3d> controlPoints) { m_cvs = controlPoints.Select(p => new Point4d(p)).ToList(); }
-    public BezierCurve(IEnumerable<Point4d> controlPoints) { m_cvs = controlPoints.ToList(); }
-    public int ControlVertexCount => m_cvs.Count;
-    public int Dimension => 3;
     public bool IsRational => m_cvs.Any(p => p.W != 1.0);
-    public bool IsValid => m_cvs.Count >= 2;
-    public Point3d GetControlVertex3d(int index) => new Point3d(m_cvs[index]);
-    public Point4d GetControlVertex4d(int index) => m_cvs[index];
-    public Point3d PointAt(double t) => ToNurbsCurve().PointAt(t);
     public NurbsCurve ToNurbsCurve()
     {
       var c = new NurbsCurve(3, IsRational, m_cvs.Count, m_cvs.Count);
@@ -488,14 +458,7 @@ namespace Rhino.Geometry.Collections
     public ControlPoint this[int index] { get => m_points[index]; set => m_points[index] = value; }
     public bool SetPoint(int index, Point3d point) { m_points[index] = new ControlPoint(point, m_points[index].Weight); return true; }
     public bool SetPoint(int index, Point3d point, double weight) { m_points[index] = new ControlPoint(point, weight); return true; }
-    public bool SetPoint(int index, double x, double y, double z) => SetPoint(index, new Point3d(x, y, z));
     public bool SetPoint(int index, double x, double y, double z, double weight) => SetPoint(index, new Point3d(x, y, z), weight);
-    public bool SetPoint(int index, Point4d point) { m_points[index] = new ControlPoint(point); return true; }
-    public bool SetWeight(int index, double weight) { m_points[index] = new ControlPoint(m_points[index].Location, weight); return true; }
-    public double GetWeight(int index) => m_points[index].Weight;
-    public bool GetPoint(int index, out Point3d point) { point = m_points[index].Location; return true; }
-    public bool GetPoint(int index, out Point4d point) { var p = m_points[index]; point = new Point4d(p.X * p.Weight, p.Y * p.Weight, p.Z * p.Weight, p.Weight); return true; }
-    public Polyline ControlPolygon() => new Polyline(m_points.Select(p => p.Location));
     public IEnumerator<ControlPoint> GetEnumerator() => ((IEnumerable<ControlPoint>)m_points).GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }
@@ -507,12 +470,6 @@ namespace Rhino.Geometry.Collections
     internal NurbsCurveKnotList(int count) { m_knots = new double[count]; }
     public int Count => m_knots.Length;
     public double this[int index] { get => m_knots[index]; set => m_knots[index] = value; }
-    public int KnotMultiplicity(int index) { int m = 0; foreach (var k in m_knots) if (k == m_knots[index]) m++; return m; }
-    public bool CreateUniformKnots(double knotSpacing)
-    {
-      for (int i = 0; i < m_knots.Length; i++) m_knots[i] = i * knotSpacing;
-      return true;
-    }
     public IEnumerator<double> GetEnumerator() => ((IEnumerable<double>)m_knots).GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }

@@ -11,9 +11,7 @@ namespace Rhino.Runtime
   {
     ArchivableDictionary m_dictionary;
     public ArchivableDictionary UserDictionary => m_dictionary ??= new ArchivableDictionary();
-    public bool HasUserData => m_dictionary != null && m_dictionary.Count > 0;
     public virtual bool IsValid => true;
-    public bool IsDocumentControlled { get; internal set; }
     public bool Disposed { get; private set; }
     public void Dispose() { Disposed = true; }
     internal void CopyUserDataFrom(CommonObject other) { if (other.m_dictionary != null) m_dictionary = other.m_dictionary.Clone(); }
@@ -48,13 +46,6 @@ namespace Rhino.Collections
     public bool TryGetInteger(string key, out int value) { var ok = m_items.TryGetValue(key, out var v) && v is int; value = ok ? (int)v : 0; return ok; }
     public bool TryGetDouble(string key, out double value) { var ok = m_items.TryGetValue(key, out var v) && v is double; value = ok ? (double)v : 0; return ok; }
     public bool TryGetBool(string key, out bool value) { var ok = m_items.TryGetValue(key, out var v) && v is bool; value = ok && (bool)v; return ok; }
-    public string GetString(string key) => (string)m_items[key];
-    public string GetString(string key, string defaultValue) => TryGetString(key, out var v) ? v : defaultValue;
-    public int GetInteger(string key) => (int)m_items[key];
-    public int GetInteger(string key, int defaultValue) => TryGetInteger(key, out var v) ? v : defaultValue;
-    public double GetDouble(string key, double defaultValue) => TryGetDouble(key, out var v) ? v : defaultValue;
-    public bool GetBool(string key, bool defaultValue) => TryGetBool(key, out var v) ? v : defaultValue;
-    public ArchivableDictionary GetDictionary(string key) => m_items.TryGetValue(key, out var v) ? v as ArchivableDictionary : null;
     public ArchivableDictionary Clone()
     {
       var d = new ArchivableDictionary(Version, Name);
@@ -83,10 +74,7 @@ namespace Rhino.Geometry
   {
     readonly Dictionary<string, string> m_userStrings = new Dictionary<string, string>();
     public abstract ObjectType ObjectType { get; }
-    public ComponentIndex ComponentIndex() => Geometry.ComponentIndex.Unset;
-    public bool IsDeformable => true;
     public bool HasBrepForm => this is Brep || this is Surface;
-    public bool MakeDeformable() => true;
     public virtual BoundingBox GetBoundingBox(bool accurate) => BoundingBox.Unset;
     public BoundingBox GetBoundingBox(Transform xform) { var d = Duplicate(); d.Transform(xform); return d.GetBoundingBox(true); }
     public BoundingBox GetBoundingBox(Plane plane) => GetBoundingBox(Geometry.Transform.ChangeBasis(Plane.WorldXY, plane));
@@ -94,17 +82,10 @@ namespace Rhino.Geometry
     public BoundingBox GetBoundingBox(Plane plane, out Box worldBox) { var b = GetBoundingBox(plane); worldBox = new Box(plane, b); return b; }
     public abstract bool Transform(Transform xform);
     public bool Translate(Vector3d translationVector) => Transform(Geometry.Transform.Translation(translationVector));
-    public bool Translate(double x, double y, double z) => Translate(new Vector3d(x, y, z));
-    public bool Rotate(double angleRadians, Vector3d rotationAxis, Point3d rotationCenter) => Transform(Geometry.Transform.Rotation(angleRadians, rotationAxis, rotationCenter));
-    public bool Scale(double scaleFactor) => Transform(Geometry.Transform.Scale(Point3d.Origin, scaleFactor));
     public GeometryBase Duplicate() { var d = DuplicateGeometry(); d.CopyUserDataFrom(this); foreach (var kv in m_userStrings) d.m_userStrings[kv.Key] = kv.Value; return d; }
     protected abstract GeometryBase DuplicateGeometry();
     public bool SetUserString(string key, string value) { if (value == null) m_userStrings.Remove(key); else m_userStrings[key] = value; return true; }
-    public string GetUserString(string key) => m_userStrings.TryGetValue(key, out var v) ? v : null;
     public NameValueCollection GetUserStrings() { var c = new NameValueCollection(); foreach (var kv in m_userStrings) c.Add(kv.Key, kv.Value); return c; }
-    public int UserStringCount => m_userStrings.Count;
-    public bool DeleteUserString(string key) => m_userStrings.Remove(key);
-    public void DeleteAllUserStrings() => m_userStrings.Clear();
   }
 
   /// <summary>A point object.</summary>
@@ -134,15 +115,9 @@ namespace Rhino.Geometry
     readonly List<PointCloudItem> m_items = new List<PointCloudItem>();
     public PointCloud() { }
     public PointCloud(IEnumerable<Point3d> points) { AddRange(points); }
-    public int Count => m_items.Count;
-    public PointCloudItem this[int index] => m_items[index];
-    public bool ContainsColors => m_items.Any(i => !i.Color.IsEmpty);
-    public bool ContainsNormals => m_items.Any(i => i.Normal != Vector3d.Zero);
     public void Add(Point3d point) => m_items.Add(new PointCloudItem { Location = point });
-    public void Add(Point3d point, System.Drawing.Color color) => m_items.Add(new PointCloudItem { Location = point, Color = color });
     public void AddRange(IEnumerable<Point3d> points) { foreach (var p in points) Add(p); }
     public Point3d[] GetPoints() => m_items.Select(i => i.Location).ToArray();
-    public System.Drawing.Color[] GetColors() => m_items.Select(i => i.Color).ToArray();
     public override ObjectType ObjectType => ObjectType.PointSet;
     public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(GetPoints());
     public override bool Transform(Transform xform) { foreach (var i in m_items) { i.Location = xform * i.Location; i.Normal = xform * i.Normal; } return true; }
@@ -158,8 +133,6 @@ namespace Rhino.Geometry
   public abstract class SpaceMorph
   {
     public abstract Point3d MorphPoint(Point3d point);
-    public double Tolerance { get; set; }
-    public bool PreserveStructure { get; set; }
     public bool Morph(GeometryBase geometry)
     {
       switch (geometry)

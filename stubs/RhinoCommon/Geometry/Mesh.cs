@@ -13,12 +13,10 @@ namespace Rhino.Geometry
     public int A, B, C, D;
     public MeshFace(int a, int b, int c) { A = a; B = b; C = c; D = c; }
     public MeshFace(int a, int b, int c, int d) { A = a; B = b; C = c; D = d; }
-    public static MeshFace Unset => new MeshFace(-1, -1, -1, -1);
     public bool IsTriangle => C == D;
     public bool IsQuad => C != D;
     public bool IsValid() => A >= 0 && B >= 0 && C >= 0 && D >= 0 && A != B && B != C && A != C && (IsTriangle || (D != A && D != B));
     public bool IsValid(int vertexCount) => IsValid() && A < vertexCount && B < vertexCount && C < vertexCount && D < vertexCount;
-    public int this[int index] { get => index == 0 ? A : index == 1 ? B : index == 2 ? C : D; set { if (index == 0) A = value; else if (index == 1) B = value; else if (index == 2) C = value; else D = value; } }
     public MeshFace Flip() => IsTriangle ? new MeshFace(A, C, B) : new MeshFace(A, D, C, B);
     public bool Equals(MeshFace other) => A == other.A && B == other.B && C == other.C && D == other.D;
     public override bool Equals(object obj) => obj is MeshFace f && Equals(f);
@@ -63,7 +61,7 @@ namespace Rhino.Geometry
     }
     static int Compare(Point3f a, Point3f b) => a.X != b.X ? a.X.CompareTo(b.X) : a.Y != b.Y ? a.Y.CompareTo(b.Y) : a.Z.CompareTo(b.Z);
 
-    public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(Vertices.Select(v => new Point3d(v)));
+    public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(Vertices.ToPoint3dArray());
     public override bool Transform(Transform xform)
     {
       for (int i = 0; i < Vertices.Count; i++) Vertices.SetVertex(i, xform * Vertices.Point3dAt(i));
@@ -116,13 +114,6 @@ namespace Rhino.Geometry
     }
 
     public bool RebuildNormals() { FaceNormals.ComputeFaceNormals(); Normals.Clear(); return Normals.ComputeNormals(); }
-    public void Flip(bool vertexNormals, bool faceNormals, bool faceOrientation)
-    {
-      if (vertexNormals) for (int i = 0; i < Normals.Count; i++) { var n = Normals[i]; n.Reverse(); Normals[i] = n; }
-      if (faceOrientation) for (int i = 0; i < Faces.Count; i++) Faces[i] = Faces[i].Flip();
-      if (faceNormals && FaceNormals.Count > 0) FaceNormals.ComputeFaceNormals();
-    }
-    public int UnifyNormals() => 0;
     public bool HasVertexColors() => VertexColors.Count > 0 && VertexColors.Count == Vertices.Count;
     /// <summary>Vertices grouped by location (the mesh's topology).</summary>
     public MeshTopologyVertexList TopologyVertices => new MeshTopologyVertexList(this);
@@ -253,7 +244,6 @@ namespace Rhino.Geometry
     public static Mesh[] CreateFromBrep(Brep brep, MeshingParameters meshingParameters) =>
       brep?.Faces.Select(f => CreateFromSurface(f, meshingParameters)).ToArray();
     public static Mesh CreateFromBox(Box box, int xCount, int yCount, int zCount) => CreateFromBox(box.GetCorners(), xCount, yCount, zCount);
-    public static Mesh CreateFromBox(BoundingBox box, int xCount, int yCount, int zCount) => CreateFromBox(box.GetCorners(), xCount, yCount, zCount);
     public static Mesh CreateFromBox(IEnumerable<Point3d> corners, int xCount, int yCount, int zCount)
     {
       var b = Brep.CreateFromBox(corners); if (b == null) return null;
@@ -262,22 +252,8 @@ namespace Rhino.Geometry
       for (int i = 0; i < 6; i++) m.Append(FromSurface(b.Faces[i], System.Math.Max(1, counts[i].Item1), System.Math.Max(1, counts[i].Item2)));
       return m;
     }
-    public static Mesh CreateFromPlane(Plane plane, Interval xInterval, Interval yInterval, int xCount, int yCount) =>
-      FromSurface(new PlaneSurface(plane, xInterval, yInterval), System.Math.Max(1, xCount), System.Math.Max(1, yCount));
-    public static Mesh CreateFromSphere(Sphere sphere, int xCount, int yCount) => FromSurface(NurbsSurface.FromShape(sphere), xCount, yCount);
     /// <summary>Subdivision is Rhino's kernel: the SubD's control net is returned as it stands.</summary>
     public static Mesh CreateFromSubD(SubD subd, int displayDensity) => subd?.ControlNet.DuplicateMesh();
-    /// <summary>A fan over a closed polyline, about its centre: exact for convex outlines.</summary>
-    public static Mesh CreateFromClosedPolyline(Polyline polyline)
-    {
-      if (polyline == null || !polyline.IsClosed) return null;
-      var m = new Mesh(); int n = polyline.Count - 1;
-      for (int i = 0; i < n; i++) m.Vertices.Add(polyline[i]);
-      int c = m.Vertices.Add(polyline.CenterPoint());
-      for (int i = 0; i < n; i++) m.Faces.AddFace(c, i, (i + 1) % n);
-      m.Normals.ComputeNormals();
-      return m;
-    }
   }
 }
 
@@ -300,31 +276,12 @@ namespace Rhino.Geometry.Collections
     public bool UseDoublePrecisionVertices { get; set; }
     public Point3f this[int index] { get => (Point3f)m_points[index]; set => m_points[index] = value; }
     public Point3d Point3dAt(int index) => m_points[index];
-    public int Add(float x, float y, float z) => Add(new Point3d(x, y, z));
-    public int Add(double x, double y, double z) => Add(new Point3d(x, y, z));
     public int Add(Point3f vertex) => Add(new Point3d(vertex));
     public int Add(Point3d vertex) { m_points.Add(vertex); return m_points.Count - 1; }
-    public void AddVertices(IEnumerable<Point3d> vertices) { foreach (var v in vertices) Add(v); }
-    public void AddVertices(IEnumerable<Point3f> vertices) { foreach (var v in vertices) Add(v); }
     public bool SetVertex(int index, Point3d vertex) { if (index == m_points.Count) m_points.Add(vertex); else m_points[index] = vertex; return true; }
-    public bool SetVertex(int index, Point3f vertex) => SetVertex(index, new Point3d(vertex));
-    public bool SetVertex(int index, double x, double y, double z) => SetVertex(index, new Point3d(x, y, z));
     public void Clear() => m_points.Clear();
     public Point3d[] ToPoint3dArray() => m_points.ToArray();
-    public Point3f[] ToPoint3fArray() => m_points.Select(p => (Point3f)p).ToArray();
     public float[] ToFloatArray() => m_points.SelectMany(p => new[] { (float)p.X, (float)p.Y, (float)p.Z }).ToArray();
-    public int[] GetVertexFaces(int vertexIndex) => Enumerable.Range(0, m_mesh.Faces.Count).Where(i => { var f = m_mesh.Faces[i]; return f.A == vertexIndex || f.B == vertexIndex || f.C == vertexIndex || f.D == vertexIndex; }).ToArray();
-    /// <summary>Merges vertices at the same location (and, unless ignored, with the same normal).</summary>
-    public bool CombineIdentical(bool ignoreNormals, bool ignoreAdditional)
-    {
-      var keyOf = new Func<int, string>(i => m_points[i] + (ignoreNormals || m_mesh.Normals.Count != Count ? "" : "|" + m_mesh.Normals[i])
-        + (ignoreAdditional ? "" : (m_mesh.TextureCoordinates.Count == Count ? "|" + m_mesh.TextureCoordinates[i] : "") + (m_mesh.VertexColors.Count == Count ? "|" + m_mesh.VertexColors[i].ToArgb() : "")));
-      var first = new Dictionary<string, int>(); var remap = new int[Count]; bool changed = false;
-      for (int i = 0; i < Count; i++) { var k = keyOf(i); if (first.TryGetValue(k, out var j)) { remap[i] = j; changed = true; } else { first[k] = i; remap[i] = i; } }
-      if (!changed) return false;
-      for (int i = 0; i < m_mesh.Faces.Count; i++) { var f = m_mesh.Faces[i]; m_mesh.Faces[i] = new MeshFace(remap[f.A], remap[f.B], remap[f.C], remap[f.D]); }
-      return m_mesh.Compact();
-    }
     public IEnumerator<Point3f> GetEnumerator() => m_points.Select(p => (Point3f)p).GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }
@@ -352,46 +309,13 @@ namespace Rhino.Geometry.Collections
       return n - m_faces.Count;
     }
     public int Count { get => m_faces.Count; set { while (m_faces.Count > value) m_faces.RemoveAt(m_faces.Count - 1); } }
-    public int QuadCount => m_faces.Count(f => f.IsQuad);
-    public int TriangleCount => m_faces.Count(f => f.IsTriangle);
     public MeshFace this[int index] { get => m_faces[index]; set => m_faces[index] = value; }
-    public MeshFace GetFace(int index) => m_faces[index];
     public int AddFace(MeshFace face) { m_faces.Add(face); return m_faces.Count - 1; }
     public int AddFace(int a, int b, int c) => AddFace(new MeshFace(a, b, c));
     public int AddFace(int a, int b, int c, int d) => AddFace(new MeshFace(a, b, c, d));
-    public int[] AddFaces(IEnumerable<MeshFace> faces) => faces.Select(AddFace).ToArray();
     public bool SetFace(int index, MeshFace face) { m_faces[index] = face; return true; }
-    public bool SetFace(int index, int a, int b, int c) => SetFace(index, new MeshFace(a, b, c));
-    public bool SetFace(int index, int a, int b, int c, int d) => SetFace(index, new MeshFace(a, b, c, d));
     public void Clear() => m_faces.Clear();
     public int DeleteFaces(IEnumerable<int> faceIndexes) { var del = new HashSet<int>(faceIndexes); var n = m_faces.Count; var kept = m_faces.Where((f, i) => !del.Contains(i)).ToList(); m_faces.Clear(); m_faces.AddRange(kept); return n - kept.Count; }
-    public bool ConvertQuadsToTriangles()
-    {
-      // split each quad along its shorter diagonal
-      var tri = new List<MeshFace>(); bool any = false;
-      foreach (var f in m_faces)
-      {
-        if (f.IsTriangle) { tri.Add(f); continue; }
-        any = true;
-        var v = m_mesh.Vertices;
-        if (v.Point3dAt(f.A).DistanceTo(v.Point3dAt(f.C)) <= v.Point3dAt(f.B).DistanceTo(v.Point3dAt(f.D))) { tri.Add(new MeshFace(f.A, f.B, f.C)); tri.Add(new MeshFace(f.A, f.C, f.D)); }
-        else { tri.Add(new MeshFace(f.A, f.B, f.D)); tri.Add(new MeshFace(f.B, f.C, f.D)); }
-      }
-      m_faces.Clear(); m_faces.AddRange(tri);
-      if (any && m_mesh.FaceNormals.Count > 0) m_mesh.FaceNormals.ComputeFaceNormals();
-      return any;
-    }
-    public bool GetFaceVertices(int faceIndex, out Point3f a, out Point3f b, out Point3f c, out Point3f d)
-    {
-      var f = m_faces[faceIndex]; var v = m_mesh.Vertices;
-      a = v[f.A]; b = v[f.B]; c = v[f.C]; d = v[f.D]; return true;
-    }
-    public Point3d GetFaceCenter(int faceIndex)
-    {
-      var f = m_faces[faceIndex]; var v = m_mesh.Vertices;
-      var idx = f.IsTriangle ? new[] { f.A, f.B, f.C } : new[] { f.A, f.B, f.C, f.D };
-      return new Point3d(idx.Average(i => v.Point3dAt(i).X), idx.Average(i => v.Point3dAt(i).Y), idx.Average(i => v.Point3dAt(i).Z));
-    }
     public int[] ToIntArray(bool asTriangles)
     {
       var r = new List<int>();
@@ -416,14 +340,8 @@ namespace Rhino.Geometry.Collections
     public Vector3f this[int index] { get => m_normals[index]; set => m_normals[index] = value; }
     public int Add(Vector3f normal) { m_normals.Add(normal); return m_normals.Count - 1; }
     public int Add(Vector3d normal) => Add((Vector3f)normal);
-    public int Add(float x, float y, float z) => Add(new Vector3f(x, y, z));
-    public int Add(double x, double y, double z) => Add(new Vector3f((float)x, (float)y, (float)z));
-    public bool AddRange(Vector3f[] normals) { m_normals.AddRange(normals); return true; }
     public bool SetNormal(int index, Vector3f normal) { if (index == m_normals.Count) m_normals.Add(normal); else m_normals[index] = normal; return true; }
-    public bool SetNormal(int index, Vector3d normal) => SetNormal(index, (Vector3f)normal);
-    public bool SetNormal(int index, double x, double y, double z) => SetNormal(index, new Vector3f((float)x, (float)y, (float)z));
     public void Clear() => m_normals.Clear();
-    public bool UnitizeNormals() { for (int i = 0; i < m_normals.Count; i++) { var n = m_normals[i]; n.Unitize(); m_normals[i] = n; } return true; }
     /// <summary>Vertex normals as the area-weighted mean of the adjacent faces' normals.</summary>
     public bool ComputeNormals()
     {
@@ -456,7 +374,6 @@ namespace Rhino.Geometry.Collections
     public int Count => m_normals.Count;
     public Vector3f this[int index] { get => m_normals[index]; set => m_normals[index] = value; }
     public int AddFaceNormal(Vector3f normal) { m_normals.Add(normal); return m_normals.Count - 1; }
-    public int AddFaceNormal(Vector3d normal) => AddFaceNormal((Vector3f)normal);
     public bool ComputeFaceNormals() { m_normals.Clear(); foreach (var f in m_mesh.Faces) m_normals.Add((Vector3f)MeshVertexNormalList.FaceNormal(m_mesh, f, true)); return true; }
     public void Clear() => m_normals.Clear();
     public IEnumerator<Vector3f> GetEnumerator() => m_normals.GetEnumerator();
@@ -470,11 +387,7 @@ namespace Rhino.Geometry.Collections
     public int Count { get => m_colors.Count; set { while (m_colors.Count > value) m_colors.RemoveAt(m_colors.Count - 1); while (m_colors.Count < value) m_colors.Add(Color.Black); } }
     public Color this[int index] { get => m_colors[index]; set => m_colors[index] = value; }
     public int Add(Color color) { m_colors.Add(color); return m_colors.Count - 1; }
-    public int Add(int red, int green, int blue) => Add(Color.FromArgb(red, green, blue));
-    public bool AppendColors(Color[] colors) { m_colors.AddRange(colors); return true; }
     public bool SetColor(int index, Color color) { if (index == m_colors.Count) m_colors.Add(color); else m_colors[index] = color; return true; }
-    public bool SetColor(int index, int red, int green, int blue) => SetColor(index, Color.FromArgb(red, green, blue));
-    public bool SetColors(Color[] colors) { m_colors.Clear(); m_colors.AddRange(colors); return true; }
     public void Clear() => m_colors.Clear();
     public IEnumerator<Color> GetEnumerator() => m_colors.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
@@ -487,16 +400,10 @@ namespace Rhino.Geometry.Collections
     public int Count { get => m_uv.Count; set { while (m_uv.Count > value) m_uv.RemoveAt(m_uv.Count - 1); while (m_uv.Count < value) m_uv.Add(new Point2f(0f, 0f)); } }
     public Point2f this[int index] { get => m_uv[index]; set => m_uv[index] = value; }
     public int Add(Point2f tc) { m_uv.Add(tc); return m_uv.Count - 1; }
-    public int Add(Point2d tc) => Add((Point2f)tc);
-    public int Add(float s, float t) => Add(new Point2f(s, t));
     public int Add(double s, double t) => Add(new Point2f(s, t));
-    public bool AddRange(Point2f[] textureCoordinates) { m_uv.AddRange(textureCoordinates); return true; }
     public bool SetTextureCoordinate(int index, Point2f tc) { if (index == m_uv.Count) m_uv.Add(tc); else m_uv[index] = tc; return true; }
-    public bool SetTextureCoordinate(int index, float s, float t) => SetTextureCoordinate(index, new Point2f(s, t));
-    public bool SetTextureCoordinate(int index, double s, double t) => SetTextureCoordinate(index, new Point2f(s, t));
     public bool SetTextureCoordinates(Point2f[] textureCoordinates) { m_uv.Clear(); m_uv.AddRange(textureCoordinates); return true; }
     public void Clear() => m_uv.Clear();
-    public float[] ToFloatArray() => m_uv.SelectMany(p => new[] { p.X, p.Y }).ToArray();
     public IEnumerator<Point2f> GetEnumerator() => m_uv.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }
@@ -519,10 +426,7 @@ namespace Rhino.Geometry.Collections
         m_groups[t].Add(i); m_topoOf[i] = t;
       }
     }
-    public int Count => m_groups.Count;
-    public Point3f this[int topologyVertexIndex] => m_mesh.Vertices[m_groups[topologyVertexIndex][0]];
     public int TopologyVertexIndex(int vertexIndex) => m_topoOf[vertexIndex];
-    public int[] MeshVertexIndices(int topologyVertexIndex) => m_groups[topologyVertexIndex].ToArray();
     public int[] ConnectedFaces(int topologyVertexIndex)
     {
       var verts = new HashSet<int>(m_groups[topologyVertexIndex]);

@@ -9,7 +9,6 @@ namespace Rhino
     public const float UnsetSingle = -1.234321e+38f;
     public const int UnsetIntIndex = -2147483647;
     public const double ZeroTolerance = 2.3283064365386963e-10;
-    public const double SqrtEpsilon = 1.490116119385e-8;
     public const double DefaultAngleTolerance = System.Math.PI / 180.0;
     public static double ToRadians(double degrees) => degrees * System.Math.PI / 180.0;
     public static double ToDegrees(double radians) => radians * 180.0 / System.Math.PI;
@@ -43,29 +42,19 @@ namespace Rhino.Geometry
     public static Point3d Origin => new Point3d(0, 0, 0);
     public static Point3d Unset => new Point3d(RhinoMath.UnsetValue, RhinoMath.UnsetValue, RhinoMath.UnsetValue);
     public bool IsValid => RhinoMath.IsValidDouble(X) && RhinoMath.IsValidDouble(Y) && RhinoMath.IsValidDouble(Z);
-    public double this[int i] { get => i == 0 ? X : i == 1 ? Y : Z; set { if (i == 0) X = value; else if (i == 1) Y = value; else Z = value; } }
     public double DistanceTo(Point3d other) => (this - other).Length;
     public double DistanceToSquared(Point3d other) => (this - other).SquareLength;
     public void Transform(Transform xform) => this = xform * this;
-    public bool EpsilonEquals(Point3d other, double epsilon) => RhinoMath.EpsilonEquals(X, other.X, epsilon) && RhinoMath.EpsilonEquals(Y, other.Y, epsilon) && RhinoMath.EpsilonEquals(Z, other.Z, epsilon);
     public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
     public static Point3d operator +(Point3d p, Point3d q) => new Point3d(p.X + q.X, p.Y + q.Y, p.Z + q.Z);
-    public static Point3d operator +(Point3d p, Vector3f v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
     public static Point3d operator -(Point3d p, Vector3d v) => new Point3d(p.X - v.X, p.Y - v.Y, p.Z - v.Z);
     public static Vector3d operator -(Point3d p, Point3d q) => new Vector3d(p.X - q.X, p.Y - q.Y, p.Z - q.Z);
-    public static Point3d operator -(Point3d p) => new Point3d(-p.X, -p.Y, -p.Z);
     public static Point3d operator *(Point3d p, double t) => new Point3d(p.X * t, p.Y * t, p.Z * t);
     public static Point3d operator *(double t, Point3d p) => p * t;
     public static Point3d operator /(Point3d p, double t) => new Point3d(p.X / t, p.Y / t, p.Z / t);
     public static bool operator ==(Point3d a, Point3d b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
     public static bool operator !=(Point3d a, Point3d b) => !(a == b);
     public static implicit operator Point3d(Point3f p) => new Point3d(p);
-    public static explicit operator Point3d(Vector3d v) => new Point3d(v);
-    public static explicit operator Vector3d(Point3d p) => new Vector3d(p.X, p.Y, p.Z);
-    public static Point3d Add(Point3d p, Vector3d v) => p + v;
-    public static Vector3d Subtract(Point3d p, Point3d q) => p - q;
-    public static Point3d Multiply(Point3d p, double t) => p * t;
-    public static Point3d Divide(Point3d p, double t) => p / t;
     public bool Equals(Point3d other) => this == other;
     public override bool Equals(object obj) => obj is Point3d p && this == p;
     public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919);
@@ -80,14 +69,7 @@ namespace Rhino.Geometry
   {
     public float X, Y, Z;
     public Point3f(float x, float y, float z) { X = x; Y = y; Z = z; }
-    public static Point3f Origin => new Point3f(0, 0, 0);
-    public static Point3f Unset => new Point3f(RhinoMath.UnsetSingle, RhinoMath.UnsetSingle, RhinoMath.UnsetSingle);
-    public bool IsValid => RhinoMath.IsValidSingle(X) && RhinoMath.IsValidSingle(Y) && RhinoMath.IsValidSingle(Z);
-    public double DistanceTo(Point3f other) => new Point3d(this).DistanceTo(new Point3d(other));
-    public void Transform(Transform xform) { var p = xform * new Point3d(this); X = (float)p.X; Y = (float)p.Y; Z = (float)p.Z; }
     public static explicit operator Point3f(Point3d p) => new Point3f((float)p.X, (float)p.Y, (float)p.Z);
-    public static Point3f operator +(Point3f p, Vector3f v) => new Point3f(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
-    public static Vector3f operator -(Point3f p, Point3f q) => new Vector3f(p.X - q.X, p.Y - q.Y, p.Z - q.Z);
     public static bool operator ==(Point3f a, Point3f b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
     public static bool operator !=(Point3f a, Point3f b) => !(a == b);
     public bool Equals(Point3f other) => this == other;
@@ -101,17 +83,9 @@ namespace Rhino.Geometry
   {
     public double X, Y;
     public Point2d(double x, double y) { X = x; Y = y; }
-    public Point2d(Point3d p) : this(p.X, p.Y) { }
-    public static Point2d Origin => new Point2d(0, 0);
-    public static Point2d Unset => new Point2d(RhinoMath.UnsetValue, RhinoMath.UnsetValue);
-    public bool IsValid => RhinoMath.IsValidDouble(X) && RhinoMath.IsValidDouble(Y);
     public double DistanceTo(Point2d o) => System.Math.Sqrt((X - o.X) * (X - o.X) + (Y - o.Y) * (Y - o.Y));
-    public static Point2d operator +(Point2d p, Vector2d v) => new Point2d(p.X + v.X, p.Y + v.Y);
-    public static Vector2d operator -(Point2d p, Point2d q) => new Vector2d(p.X - q.X, p.Y - q.Y);
-    public static Point2d operator *(Point2d p, double t) => new Point2d(p.X * t, p.Y * t);
     public static bool operator ==(Point2d a, Point2d b) => a.X == b.X && a.Y == b.Y;
     public static bool operator !=(Point2d a, Point2d b) => !(a == b);
-    public static implicit operator Point2d(Point2f p) => new Point2d(p.X, p.Y);
     public bool Equals(Point2d other) => this == other;
     public override bool Equals(object obj) => obj is Point2d p && this == p;
     public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397);
@@ -124,8 +98,6 @@ namespace Rhino.Geometry
     public float X, Y;
     public Point2f(float x, float y) { X = x; Y = y; }
     public Point2f(double x, double y) { X = (float)x; Y = (float)y; }
-    public static Point2f Unset => new Point2f(RhinoMath.UnsetSingle, RhinoMath.UnsetSingle);
-    public bool IsValid => RhinoMath.IsValidSingle(X) && RhinoMath.IsValidSingle(Y);
     public static explicit operator Point2f(Point2d p) => new Point2f((float)p.X, (float)p.Y);
     public static bool operator ==(Point2f a, Point2f b) => a.X == b.X && a.Y == b.Y;
     public static bool operator !=(Point2f a, Point2f b) => !(a == b);
@@ -141,8 +113,6 @@ namespace Rhino.Geometry
     public double X, Y, Z, W;
     public Point4d(double x, double y, double z, double w) { X = x; Y = y; Z = z; W = w; }
     public Point4d(Point3d p) : this(p.X, p.Y, p.Z, 1.0) { }
-    public static Point4d Unset => new Point4d(RhinoMath.UnsetValue, RhinoMath.UnsetValue, RhinoMath.UnsetValue, RhinoMath.UnsetValue);
-    public bool IsValid => RhinoMath.IsValidDouble(X) && RhinoMath.IsValidDouble(Y) && RhinoMath.IsValidDouble(Z) && RhinoMath.IsValidDouble(W);
     public static bool operator ==(Point4d a, Point4d b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W;
     public static bool operator !=(Point4d a, Point4d b) => !(a == b);
     public bool Equals(Point4d other) => this == other;
@@ -170,9 +140,7 @@ namespace Rhino.Geometry
     public bool IsZero => X == 0 && Y == 0 && Z == 0;
     public bool IsTiny(double tolerance = RhinoMath.ZeroTolerance) => System.Math.Abs(X) <= tolerance && System.Math.Abs(Y) <= tolerance && System.Math.Abs(Z) <= tolerance;
     public bool Unitize() { var l = Length; if (l <= 0 || !IsValid) return false; X /= l; Y /= l; Z /= l; return true; }
-    public void Reverse() { X = -X; Y = -Y; Z = -Z; }
     public void Transform(Transform xform) => this = xform * this;
-    public bool Rotate(double angle, Vector3d axis) { Transform(Geometry.Transform.Rotation(angle, axis, Point3d.Origin)); return true; }
     public bool PerpendicularTo(Vector3d v)
     {
       // a vector perpendicular to v: cross with the axis v is least aligned with
@@ -180,12 +148,7 @@ namespace Rhino.Geometry
       this = CrossProduct(v, a);
       return !IsZero;
     }
-    public bool EpsilonEquals(Vector3d o, double e) => RhinoMath.EpsilonEquals(X, o.X, e) && RhinoMath.EpsilonEquals(Y, o.Y, e) && RhinoMath.EpsilonEquals(Z, o.Z, e);
     public static double Multiply(Vector3d a, Vector3d b) => a * b;
-    public static Vector3d Multiply(Vector3d a, double t) => a * t;
-    public static Vector3d Add(Vector3d a, Vector3d b) => a + b;
-    public static Vector3d Subtract(Vector3d a, Vector3d b) => a - b;
-    public static Vector3d Negate(Vector3d a) => -a;
     public static Vector3d CrossProduct(Vector3d a, Vector3d b) => new Vector3d(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
     public static double VectorAngle(Vector3d a, Vector3d b)
     {
@@ -221,16 +184,11 @@ namespace Rhino.Geometry
     public float X, Y, Z;
     public Vector3f(float x, float y, float z) { X = x; Y = y; Z = z; }
     public static Vector3f Zero => new Vector3f(0, 0, 0);
-    public static Vector3f Unset => new Vector3f(RhinoMath.UnsetSingle, RhinoMath.UnsetSingle, RhinoMath.UnsetSingle);
-    public bool IsValid => RhinoMath.IsValidSingle(X) && RhinoMath.IsValidSingle(Y) && RhinoMath.IsValidSingle(Z);
     public double Length => System.Math.Sqrt(X * X + Y * Y + Z * Z);
     public bool Unitize() { var l = (float)Length; if (l <= 0) return false; X /= l; Y /= l; Z /= l; return true; }
     public void Reverse() { X = -X; Y = -Y; Z = -Z; }
-    public void Transform(Transform xform) { var v = xform * new Vector3d(this); X = (float)v.X; Y = (float)v.Y; Z = (float)v.Z; }
     public bool EpsilonEquals(Vector3f o, float epsilon) => Math.Abs(X - o.X) <= epsilon && Math.Abs(Y - o.Y) <= epsilon && Math.Abs(Z - o.Z) <= epsilon;
     public static explicit operator Vector3f(Vector3d v) => new Vector3f((float)v.X, (float)v.Y, (float)v.Z);
-    public static Vector3f operator +(Vector3f a, Vector3f b) => new Vector3f(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
-    public static Vector3f operator *(Vector3f a, float t) => new Vector3f(a.X * t, a.Y * t, a.Z * t);
     public static bool operator ==(Vector3f a, Vector3f b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
     public static bool operator !=(Vector3f a, Vector3f b) => !(a == b);
     public bool Equals(Vector3f other) => this == other;
@@ -244,13 +202,7 @@ namespace Rhino.Geometry
   {
     public double X, Y;
     public Vector2d(double x, double y) { X = x; Y = y; }
-    public static Vector2d Zero => new Vector2d(0, 0);
-    public static Vector2d Unset => new Vector2d(RhinoMath.UnsetValue, RhinoMath.UnsetValue);
-    public bool IsValid => RhinoMath.IsValidDouble(X) && RhinoMath.IsValidDouble(Y);
     public double Length => System.Math.Sqrt(X * X + Y * Y);
-    public bool Unitize() { var l = Length; if (l <= 0) return false; X /= l; Y /= l; return true; }
-    public static Vector2d operator +(Vector2d a, Vector2d b) => new Vector2d(a.X + b.X, a.Y + b.Y);
-    public static Vector2d operator *(Vector2d a, double t) => new Vector2d(a.X * t, a.Y * t);
     public static bool operator ==(Vector2d a, Vector2d b) => a.X == b.X && a.Y == b.Y;
     public static bool operator !=(Vector2d a, Vector2d b) => !(a == b);
     public bool Equals(Vector2d other) => this == other;
@@ -264,8 +216,6 @@ namespace Rhino.Geometry
   {
     public float X, Y;
     public Vector2f(float x, float y) { X = x; Y = y; }
-    public static Vector2f Unset => new Vector2f(RhinoMath.UnsetSingle, RhinoMath.UnsetSingle);
-    public bool IsValid => RhinoMath.IsValidSingle(X) && RhinoMath.IsValidSingle(Y);
     public static bool operator ==(Vector2f a, Vector2f b) => a.X == b.X && a.Y == b.Y;
     public static bool operator !=(Vector2f a, Vector2f b) => !(a == b);
     public bool Equals(Vector2f other) => this == other;

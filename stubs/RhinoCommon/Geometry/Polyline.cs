@@ -8,8 +8,6 @@ namespace Rhino.Collections
     public RhinoList() { }
     public RhinoList(int capacity) : base(capacity) { }
     public RhinoList(IEnumerable<T> collection) : base(collection) { }
-    public T First => Count > 0 ? this[0] : default;
-    public T Last => Count > 0 ? this[Count - 1] : default;
   }
 
   public class Point3dList : RhinoList<Point3d>
@@ -17,16 +15,8 @@ namespace Rhino.Collections
     public Point3dList() { }
     public Point3dList(int capacity) : base(capacity) { }
     public Point3dList(IEnumerable<Point3d> collection) : base(collection) { }
-    public Point3dList(params Point3d[] points) : base(points) { }
     public BoundingBox BoundingBox => new BoundingBox(this);
-    public void Add(double x, double y, double z) => Add(new Point3d(x, y, z));
     public void Transform(Transform xform) { for (int i = 0; i < Count; i++) this[i] = xform * this[i]; }
-    public int ClosestIndex(Point3d testPoint)
-    {
-      int best = -1; double d = double.MaxValue;
-      for (int i = 0; i < Count; i++) { var di = this[i].DistanceToSquared(testPoint); if (di < d) { d = di; best = i; } }
-      return best;
-    }
   }
 }
 
@@ -37,7 +27,6 @@ namespace Rhino.Geometry
     public Polyline() { }
     public Polyline(int capacity) : base(capacity) { }
     public Polyline(IEnumerable<Point3d> collection) : base(collection) { }
-    public bool IsValid => Count >= 2 && this.All(p => p.IsValid);
     public bool IsClosed => Count >= 4 && this[0].DistanceTo(this[Count - 1]) <= RhinoMath.ZeroTolerance;
     public int SegmentCount => System.Math.Max(0, Count - 1);
     public double Length { get { double l = 0; for (int i = 1; i < Count; i++) l += this[i - 1].DistanceTo(this[i]); return l; } }
@@ -61,7 +50,5 @@ namespace Rhino.Geometry
     public Polyline Duplicate() => new Polyline(this);
     public PolylineCurve ToPolylineCurve() => new PolylineCurve(this);
     public NurbsCurve ToNurbsCurve() => ToPolylineCurve().ToNurbsCurve();
-    public static Polyline CreateInscribedPolygon(Circle circle, int sideCount) =>
-      new Polyline(Enumerable.Range(0, sideCount + 1).Select(i => circle.PointAt(2 * System.Math.PI * (i % sideCount) / sideCount)));
   }
 }

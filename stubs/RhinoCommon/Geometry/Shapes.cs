@@ -15,13 +15,9 @@ namespace Rhino.Geometry
     public bool IsValid => RhinoMath.IsValidDouble(T0) && RhinoMath.IsValidDouble(T1);
     public bool IsIncreasing => T0 < T1;
     public bool IsDecreasing => T0 > T1;
-    public bool IsSingleton => T0 == T1;
-    public double this[int i] { get => i == 0 ? T0 : T1; set { if (i == 0) T0 = value; else T1 = value; } }
     public double ParameterAt(double normalized) => T0 + normalized * (T1 - T0);
     public double NormalizedParameterAt(double value) => T1 == T0 ? 0 : (value - T0) / (T1 - T0);
-    public bool IncludesParameter(double t) => t >= Min && t <= Max;
     public void Swap() { (T0, T1) = (T1, T0); }
-    public void MakeIncreasing() { if (T0 > T1) Swap(); }
     public static bool operator ==(Interval a, Interval b) => a.T0 == b.T0 && a.T1 == b.T1;
     public static bool operator !=(Interval a, Interval b) => !(a == b);
     public bool Equals(Interval other) => this == other;
@@ -48,11 +44,7 @@ namespace Rhino.Geometry
       var z = Vector3d.CrossProduct(x, y); z.Unitize();
       m_origin = origin; m_x = x; m_y = y; m_z = z;
     }
-    public Plane(Point3d origin, Point3d xPoint, Point3d yPoint) : this(origin, xPoint - origin, yPoint - origin) { }
-    public Plane(Plane other) { this = other; }
     public static Plane WorldXY => new Plane(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis);
-    public static Plane WorldYZ => new Plane(Point3d.Origin, Vector3d.YAxis, Vector3d.ZAxis);
-    public static Plane WorldZX => new Plane(Point3d.Origin, Vector3d.ZAxis, Vector3d.XAxis);
     public static Plane Unset { get { var p = new Plane(); p.m_origin = Point3d.Unset; p.m_x = p.m_y = p.m_z = Vector3d.Unset; return p; } }
     public Point3d Origin { get => m_origin; set => m_origin = value; }
     public double OriginX { get => m_origin.X; set => m_origin.X = value; }
@@ -66,7 +58,6 @@ namespace Rhino.Geometry
     public Point3d PointAt(double u, double v) => m_origin + u * m_x + v * m_y;
     public Point3d PointAt(double u, double v, double w) => m_origin + u * m_x + v * m_y + w * m_z;
     public bool ClosestParameter(Point3d p, out double s, out double t) { var d = p - m_origin; s = d * m_x; t = d * m_y; return true; }
-    public Point3d ClosestPoint(Point3d p) { ClosestParameter(p, out var s, out var t); return PointAt(s, t); }
     public double DistanceTo(Point3d p) => (p - m_origin) * m_z;
     public bool RemapToPlaneSpace(Point3d p, out Point3d mapped) { var d = p - m_origin; mapped = new Point3d(d * m_x, d * m_y, d * m_z); return true; }
     public bool Transform(Transform xform)
@@ -78,7 +69,6 @@ namespace Rhino.Geometry
     }
     public void Flip() { (m_x, m_y) = (m_y, m_x); m_z = -m_z; }
     public bool Rotate(double sinAngle, double cosAngle, Vector3d axis) => Transform(Geometry.Transform.Rotation(Math.Atan2(sinAngle, cosAngle), axis, m_origin));
-    public bool Rotate(double angle, Vector3d axis) => Transform(Geometry.Transform.Rotation(angle, axis, m_origin));
     public static PlaneFitResult FitPlaneToPoints(IEnumerable<Point3d> points, out Plane plane, out double maximumDeviation)
     {
       var pts = points.ToList(); var r = FitPlaneToPoints(pts, out plane); var pl = plane;
@@ -133,17 +123,8 @@ namespace Rhino.Geometry
   {
     public Point3d From, To;
     public Line(Point3d from, Point3d to) { From = from; To = to; }
-    public Line(Point3d start, Vector3d span) : this(start, start + span) { }
-    public Line(double x0, double y0, double z0, double x1, double y1, double z1) : this(new Point3d(x0, y0, z0), new Point3d(x1, y1, z1)) { }
-    public double FromX { get => From.X; set => From.X = value; }
-    public double FromY { get => From.Y; set => From.Y = value; }
-    public double FromZ { get => From.Z; set => From.Z = value; }
-    public double ToX { get => To.X; set => To.X = value; }
-    public double ToY { get => To.Y; set => To.Y = value; }
-    public double ToZ { get => To.Z; set => To.Z = value; }
     public double Length => From.DistanceTo(To);
     public Vector3d Direction => To - From;
-    public Vector3d UnitTangent { get { var d = Direction; d.Unitize(); return d; } }
     public bool IsValid => From.IsValid && To.IsValid && From != To;
     public BoundingBox BoundingBox => new BoundingBox(new[] { From, To });
     public Point3d PointAt(double t) => From + t * (To - From);
@@ -157,7 +138,6 @@ namespace Rhino.Geometry
     public double DistanceTo(Point3d p, bool limitToFiniteSegment) => ClosestPoint(p, limitToFiniteSegment).DistanceTo(p);
     public bool Transform(Transform xform) { From = xform * From; To = xform * To; return true; }
     public void Flip() { (From, To) = (To, From); }
-    public NurbsCurve ToNurbsCurve() => new LineCurve(this).ToNurbsCurve();
     public Polyline ToPolyline() => new Polyline(new[] { From, To });
     public static bool operator ==(Line a, Line b) => a.From == b.From && a.To == b.To;
     public static bool operator !=(Line a, Line b) => !(a == b);
@@ -173,7 +153,6 @@ namespace Rhino.Geometry
     public Ray3d(Point3d position, Vector3d direction) { Position = position; Direction = direction; }
     public Point3d Position { get; set; }
     public Vector3d Direction { get; set; }
-    public Point3d PointAt(double t) => Position + t * Direction;
     public bool Equals(Ray3d other) => Position == other.Position && Direction == other.Direction;
     public override bool Equals(object obj) => obj is Ray3d r && Equals(r);
     public override int GetHashCode() => Position.GetHashCode() ^ Direction.GetHashCode();
@@ -189,10 +168,8 @@ namespace Rhino.Geometry
     public Circle(Arc arc) : this(arc.Plane, arc.Radius) { }
     public Plane Plane { get; set; }
     public double Radius { get; set; }
-    public double Diameter { get => 2 * Radius; set => Radius = value / 2; }
     public Point3d Center { get => Plane.Origin; set { var p = Plane; p.Origin = value; Plane = p; } }
     public Vector3d Normal => Plane.ZAxis;
-    public double Circumference => 2 * System.Math.PI * System.Math.Abs(Radius);
     public bool IsValid => Plane.IsValid && Radius > 0 && RhinoMath.IsValidDouble(Radius);
     public BoundingBox BoundingBox
     {
@@ -204,7 +181,6 @@ namespace Rhino.Geometry
       }
     }
     public Point3d PointAt(double t) => Plane.PointAt(Radius * System.Math.Cos(t), Radius * System.Math.Sin(t));
-    public Vector3d TangentAt(double t) { var v = -System.Math.Sin(t) * Plane.XAxis + System.Math.Cos(t) * Plane.YAxis; v.Unitize(); return v; }
     public bool Transform(Transform xform) { var p = Plane; p.Transform(xform); var s = (xform * Plane.XAxis).Length; Plane = p; Radius *= s; return true; }
     public NurbsCurve ToNurbsCurve() => new ArcCurve(this).ToNurbsCurve();
     public bool Equals(Circle other) => Plane == other.Plane && Radius == other.Radius;
@@ -239,15 +215,9 @@ namespace Rhino.Geometry
     public double StartAngle => AngleDomain.T0;
     public double EndAngle => AngleDomain.T1;
     public double Angle => AngleDomain.Length;
-    public double AngleDegrees => RhinoMath.ToDegrees(Angle);
-    public Point3d Center => Plane.Origin;
-    public double Diameter => 2 * Radius;
     public double Length => System.Math.Abs(Angle * Radius);
     public bool IsValid => Plane.IsValid && Radius > 0 && Angle != 0;
     public bool IsCircle => System.Math.Abs(System.Math.Abs(Angle) - 2 * System.Math.PI) < 1e-12;
-    public Point3d StartPoint => PointAt(StartAngle);
-    public Point3d MidPoint => PointAt(AngleDomain.Mid);
-    public Point3d EndPoint => PointAt(EndAngle);
     public Point3d PointAt(double t) => new Circle(Plane, Radius).PointAt(t);
     public BoundingBox BoundingBox { get { var a = this; return new BoundingBox(Enumerable.Range(0, 65).Select(i => a.PointAt(a.AngleDomain.ParameterAt(i / 64.0)))); } }
     public bool Transform(Transform xform) { var c = new Circle(Plane, Radius); c.Transform(xform); Plane = c.Plane; Radius = c.Radius; return true; }
@@ -264,7 +234,6 @@ namespace Rhino.Geometry
     public Plane Plane { get; set; }
     public double Radius1 { get; set; }
     public double Radius2 { get; set; }
-    public bool IsValid => Plane.IsValid && Radius1 > 0 && Radius2 > 0;
     public Point3d PointAt(double t) => Plane.PointAt(Radius1 * System.Math.Cos(t), Radius2 * System.Math.Sin(t));
     public NurbsCurve ToNurbsCurve()
     {
@@ -280,7 +249,6 @@ namespace Rhino.Geometry
   public struct BoundingBox : IEquatable<BoundingBox>
   {
     public BoundingBox(Point3d min, Point3d max) { Min = min; Max = max; }
-    public BoundingBox(double minX, double minY, double minZ, double maxX, double maxY, double maxZ) : this(new Point3d(minX, minY, minZ), new Point3d(maxX, maxY, maxZ)) { }
     public BoundingBox(IEnumerable<Point3d> points) : this(Point3d.Unset, Point3d.Unset) { foreach (var p in points) Union(p); }
     public BoundingBox(IEnumerable<Point3d> points, Transform xform) : this(points.Select(p => xform * p)) { }
     public static BoundingBox Empty => new BoundingBox(new Point3d(1, 0, 0), new Point3d(-1, 0, 0));
@@ -290,8 +258,6 @@ namespace Rhino.Geometry
     public bool IsValid => Min.IsValid && Max.IsValid && Min.X <= Max.X && Min.Y <= Max.Y && Min.Z <= Max.Z;
     public Point3d Center => 0.5 * (Min + Max);
     public Vector3d Diagonal => Max - Min;
-    public double Volume { get { var d = Diagonal; return d.X * d.Y * d.Z; } }
-    public double Area { get { var d = Diagonal; return 2 * (d.X * d.Y + d.Y * d.Z + d.Z * d.X); } }
     public Point3d Corner(bool minX, bool minY, bool minZ) => new Point3d(minX ? Min.X : Max.X, minY ? Min.Y : Max.Y, minZ ? Min.Z : Max.Z);
     public Point3d[] GetCorners()
     {
@@ -299,7 +265,6 @@ namespace Rhino.Geometry
       return new[] { Corner(true, true, true), Corner(false, true, true), Corner(false, false, true), Corner(true, false, true),
                      Corner(true, true, false), Corner(false, true, false), Corner(false, false, false), Corner(true, false, false) };
     }
-    public bool Contains(Point3d p) => IsValid && p.X >= Min.X && p.X <= Max.X && p.Y >= Min.Y && p.Y <= Max.Y && p.Z >= Min.Z && p.Z <= Max.Z;
     public void Union(Point3d p)
     {
       if (!p.IsValid) return;
@@ -311,9 +276,6 @@ namespace Rhino.Geometry
     public static BoundingBox Union(BoundingBox a, BoundingBox b) { var r = a; r.Union(b); return r; }
     public static BoundingBox Union(BoundingBox a, Point3d p) { var r = a; r.Union(p); return r; }
     public bool Transform(Transform xform) { if (!IsValid) return false; this = new BoundingBox(GetCorners(), xform); return true; }
-    public void Inflate(double amount) { var v = new Vector3d(amount, amount, amount); Min -= v; Max += v; }
-    public Box ToBox() => new Box(this);
-    public Brep ToBrep() => Brep.CreateFromBox(new Box(this));
     public bool Equals(BoundingBox other) => Min == other.Min && Max == other.Max;
     public override bool Equals(object obj) => obj is BoundingBox b && Equals(b);
     public override int GetHashCode() => Min.GetHashCode() ^ (Max.GetHashCode() * 397);
@@ -326,17 +288,11 @@ namespace Rhino.Geometry
     public Box(Plane basePlane, Interval xSize, Interval ySize, Interval zSize) { Plane = basePlane; X = xSize; Y = ySize; Z = zSize; }
     public Box(BoundingBox bbox) : this(Plane.WorldXY, new Interval(bbox.Min.X, bbox.Max.X), new Interval(bbox.Min.Y, bbox.Max.Y), new Interval(bbox.Min.Z, bbox.Max.Z)) { }
     public Box(Plane basePlane, BoundingBox bbox) : this(basePlane, new Interval(bbox.Min.X, bbox.Max.X), new Interval(bbox.Min.Y, bbox.Max.Y), new Interval(bbox.Min.Z, bbox.Max.Z)) { }
-    public Box(Plane basePlane, IEnumerable<Point3d> points) : this(basePlane, new BoundingBox(points.Select(p => { basePlane.RemapToPlaneSpace(p, out var m); return m; }))) { }
-    public static Box Empty => new Box(Plane.WorldXY, new Interval(0, 0), new Interval(0, 0), new Interval(0, 0));
-    public static Box Unset => new Box(Plane.Unset, Interval.Unset, Interval.Unset, Interval.Unset);
     public Plane Plane { get; set; }
     public Interval X { get; set; }
     public Interval Y { get; set; }
     public Interval Z { get; set; }
     public bool IsValid => Plane.IsValid && X.IsValid && Y.IsValid && Z.IsValid && X.IsIncreasing && Y.IsIncreasing && Z.IsIncreasing;
-    public Point3d Center => PointAt(0.5, 0.5, 0.5);
-    public double Volume => System.Math.Abs(X.Length * Y.Length * Z.Length);
-    public double Area => 2 * System.Math.Abs(X.Length * Y.Length + Y.Length * Z.Length + Z.Length * X.Length);
     public Point3d PointAt(double x, double y, double z) => Plane.PointAt(X.ParameterAt(x), Y.ParameterAt(y), Z.ParameterAt(z));
     public Point3d[] GetCorners()
     {
@@ -365,22 +321,13 @@ namespace Rhino.Geometry
   [Serializable]
   public struct Rectangle3d : IEquatable<Rectangle3d>
   {
-    public Rectangle3d(Plane plane, double width, double height) : this(plane, new Interval(0, width), new Interval(0, height)) { }
     public Rectangle3d(Plane plane, Interval width, Interval height) { Plane = plane; X = width; Y = height; }
-    public Rectangle3d(Plane plane, Point3d cornerA, Point3d cornerB)
-    {
-      plane.ClosestParameter(cornerA, out var a0, out var a1); plane.ClosestParameter(cornerB, out var b0, out var b1);
-      Plane = plane; X = new Interval(a0, b0); Y = new Interval(a1, b1);
-    }
     public Plane Plane { get; set; }
     public Interval X { get; set; }
     public Interval Y { get; set; }
     public double Width => System.Math.Abs(X.Length);
     public double Height => System.Math.Abs(Y.Length);
-    public double Area => Width * Height;
-    public double Circumference => 2 * (Width + Height);
     public bool IsValid => Plane.IsValid && X.IsValid && Y.IsValid;
-    public Point3d Center => Plane.PointAt(X.Mid, Y.Mid);
     public BoundingBox BoundingBox => new BoundingBox(Enumerable.Range(0, 4).Select(Corner));
     public Point3d Corner(int index) => index == 0 ? Plane.PointAt(X.T0, Y.T0) : index == 1 ? Plane.PointAt(X.T1, Y.T0) : index == 2 ? Plane.PointAt(X.T1, Y.T1) : Plane.PointAt(X.T0, Y.T1);
     public Polyline ToPolyline() => new Polyline(new[] { Corner(0), Corner(1), Corner(2), Corner(3), Corner(0) });
@@ -397,12 +344,7 @@ namespace Rhino.Geometry
     public Sphere(Plane equatorialPlane, double radius) { EquatorialPlane = equatorialPlane; Radius = radius; }
     public Plane EquatorialPlane { get; set; }
     public double Radius { get; set; }
-    public double Diameter => 2 * Radius;
     public Point3d Center => EquatorialPlane.Origin;
-    public bool IsValid => EquatorialPlane.IsValid && Radius > 0;
-    public BoundingBox BoundingBox => new BoundingBox(Center - new Vector3d(Radius, Radius, Radius), Center + new Vector3d(Radius, Radius, Radius));
-    public Point3d PointAt(double longitude, double latitude) =>
-      EquatorialPlane.PointAt(Radius * System.Math.Cos(latitude) * System.Math.Cos(longitude), Radius * System.Math.Cos(latitude) * System.Math.Sin(longitude), Radius * System.Math.Sin(latitude));
     public Brep ToBrep() => Brep.FromShape(this);
     public NurbsSurface ToNurbsSurface() => NurbsSurface.FromShape(this);
     public bool Equals(Sphere other) => EquatorialPlane == other.EquatorialPlane && Radius == other.Radius;
@@ -413,20 +355,13 @@ namespace Rhino.Geometry
   [Serializable]
   public struct Cylinder : IEquatable<Cylinder>
   {
-    public Cylinder(Circle baseCircle) : this(baseCircle, 0) { }
     public Cylinder(Circle baseCircle, double height) { BasePlane = baseCircle.Plane; Radius = baseCircle.Radius; Height1 = 0; Height2 = height; }
     public Plane BasePlane { get; set; }
     public double Radius { get; set; }
     public double Height1 { get; set; }
     public double Height2 { get; set; }
     public double TotalHeight => Height2 - Height1;
-    public Vector3d Axis => BasePlane.ZAxis;
-    public Point3d Center => BasePlane.Origin;
-    public bool IsFinite => Height1 != Height2;
-    public bool IsValid => BasePlane.IsValid && Radius > 0;
-    public Circle CircleAt(double height) => new Circle(new Plane(BasePlane.Origin + height * BasePlane.ZAxis, BasePlane.XAxis, BasePlane.YAxis), Radius);
     public Brep ToBrep(bool capBottom, bool capTop) => Brep.FromShape(this);
-    public NurbsSurface ToNurbsSurface() => NurbsSurface.FromShape(this);
     public bool Equals(Cylinder other) => BasePlane == other.BasePlane && Radius == other.Radius && Height1 == other.Height1 && Height2 == other.Height2;
     public override bool Equals(object obj) => obj is Cylinder c && Equals(c);
     public override int GetHashCode() => BasePlane.GetHashCode() ^ Radius.GetHashCode() ^ Height2.GetHashCode();
@@ -439,12 +374,7 @@ namespace Rhino.Geometry
     public Plane Plane { get; set; }
     public double Height { get; set; }
     public double Radius { get; set; }
-    public Point3d BasePoint => Plane.Origin + Height * Plane.ZAxis;
-    public Point3d ApexPoint => Plane.Origin;
-    public Vector3d Axis => Plane.ZAxis;
-    public bool IsValid => Plane.IsValid && Radius != 0 && Height != 0;
     public Brep ToBrep(bool capBottom) => Brep.FromShape(this);
-    public NurbsSurface ToNurbsSurface() => NurbsSurface.FromShape(this);
     public bool Equals(Cone other) => Plane == other.Plane && Height == other.Height && Radius == other.Radius;
     public override bool Equals(object obj) => obj is Cone c && Equals(c);
     public override int GetHashCode() => Plane.GetHashCode() ^ Height.GetHashCode() ^ Radius.GetHashCode();
@@ -457,14 +387,13 @@ namespace Rhino.Geometry
     public Plane Plane { get; set; }
     public double MajorRadius { get; set; }
     public double MinorRadius { get; set; }
-    public bool IsValid => Plane.IsValid && MajorRadius > 0 && MinorRadius > 0;
     public NurbsSurface ToNurbsSurface() => NurbsSurface.FromShape(this);
     public bool Equals(Torus other) => Plane == other.Plane && MajorRadius == other.MajorRadius && MinorRadius == other.MinorRadius;
     public override bool Equals(object obj) => obj is Torus t && Equals(t);
     public override int GetHashCode() => Plane.GetHashCode() ^ MajorRadius.GetHashCode() ^ MinorRadius.GetHashCode();
   }
 
-  public enum ComponentIndexType { InvalidType = 0, BrepVertex = 1, BrepEdge = 2, BrepFace = 3, BrepTrim = 4, BrepLoop = 5, MeshVertex = 11, MeshTopologyVertex = 12, MeshTopologyEdge = 13, MeshFace = 14, PolycurveSegment = 31, PointCloudPoint = 41, NoType = 0xFF }
+  public enum ComponentIndexType { InvalidType = 0 }
 
   [Serializable]
   public struct ComponentIndex : IEquatable<ComponentIndex>
@@ -473,7 +402,6 @@ namespace Rhino.Geometry
     public static ComponentIndex Unset => new ComponentIndex(ComponentIndexType.InvalidType, -1);
     public ComponentIndexType ComponentIndexType { get; }
     public int Index { get; }
-    public bool IsUnset => ComponentIndexType == ComponentIndexType.InvalidType && Index == -1;
     public bool Equals(ComponentIndex other) => ComponentIndexType == other.ComponentIndexType && Index == other.Index;
     public override bool Equals(object obj) => obj is ComponentIndex c && Equals(c);
     public override int GetHashCode() => (int)ComponentIndexType ^ Index;

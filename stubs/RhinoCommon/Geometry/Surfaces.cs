@@ -6,7 +6,6 @@ using Rhino.Geometry.Collections;
 
 namespace Rhino.Geometry
 {
-  public enum IsoStatus { None = 0, X = 1, Y = 2, West = 3, South = 4, East = 5, North = 6 }
 
   [Serializable]
   public abstract class Surface : GeometryBase
@@ -16,16 +15,6 @@ namespace Rhino.Geometry
     public abstract Point3d PointAt(double u, double v);
     public abstract NurbsSurface ToNurbsSurface();
     public virtual bool IsClosed(int direction) => false;
-    public Vector3d NormalAt(double u, double v)
-    {
-      // central differences on the parameter grid
-      Interval du = Domain(0), dv = Domain(1);
-      double hu = 1e-6 * System.Math.Max(1, System.Math.Abs(du.Length)), hv = 1e-6 * System.Math.Max(1, System.Math.Abs(dv.Length));
-      double u0 = System.Math.Max(du.Min, u - hu), u1 = System.Math.Min(du.Max, u + hu), v0 = System.Math.Max(dv.Min, v - hv), v1 = System.Math.Min(dv.Max, v + hv);
-      var n = Vector3d.CrossProduct(PointAt(u1, v) - PointAt(u0, v), PointAt(u, v1) - PointAt(u, v0));
-      n.Unitize(); return n;
-    }
-    public bool IsPlanar(double tolerance = RhinoMath.ZeroTolerance) => TryGetPlane(out _, tolerance);
     public bool TryGetPlane(out Plane plane, double tolerance = RhinoMath.ZeroTolerance)
     {
       var pts = Grid(8, 8).ToList();
@@ -94,9 +83,7 @@ namespace Rhino.Geometry
     public int Dimension { get; }
     public int OrderU { get; }
     public int OrderV { get; }
-    public int Degree(int direction) => (direction == 0 ? OrderU : OrderV) - 1;
     public bool IsRational => m_rational || Points.Any(p => p.Weight != 1.0);
-    public bool MakeRational() { m_rational = true; return true; }
     public NurbsSurfacePointList Points { get; }
     public NurbsSurfaceKnotList KnotsU { get; }
     public NurbsSurfaceKnotList KnotsV { get; }
@@ -200,8 +187,6 @@ namespace Rhino.Geometry
     public Brep Brep { get; }
     public int FaceIndex { get; }
     internal NurbsSurface UnderlyingSurface { get; set; }
-    public bool IsSurface => true;
-    public int MaterialChannelIndex { get; set; }
     public bool OrientationIsReversed { get; set; }
     public Surface DuplicateSurface() => (Surface)UnderlyingSurface.Duplicate();
     public Brep DuplicateFace(bool duplicateMeshes) => Brep.CreateFromSurface(UnderlyingSurface);
@@ -220,7 +205,6 @@ namespace Rhino.Geometry
     public BrepFaceList Faces { get; }
     public IEnumerable<Surface> Surfaces => Faces.Select(f => (Surface)f.UnderlyingSurface);
     public bool IsSolid { get; internal set; }
-    public bool IsManifold => true;
     public bool IsSurface => Faces.Count == 1;
     public override bool IsValid => Faces.Count > 0;
     internal BrepFace AddFace(NurbsSurface surface) { var f = new BrepFace(this, Faces.Count, surface); Faces.Add(f); return f; }
@@ -251,7 +235,6 @@ namespace Rhino.Geometry
     }
     public static Brep CreateFromSphere(Sphere sphere) => FromShape(sphere);
     public static Brep CreateFromCylinder(Cylinder cylinder, bool capBottom, bool capTop) => FromShape(cylinder);
-    public static Brep CreateFromCone(Cone cone, bool capBottom) => FromShape(cone);
     internal static Brep FromShape(Sphere s) => Solid(NurbsSurface.FromShape(s));
     internal static Brep FromShape(Cylinder c) => Solid(NurbsSurface.FromShape(c));
     internal static Brep FromShape(Cone c) => Solid(NurbsSurface.FromShape(c));
@@ -263,17 +246,10 @@ namespace Rhino.Geometry
   public class Extrusion : Surface
   {
     public Extrusion() { }
-    public static Extrusion Create(Curve planarCurve, double height, bool cap)
-    {
-      if (planarCurve == null || !planarCurve.TryGetPlane(out var plane)) return null;
-      return new Extrusion { Profile = planarCurve.DuplicateCurve(), PathStart = planarCurve.PointAtStart, PathEnd = planarCurve.PointAtStart + height * plane.ZAxis, IsCapped = cap };
-    }
     public Curve Profile { get; private set; }
     public Point3d PathStart { get; private set; }
     public Point3d PathEnd { get; private set; }
     public bool IsCapped { get; private set; }
-    public int ProfileCount => Profile == null ? 0 : 1;
-    public Line PathLineCurve() => new Line(PathStart, PathEnd);
     public override ObjectType ObjectType => ObjectType.Extrusion;
     public override Interval Domain(int direction) => direction == 0 ? Profile.Domain : new Interval(0, PathStart.DistanceTo(PathEnd));
     public override Point3d PointAt(double u, double v) => Profile.PointAt(u) + (PathEnd - PathStart) * Domain(1).NormalizedParameterAt(v);
@@ -287,7 +263,6 @@ namespace Rhino.Geometry
       return s;
     }
     public override Brep ToBrep() => Brep.CreateFromSurface(ToNurbsSurface());
-    public Brep ToBrep(bool splitKinkyFaces) => ToBrep();
     public override bool Transform(Transform xform) { Profile.Transform(xform); PathStart = xform * PathStart; PathEnd = xform * PathEnd; return true; }
     protected override GeometryBase DuplicateGeometry() => new Extrusion { Profile = Profile?.DuplicateCurve(), PathStart = PathStart, PathEnd = PathEnd, IsCapped = IsCapped };
   }
@@ -297,26 +272,20 @@ namespace Rhino.Geometry
   public class SubD : GeometryBase
   {
     internal Mesh ControlNet { get; set; } = new Mesh();
-    public static SubD CreateFromMesh(Mesh mesh) => new SubD { ControlNet = mesh.DuplicateMesh() };
     public override ObjectType ObjectType => ObjectType.SubD;
     public override BoundingBox GetBoundingBox(bool accurate) => ControlNet.GetBoundingBox(accurate);
     public override bool Transform(Transform xform) => ControlNet.Transform(xform);
-    public Brep ToBrep() => null;
     protected override GeometryBase DuplicateGeometry() => new SubD { ControlNet = ControlNet.DuplicateMesh() };
   }
 
-  public enum MeshingParameterTextureRange { Unknown = 0, UnpackedUnscaledNormalized = 1, PackedScaledNormalized = 2 }
+  public enum MeshingParameterTextureRange { Unknown = 0, PackedScaledNormalized = 2 }
 
   public class MeshingParameters
   {
     public MeshingParameters() { }
     public MeshingParameters(double density) { GridMinCount = (int)(4 + 28 * RhinoMath.Clamp(density, 0, 1)); }
-    public MeshingParameters(double density, double minimumEdgeLength) : this(density) { MinimumEdgeLength = minimumEdgeLength; }
     public static MeshingParameters Default => new MeshingParameters();
     public static MeshingParameters FastRenderMesh => new MeshingParameters { GridMinCount = 8 };
-    public static MeshingParameters QualityRenderMesh => new MeshingParameters { GridMinCount = 32 };
-    public static MeshingParameters DefaultAnalysisMesh => new MeshingParameters { GridMinCount = 32 };
-    public static MeshingParameters Minimal => new MeshingParameters { GridMinCount = 4 };
     public int GridMinCount { get; set; } = 16;
     public int GridMaxCount { get; set; }
     public double GridAngle { get; set; }
@@ -332,7 +301,6 @@ namespace Rhino.Geometry
     public bool SimplePlanes { get; set; }
     public bool ComputeCurvature { get; set; }
     public bool ClosedObjectPostProcess { get; set; }
-    public bool DoubleSidedPrecision { get; set; }
     public MeshingParameterTextureRange TextureRange { get; set; } = MeshingParameterTextureRange.PackedScaledNormalized;
   }
 }
@@ -358,17 +326,11 @@ namespace Rhino.Geometry.Collections
     }
     public int CountU => m_points.GetLength(0);
     public int CountV => m_points.GetLength(1);
-    public int Count => m_points.Length;
     public ControlPoint GetControlPoint(int u, int v) => m_points[u, v];
     public bool SetControlPoint(int u, int v, ControlPoint cp) { m_points[u, v] = cp; return true; }
     public bool SetControlPoint(int u, int v, Point3d cp) => SetPoint(u, v, cp);
     public bool SetPoint(int u, int v, Point3d point) { m_points[u, v] = new ControlPoint(point, m_points[u, v].Weight); return true; }
     public bool SetPoint(int u, int v, Point3d point, double weight) { m_points[u, v] = new ControlPoint(point, weight); return true; }
-    public bool SetPoint(int u, int v, double x, double y, double z) => SetPoint(u, v, new Point3d(x, y, z));
-    public bool SetPoint(int u, int v, double x, double y, double z, double weight) => SetPoint(u, v, new Point3d(x, y, z), weight);
-    public bool SetWeight(int u, int v, double weight) => SetPoint(u, v, m_points[u, v].Location, weight);
-    public double GetWeight(int u, int v) => m_points[u, v].Weight;
-    public bool GetPoint(int u, int v, out Point3d point) { point = m_points[u, v].Location; return true; }
     public IEnumerator<ControlPoint> GetEnumerator() { for (int j = 0; j < CountV; j++) for (int i = 0; i < CountU; i++) yield return m_points[i, j]; }
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }
@@ -384,7 +346,6 @@ namespace Rhino.Geometry.Collections
     }
     public int Count => m_knots.Length;
     public double this[int index] { get => m_knots[index]; set => m_knots[index] = value; }
-    public bool CreateUniformKnots(double knotSpacing) { for (int i = 0; i < m_knots.Length; i++) m_knots[i] = i * knotSpacing; return true; }
     internal double[] Full()
     {
       var U = new double[m_knots.Length + 2];

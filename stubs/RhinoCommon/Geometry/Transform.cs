@@ -10,7 +10,6 @@ namespace Rhino.Geometry
 
     public static Transform Identity => new Transform(1.0);
     public static Transform ZeroTransformation => new Transform();
-    public static Transform Unset { get { var t = new Transform(); for (int i = 0; i < 16; i++) t[i / 4, i % 4] = RhinoMath.UnsetValue; return t; } }
 
     public double this[int row, int column]
     {
@@ -41,7 +40,6 @@ namespace Rhino.Geometry
     public bool IsIdentity => this == Identity;
     public bool IsValid { get { for (int i = 0; i < 16; i++) if (!RhinoMath.IsValidDouble(this[i / 4, i % 4])) return false; return true; } }
     public bool IsZero { get { for (int i = 0; i < 16; i++) if (this[i / 4, i % 4] != 0) return false; return true; } }
-    public double Determinant => Det(ToArray());
 
     public static Transform Translation(Vector3d motion) => Translation(motion.X, motion.Y, motion.Z);
     public static Transform Translation(double dx, double dy, double dz) { var t = Identity; t.M03 = dx; t.M13 = dy; t.M23 = dz; return t; }
@@ -51,7 +49,6 @@ namespace Rhino.Geometry
       var s = Identity; s.M00 = x; s.M11 = y; s.M22 = z;
       return ChangeBasis(plane, Plane.WorldXY) * s * ChangeBasis(Plane.WorldXY, plane);
     }
-    public static Transform Rotation(double angleRadians, Point3d center) => Rotation(angleRadians, Vector3d.ZAxis, center);
     public static Transform Rotation(double angleRadians, Vector3d axis, Point3d center)
     {
       var a = axis; if (!a.Unitize()) return Identity;
@@ -69,18 +66,7 @@ namespace Rhino.Geometry
       if (axis.IsTiny()) { if (angle < 1e-12) return Identity; axis.PerpendicularTo(startDirection); }
       return Rotation(angle, axis, rotationCenter);
     }
-    public static Transform Mirror(Plane mirrorPlane)
-    {
-      var n = mirrorPlane.Normal; n.Unitize();
-      var r = Identity;
-      r.M00 = 1 - 2 * n.X * n.X; r.M01 = -2 * n.X * n.Y; r.M02 = -2 * n.X * n.Z;
-      r.M10 = -2 * n.Y * n.X; r.M11 = 1 - 2 * n.Y * n.Y; r.M12 = -2 * n.Y * n.Z;
-      r.M20 = -2 * n.Z * n.X; r.M21 = -2 * n.Z * n.Y; r.M22 = 1 - 2 * n.Z * n.Z;
-      var o = new Vector3d(mirrorPlane.Origin);
-      return Translation(o) * r * Translation(-o);
-    }
     /// <summary>Maps coordinates in plane0 to the same coordinates in plane1.</summary>
-    public static Transform PlaneToPlane(Plane plane0, Plane plane1) => FromFrame(plane1) * ToFrame(plane0);
     /// <summary>Maps world coordinates relative to plane0 into coordinates relative to plane1.</summary>
     public static Transform ChangeBasis(Plane plane0, Plane plane1) => ToFrame(plane1) * FromFrame(plane0);
     // frame coordinates (u,v,w) -> world point
@@ -187,7 +173,6 @@ namespace Rhino.Geometry
     public Matrix(Transform xform) : this(4, 4) { for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) m_values[i, j] = xform[i, j]; }
     public int RowCount => m_values.GetLength(0);
     public int ColumnCount => m_values.GetLength(1);
-    public bool IsValid => true;
     public double this[int row, int column] { get => m_values[row, column]; set => m_values[row, column] = value; }
     public Matrix Duplicate() { var r = new Matrix(RowCount, ColumnCount); Array.Copy(m_values, r.m_values, m_values.Length); return r; }
   }

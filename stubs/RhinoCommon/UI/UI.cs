@@ -5,14 +5,13 @@ using Rhino.Runtime;
 namespace Rhino.UI
 {
   public enum ShowMessageButton { OK = 0, OKCancel = 1, AbortRetryIgnore = 2, YesNoCancel = 3, YesNo = 4, RetryCancel = 5 }
-  public enum ShowMessageIcon { None = 0, Error = 16, Hand = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Information = 64, Asterisk = 64 }
-  public enum ShowMessageResult { None = 0, OK = 1, Cancel = 2, Abort = 3, Retry = 4, Ignore = 5, Yes = 6, No = 7 }
-  public enum ShowMessageDefaultButton { Button1 = 0, Button2 = 0x100, Button3 = 0x200 }
+  public enum ShowMessageIcon { None = 0, Error = 16, Question = 32, Warning = 48, Information = 64 }
+  public enum ShowMessageResult { OK = 1, Cancel = 2, Abort = 3, Retry = 4, Yes = 6, No = 7 }
+  public enum ShowMessageDefaultButton { Button1 = 0 }
   public enum ShowMessageOptions { None = 0 }
 
   public static class Dialogs
   {
-    public static ShowMessageResult ShowMessage(string message, string title) => ShowMessage(null, message, title, ShowMessageButton.OK, ShowMessageIcon.None);
     public static ShowMessageResult ShowMessage(string message, string title, ShowMessageButton buttons, ShowMessageIcon icon) => ShowMessage(null, message, title, buttons, icon);
     public static ShowMessageResult ShowMessage(object parent, string message, string title, ShowMessageButton buttons, ShowMessageIcon icon) =>
       ShowMessage(parent, message, title, buttons, icon, ShowMessageDefaultButton.Button1, ShowMessageOptions.None, ShowMessageMode.ApplicationModal);
@@ -34,13 +33,12 @@ namespace Rhino.UI
     }
   }
 
-  public enum ShowMessageMode { ApplicationModal = 0, SystemModal = 0x1000, TaskModal = 0x2000 }
+  public enum ShowMessageMode { ApplicationModal = 0 }
 
   /// <summary>A file dialog answered with a file name (Cancel dismisses it).</summary>
   public abstract class FileDialogBase
   {
     public string FileName { get; set; }
-    public string[] FileNames => FileName == null ? new string[0] : new[] { FileName };
     public string Filter { get; set; }
     public string Title { get; set; }
     public string InitialDirectory { get; set; }
@@ -58,13 +56,11 @@ namespace Rhino.UI
   public class OpenFileDialog : FileDialogBase
   {
     public bool ShowOpenDialog() => Ask("Open");
-    public System.Windows.Forms.DialogResult ShowDialog() => ShowOpenDialog() ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
   }
 
   public class SaveFileDialog : FileDialogBase
   {
     public bool ShowSaveDialog() => Ask("Save");
-    public System.Windows.Forms.DialogResult ShowDialog() => ShowSaveDialog() ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
   }
 
   public static class StatusBar
