@@ -263,6 +263,7 @@ namespace Grasshopper.Kernel
       Phase = GH_SolutionPhase.Computed;
     }
 
+    internal override IEnumerable<IGH_DocumentObject> Downstream() => Params.Output.OfType<GH_DocumentObject>().SelectMany(p => p.Downstream());
     internal virtual void RunIterations() => new DataAccess(this).Run(false);
     internal void Solve(IGH_DataAccess da)
     {

@@ -114,13 +114,23 @@ namespace Grasshopper.Kernel
     }
     public abstract void CreateAttributes();
     public virtual GH_Document OnPingDocument() => m_document;
+    /// <summary>Clears this object's data and that of every object downstream of it; with recompute, solves the document.</summary>
     public virtual void ExpireSolution(bool recompute)
     {
-      ExpireData();
+      var pending = new Stack<IGH_DocumentObject>(); var seen = new HashSet<IGH_DocumentObject>();
+      pending.Push(this);
+      while (pending.Count > 0)
+      {
+        var o = pending.Pop();
+        if (!seen.Add(o)) continue;
+        if (o is GH_DocumentObject d) { d.ExpireData(); foreach (var next in d.Downstream()) pending.Push(next); }
+      }
       SolutionExpired?.Invoke(this, new GH_SolutionExpiredEventArgs(recompute));
       if (recompute) OnPingDocument()?.NewSolution(false);
     }
     internal virtual void ExpireData() { }
+    /// <summary>The objects that take this object's data: a parameter's recipients (their components), a component's outputs' recipients.</summary>
+    internal virtual IEnumerable<IGH_DocumentObject> Downstream() => Enumerable.Empty<IGH_DocumentObject>();
     public virtual void ExpirePreview(bool redraw) { }
     public virtual void AddedToDocument(GH_Document document) { m_document = document; }
     public virtual void RemovedFromDocument(GH_Document document) { m_document = null; }

@@ -80,6 +80,8 @@ namespace Grasshopper.Kernel
     }
 
     public override void ClearData() { base.ClearData(); m_data.Clear(); }
+    internal override IEnumerable<IGH_DocumentObject> Downstream() =>
+      m_recipients.Select(r => (r as GH_ActiveObject)?.OwnerObject ?? r).Concat(ParamKind == GH_ParamKind.input && OwnerObject != null ? new[] { OwnerObject } : Enumerable.Empty<IGH_DocumentObject>());
 
     /// <summary>Collects from the sources (their data cast to T) or, with none, from the local data; then post-processes.</summary>
     public override void CollectData()
