@@ -1,5 +1,5 @@
 // Stand-in for RhinoCommon's display (Rhino.Display) and render materials (Rhino.Render): there is no viewport, so
-// drawing calls draw nothing; views map world points to a plain 1:1 top view; display and render materials are data.
+// drawing calls draw nothing; views map world points to a plain top view; display and render materials are data.
 using System.Drawing;
 using Rhino.DocObjects;
 using Rhino.Geometry;
@@ -20,8 +20,8 @@ namespace Rhino.Display
   {
     internal RhinoViewport(string name) { Name = name; }
     public string Name { get; set; }
-    /// <summary>A top view at one pixel per unit, y down.</summary>
-    public Point2d WorldToClient(Point3d worldPoint) => new Point2d(worldPoint.X, -worldPoint.Y);
+    /// <summary>A top view at 100 pixels per unit, y down.</summary>
+    public Point2d WorldToClient(Point3d worldPoint) => new Point2d(100 * worldPoint.X, -100 * worldPoint.Y);
   }
 
   public class Text3d
