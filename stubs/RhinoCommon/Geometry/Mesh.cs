@@ -194,21 +194,7 @@ namespace Rhino.Geometry
       var parent = Enumerable.Range(0, Vertices.Count).ToArray();
       int Find(int i) { while (parent[i] != i) i = parent[i] = parent[parent[i]]; return i; }
       foreach (var f in Faces) { var r = Find(f.A); foreach (var v in new[] { f.B, f.C, f.D }) parent[Find(v)] = r; }
-      return Faces.GroupBy(f => Find(f.A)).Select(g =>
-      {
-        var m = new Mesh(); var map = new Dictionary<int, int>();
-        int V(int i)
-        {
-          if (map.TryGetValue(i, out var j)) return j;
-          j = m.Vertices.Add(Vertices.Point3dAt(i)); map[i] = j;
-          if (Normals.Count == Vertices.Count) m.Normals.Add(Normals[i]);
-          if (VertexColors.Count == Vertices.Count) m.VertexColors.Add(VertexColors[i]);
-          if (TextureCoordinates.Count == Vertices.Count) m.TextureCoordinates.Add(TextureCoordinates[i]);
-          return j;
-        }
-        foreach (var f in g) m.Faces.AddFace(f.IsTriangle ? new MeshFace(V(f.A), V(f.B), V(f.C)) : new MeshFace(V(f.A), V(f.B), V(f.C), V(f.D)));
-        return m;
-      }).ToArray();
+      return Enumerable.Range(0, Faces.Count).GroupBy(fi => Find(Faces[fi].A)).Select(SubMesh).ToArray();
     }
 
     /// <summary>A grid of quads over a surface's domain, with normals and normalised texture coordinates.</summary>
