@@ -21,7 +21,8 @@ if [ ! -f "$dir/server.crt" ] || [ ! -f "$dir/server.key" ] || [ ! -f "$dir/ca.c
 fi
 system=/etc/ssl/certs/ca-certificates.crt
 if [ "$(id -u)" = 0 ] && command -v update-ca-certificates >/dev/null; then
-  cp "$dir/ca.crt" /usr/local/share/ca-certificates/elvidex-backend-stand-in.crt
+  # one CA file per checkout, so that several checkouts on one machine stay trusted side by side
+  cp "$dir/ca.crt" "/usr/local/share/ca-certificates/elvidex-backend-stand-in-$(pwd | sha1sum | cut -c1-8).crt"
   update-ca-certificates >/dev/null 2>&1
   cert-sync --quiet "$system"
 else
