@@ -12,7 +12,7 @@ namespace ElviDex.Common.Assets
         /// The content encoding of gzip-compressed data.
         /// </summary>
         string GZIP { get; }
-        Stream GzipCompress(Stream stream);
+        MemoryStream GzipCompress(Stream stream);
         Stream GzipDecompress(Stream stream);
 
         bool CheckURLValidHttp(string source);

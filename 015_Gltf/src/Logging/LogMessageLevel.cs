@@ -2,6 +2,7 @@ namespace ElviDex.Public.Logging
 {
     public enum LogMessageLevel
     {
+        Trace = -1,
         Debug = 0,
         Info = 1,
         Warning = 2,

@@ -5,6 +5,7 @@ namespace ElviDex.Public.Logging
         All = 0,
         Local = 1,
         Remote = 2,
+        Session = 3,
         Default = All
     }
 }

@@ -55,6 +55,15 @@ namespace Rhino.DocObjects
     }
   }
 
+  /// <summary>What document components (layers, materials, ...) share: here, the rule for their names.</summary>
+  public abstract class ModelComponent : Runtime.CommonObject
+  {
+    /// <summary>A name is valid when it is not empty, has no control characters, does not start with a space or a
+    /// bracket and holds no "::" (the layer path separator).</summary>
+    public static bool IsValidComponentName(string name) =>
+      !string.IsNullOrEmpty(name) && !name.Any(char.IsControl) && !char.IsWhiteSpace(name[0]) && "()[]{}".IndexOf(name[0]) < 0 && !name.Contains("::");
+  }
+
   /// <summary>An object in a document: its geometry and attributes.</summary>
   public class RhinoObject : Runtime.CommonObject
   {

@@ -103,7 +103,7 @@ namespace ElviDex.Public.Assets
 
         public string GZIP { get { return "gzip"; } }
 
-        public Stream GzipCompress(Stream stream)
+        public MemoryStream GzipCompress(Stream stream)
         {
             var compressed = new MemoryStream();
             stream.Seek(0, SeekOrigin.Begin);

@@ -58,7 +58,7 @@ namespace IxvoNia
 
       SdGetPoints gp = new SdGetPoints(drawCurve, autoClose);
       gp.GetAndAddPoint(gp.GetPrompt(min, max));
-      while (gp.CommandResult() == Result.Success
+      while (gp.CommandResult() == Rhino.Commands.Result.Success
         && gp.Points.Count < max && !gp.IsClosed())
       {
         gp.GetAndAddPoint(gp.GetPrompt(min, max));

@@ -46,7 +46,8 @@ namespace ElviDex.SDK.Stargate.Dto.Commands
 		[EnumMember(Value = "nothing")]
 		Nothing,
 		[EnumMember(Value = "failure")]
-		Failure
+		Failure,
+		Unknown
 	}
 
 	public enum CommandResponseType

@@ -1,4 +1,3 @@
-using ElviDex.Public.Rhino.Geometry;
 using Rhino.Geometry;
 using System.Collections.Generic;
 using Rhino.Geometry.Collections;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
+using ElviDex.Newtonsoft.Json;
+using ElviDex.Newtonsoft.Json.Linq;
 using Rhino.Geometry;
 using ElviDex.Public.SdDtf.PrimitiveConverter;
 

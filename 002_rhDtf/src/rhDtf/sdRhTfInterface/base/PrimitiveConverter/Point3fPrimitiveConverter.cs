@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Newtonsoft.Json.Linq;
+using ElviDex.Newtonsoft.Json.Linq;
 using Rhino.Geometry;
 using ElviDex.Public.SdDtf.PrimitiveConverter;
 

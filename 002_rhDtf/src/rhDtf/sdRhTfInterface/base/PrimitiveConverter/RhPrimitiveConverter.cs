@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
+using ElviDex.Newtonsoft.Json;
+using ElviDex.Newtonsoft.Json.Linq;
 using Rhino.Geometry;
 using ElviDex.Public.SdDtf.PrimitiveConverter;
 
