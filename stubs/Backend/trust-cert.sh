@@ -10,7 +10,7 @@ cd "$(dirname "$0")/../.."
 dir=build/Backend/cert
 mkdir -p "$dir"
 if [ ! -f "$dir/server.crt" ] || [ ! -f "$dir/server.key" ] || [ ! -f "$dir/ca.crt" ]; then
-  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=ElviDex backend stand-in local CA" \
+  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=ElviDex backend stand-in local CA $(pwd | sha1sum | cut -c1-8)" \
     -addext "basicConstraints=critical,CA:TRUE" -addext "keyUsage=critical,keyCertSign,cRLSign" \
     -keyout "$dir/ca.key" -out "$dir/ca.crt" 2>/dev/null
   openssl req -newkey rsa:2048 -nodes -subj "/CN=127.0.0.1" -keyout "$dir/server.key" -out "$dir/server.csr" 2>/dev/null
