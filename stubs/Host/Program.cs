@@ -1,0 +1,170 @@
+// Stand-in for the host programs Rhino and Grasshopper, doing their part and no more: loads plug-ins as they do, lists
+// what they offer, runs a Grasshopper component (or several wired in a script), a Rhino command with scripted answers,
+// or a file export. Everything is printed to standard output (Rhino's command line is standard output too).
+using System.Reflection;
+using Grasshopper;
+using Grasshopper.Kernel;
+using Rhino;
+using Rhino.Commands;
+using Rhino.PlugIns;
+
+namespace Host
+{
+  public static class Program
+  {
+    const string Usage = @"Usage: Host.exe <command> ... [options]
+  list <plug-in>                              the components of a .gha (inputs, outputs), the commands of a .rhp
+  run <plug-in.gha> <component> [input=value]...
+                                              runs one component (by name, nickname or guid); prints its outputs
+  script <file>                               runs components wired in a script (see the README)
+  rhino <plug-in.rhp> <command> [option]...   runs a Rhino command (options follow its name, as in a macro)
+  export <plug-in.rhp> <file>                 writes the document through the plug-in's file export
+Options:
+  --load <plug-in>                            loads another plug-in too
+  --point x,y,z | --polyline x,y,z;x,y,z;... | --box <box> | --mesh <box> | --obj <file.obj>
+                                              adds objects to the Rhino document (<box>: sx,sy,sz or x0,y0,z0,x1,y1,z1)
+  --answer <answer>                           answers the next prompt or dialog: Enter, Cancel, x,y,z, @N (the N-th
+                                              object), @all, a number, an option Name=Value, Yes/No, a text or file
+Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], x,y,z; pt:x,y,z, vec:x,y,z,
+  col:r,g,b[,a], box:<box>, mesh:<box>, obj:<file.obj>, @N, @all, text:<text>. A name given twice makes a list.";
+
+    [STAThread]
+    public static int Main(string[] args)
+    {
+      int code;
+      try { code = Run(args, Console.Out); }
+      catch (HostException e) { Console.Out.WriteLine("Error: " + e.Message); code = 1; }
+      catch (Exception e) { Console.Out.WriteLine("Error: " + e); code = 1; }
+      Console.Out.Flush();
+      // the host closes as Rhino does: plug-ins shut down, and threads they left running end with the process
+      Environment.Exit(code);
+      return code;
+    }
+
+    /// <summary>Runs one command line; returns the exit code (0 when everything succeeded).</summary>
+    public static int Run(string[] args, TextWriter w)
+    {
+      var positional = new List<string>();
+      var loads = new List<string>();
+      var objects = new List<(string kind, string value)>();
+      var answers = new List<string>();
+      for (int i = 0; i < args.Length; i++)
+      {
+        if (!args[i].StartsWith("--")) { positional.Add(args[i]); continue; }
+        var option = args[i].Substring(2);
+        if (i + 1 >= args.Length) throw new HostException("--" + option + " needs a value");
+        var value = args[++i];
+        switch (option)
+        {
+          case "load": loads.Add(value); break;
+          case "answer": answers.Add(value); break;
+          case "point": case "polyline": case "box": case "mesh": case "obj": objects.Add((option, value)); break;
+          default: throw new HostException("Unknown option --" + option + Environment.NewLine + Usage);
+        }
+      }
+      var command = positional.FirstOrDefault();
+      int needed = command == "list" || command == "script" ? 2 : command == "run" || command == "rhino" || command == "export" ? 3 : -1;
+      if (needed < 0 || positional.Count < needed || (command != "run" && command != "rhino" && positional.Count > needed)) { w.WriteLine(Usage); return command == null ? 0 : 1; }
+
+      PlugIns.Start();
+      var main = command == "script" ? null : Load(positional[1], w);
+      foreach (var l in loads) Load(l, w);
+      RhinoApp.RaiseIdle();
+      foreach (var (kind, value) in objects) RhinoCommands.Add(RhinoDoc.ActiveDoc, kind, value);
+      Rhino.Runtime.HostScript.Answer(answers.Select(Values.Answer).ToArray());
+
+      bool ok;
+      switch (command)
+      {
+        case "list": ok = List(main, w); break;
+        case "run": ok = RunComponent(positional[2], positional.Skip(3), w); break;
+        case "script": ok = !Script.Run(positional[1], w); break;
+        case "rhino": ok = RunCommand(string.Join(" ", positional.Skip(2).Select(x => x.Contains(" ") ? "\"" + x + "\"" : x)), w); break;
+        default: ok = Export(positional[2], w); break;
+      }
+      RhinoApp.RaiseIdle();
+      if (Rhino.Runtime.HostScript.PendingAnswers > 0) w.WriteLine("Answers left unused: " + Rhino.Runtime.HostScript.PendingAnswers);
+      RhinoApp.RaiseClosing();
+      PlugIn.ShutdownAll();
+      return ok ? 0 : 1;
+    }
+
+    static LoadedPlugIn Load(string path, TextWriter w)
+    {
+      var p = PlugIns.Load(path);
+      var name = Path.GetFileName(p.Assembly.Location);
+      if (p.RhinoPlugIn != null) w.WriteLine("Loaded Rhino plug-in " + name + ": " + p.RhinoPlugIn.GetType().FullName + " " + p.RhinoPlugIn.Id + ", " + p.RhinoPlugIn.GetCommands().Length + " command(s)");
+      if (p.IsGrasshopper) w.WriteLine("Loaded Grasshopper library " + name + ": " + Instances.ComponentServer.ObjectProxies.Count(x => x.Type.Assembly == p.Assembly) + " object(s)");
+      foreach (var m in p.Messages) w.WriteLine("  not loaded: " + m);
+      return p;
+    }
+
+    static bool List(LoadedPlugIn p, TextWriter w)
+    {
+      if (p.GrasshopperInfo != null)
+        foreach (var prop in p.GrasshopperInfo.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(x => x.Name != "Assembly" && x.GetIndexParameters().Length == 0))
+        {
+          var value = prop.GetValue(p.GrasshopperInfo);
+          if (value is string || value is Guid || value is Version) w.WriteLine("  " + prop.Name + ": " + value);
+        }
+      if (p.IsGrasshopper)
+        foreach (var proxy in Instances.ComponentServer.ObjectProxies.Where(x => x.Type.Assembly == p.Assembly).OrderBy(x => x.Desc.Category).ThenBy(x => x.Desc.SubCategory).ThenBy(x => x.Desc.Name))
+        {
+          var obj = proxy.CreateInstance();
+          var flags = ((proxy as GH_ObjectProxy)?.Exposure == GH_Exposure.hidden ? ", hidden" : "") + (proxy.Obsolete ? ", obsolete" : "");
+          w.WriteLine((obj is IGH_Component ? "Component" : "Object") + " \"" + proxy.Desc.Name + "\" (" + proxy.Desc.NickName + ") [" + proxy.Desc.Category + "/" + proxy.Desc.SubCategory + "] " + proxy.Guid + flags);
+          if (obj is IGH_Component c)
+          {
+            foreach (var i in c.Params.Input) w.WriteLine("  in  " + Describe(i));
+            foreach (var o in c.Params.Output) w.WriteLine("  out " + Describe(o));
+          }
+        }
+      if (p.RhinoPlugIn != null)
+      {
+        if (p.RhinoPlugIn is FileExportPlugIn) w.WriteLine("  a file export plug-in");
+        foreach (var c in p.RhinoPlugIn.GetCommands())
+          w.WriteLine("Command " + c.EnglishName + ((c.GetType().GetCustomAttribute<CommandStyleAttribute>()?.Styles & Style.Hidden) == Style.Hidden ? " (hidden)" : ""));
+      }
+      return true;
+    }
+
+    static string Describe(IGH_Param p) => p.Name + " (" + p.NickName + "): " + p.TypeName + ", " + p.Access + (p.Optional ? ", optional" : "");
+
+    static bool RunComponent(string name, IEnumerable<string> inputs, TextWriter w)
+    {
+      var canvas = new Canvas();
+      if (!(canvas.Add(name) is IGH_Component component)) throw new HostException(name + " is not a component");
+      var values = new List<(IGH_Param input, List<object> values)>();
+      foreach (var arg in inputs)
+      {
+        var eq = arg.IndexOf('=');
+        if (eq <= 0) throw new HostException("Inputs are given as name=value: " + arg);
+        var input = Canvas.Input(component, arg.Substring(0, eq));
+        var entry = values.FirstOrDefault(v => v.input == input);
+        if (entry.input == null) values.Add(entry = (input, new List<object>()));
+        entry.values.AddRange(Values.Parse(arg.Substring(eq + 1), input));
+      }
+      foreach (var (input, v) in values) canvas.SetInput(input, v.ToArray());
+      canvas.Solve();
+      w.WriteLine(component.Name + ":");
+      Canvas.WriteOutputs(component, w);
+      return !Canvas.WriteMessages(component, component.NickName, w);
+    }
+
+    static bool RunCommand(string script, TextWriter w)
+    {
+      var ok = RhinoApp.RunScript(script, true);
+      var command = Command.GetCommands().LastOrDefault(c => string.Equals(c.EnglishName, RhinoCommands.Tokenize(script).FirstOrDefault()?.TrimStart('-', '_', '!', '\''), StringComparison.OrdinalIgnoreCase));
+      w.WriteLine("Result: " + (command != null ? command.LastResult.ToString() : ok ? "Success" : "Failure"));
+      RhinoCommands.Describe(RhinoDoc.ActiveDoc, w);
+      return ok;
+    }
+
+    static bool Export(string file, TextWriter w)
+    {
+      var result = PlugIn.ExportFile(Path.GetFullPath(file), RhinoDoc.ActiveDoc, new Rhino.FileIO.FileWriteOptions());
+      w.WriteLine("Export: " + result + (File.Exists(file) ? ", " + file + " (" + new FileInfo(file).Length + " bytes)" : ""));
+      return result == WriteFileResult.Success;
+    }
+  }
+}
