@@ -142,7 +142,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
         var input = Canvas.Input(component, arg.Substring(0, eq));
         var entry = values.FirstOrDefault(v => v.input == input);
         if (entry.input == null) values.Add(entry = (input, new List<object>()));
-        entry.values.AddRange(Values.Parse(arg.Substring(eq + 1), input));
+        entry.values.Add(arg.Substring(eq + 1));
       }
       foreach (var (input, v) in values) canvas.SetInput(input, v.ToArray());
       canvas.Solve();

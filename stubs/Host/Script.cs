@@ -50,7 +50,7 @@ namespace Host
             var input = Port(objects, m.Groups[1].Value, m.Groups[2].Value, true);
             var entry = inputs.FirstOrDefault(i => i.input == input);
             if (entry.input == null) inputs.Add(entry = (input, new List<object>()));
-            entry.values.AddRange(Values.Parse(m.Groups[3].Value, input));
+            entry.values.Add(m.Groups[3].Value);
           }
           else if ((m = Regex.Match(line, @"^(\w+)\s*=\s*(.+)$")).Success)
           {
