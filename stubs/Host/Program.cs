@@ -154,7 +154,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
     static bool RunCommand(string script, TextWriter w)
     {
       var ok = RhinoApp.RunScript(script, true);
-      var command = Command.GetCommands().LastOrDefault(c => string.Equals(c.EnglishName, RhinoCommands.Tokenize(script).FirstOrDefault()?.TrimStart('-', '_', '!', '\''), StringComparison.OrdinalIgnoreCase));
+      var command = Command.GetCommands().LastOrDefault(c => string.Equals(c.EnglishName, Rhino.Runtime.HostScript.CommandName(Rhino.Runtime.HostScript.Tokenize(script).FirstOrDefault() ?? ""), StringComparison.OrdinalIgnoreCase));
       w.WriteLine("Result: " + (command != null ? command.LastResult.ToString() : ok ? "Success" : "Failure"));
       RhinoCommands.Describe(RhinoDoc.ActiveDoc, w);
       return ok;

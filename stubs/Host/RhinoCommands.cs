@@ -12,6 +12,7 @@ using Rhino.Geometry;
 using Rhino.Input;
 using Rhino.Input.Custom;
 using Rhino.PlugIns;
+using Rhino.Runtime;
 
 namespace Host
 {
@@ -20,8 +21,8 @@ namespace Host
     /// <summary>Answers a script no loaded command takes (Rhino.Runtime.HostScript.CommandHandler).</summary>
     public static bool Run(RhinoDoc doc, string script)
     {
-      var tokens = Tokenize(script);
-      var name = tokens[0].TrimStart('-', '_', '!', '\'');
+      var tokens = HostScript.Tokenize(script);
+      var name = HostScript.CommandName(tokens[0]);
       // the file is the first argument that is no option ("_Name", "Name=Value") and has an extension
       var file = tokens.Skip(1).FirstOrDefault(t => !t.StartsWith("_") && !t.Contains("=") && Path.HasExtension(t));
       switch (name.ToLowerInvariant())
@@ -164,20 +165,6 @@ namespace Host
           var box = o.Geometry?.GetBoundingBox(true) ?? BoundingBox.Empty;
           return o.Geometry?.GetType().Name + (box.IsValid ? ", bounding box " + box : "");
       }
-    }
-
-    /// <summary>A script's words; quoted words keep their spaces.</summary>
-    internal static List<string> Tokenize(string script)
-    {
-      var tokens = new List<string>(); var cur = new System.Text.StringBuilder(); bool quoted = false, any = false;
-      foreach (var c in script ?? "")
-      {
-        if (c == '"') { quoted = !quoted; any = true; continue; }
-        if (char.IsWhiteSpace(c) && !quoted) { if (any) tokens.Add(cur.ToString()); cur.Clear(); any = false; continue; }
-        cur.Append(c); any = true;
-      }
-      if (any) tokens.Add(cur.ToString());
-      return tokens;
     }
   }
 }

@@ -5,6 +5,7 @@
 using Rhino.Runtime;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Grasshopper")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Host")]
 
 namespace Rhino
 {
