@@ -1,4 +1,5 @@
 using System;
+using ElviDex.Common;
 using ElviDex.Common.Attributes;
 using ElviDex.Public.Model;
 
@@ -9,9 +10,19 @@ namespace ElviDex.Public.Pipeline
     /// </summary>
     public class PlatformPipelineComponentFactory : IPlatformPipelineComponentFactory
     {
+        public PlatformPipelineComponentFactory(ISdCommonComponentsFactory sdCommonComponentsFactory)
+        {
+            SdCommonComponentsFactory = sdCommonComponentsFactory;
+        }
+
+        private ISdCommonComponentsFactory SdCommonComponentsFactory { get; }
+
+        /// <summary>
+        /// A context for data of the given type, with the default attribute inclusion settings.
+        /// </summary>
         public IPlatformPipelineDataContext CreateContext(Type type)
         {
-            return new PlatformPipelineDataContext(ParamDataStructure.Unknown, null, null, Guid.Empty, ParamTypeCodes.Unknown, type);
+            return new PlatformPipelineDataContext(ParamDataStructure.Unknown, SdCommonComponentsFactory.CreateAttributeInclusionSettings(), null, Guid.Empty, ParamTypeCodes.Unknown, type);
         }
 
         public IPlatformPipelineDataContext CreateContext(ParamDataStructure structure, IAttributeInclusionSettings attributeInclusion, string name, Guid id, ParamTypeCodes parameterType, Type type)
