@@ -9,7 +9,7 @@ namespace ElviDex.Public.Aws.InstanceInfo
 
         /// <summary>
         /// EC2 machines say so in their firmware: the hypervisor UUID (Xen) starts with "ec2",
-        /// the system vendor (Nitro) is "Amazon EC2".
+        /// the system vendor (Nitro) is "Amazon EC2". The environment variable SD_RUNNING_ON_EC2 (true/false) decides instead when set.
         /// </summary>
         public bool RunningOnEC2
         {
@@ -17,8 +17,10 @@ namespace ElviDex.Public.Aws.InstanceInfo
             {
                 if (_RunningOnEC2 == null)
                 {
-                    _RunningOnEC2 = StartsWith("/sys/hypervisor/uuid", "ec2")
-                        || StartsWith("/sys/devices/virtual/dmi/id/sys_vendor", "Amazon EC2");
+                    _RunningOnEC2 = bool.TryParse(Environment.GetEnvironmentVariable("SD_RUNNING_ON_EC2"), out var setting)
+                        ? setting
+                        : StartsWith("/sys/hypervisor/uuid", "ec2")
+                            || StartsWith("/sys/devices/virtual/dmi/id/sys_vendor", "Amazon EC2");
                 }
                 return _RunningOnEC2.Value;
             }
