@@ -56,7 +56,7 @@ namespace Host
         case ".3dm":
           using (var model = new File3dm())
           {
-            foreach (var o in selected) model.Objects.Add(o.Geometry, o.Attributes);
+            foreach (var o in selected) model.AddObject(doc, o.Geometry, o.Attributes);
             model.Write(file, 8);
           }
           RhinoApp.WriteLine("Written in the RhinoCommon stand-in's own File3dm serialisation (Rhino cannot read it)");
@@ -107,7 +107,7 @@ namespace Host
           RhinoApp.WriteLine("Cannot read " + Path.GetFileName(file) + ": the host reads OBJ files and the RhinoCommon stand-in's own File3dm files; .3dm files written by Rhino, .dwg, .dxf and other formats need Rhino's file readers");
           return null;
         }
-        foreach (var o in model.Objects) ids.Add(doc.Objects.Add(o.Geometry, o.Attributes));
+        ids.AddRange(model.AddTo(doc));
       }
       if (select) { doc.Objects.UnselectAll(); doc.Objects.Select(ids); }
       return ids.ToArray();

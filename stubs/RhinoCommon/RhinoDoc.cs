@@ -9,7 +9,7 @@ namespace Rhino
 {
   public enum UnitSystem { None = 0, Microns = 1, Millimeters = 2, Centimeters = 3, Meters = 4, Kilometers = 5, Inches = 8, Feet = 9, Miles = 10, Unset = 255 }
 
-  public class RhinoDoc
+  public class RhinoDoc : IDisposable
   {
     static readonly List<RhinoDoc> s_docs = new List<RhinoDoc>();
     static int s_serial;
@@ -54,7 +54,7 @@ namespace Rhino
     {
       var file = FileIO.File3dm.Read(filePath);
       if (file == null) return RhinoApp.RunScript(RuntimeSerialNumber, "-_Import \"" + filePath + "\" _Enter", false);
-      foreach (var o in file.Objects) Objects.Add(o.Geometry, o.Attributes);
+      file.AddTo(this);
       return true;
     }
     /// <summary>Sets the model units; with scale, objects are scaled about the origin by the change of units.</summary>

@@ -311,7 +311,7 @@ public class SdGhInputUtilSingleton : ISdGhInputUtil
             if (context == null)
                 throw new ContextMissingException();
 
-            if (!context.Scopes.Where(s => s == TokenScopeEnum.DOWNLOAD || s == TokenScopeEnum.API).Any())
+            if (!context.Scopes.Where(s => s == TokenScopeEnum.FileDownload).Any())
                 throw new Exception("Missing permission to download files for the model.");
 
             var response = await context.GeometryBackendClient.DownloadFileEx(context, fileInput.ParameterId.ToString().ToLowerInvariant(), strVal);
@@ -477,7 +477,7 @@ public class SdGhInputUtilSingleton : ISdGhInputUtil
 
             if (io != null)
             {
-                dto.Status = ISdGhInputUtilParamDtoStatus.FOUND_BY_ID;
+                dto.Status = ISdGhInputUtilParamDtoStatus.MatchedById;
                 updatedDto = await SetParameterValue(io, dto, context);
             }
             else
@@ -488,7 +488,7 @@ public class SdGhInputUtilSingleton : ISdGhInputUtil
                     io = doc.Objects.Where(o => (o.NickName == dto.Name || o.Name == dto.Name) && setter.Key.IsAssignableFrom(o.GetType())).FirstOrDefault();
                     if (io != null)
                     {
-                        dto.Status = ISdGhInputUtilParamDtoStatus.FOUND_AND_AMBIGUOUS;
+                        dto.Status = ISdGhInputUtilParamDtoStatus.MatchedByName;
                         updatedDto = await SetParameterValue(io, dto, context);
                         break;
                     }

@@ -63,7 +63,7 @@ namespace ElviDex.Public.Rhino.Assets
                 return RhGltfDiscreteGeometryAssetBuilder.AddGeometry(convertedPolyline, group, material);
 
             Point3d convertedPoint = default;
-            if (RhGeometryDiscretizer.TryConvertToPoint(geometry, ref convertedPoint))
+            if (RhGeometryDiscretizer.TryConvertToPoint(geometry, out convertedPoint))
                 return RhGltfDiscreteGeometryAssetBuilder.AddGeometry(convertedPoint, group, material);
 
             return false;

@@ -191,7 +191,7 @@ namespace ElviDex.Public.Rhino.Assets
                 return AddPolyline(convertedPolyline, nodeName, material, transformations);
 
             Point3d convertedPoints = default;
-            if (RhGeometryDiscretizer.TryConvertToPoint(geometry, ref convertedPoints))
+            if (RhGeometryDiscretizer.TryConvertToPoint(geometry, out convertedPoints))
                 return AddPoint(convertedPoints, nodeName, material, transformations);
 
             return false;

@@ -3,7 +3,6 @@ using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using System.Collections.Generic;
 using System.Linq;
-using ElviDex.Public.Grasshopper.BaseComponents;
 
 
 namespace ElviDex.Public.Grasshopper.Utilities

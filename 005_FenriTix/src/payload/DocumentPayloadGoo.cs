@@ -175,7 +175,7 @@ namespace ElviDex.Public.Grasshopper
       {
         return false;
       }
-      DocumentPayloadGltfVersionEnum gltfVersionEnum = DocumentPayloadGltfVersionEnum.Version20;
+      DocumentPayloadGltfVersionEnum gltfVersionEnum = DocumentPayloadGltfVersionEnum.Gltf2;
       if (gltfVersion != null && Enum.TryParse(gltfVersion, true, out DocumentPayloadGltfVersionEnum gltfVersionEnum2))
       {
         gltfVersionEnum = gltfVersionEnum2;
@@ -394,7 +394,7 @@ namespace ElviDex.Public.Grasshopper
       {
         gltfVersion = reader.GetString(IoGltfVersionKey);
       }
-      DocumentPayloadGltfVersionEnum gltfVersionEnum = DocumentPayloadGltfVersionEnum.Version20;
+      DocumentPayloadGltfVersionEnum gltfVersionEnum = DocumentPayloadGltfVersionEnum.Gltf2;
       if (gltfVersion != null && Enum.TryParse(gltfVersion, true, out DocumentPayloadGltfVersionEnum gltfVersionEnum2))
       {
         gltfVersionEnum = gltfVersionEnum2;

@@ -40,5 +40,6 @@ namespace ElviDex.Public.Export
         FormatJs,
         FormatTs,
         FormatHtml,
+        FormatDae,
     }
 }

@@ -27,6 +27,9 @@ namespace ElviDex.Public.Model
         string RhinoVersion { get; }
         string GrasshopperVersion { get; }
 
+        List<Guid> PlatformModelIds { get; }
+        List<Guid> PendingModelIds { get; }
+
         List<ISdParameterRepresentation> InputParameters { get; }
         List<ISdParameterRepresentation> OutputParameters { get; }
 

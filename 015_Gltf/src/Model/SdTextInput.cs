@@ -7,5 +7,7 @@ namespace ElviDex.Public.Model
 
         // The actual text input
         string Text { get; set; }
+
+        void Expire();
     }
 }

@@ -136,7 +136,8 @@ namespace Grasshopper.Kernel.Data
     public T FirstItem(bool ignoreNulls) => get_FirstItem(ignoreNulls);
     public T get_FirstItem(bool ignoreNulls) => ignoreNulls ? m_data.All.FirstOrDefault(x => x != null) : m_data.All.FirstOrDefault();
     public bool PathExists(GH_Path path) => m_data.Map.ContainsKey(path);
-    public void EnsurePath(GH_Path path) => m_data.Ensure(path);
+    public List<T> EnsurePath(GH_Path path) => m_data.Ensure(path);
+    void IGH_Structure.EnsurePath(GH_Path path) => m_data.Ensure(path);
     public void EnsurePath(params int[] path) => m_data.Ensure(new GH_Path(path));
     public void Append(T data) => Append(data, new GH_Path(0));
     public void Append(T data, GH_Path path) => m_data.Ensure(path).Add(data);

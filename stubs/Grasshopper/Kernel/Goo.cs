@@ -547,6 +547,24 @@ namespace Grasshopper.Kernel.Types
     }
   }
 
+  public class GH_Culture : GH_Goo<CultureInfo>
+  {
+    public GH_Culture() { }
+    public GH_Culture(CultureInfo culture) : base(culture) { }
+    public override bool IsValid => m_value != null;
+    public override string TypeName => "Culture";
+    public override string TypeDescription => "A culture (language and formatting conventions)";
+    public override IGH_Goo Duplicate() => new GH_Culture(m_value);
+    public override string ToString() => m_value == null ? "Null culture" : m_value.Name;
+    public override bool CastFrom(object source)
+    {
+      var s = GooConvert.Unwrap(source);
+      if (s is CultureInfo c) { m_value = c; return true; }
+      if (s is string name) { try { m_value = CultureInfo.GetCultureInfo(name); return true; } catch (CultureNotFoundException) { return false; } }
+      return false;
+    }
+  }
+
   public class GH_StructurePath : GH_Goo<GH_Path>
   {
     public GH_StructurePath() { m_value = new GH_Path(0); }
@@ -889,7 +907,7 @@ namespace Grasshopper.Kernel.Types
     public override IGH_GeometricGoo DuplicateGeometry() => new GH_Arc(m_value);
     public override string ToString() => "Arc (R:" + m_value.Radius.ToString(CultureInfo.InvariantCulture) + ")";
     protected override Arc Transformed(Arc value, Transform xform) { value.Transform(xform); return value; }
-    protected override IEnumerable<Point3d> Points(Arc value) { var b = value.BoundingBox; yield return b.Min; yield return b.Max; }
+    protected override IEnumerable<Point3d> Points(Arc value) { var b = value.BoundingBox(); yield return b.Min; yield return b.Max; }
     protected override GeometryBase AsGeometry() => new ArcCurve(m_value);
     public override bool CastFrom(object source)
     {
@@ -1112,4 +1130,10 @@ namespace Grasshopper.Kernel.Types
     public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { var g = new GH_GeometryGroup(); g.m_value.AddRange(m_value.Select(o => o.Morph(xmorph))); return g; }
     public override IGH_GeometricGoo DuplicateGeometry() { var g = new GH_GeometryGroup(); g.m_value.AddRange(m_value.Select(o => o.DuplicateGeometry())); return g; }
   }
+}
+
+namespace Grasshopper.Rhinoceros.Model
+{
+  /// <summary>A block definition as Rhino 8's Grasshopper model data; the project only names the type.</summary>
+  public class ModelInstanceDefinition { }
 }

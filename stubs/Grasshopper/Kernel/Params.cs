@@ -29,7 +29,7 @@ namespace Grasshopper.Kernel
     void RemoveAllSources();
     void AddVolatileData(GH_Path path, int index, object data);
     void AddVolatileDataList(GH_Path path, System.Collections.IEnumerable list);
-    void AddVolatileDataTree(IGH_Structure tree);
+    bool AddVolatileDataTree(IGH_Structure tree);
     bool IsPreviewCapable { get; }
   }
 
@@ -149,9 +149,10 @@ namespace Grasshopper.Kernel
 
     public void AddVolatileData(GH_Path path, int index, object data) => m_data.Insert(Convert(data), path, index);
     public void AddVolatileDataList(GH_Path path, System.Collections.IEnumerable list) { m_data.EnsurePath(path); foreach (var o in list) m_data.Append(Convert(o), path); }
-    public void AddVolatileDataTree(IGH_Structure tree)
+    public bool AddVolatileDataTree(IGH_Structure tree)
     {
       for (int p = 0; p < tree.PathCount; p++) AddVolatileDataList(tree.get_Path(p), tree.get_Branch(p));
+      return true;
     }
 
     public override bool Write(GH_IWriter writer)

@@ -114,7 +114,6 @@ namespace Rhino.Geometry
     }
 
     public bool RebuildNormals() { FaceNormals.ComputeFaceNormals(); Normals.Clear(); return Normals.ComputeNormals(); }
-    public bool HasVertexColors() => VertexColors.Count > 0 && VertexColors.Count == Vertices.Count;
     /// <summary>Vertices grouped by location (the mesh's topology).</summary>
     public MeshTopologyVertexList TopologyVertices => new MeshTopologyVertexList(this);
 

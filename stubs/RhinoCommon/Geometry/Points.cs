@@ -59,8 +59,6 @@ namespace Rhino.Geometry
     public override bool Equals(object obj) => obj is Point3d p && this == p;
     public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919);
     public int CompareTo(Point3d o) => X != o.X ? X.CompareTo(o.X) : Y != o.Y ? Y.CompareTo(o.Y) : Z.CompareTo(o.Z);
-    public double[] ToDoubleArray() => new[] { X, Y, Z };
-    public float[] ToFloatArray() => new[] { (float)X, (float)Y, (float)Z };
     public override string ToString() => RhinoMath.Fmt(X, Y, Z);
   }
 

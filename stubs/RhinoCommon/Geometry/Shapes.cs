@@ -219,7 +219,7 @@ namespace Rhino.Geometry
     public bool IsValid => Plane.IsValid && Radius > 0 && Angle != 0;
     public bool IsCircle => System.Math.Abs(System.Math.Abs(Angle) - 2 * System.Math.PI) < 1e-12;
     public Point3d PointAt(double t) => new Circle(Plane, Radius).PointAt(t);
-    public BoundingBox BoundingBox { get { var a = this; return new BoundingBox(Enumerable.Range(0, 65).Select(i => a.PointAt(a.AngleDomain.ParameterAt(i / 64.0)))); } }
+    public BoundingBox BoundingBox() { var a = this; return new BoundingBox(Enumerable.Range(0, 65).Select(i => a.PointAt(a.AngleDomain.ParameterAt(i / 64.0)))); }
     public bool Transform(Transform xform) { var c = new Circle(Plane, Radius); c.Transform(xform); Plane = c.Plane; Radius = c.Radius; return true; }
     public NurbsCurve ToNurbsCurve() => new ArcCurve(this).ToNurbsCurve();
     public bool Equals(Arc other) => Plane == other.Plane && Radius == other.Radius && AngleDomain == other.AngleDomain;

@@ -203,7 +203,7 @@ namespace Rhino.Geometry
     public Brep() { Faces = new BrepFaceList(this); }
     public override ObjectType ObjectType => ObjectType.Brep;
     public BrepFaceList Faces { get; }
-    public IEnumerable<Surface> Surfaces => Faces.Select(f => (Surface)f.UnderlyingSurface);
+    public List<Surface> Surfaces => Faces.Select(f => (Surface)f.UnderlyingSurface).ToList();
     public bool IsSolid { get; internal set; }
     public bool IsSurface => Faces.Count == 1;
     public override bool IsValid => Faces.Count > 0;

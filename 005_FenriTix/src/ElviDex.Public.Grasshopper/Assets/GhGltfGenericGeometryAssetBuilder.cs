@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using DataModel = ElviDex.Public.DataModel;
 using ElviDex.Public.Geometry;
 using ElviDex.Public.Material;
 using ElviDex.Public.Assets;
-using ElviDex.Public.AssetExport;
 using ElviDex.Public.Rhino.Assets;
 using ElviDex.Public.Grasshopper.Utilities;
 using ElviDex.Public.Gltf;
@@ -25,7 +23,8 @@ namespace ElviDex.Public.Grasshopper.Assets
     public IBoundingBox BoundingBox => RhGltfGenericGeometryAssetBuilder.BoundingBox;
     public bool AddGeometry(object gh_geometry, string group, IMaterial material)
     {
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out var rc_geometry))
+      object rc_geometry = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref rc_geometry))
         return false;
 
       return RhGltfGenericGeometryAssetBuilder.AddGeometry(rc_geometry, group, material);
@@ -36,7 +35,8 @@ namespace ElviDex.Public.Grasshopper.Assets
     }
     public bool IsSupportedGeometry(object gh_geometry)
     {
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out var rc_geometry))
+      object rc_geometry = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref rc_geometry))
         return false;
 
       return RhGltfGenericGeometryAssetBuilder.IsSupportedGeometry(rc_geometry);
@@ -49,7 +49,8 @@ namespace ElviDex.Public.Grasshopper.Assets
 
     public bool MaterialIsSupportedForGeometry(object gh_geometry)
     {
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out var rc_geometry))
+      object rc_geometry = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref rc_geometry))
         return false;
 
       return RhGltfGenericGeometryAssetBuilder.MaterialIsSupportedForGeometry(rc_geometry);
@@ -57,7 +58,8 @@ namespace ElviDex.Public.Grasshopper.Assets
 
     public bool TransformationIsSupportedForGeometry(object gh_geometry)
     {
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out var rc_geometry))
+      object rc_geometry = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref rc_geometry))
         return false;
 
       return RhGltfGenericGeometryAssetBuilder.TransformationIsSupportedForGeometry(rc_geometry);

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using DataModel = ElviDex.Public.DataModel;
 using ElviDex.Public.Geometry;
 using ElviDex.Public.Material;
 using ElviDex.Public.Assets;
-using ElviDex.Public.AssetExport;
 using ElviDex.Public.Rhino.Assets;
 using ElviDex.Public.Grasshopper.Utilities;
 using ElviDex.Public.Gltf;
@@ -32,7 +30,8 @@ namespace ElviDex.Public.Grasshopper.Assets
     public bool AppendEmptySdgtf => RhSdgtfGltfGeometryAssetBuilder.AppendEmptySdgtf;
     public bool AddGeometry(object gh_geometry, string group, IMaterial material)
     {
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out var rc_geometry))
+      object rc_geometry = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref rc_geometry))
         return false;
 
       return RhSdgtfGltfGeometryAssetBuilder.AddGeometry(rc_geometry, group, material);
@@ -43,7 +42,8 @@ namespace ElviDex.Public.Grasshopper.Assets
     }
     public bool IsSupportedGeometry(object gh_geometry)
     {
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out var rc_geometry))
+      object rc_geometry = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref rc_geometry))
         return false;
 
       return RhSdgtfGltfGeometryAssetBuilder.IsSupportedGeometry(rc_geometry);
@@ -56,7 +56,8 @@ namespace ElviDex.Public.Grasshopper.Assets
 
     public bool MaterialIsSupportedForGeometry(object gh_geometry)
     {
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out var rc_geometry))
+      object rc_geometry = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref rc_geometry))
         return false;
 
       return RhSdgtfGltfGeometryAssetBuilder.MaterialIsSupportedForGeometry(rc_geometry);
@@ -64,7 +65,8 @@ namespace ElviDex.Public.Grasshopper.Assets
 
     public bool TransformationIsSupportedForGeometry(object gh_geometry)
     {
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out var rc_geometry))
+      object rc_geometry = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref rc_geometry))
         return false;
 
       return RhSdgtfGltfGeometryAssetBuilder.TransformationIsSupportedForGeometry(rc_geometry);

@@ -15,7 +15,7 @@ namespace ElviDex.Public.Grasshopper.Checker
         /// <param name="_lib">The Id of the providing library.</param>
         /// <param name="_bIsScriptComponent">Flag determining if this this component a standard C# or VisualBasic script component. Hence no contributed component.</param>
         /// <param name="_libVer">The revision ov the library. Can be <c>null</c>.</param>
-        public GhxDisallowedComponent(Guid _id, string _name, Guid _lib, bool _bIsScriptComponent, string _libVer = null) : base(_id, _name, _lib, _libVer)
+        public GhxDisallowedComponent(Guid _id, string _name, Guid _lib, bool _bIsScriptComponent = false, string _libVer = null) : base(_id, _name, _lib, _libVer)
         {
             this.IsScriptComponent = _bIsScriptComponent;
         }

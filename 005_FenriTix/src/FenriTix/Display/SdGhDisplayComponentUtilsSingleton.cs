@@ -79,7 +79,7 @@ namespace ElviDex.Public.Grasshopper.Display
             }
 
             var options = GltfV1ComponentFactory.GltfBuilderOptions(
-                bOptimizeMaterials: false, bMergeMeshes: false);
+                useGlTFv1: false, mergeMeshes: false);
             var asset = geometryCollector.CreateAsset(options);
             IocContainer.Release(geometryCollector);
             return asset;
@@ -113,7 +113,7 @@ namespace ElviDex.Public.Grasshopper.Display
             }
 
             var options = GltfV1ComponentFactory.GltfBuilderOptions(
-                bOptimizeMaterials: false, bMergeMeshes: mergeMeshes);
+                useGlTFv1: false, mergeMeshes: mergeMeshes);
             var asset = geometryCollector.CreateAsset(options);
             IocContainer.Release(geometryCollector);
 
@@ -145,9 +145,9 @@ namespace ElviDex.Public.Grasshopper.Display
 
             // loop through all possible combinations thanks to GhIterator
             var paramData = GhIterators.StructureDataIteratorReturnNullIfNoData(
-                structures: trees,
-                compareOption: compareStructure,
-                leastFullOption: GH_DataComparison.Longer);
+                trees: trees,
+                modeBranches: compareStructure,
+                modeElements: GH_DataComparison.Longer);
             foreach (var geomMatDataEnumerable in paramData)
             {
                 // Get input data as list
@@ -168,9 +168,9 @@ namespace ElviDex.Public.Grasshopper.Display
                     if (GhCasting.TryGetTransformFromAttributes(attr, out var ts))
                         transformations = ts;
                     GH_String ghString = null;
-                    if (attr.TryGetValue("name", ref ghString))
+                    if (attr.TryGetValue("name", out ghString))
                         name = ghString.Value;
-                    else if (attr.TryGetValue("name", out var ghGoo))
+                    else if (attr.TryGetValue("name", out IGH_Goo ghGoo))
                         name = ghGoo.ToString();
 
                 }

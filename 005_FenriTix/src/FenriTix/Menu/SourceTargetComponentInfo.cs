@@ -1,5 +1,4 @@
 using Grasshopper.Kernel;
-using ElviDex.Public.Interfaces.ParameterSetting;
 
 namespace ElviDex.Public.Grasshopper.Menu;
 

@@ -11,7 +11,7 @@ namespace ElviDex.Public.Rhino
       LogMessageCreator = logMessageCreator;
     }
 
-    private ILogMessageCreator LogMessageCreator { get; set; }
+    public ILogMessageCreator LogMessageCreator { get; set; }
 
     public IEnumerable<Mesh> SplitAndReduceToMaxVertexCount(Mesh mesh, int maxVertexCount = 65535, MeshReductionStrategy strategy = MeshReductionStrategy.Split)
     {
@@ -252,7 +252,7 @@ namespace ElviDex.Public.Rhino
       var newmesh = new Mesh();
 
       int[] map = new int[mesh.Vertices.Count];
-      System.Array.Fill(map, -1);
+      for (int k = 0; k < map.Length; k++) map[k] = -1;
       bool copyVertexNormals = mesh.Normals.Count == mesh.Vertices.Count;
       bool copyVertexColors = mesh.VertexColors.Count == mesh.Vertices.Count;
       bool copyTextureCoordinates = mesh.TextureCoordinates.Count == mesh.Vertices.Count;
@@ -269,7 +269,7 @@ namespace ElviDex.Public.Rhino
           results.Add(newmesh);
           newmesh = new Mesh();
           map = new int[mesh.Vertices.Count];
-          System.Array.Fill(map, -1);
+          for (int k = 0; k < map.Length; k++) map[k] = -1;
         }
       }
 

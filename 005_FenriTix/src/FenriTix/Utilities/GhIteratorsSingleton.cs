@@ -4,7 +4,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 
-using ElviDex.Public.Grasshopper.Interfaces;
 
 namespace ElviDex.Public.Grasshopper.Utilities;
 

@@ -1,4 +1,3 @@
-using ElviDex.Public.Import;
 using Rhino.Geometry;
 using System.Collections.Generic;
 using System;

@@ -145,7 +145,7 @@ namespace ElviDex.Public.Grasshopper.Preview {
     ) {
 
       var displayMaterial = SdToGhMaterialConverter.DisplayMaterialFromElviDexMaterial(
-        foundMaterial, isAttributeMaterial: true, args, component);
+        foundMaterial, simulateGltf2: true, args, component);
 
       var meshArgs = new GH_PreviewMeshArgs(args.Viewport, args.Display, displayMaterial, args.MeshingParameters);
       prevData.DrawViewportMeshes(meshArgs);

@@ -820,6 +820,37 @@ public class GhCastingSingleton : IGhCasting
     }
 
     /// <inheritdoc/>
+    public GH_Structure<T> TryCastGhStructure<T>(IGH_Structure structure, bool bIncludeNulls)
+        where T : IGH_Goo, new()
+    {
+        // Same paths; each item as T, or cast into a new T. Null when an item can't be cast.
+        var result = new GH_Structure<T>();
+        foreach (var path in structure.Paths)
+        {
+            result.EnsurePath(path);
+            foreach (var item in structure.get_Branch(path))
+            {
+                if (item == null)
+                {
+                    if (bIncludeNulls)
+                        result.Append(default(T), path);
+                    continue;
+                }
+                if (item is T t)
+                {
+                    result.Append(t, path);
+                    continue;
+                }
+                var goo = new T();
+                if (!goo.CastFrom(item))
+                    return null;
+                result.Append(goo, path);
+            }
+        }
+        return result;
+    }
+
+    /// <inheritdoc/>
     public bool PopulateParamPersistent<T>(IGH_Param p, GH_Structure<IGH_Goo> ghStructure)
         where T : class, IGH_Goo, new()
     {

@@ -187,7 +187,7 @@ namespace ElviDex.Public.Grasshopper.Parameters
             }
 
             //###### Rhino Bitmap #######
-            if (objectIn is GrasshopperBitmap.GrasshopperBitmapGoo gohyperbitmap)
+            if (objectIn is GrasshopperBitmapGoo gohyperbitmap)
             {
                 objectOut = new HyperBitmap(gohyperbitmap, attributes);
                 return true;

@@ -12,7 +12,7 @@ namespace ElviDex.Public.Rhino
         IEnumerable<Mesh> SplitAndReduceToMaxVertexCount(
             Mesh mesh,
             int maxVertexCount = 65535,
-            MeshReductionStrategy strategy = MeshReductionStrategy.ApproximatelyPlanar);
+            MeshReductionStrategy strategy = MeshReductionStrategy.Split);
         
         /// <summary>
         /// Returns a list of meshes where the max face number is determined by the given limit value, all
@@ -41,6 +41,10 @@ namespace ElviDex.Public.Rhino
     {
         Reduce,
         RegionGrowing,
-        ApproximatelyPlanar
+        ApproximatelyPlanar,
+        Split,
+        Faces,
+        PROPORTIONAL,
+        ReducePriorSplit
     }
 }

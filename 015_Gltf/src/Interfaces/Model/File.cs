@@ -20,6 +20,9 @@ namespace ElviDex.Public.Interfaces.Model
         // The custom stream content type.
         string CustomStreamContentType { get; set; }
 
+        // The file name of the custom stream (from the download's content disposition).
+        string CustomFilename { get; set; }
+
         void Expire();
 
         // Id of the parameter.

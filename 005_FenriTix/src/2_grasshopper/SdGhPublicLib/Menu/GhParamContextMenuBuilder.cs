@@ -94,7 +94,7 @@ namespace ElviDex.Public.Grasshopper.Menu
 
       if (tDataType != null)
       {
-        var query = GhComponentDiscovery.CreateQuery(tDataType, forTarget: true);
+        var query = GhComponentDiscovery.CreateQuery(tDataType, searchBaseTypes: true);
 
         var cachedComponents = GhComponentDiscovery.GetRelatedComponents(query);
 
@@ -162,7 +162,7 @@ namespace ElviDex.Public.Grasshopper.Menu
       {
         var namingPattern = tDataType.Name + "Component";
 
-        var query = GhComponentDiscovery.CreateQuery(tDataType, forTarget: false);
+        var query = GhComponentDiscovery.CreateQuery(tDataType, searchBaseTypes: false);
         var cachedComponents = GhComponentDiscovery.GetRelatedComponents(query);
 
         foreach (var cachedComponent in cachedComponents)

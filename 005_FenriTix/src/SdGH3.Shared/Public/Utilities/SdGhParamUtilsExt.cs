@@ -2,7 +2,6 @@ using ElviDex.SDK.Util;
 using SdPublicInterfaces = ElviDex.Public.Interfaces;
 using ElviDex.SDK.GeometryBackend;
 using ElviDex.SDK.GeometryBackend.DTO;
-using ElviDex.Public.Parameters.Special;
 using ElviDex.Public.Misc;
 using ElviDex.Public.Grasshopper.Parameters;
 using System.Drawing;
@@ -11,7 +10,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Data;
 using ElviDex.Public.Interfaces.Grasshopper.Utilities;
-using ElviDex.Public.Parameters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,153 +43,139 @@ namespace ElviDex.Public.Grasshopper.Utilities
             // default param types
             MapSdParameterTypeToGhParamType = new Dictionary<ParameterTypeEnum, Type>();
             // bool
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.BOOL, typeof(global::Grasshopper.Kernel.Parameters.Param_Boolean));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.Bool, typeof(global::Grasshopper.Kernel.Parameters.Param_Boolean));
             // color
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.COLOR, typeof(global::Grasshopper.Kernel.Parameters.Param_Colour));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.Color, typeof(global::Grasshopper.Kernel.Parameters.Param_Colour));
             // text
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.TEXT, typeof(global::Grasshopper.Kernel.Parameters.Param_String));
             // int
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.INT, typeof(global::Grasshopper.Kernel.Parameters.Param_Integer));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.Int, typeof(global::Grasshopper.Kernel.Parameters.Param_Integer));
             // float
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.FLOAT, typeof(global::Grasshopper.Kernel.Parameters.Param_Number));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.Float, typeof(global::Grasshopper.Kernel.Parameters.Param_Number));
             // int 1
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.INT1, typeof(global::Grasshopper.Kernel.Parameters.Param_Integer));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.Even, typeof(global::Grasshopper.Kernel.Parameters.Param_Integer));
             // sString
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.STRING1K, typeof(global::Grasshopper.Kernel.Parameters.Param_String));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sString, typeof(global::Grasshopper.Kernel.Parameters.Param_String));
             // long
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.LONG, typeof(global::Grasshopper.Kernel.Parameters.Param_Integer));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.Odd, typeof(global::Grasshopper.Kernel.Parameters.Param_Integer));
             // Bitmap
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.ASSETBITMAP, typeof(GrasshopperBitmapParam));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sBitmap, typeof(GrasshopperBitmapParam));
             // BOOLTOGGLE
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.BOOLTOGGLE, typeof(global::Grasshopper.Kernel.Parameters.Param_Boolean));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sBool, typeof(global::Grasshopper.Kernel.Parameters.Param_Boolean));
 
             // dedicated geometric params
             // ---------------
             // box
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.BOX, typeof(global::Grasshopper.Kernel.Parameters.Param_Box));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sBox, typeof(global::Grasshopper.Kernel.Parameters.Param_Box));
             // brep
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.BREP, typeof(global::Grasshopper.Kernel.Parameters.Param_Brep));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sBrep, typeof(global::Grasshopper.Kernel.Parameters.Param_Brep));
             // circle
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.CIRCLE, typeof(global::Grasshopper.Kernel.Parameters.Param_Circle));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sCircle, typeof(global::Grasshopper.Kernel.Parameters.Param_Circle));
             // colour
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.COLOURTHEME, typeof(global::Grasshopper.Kernel.Parameters.Param_Colour));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sColor, typeof(global::Grasshopper.Kernel.Parameters.Param_Colour));
             // contour
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.CONTOUR, typeof(global::Grasshopper.Kernel.Parameters.Param_Curve));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sCurve, typeof(global::Grasshopper.Kernel.Parameters.Param_Curve));
             // custom - SKIP
             // domain
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.DOMAIN, typeof(global::Grasshopper.Kernel.Parameters.Param_Interval));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sDomain, typeof(global::Grasshopper.Kernel.Parameters.Param_Interval));
             // domain2D
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.DOMAIN2D, typeof(global::Grasshopper.Kernel.Parameters.Param_Interval2D));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sDomain2D, typeof(global::Grasshopper.Kernel.Parameters.Param_Interval2D));
             // encoding - SKIP
             // file - SKIP
             // sInt
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.INT30, typeof(global::Grasshopper.Kernel.Parameters.Param_Integer));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sInteger, typeof(global::Grasshopper.Kernel.Parameters.Param_Integer));
             // line
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.GEOMETRY_LINE, typeof(global::Grasshopper.Kernel.Parameters.Param_Line));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sLine, typeof(global::Grasshopper.Kernel.Parameters.Param_Line));
             // mesh
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.GEOMETRY_MESH, typeof(global::Grasshopper.Kernel.Parameters.Param_Mesh));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sMesh, typeof(global::Grasshopper.Kernel.Parameters.Param_Mesh));
             // number
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.NUMBER, typeof(global::Grasshopper.Kernel.Parameters.Param_Number));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sNumber, typeof(global::Grasshopper.Kernel.Parameters.Param_Number));
             // plane
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.PLANE, typeof(global::Grasshopper.Kernel.Parameters.Param_Plane));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sPlane, typeof(global::Grasshopper.Kernel.Parameters.Param_Plane));
             // point
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.POINT, typeof(global::Grasshopper.Kernel.Parameters.Param_Point));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sPoint, typeof(global::Grasshopper.Kernel.Parameters.Param_Point));
             // rectangle
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.RECTANGLE, typeof(global::Grasshopper.Kernel.Parameters.Param_Rectangle));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sRectangle, typeof(global::Grasshopper.Kernel.Parameters.Param_Rectangle));
             // single line string
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.SINGLELINESTRING, typeof(global::Grasshopper.Kernel.Parameters.Param_String));
             // subd
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.GEOMETRY_SUBD, typeof(global::Grasshopper.Kernel.Parameters.Param_SubD));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sSubdiv, typeof(global::Grasshopper.Kernel.Parameters.Param_SubD));
             // surface
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.GEOMETRY_BREP, typeof(global::Grasshopper.Kernel.Parameters.Param_Surface));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sSurface, typeof(global::Grasshopper.Kernel.Parameters.Param_Surface));
             // time
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.TIME, typeof(global::Grasshopper.Kernel.Parameters.Param_Time));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.Time, typeof(global::Grasshopper.Kernel.Parameters.Param_Time));
             // version
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.VERSION, typeof(global::Grasshopper.Kernel.Parameters.Param_String));
             // string
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.STRING, typeof(global::Grasshopper.Kernel.Parameters.Param_String));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.String, typeof(global::Grasshopper.Kernel.Parameters.Param_String));
             // vector
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.VECTOR, typeof(global::Grasshopper.Kernel.Parameters.Param_Vector));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sVector, typeof(global::Grasshopper.Kernel.Parameters.Param_Vector));
             // TIME2
-            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.TIME2, typeof(global::Grasshopper.Kernel.Parameters.Param_Time));
+            MapSdParameterTypeToGhParamType.Add(ParameterTypeEnum.sTime, typeof(global::Grasshopper.Kernel.Parameters.Param_Time));
 
             // special param types
             MapSdParameterTypeToGhSpecialParamType = new Dictionary<Tuple<ParameterTypeEnum, ParameterVisualisationEnum>, Type>();
             // bool toggle
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.BOOL, ParameterVisualisationEnum.TOGGLE), typeof(global::Grasshopper.Kernel.Special.GH_BooleanToggle));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Bool, ParameterVisualisationEnum.Toggle), typeof(global::Grasshopper.Kernel.Special.GH_BooleanToggle));
             // color
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.COLOR, ParameterVisualisationEnum.COLOR_SWATCH), typeof(global::Grasshopper.Kernel.Special.GH_ColourSwatch));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Color, ParameterVisualisationEnum.Swatch), typeof(global::Grasshopper.Kernel.Special.GH_ColourSwatch));
             // number visualized as a slider
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.INT, ParameterVisualisationEnum.SLIDER), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.LONG, ParameterVisualisationEnum.SLIDER), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.INT1, ParameterVisualisationEnum.SLIDER), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.FLOAT, ParameterVisualisationEnum.SLIDER), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Int, ParameterVisualisationEnum.Slider), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Odd, ParameterVisualisationEnum.Slider), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Even, ParameterVisualisationEnum.Slider), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Float, ParameterVisualisationEnum.Slider), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
             // number visualized as a dial
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.INT1, ParameterVisualisationEnum.DIAL), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob));
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.FLOAT, ParameterVisualisationEnum.DIAL), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Even, ParameterVisualisationEnum.Dial), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Float, ParameterVisualisationEnum.Dial), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob));
             // string with value list
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.STRING, ParameterVisualisationEnum.CHECKLIST), typeof(global::Grasshopper.Kernel.Special.GH_ValueList));
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.STRING, ParameterVisualisationEnum.CYCLE), typeof(global::Grasshopper.Kernel.Special.GH_ValueList));
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.STRING, ParameterVisualisationEnum.DROPDOWNLIST), typeof(global::Grasshopper.Kernel.Special.GH_ValueList));
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.STRING, ParameterVisualisationEnum.SEQUENCE), typeof(global::Grasshopper.Kernel.Special.GH_ValueList));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.String, ParameterVisualisationEnum.Checklist), typeof(global::Grasshopper.Kernel.Special.GH_ValueList));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.String, ParameterVisualisationEnum.Cycle), typeof(global::Grasshopper.Kernel.Special.GH_ValueList));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.String, ParameterVisualisationEnum.Dropdown), typeof(global::Grasshopper.Kernel.Special.GH_ValueList));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.String, ParameterVisualisationEnum.Sequence), typeof(global::Grasshopper.Kernel.Special.GH_ValueList));
 
             // maps OutputChunkTypehintEnum to Grasshopper Parameters; do NOT change the order of the types, as this map is used for lookup anywhere
             // Type hints are used if available, then "siblings" are looked up, then parameters with more typehint information.
             MapSdOutputChunkTypehintToGhParamType = new Dictionary<OutputChunkTypehintEnum, IEnumerable<Type>>();
             // bool
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.BOOL, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Boolean), typeof(global::Grasshopper.Kernel.Special.GH_BooleanToggle), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.Boolean, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Boolean), typeof(global::Grasshopper.Kernel.Special.GH_BooleanToggle), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
             // Color
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.COLOR, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Colour), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.Color, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Colour), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
             // number
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.NUMBER, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Number), typeof(global::Grasshopper.Kernel.Parameters.Param_Integer), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.Double, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Number), typeof(global::Grasshopper.Kernel.Parameters.Param_Integer), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
             // Bitmap
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.ASSETBITMAP, new List<Type>() { typeof(GrasshopperBitmapParam), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.Image, new List<Type>() { typeof(GrasshopperBitmapParam), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
             // INT
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.INT, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Integer), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.Int32, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Integer), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
             // string
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.STRING, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_String), typeof(global::Grasshopper.Kernel.Special.GH_Panel), typeof(global::Grasshopper.Kernel.Special.GH_ValueList), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.String, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_String), typeof(global::Grasshopper.Kernel.Special.GH_Panel), typeof(global::Grasshopper.Kernel.Special.GH_ValueList), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
             // time
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.TIME, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Time), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.ARC, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Arc), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.BOX, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Box), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.BREP, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Box), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_CIRCLE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Circle), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.COMPLEX, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Complex), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_BREP, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_BREPFACE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_CURVE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_DOMAIN, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Interval), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_DOMAIN2D, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Interval2D), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_LINE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Line), typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_MATRIX, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Matrix), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_PLANE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Plane), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_POINT, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Point), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.INPUTDATAPARAM_GEOMETRY_POINT, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Point), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_POLYLINE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_VECTOR, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Vector), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_RECTANGLE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Rectangle), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_MESHSURFACE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Surface), typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_BREPSRF, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Surface), typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.TRANSFORM, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Transform), typeof(SdTransformListParam), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_XFORM, new List<Type>() { typeof(SdTransformListParam), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.VECTOR, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Vector), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.VERSION, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Vector), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_PATH, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_StructurePath), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_TCURVE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_TBREP, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.TIMESERIES, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_EXTRUSION, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_NURBSCURVE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_TMESH, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Mesh), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_CURVE2D, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_NURBSSURFACE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Surface), typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_TRIMSURFACE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Surface), typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_TPOINT, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Point), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_POLYCURVE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_TLINE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_TSURFACE, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Surface), typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GEOMETRY_TSUBD, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_SubD), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
-            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.UVPOINT, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Surface), typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.Datetime, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Time), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryArc, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Arc), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryBox, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Box), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryCircle, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Circle), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryComplex, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Complex), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoBrep, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoCurve, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryInterval, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Interval), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryInterval2D, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Interval2D), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryLine, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Line), typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryMatrix, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Matrix), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryPlane, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Plane), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryPoint3d, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Point), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryPoint, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Point), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryPolyline, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryVector3d, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Vector), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryRectangle, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Rectangle), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryTransform, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Transform), typeof(SdTransformListParam), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryTransformList, new List<Type>() { typeof(SdTransformListParam), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GeometryVector, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Vector), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.GrasshopperPath, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_StructurePath), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoExtrusion, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoNurbsCurve, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoMesh, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Mesh), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoNurbsSurface, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Surface), typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoPoint, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Point), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoPolyCurve, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoLineCurve, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Curve), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoSurface, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_Surface), typeof(global::Grasshopper.Kernel.Parameters.Param_Brep), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
+            MapSdOutputChunkTypehintToGhParamType.Add(OutputChunkTypehintEnum.RhinoSubd, new List<Type>() { typeof(global::Grasshopper.Kernel.Parameters.Param_SubD), typeof(global::Grasshopper.Kernel.Parameters.Param_Geometry), typeof(global::Grasshopper.Kernel.Parameters.Param_GenericObject) });
         }
 
         public IGH_Param CreateGhParameter(global::ElviDex.SDK.GeometryBackend.DTO.GeometryBackendOutputChunkDto chunk)
@@ -238,7 +222,7 @@ namespace ElviDex.Public.Grasshopper.Utilities
             {
                 global::ElviDex.SDK.GeometryBackend.DTO.OutputChunkTypehintEnum th2 =
                     JsonUtils.Parse<global::ElviDex.SDK.GeometryBackend.DTO.OutputChunkTypehintEnum>(str);
-                if (th2 == OutputChunkTypehintEnum.NOTYPEHINT)
+                if (th2 == OutputChunkTypehintEnum.Unknown)
                 {
                     return new global::Grasshopper.Kernel.Parameters.Param_GenericObject();
                 }
@@ -294,13 +278,13 @@ namespace ElviDex.Public.Grasshopper.Utilities
                     // set decimal places
                     sld.Slider.DecimalPlaces = param.DecimalPlaces.Value;
                     // set type of slider
-                    if (param.Type == ParameterTypeEnum.INT)
+                    if (param.Type == ParameterTypeEnum.Int)
                         sld.Slider.Type = global::Grasshopper.GUI.Base.GH_SliderAccuracy.Even;
-                    else if (param.Type == ParameterTypeEnum.LONG)
+                    else if (param.Type == ParameterTypeEnum.Odd)
                         sld.Slider.Type = global::Grasshopper.GUI.Base.GH_SliderAccuracy.Odd;
-                    else if (param.Type == ParameterTypeEnum.INT1)
+                    else if (param.Type == ParameterTypeEnum.Even)
                         sld.Slider.Type = global::Grasshopper.GUI.Base.GH_SliderAccuracy.Integer;
-                    else if (param.Type == ParameterTypeEnum.FLOAT)
+                    else if (param.Type == ParameterTypeEnum.Float)
                         sld.Slider.Type = global::Grasshopper.GUI.Base.GH_SliderAccuracy.Float;
                     //
                     if (!string.IsNullOrEmpty(param.Defval))
@@ -325,13 +309,13 @@ namespace ElviDex.Public.Grasshopper.Utilities
                     global::Grasshopper.Kernel.Special.GH_ValueList valuelist = (global::Grasshopper.Kernel.Special.GH_ValueList)gh_param;
 
                     // set type of valuelist
-                    if (param.Visualization == ParameterVisualisationEnum.CHECKLIST)
+                    if (param.Visualization == ParameterVisualisationEnum.Checklist)
                         valuelist.ListMode = global::Grasshopper.Kernel.Special.GH_ValueListMode.CheckList;
-                    else if (param.Visualization == ParameterVisualisationEnum.CYCLE)
+                    else if (param.Visualization == ParameterVisualisationEnum.Cycle)
                         valuelist.ListMode = global::Grasshopper.Kernel.Special.GH_ValueListMode.Cycle;
-                    else if (param.Visualization == ParameterVisualisationEnum.SEQUENCE)
+                    else if (param.Visualization == ParameterVisualisationEnum.Sequence)
                         valuelist.ListMode = global::Grasshopper.Kernel.Special.GH_ValueListMode.Sequence;
-                    else if (param.Visualization == ParameterVisualisationEnum.DROPDOWNLIST)
+                    else if (param.Visualization == ParameterVisualisationEnum.Dropdown)
                         valuelist.ListMode = global::Grasshopper.Kernel.Special.GH_ValueListMode.DropDown;
                     else
                     {
@@ -363,16 +347,16 @@ namespace ElviDex.Public.Grasshopper.Utilities
                 ParameterStructureEnum structure = (
                     hasSpecialParam &&
                     specialParamType == typeof(global::Grasshopper.Kernel.Special.GH_ValueList)
-                    && param.Visualization == ParameterVisualisationEnum.CHECKLIST
-                ) ? ParameterStructureEnum.LIST
-                    : (param.Structure ?? (GeometryBackendUtil.ParameterTypeRequiresSdtf(param.Type) ? ParameterStructureEnum.LIST : ParameterStructureEnum.ITEM));
+                    && param.Visualization == ParameterVisualisationEnum.Checklist
+                ) ? ParameterStructureEnum.List
+                    : (param.Structure ?? (GeometryBackendUtil.ParameterTypeRequiresSdtf(param.Type) ? ParameterStructureEnum.List : ParameterStructureEnum.Item));
 
                 // set data-access according to the structure
-                if (structure == ParameterStructureEnum.ITEM)
+                if (structure == ParameterStructureEnum.Item)
                     gh_param.Access = GH_ParamAccess.item;
-                else if (structure == ParameterStructureEnum.LIST)
+                else if (structure == ParameterStructureEnum.List)
                     gh_param.Access = GH_ParamAccess.list;
-                else if (structure == ParameterStructureEnum.TREE)
+                else if (structure == ParameterStructureEnum.Tree)
                     gh_param.Access = GH_ParamAccess.tree;
 
                 // give the parameter a better tooltip
@@ -487,7 +471,7 @@ namespace ElviDex.Public.Grasshopper.Utilities
         {
             OutputChunkTypehintEnum key = new OutputChunkTypehintEnum();
             key = JsonUtils.Parse<OutputChunkTypehintEnum>(hint);
-            if (key == OutputChunkTypehintEnum.NOTYPEHINT)
+            if (key == OutputChunkTypehintEnum.Unknown)
             {
                 return false;
             }
@@ -519,29 +503,29 @@ namespace ElviDex.Public.Grasshopper.Utilities
 
         public IEnumerable<IGH_Goo> ConvertParameterStringValueToGoo(ParameterTypeEnum type, string value)
         {
-            if (type == ParameterTypeEnum.COLOR)
+            if (type == ParameterTypeEnum.Color)
             {
                 Color val = SdGhInputUtil.ConvertColor(value);
                 return new List<IGH_Goo> { new GH_Colour(val) };
             }
-            else if (type == ParameterTypeEnum.BOOL)
+            else if (type == ParameterTypeEnum.Bool)
             {
                 var val = Convert.ToBoolean(value, CultureInfoProvider.Default);
                 return new List<IGH_Goo> { new GH_Boolean(val) };
             }
-            else if (type == ParameterTypeEnum.INT || type == ParameterTypeEnum.INT1 || type == ParameterTypeEnum.LONG)
+            else if (type == ParameterTypeEnum.Int || type == ParameterTypeEnum.Even || type == ParameterTypeEnum.Odd)
             {
                 int val = Convert.ToInt32(value, CultureInfoProvider.Default);
                 return new List<IGH_Goo> { new GH_Integer(val) };
             }
-            else if (type == ParameterTypeEnum.FLOAT)
+            else if (type == ParameterTypeEnum.Float)
             {
                 var val = Convert.ToDouble(value, CultureInfoProvider.Default);
                 return new List<IGH_Goo> { new GH_Number(val) };
             }
-            else if (type == ParameterTypeEnum.STRING)
+            else if (type == ParameterTypeEnum.String)
             {
-                var values = value.Split(",", StringSplitOptions.RemoveEmptyEntries);
+                var values = value.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                 if (values.Length == 1)
                     return new List<IGH_Goo> { new GH_String(values[0]) };
                 else

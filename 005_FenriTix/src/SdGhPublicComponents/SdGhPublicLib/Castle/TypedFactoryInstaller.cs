@@ -4,7 +4,9 @@ using Castle.MicroKernel.Registration;
 using Castle.MicroKernel.SubSystems.Configuration;
 using Castle.Windsor;
 
+using ElviDex.Public.Grasshopper.Checker;
 using ElviDex.Public.Rhino.Assets;
+using ElviDex.Public.Rhino.Gltf;
 
 public class TypedFactoryInstaller : IWindsorInstaller
 {
@@ -13,7 +15,7 @@ public class TypedFactoryInstaller : IWindsorInstaller
         container.Register
         (
             Component
-                .For<IRhGeometryAssetBuilderTypedFactory>()
+                .For<IRhSdgtfGltfGeometryAssetBuilderTypedFactory>()
                 .AsFactory()
                 .LifestyleSingleton()
         );
@@ -21,7 +23,7 @@ public class TypedFactoryInstaller : IWindsorInstaller
         container.Register
         (
             Component
-                .For<IRhGltfGeometryAssetBuilderTypedFactory>()
+                .For<IRhGltfMeshGeometryAssetBuilderTypedFactory>()
                 .AsFactory()
                 .LifestyleSingleton()
         );
@@ -30,6 +32,22 @@ public class TypedFactoryInstaller : IWindsorInstaller
         (
           Component
                 .For<IRhSdgtfGeometryAssetBuilderTypedFactory>()
+                .AsFactory()
+                .LifestyleSingleton()
+        );
+
+        container.Register
+        (
+            Component
+                .For<IRhGltfNodeBuilderTypedFactory>()
+                .AsFactory()
+                .LifestyleSingleton()
+        );
+
+        container.Register
+        (
+            Component
+                .For<IGhxDisallowedComponentTypedFactory>()
                 .AsFactory()
                 .LifestyleSingleton()
         );

@@ -1,5 +1,4 @@
 using Grasshopper.Kernel.Types;
-using GrasshopperBitmap;
 using System.Drawing;
 using System;
 
@@ -9,14 +8,14 @@ namespace ElviDex.Public.Grasshopper.Parameters
     /// Implements <see cref="System.Drawing.Bitmap"/> as 
     /// <see cref="IHyperGoo"/>
     /// </summary>
-    public class HyperBitmap : GrasshopperBitmap.GrasshopperBitmapGoo, IHyperGoo
+    public class HyperBitmap : GrasshopperBitmapGoo, IHyperGoo
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="HyperBitmap"/> class.
         /// </summary>
         /// <param name="goo"></param>
         /// <param name="attributes"></param>
-        public HyperBitmap(GrasshopperBitmap.GrasshopperBitmapGoo goo, SdObjectAttributesGoo attributes)
+        public HyperBitmap(GrasshopperBitmapGoo goo, SdObjectAttributesGoo attributes)
         {
             Value = goo.Value;
             Attributes = attributes;

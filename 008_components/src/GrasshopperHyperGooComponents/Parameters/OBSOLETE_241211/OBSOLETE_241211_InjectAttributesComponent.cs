@@ -6,6 +6,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using ElviDex.Public.Grasshopper.Attributes;
 using ElviDex.Public.Vetting;
+using GrasshopperHyperGooComponents;
 using static GrasshopperHyperGooComponents.GrasshopperHyperGooComponentsContainer;
 
 namespace ElviDex.Public.Grasshopper.Parameters
@@ -26,8 +27,8 @@ namespace ElviDex.Public.Grasshopper.Parameters
             "ElviDex", "Attributes")
         {
             WarningMessages = new List<ISdRuntimeMessage>();
-            ErrorMessageFactory = Container.Resolve<ISdRuntimeMessageTypedFactory>();
-            ReportFactory = Container.Resolve<ISdVettingReportTypedFactory>();
+            ErrorMessageFactory = GrasshopperHyperGooComponentsContainer.Container.Resolve<ISdRuntimeMessageTypedFactory>();
+            ReportFactory = GrasshopperHyperGooComponentsContainer.Container.Resolve<ISdVettingReportTypedFactory>();
         }
 
         public override GH_Exposure Exposure => GH_Exposure.hidden;

@@ -18,40 +18,40 @@ namespace ElviDex.Public.Interfaces.Grasshopper.Utilities
         /// Sets strval on the input type bool special param GH_BooleanToggle
         /// </summary>
         /// <param name="value">to set</param>
-        bool SetValue(GH_BooleanToggle gH_Boolean, string value, bool force);
+        bool SetValue(GH_BooleanToggle gH_Boolean, string value, bool force, bool expire);
         /// <summary>
         /// Sets strval on the input type GH_ColourSwatch
         /// </summary>
         /// <param name="value">to set</param>
-        bool SetValue(GH_ColourSwatch gH_ColourSwatch, string value, bool force);
+        bool SetValue(GH_ColourSwatch gH_ColourSwatch, string value, bool force, bool expire);
         /// <summary>
         /// Sets strval on the input type IGH_Param system.object 
         /// - input provided by GH_ColourPickerObject gh_colourPicker
         /// </summary>
-        bool SetValue(GH_ColourPickerObject gH_ColourPickerObject, string colorString, bool force);
+        bool SetValue(GH_ColourPickerObject gH_ColourPickerObject, string colorString, bool force, bool expire);
         /// <summary>
         /// Sets strval on the input type ISdTextInput extendable textInput 
         /// </summary>
         /// <param name="strval">to set</param>
-        bool SetValue(ISdTextInput textInput, string strval, bool force);
+        bool SetValue(ISdTextInput textInput, string strval, bool force, bool expire);
         /// <summary>
         /// Sets strval on the input type IGh_Param system.object 
         /// - input provided by gl_valueList
         /// </summary>
         /// <param name="strVal">to set</param>
-        bool SetValue(GH_ValueList gl_ValueList, string strVal, bool force);
+        bool SetValue(GH_ValueList gl_ValueList, string strVal, bool force, bool expire);
         /// <summary>
         /// Method that sets a double value to a special param input provided by gHDialKnob gHDialKnob
         /// </summary>
         /// <param name="gH_DialKnob">The dependent grasshopper param</param>
         /// <param name="strVal">to set, will be cast to double</param>
-        bool SetValue(GH_DialKnob gH_DialKnob, string strVal, bool force);
+        bool SetValue(GH_DialKnob gH_DialKnob, string strVal, bool force, bool expire);
         /// <summary>
         /// Method that sets a double val to a special number slider special param provided by gh_numberSlider
         /// </summary>
         /// <param name="gh_NumberSlider">The dependend grasshopper param</param>
         /// <param name="strVal">to set, cast to double (Rhino Unit Agnostic)</param>
-        bool SetValue(GH_NumberSlider gh_NumberSlider, string strVal, bool force);
+        bool SetValue(GH_NumberSlider gh_NumberSlider, string strVal, bool force, bool expire);
 
         /// <summary>
         /// Method to set scriptinput with a hyperlink value using the <paramref name="fileInput"/> & <paramref name="strVal"/>.
@@ -60,7 +60,9 @@ namespace ElviDex.Public.Interfaces.Grasshopper.Utilities
         /// </summary>
         /// <param name="fileInput">input param <see cref="ISdFileInput"/></param>
         /// <param name="strVal">URL as string, URLs without a present file are accepted</param>
-        Task<bool> SetValue(ISdFileInput fileInput, string strVal, bool force, IGeometryBackendContext context = null);
+        Task<bool> SetValue(ISdFileInput fileInput, string strVal, bool force, bool expire, IGeometryBackendContext context = null);
+
+        System.Drawing.Color ConvertColor(string colorString);
 
         /// <summary>
         /// Sets values for a list of params using the supplied <see cref="ISdGhInputUtilParamDto"/>s
@@ -152,9 +154,9 @@ namespace ElviDex.Public.Interfaces.Grasshopper.Utilities
     public enum ISdGhInputUtilParamDtoStatus
     {
 #pragma warning disable CS1591 // Missing XML comment for publicly visible type or member
-        Undefined,
-        FoundById,
-        FoundByName
+        None,
+        MatchedById,
+        MatchedByName
 #pragma warning restore CS1591 // Missing XML comment for publicly visible type or member
     }
 }

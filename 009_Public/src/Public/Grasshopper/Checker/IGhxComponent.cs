@@ -8,6 +8,7 @@ namespace ElviDex.Public.Grasshopper.Checker
         System.Guid Id { get; }
         string Name { get; }
         System.Guid Lib { get; }
+        string LibVer { get; }
     }
 
     /// <summary>

@@ -22,6 +22,11 @@ namespace ElviDex.Public.Grasshopper.Checker
         IGhxDisallowedComponent CreateGhxDisallowedComponent(
             System.Guid _id,
             string _name,
+            System.Guid _lib);
+
+        IGhxDisallowedComponent CreateGhxDisallowedComponent(
+            System.Guid _id,
+            string _name,
             System.Guid _lib,
             bool _bIsScriptComponent);
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using ElviDex.Public.Assets;
 using ElviDex.Public.Geometry;
 using ElviDex.Public.Material;
@@ -11,7 +12,7 @@ namespace ElviDex.Public.Grasshopper.Display
         public string Name;
         public IGH_GeometricGoo GeometricGoo;
         public IMaterial Material;
-        public HashSet<Rhino.Geometry.Transform> Transformations;
+        public HashSet<global::Rhino.Geometry.Transform> Transformations;
     }
 
     public interface ISdGhDisplayComponentUtils
@@ -22,6 +23,6 @@ namespace ElviDex.Public.Grasshopper.Display
 
         IAssetGeometry CreateGltfV2Asset(IGH_Param geometryParam, IGH_Param materialParam, out string report);
 
-        IAssetGeometry CreateHierarchicalGltfV2Asset(IGH_Param geometryParam, IGH_Param materialParam, out string report);
+        IAssetGeometry CreateHierarchicalGltfV2Asset(IGH_Param geometryParam, IGH_Param materialParam, bool mergeMeshes, out string report);
     }
 }

@@ -6,15 +6,15 @@ namespace ElviDex.Public.Grasshopper.Editor
     public enum SupportedIn
     {
         // Input Parameters
-        Text,
-        Panel,
-        Boolean,
-        Number,
-        Integer,
-        Colour,
+        String,
+        StringListString,
+        Bool,
+        Float,
+        Int,
+        Color,
         Interval,
-        Interval2D,
-        Time,
+        Domain2D,
+        Date,
         Bitmap,
         Point,
         Line,
@@ -29,24 +29,24 @@ namespace ElviDex.Public.Grasshopper.Editor
         Plane,
         SubD,
         // Special Parameters
-        NumberSlider = 100,
-        DialKnob,
-        BooleanToggle,
+        SliderFloat = 100,
+        SliderInt,
+        BoolList,
         ValueList
     }
 
     public enum SupportedOut
     {
         // Output Parameters
-        Text,
-        Panel,
-        Boolean,
-        Number,
-        Integer,
-        Colour,
+        String,
+        StringListString,
+        Bool,
+        Float,
+        Int,
+        Color,
         Interval,
-        Interval2D,
-        Time,
+        Domain2D,
+        Date,
         Bitmap,
         Point,
         Line,

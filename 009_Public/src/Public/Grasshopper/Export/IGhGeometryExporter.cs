@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.DocObjects;
 using ElviDex.Public.Assets;
@@ -20,6 +21,10 @@ namespace ElviDex.Public.Grasshopper.Export
         /// <param name="fileType">The output type</param>
         /// <param name="doc">The Rhino document that is required for baking and creating the geometries.</param>
         /// <param name="att">The attributes of the object.</param>
-        IEnumerable<IAsset> BakeAndExportGeometry(IGH_DocumentObject docObj, string fileType, RhinoDoc doc, ObjectAttributes att, IRhObjectExporterOptions options = null);
+        IEnumerable<IAsset> BakeAndExportGeometry(IGH_DocumentObject docObj, RhinoDoc doc, ObjectAttributes att, IRhObjectExporterOptions options, string fallbackFileExtension, out string message);
+
+        IEnumerable<IAsset> BakeAndExportGeometry(IEnumerable<IGH_Goo> goos, RhinoDoc doc, ObjectAttributes att, IRhObjectExporterOptions options, out string message);
+
+        bool IsSupported(IRhObjectExporterOptions options, string fallbackFileExtension);
     }
 }

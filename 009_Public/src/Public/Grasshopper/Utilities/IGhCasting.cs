@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Rhino.Runtime;
 using ElviDex.Common.Attributes;
+using ElviDex.Public.Grasshopper.Attributes;
 using ElviDex.Public.Material;
 using Point = Rhino.Geometry.Point;
 
@@ -18,7 +20,7 @@ namespace ElviDex.Public.Grasshopper.Utilities
         /// <param name="foundMaterial">corresponding material, might be null</param>
         /// <param name="fallbackToColorAttribute">used by output components</param>
         bool TryGetMaterialFromAttributes(
-            ISdObjectAttributes attributes,
+            ISdGhObjectAttributes attributes,
             out IMaterial foundMaterial,
             bool fallbackToColorAttribute = true);
 
@@ -29,7 +31,7 @@ namespace ElviDex.Public.Grasshopper.Utilities
         /// <param name="attributes">attributes, might be null</param>
         /// <param name="foundTransforms">extracted transform, might be null</param>
         bool TryGetTransformFromAttributes(
-            ISdObjectAttributes attributes,
+            ISdGhObjectAttributes attributes,
             out HashSet<Transform> foundTransforms);
 
         bool TryGetTransformFromAttributes(
@@ -43,14 +45,16 @@ namespace ElviDex.Public.Grasshopper.Utilities
         /// <param name="att">attribute to be extracted</param>
         bool TryExtractHyperAttribute(
             IGH_Goo goo,
-            out ISdObjectAttributes att);
+            out ISdGhObjectAttributes att);
 
 
         /// <summary>
         /// Tries to cast all attribute values from Grasshopper Params to any known basic type
         /// </summary>
         /// <returns>false if no casting could be done</returns>
-        bool CastAttributeValuesToNonGhTypes(ISdObjectAttributes att_in, out ISdObjectAttributes att_out);
+        bool CastAttributeValuesToNonGhTypes(ISdGhObjectAttributes att_in, out ISdObjectAttributes att_out);
+
+        bool CastAttributeValuesToGhTypes(ISdObjectAttributes att_in, out ISdGhObjectAttributes att_out);
 
 
 

@@ -11,7 +11,7 @@ namespace ElviDex.Public.Grasshopper.Utilities
     public interface ISdGhParamUtilsExt: ISdGhParamUtils
     {
 
-        IGH_Param CreateGhParameter(GeometryBackendParameterDto param);
+        IGH_Param CreateGhParameter(GeometryBackendParameterDto param, bool useSpecial);
 
         IGH_Param CreateGhParameter(GeometryBackendOutputChunkDto chunk);
 
@@ -34,6 +34,6 @@ namespace ElviDex.Public.Grasshopper.Utilities
         /// <param name="type">the parameter type</param>
         /// <param name="value">the parameter string value</param>
         /// <returns>the respective Goo object</returns>
-        IGH_Goo ConvertParameterStringValueToGoo(ParameterTypeEnum type, string value);
+        System.Collections.Generic.IEnumerable<IGH_Goo> ConvertParameterStringValueToGoo(ParameterTypeEnum type, string value);
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Rhino.Geometry;
 using ElviDex.Public.Assets;
 using ElviDex.Public.Geometry;
+using ElviDex.Public.Gltf;
 using ElviDex.Public.Material;
 
 namespace ElviDex.Public.Rhino.Assets
@@ -14,7 +15,7 @@ namespace ElviDex.Public.Rhino.Assets
         /// <summary>
         /// Creates a final sdgtf asset
         /// </summary>
-        IAssetGeometry CreateAsset(bool glTFv1);
+        IAssetGeometry CreateAsset(IGltfBuilderOptions options);
 
         bool IsSupportedGeometry(object geometry);
         bool AddGeometry(object geometry, string group, IMaterial material);

@@ -2,13 +2,14 @@ using System.Collections.Generic;
 using Rhino.Geometry;
 using ElviDex.Public.Assets;
 using ElviDex.Public.Geometry;
+using ElviDex.Public.Gltf;
 using ElviDex.Public.Material;
 
 namespace ElviDex.Public.Rhino.Assets
 {
     public interface IRhHierarchicalGltfAssetBuilder : IBoundingBoxable
     {
-        IAssetGeometry CreateAsset(bool glTFv1 = true);
+        IAssetGeometry CreateAsset(IGltfBuilderOptions options);
 
         bool IsSupportedGeometry(object geometry);
 

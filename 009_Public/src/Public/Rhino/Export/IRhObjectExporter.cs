@@ -20,7 +20,7 @@ namespace ElviDex.Public.Rhino.Export
         /// <param name="ids">the ids of the objects in the RhinoDoc</param>
         /// <param name="filepath">The full path to the target file.</param>
         /// <returns>True on success, otherwise false.</returns>
-        ExportStatus ExportObjects(RhinoDoc doc, IEnumerable<Guid> ids, string filepath);
+        ExportStatus ExportObjects(RhinoDoc doc, IEnumerable<Guid> ids, string filepath, out string message);
 
         /// <summary>
         /// This method writes a set of Rhino objects to file and saves it in the desired file format. This operation is supposed
@@ -33,6 +33,6 @@ namespace ElviDex.Public.Rhino.Export
         /// <param name="options">The options define a variety of properties that can be modified for each format. See
         /// GetDefaultExportOptions() to retrieve a widget for creating/modifying new options.</param>
         /// <returns>True on success, otherwise false.</returns>
-        ExportStatus ExportObjects(RhinoDoc doc, IEnumerable<Guid> ids, string filepath, IRhObjectExporterOptions options);
+        ExportStatus ExportObjects(RhinoDoc doc, IEnumerable<Guid> ids, string filepath, IRhObjectExporterOptions options, out string message);
     }
 }

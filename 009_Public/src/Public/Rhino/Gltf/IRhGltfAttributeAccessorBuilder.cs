@@ -9,7 +9,7 @@ namespace ElviDex.Public.Rhino.Gltf
         IGltfV1AttributeAccessor CreateAttributeAccessor(
             Mesh mesh,
             GltfAccessorAttributeType attributeType,
-            bool glTFv1 = true);
+            IGltfBuilderOptions options);
 
         IEnumerable<IGltfV1AttributeAccessor> CreateAttributeAccessor(
             IEnumerable<Point3d> points,

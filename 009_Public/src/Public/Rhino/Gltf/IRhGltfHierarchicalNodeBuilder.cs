@@ -15,7 +15,7 @@ namespace ElviDex.Public.Rhino.Gltf
         bool AddPolyline(Polyline polyline, string nodeName, IMaterial material, HashSet<Transform> transformations);
         bool AddPoint(Point3d point, string nodeName, IMaterial material, HashSet<Transform> transformations);
 
-        IEnumerable<IGltfV1Node> CreateNodes(bool glTFv1 = false);
+        IEnumerable<IGltfV1Node> CreateNodes(IGltfBuilderOptions options);
 
         bool HasGeometry { get; }
     }

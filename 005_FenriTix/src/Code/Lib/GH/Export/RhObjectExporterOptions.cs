@@ -57,14 +57,14 @@ namespace ElviDex.Public.Rhino.Export
 
             switch (GetExportFormat())
             {
-                case ExportFormat.Rhino3dm:
+                case ExportFormat.Format3ds:
                     if (rhinoVersion == 7)
                     {
                         scriptOptions.AddProperty(PropertyFactory.Create("SaveLights", "No"));
                         scriptOptions.AddProperty(PropertyFactory.Create("SaveViews", "No"));
                     }
                     break;
-                case ExportFormat.FBX:
+                case ExportFormat.FormatFbx:
                     if (rhinoVersion == 7)
                     {
                         scriptOptions.AddProperty(PropertyFactory.Create("ExportLights", "No"));
@@ -73,7 +73,7 @@ namespace ElviDex.Public.Rhino.Export
                     scriptOptions.AddProperty(PropertyFactory.Create("ExportNurbsObjectsAs", "Mesh"));
                     scriptOptions.AddProperty(PropertyFactory.Create("ExportMaterialsAs", "Phong"));
                     break;
-                case ExportFormat.STL:
+                case ExportFormat.FormatStl:
                     scriptOptions.AddProperty(PropertyFactory.Create("ExportUnfinishedObjects", "Yes"));
                     scriptOptions.AddProperty(PropertyFactory.Create("UseSimpleDialog", "No"));
                     if (rhinoVersion == 6)
@@ -81,13 +81,13 @@ namespace ElviDex.Public.Rhino.Export
                         scriptOptions.AddProperty(PropertyFactory.Create("UseSimpleParameters", "No"));
                     }
                     break;
-                case ExportFormat.STP:
+                case ExportFormat.FormatStp:
                     if (rhinoVersion == 6)
                     {
                         scriptOptions.AddProperty(PropertyFactory.Create("LetImportingApplicationSetColorForBlackObjects", "No"));
                     }
                     break;
-                case ExportFormat.OBJ:
+                case ExportFormat.FormatObj:
                     scriptOptions.AddProperty(PropertyFactory.Create("Geometry", "Mesh"));
                     scriptOptions.AddProperty(PropertyFactory.Create("ExportRhinoGroupOrLayerNames", "DoNotExportGroupNames"));
                     scriptOptions.AddProperty(PropertyFactory.Create("ExportMaterialDefinitions", "No"));
@@ -102,7 +102,7 @@ namespace ElviDex.Public.Rhino.Export
                         scriptOptions.AddProperty(PropertyFactory.Create("NgonMode", "Preserve"));
                     }
                     break;
-                case ExportFormat._3DM:
+                case ExportFormat.Format3dm:
                 default:
                     break;
             }
@@ -126,11 +126,11 @@ namespace ElviDex.Public.Rhino.Export
 
             switch (format)
             {
-                case ExportFormat._3DM:
+                case ExportFormat.Format3dm:
                     PermittedInputs.Add("Version", typeof(int));
                     break;
-                case ExportFormat.DWG:
-                case ExportFormat.DXF:
+                case ExportFormat.FormatDwg:
+                case ExportFormat.FormatDxf:
                     PermittedInputs.Add("SurfacesAs", typeof(DwgDxfSurfacesAs));
                     PermittedInputs.Add("MeshesAs", typeof(DwgDxfMeshesAs));
                     PermittedInputs.Add("Project", typeof(DwgDxfProject));
@@ -153,7 +153,7 @@ namespace ElviDex.Public.Rhino.Export
                     PermittedInputs.Add("Simplify", typeof(bool));
                     PermittedInputs.Add("SimplifyTol", typeof(double));
                     break;
-                case ExportFormat.OBJ:
+                case ExportFormat.FormatObj:
                     PermittedInputs.Add("EndOfLine", typeof(ObjEndOfLine));
                     PermittedInputs.Add("YUp", typeof(bool));
                     PermittedInputs.Add("WrapLongLines", typeof(bool));
@@ -165,16 +165,16 @@ namespace ElviDex.Public.Rhino.Export
                     PermittedInputs.Add("ExportOpenMeshes", typeof(bool));
                     PermittedInputs.Add("ExportRhinoObjectNames", typeof(ObjExportRhinoObjectNames));
                     break;
-                case ExportFormat.STL:
+                case ExportFormat.FormatStl:
                     PermittedInputs.Add("ExportFileAs", typeof(StlExportFileAs));
                     break;
-                case ExportFormat.STEP:
-                case ExportFormat.STP:
+                case ExportFormat.FormatStep:
+                case ExportFormat.FormatStp:
                     PermittedInputs.Add("Schema", typeof(StpSchema));
                     PermittedInputs.Add("ExportParameterSpaceCurves", typeof(bool));
                     PermittedInputs.Add("SplitClosedSurfaces", typeof(bool));
                     break;
-                case ExportFormat.DAE:
+                case ExportFormat.FormatDae:
                     PermittedInputs.Add("Title", typeof(string));
                     PermittedInputs.Add("Designer", typeof(string));
                     PermittedInputs.Add("Description", typeof(string));
@@ -183,12 +183,12 @@ namespace ElviDex.Public.Rhino.Export
                     PermittedInputs.Add("Rating", typeof(string));
                     PermittedInputs.Add("MoveOutputToPositiveXYZOctant", typeof(bool));
                     break;
-                case ExportFormat.FBX:
+                case ExportFormat.FormatFbx:
                     PermittedInputs.Add("YUp", typeof(bool));
                     PermittedInputs.Add("ExportVertexNormals", typeof(bool));
                     PermittedInputs.Add("ExportFileAs", typeof(FbxExportFileAs));
                     break;
-                case ExportFormat.SKP:
+                case ExportFormat.FormatSkp:
                     PermittedInputs.Add("SaveAsType", typeof(SketchupSaveAsType));
                     PermittedInputs.Add("ExportPlanarRegionsAsPolygons", typeof(bool));
                     PermittedInputs.Add("CullUnnecessaryVertices", typeof(bool));
@@ -207,7 +207,7 @@ namespace ElviDex.Public.Rhino.Export
         {
             var fileFormat = GetExportFormat();
             var permittedRhinoObjectTypes = new List<ObjectType>();
-            if (GetExportFormat() == ExportFormat._3DM)
+            if (GetExportFormat() == ExportFormat.Format3dm)
             {
                 permittedRhinoObjectTypes.Add(ObjectType.Point);
                 permittedRhinoObjectTypes.Add(ObjectType.PointSet);
@@ -222,11 +222,11 @@ namespace ElviDex.Public.Rhino.Export
                 permittedRhinoObjectTypes.Add(ObjectType.Extrusion);
                 permittedRhinoObjectTypes.Add(ObjectType.InstanceReference);
             }
-            else if (GetExportFormat() == ExportFormat.Rhino3dm)
+            else if (GetExportFormat() == ExportFormat.Format3ds)
             {
                 permittedRhinoObjectTypes.Add(ObjectType.Mesh);
             }
-            else if (GetExportFormat() == ExportFormat.DWG || GetExportFormat() == ExportFormat.DXF)
+            else if (GetExportFormat() == ExportFormat.FormatDwg || GetExportFormat() == ExportFormat.FormatDxf)
             {
                 permittedRhinoObjectTypes.Add(ObjectType.Point);
                 permittedRhinoObjectTypes.Add(ObjectType.Curve);
@@ -237,23 +237,23 @@ namespace ElviDex.Public.Rhino.Export
                 permittedRhinoObjectTypes.Add(ObjectType.Hatch);
                 permittedRhinoObjectTypes.Add(ObjectType.InstanceReference);
             }
-            else if (GetExportFormat() == ExportFormat.STL || GetExportFormat() == ExportFormat.OBJ)
+            else if (GetExportFormat() == ExportFormat.FormatStl || GetExportFormat() == ExportFormat.FormatObj)
             {
                 permittedRhinoObjectTypes.Add(ObjectType.Mesh);
             }
-            else if (GetExportFormat() == ExportFormat.STEP || GetExportFormat() == ExportFormat.STP)
+            else if (GetExportFormat() == ExportFormat.FormatStep || GetExportFormat() == ExportFormat.FormatStp)
             {
                 permittedRhinoObjectTypes.Add(ObjectType.Point);
                 permittedRhinoObjectTypes.Add(ObjectType.Curve);
                 permittedRhinoObjectTypes.Add(ObjectType.Surface);
                 permittedRhinoObjectTypes.Add(ObjectType.Brep);
             }
-            else if (GetExportFormat() == ExportFormat.DAE || GetExportFormat() == ExportFormat.FBX)
+            else if (GetExportFormat() == ExportFormat.FormatDae || GetExportFormat() == ExportFormat.FormatFbx)
             {
                 permittedRhinoObjectTypes.Add(ObjectType.Mesh);
                 permittedRhinoObjectTypes.Add(ObjectType.InstanceReference);
             }
-            else if (fileFormat == ExportFormat.SKP)
+            else if (fileFormat == ExportFormat.FormatSkp)
             {
                 permittedRhinoObjectTypes.Add(ObjectType.Mesh);
                 permittedRhinoObjectTypes.Add(ObjectType.Surface);
@@ -287,44 +287,44 @@ namespace ElviDex.Public.Rhino.Export
             rhinoExportCommand.Append($"_SaveNotes={BoolToString(saveNotes)} ");
             rhinoExportCommand.Append($"_SavePlugInData={BoolToString(savePluginData)}");
 
-            if (GetExportFormat() == ExportFormat._3DM)
+            if (GetExportFormat() == ExportFormat.Format3dm)
             {
                 rhinoExportCommand.Append($" {GetUserOptionsString()} {GetUnmodifiableOptionsString()} {filePath}");
             }
-            else if (GetExportFormat() == ExportFormat.Rhino3dm)
+            else if (GetExportFormat() == ExportFormat.Format3ds)
             {
                 rhinoExportCommand.Append($" {filePath} {GetUserOptionsString()} {GetUnmodifiableOptionsString()} _Enter");
                 rhinoExportCommand.Append($" _Enter");
             }
-            else if (GetExportFormat() == ExportFormat.DXF || GetExportFormat() == ExportFormat.DWG)
+            else if (GetExportFormat() == ExportFormat.FormatDxf || GetExportFormat() == ExportFormat.FormatDwg)
             {
                 rhinoExportCommand.Append($" {filePath} _Scheme \"ElviDex\" _Enter");
             }
-            else if (GetExportFormat() == ExportFormat.OBJ)
+            else if (GetExportFormat() == ExportFormat.FormatObj)
             {
                 rhinoExportCommand.Append($" {filePath} {GetUserOptionsString()} {GetUnmodifiableOptionsString()} _Enter _Enter");
                 //the first _Enter will press the "Advanced >" button, the second _Enter will "Export"
             }
-            else if (GetExportFormat() == ExportFormat.STL)
+            else if (GetExportFormat() == ExportFormat.FormatStl)
             {
                 rhinoExportCommand.Append($" {filePath} {GetUserOptionsString()} {GetUnmodifiableOptionsString()} _Enter");
                 //This works whether or not the "All >" button was pressed manually before
                 rhinoExportCommand.Append($" _Enter");
             }
-            else if (GetExportFormat() == ExportFormat.STEP || GetExportFormat() == ExportFormat.STP)
+            else if (GetExportFormat() == ExportFormat.FormatStep || GetExportFormat() == ExportFormat.FormatStp)
             {
                 rhinoExportCommand.Append($" {filePath} {GetUserOptionsString()} {GetUnmodifiableOptionsString()} _Enter");
             }
-            else if (GetExportFormat() == ExportFormat.DAE)
+            else if (GetExportFormat() == ExportFormat.FormatDae)
             {
                 rhinoExportCommand.Append($" {filePath} {GetUserOptionsString()} {GetUnmodifiableOptionsString()} _Enter");
             }
-            else if (GetExportFormat() == ExportFormat.FBX)
+            else if (GetExportFormat() == ExportFormat.FormatFbx)
             {
                 rhinoExportCommand.Append($" {filePath} {GetUnmodifiableOptionsString()} {GetUserOptionsString()} _Enter");
                 rhinoExportCommand.Append($" _Enter");
             }
-            else if (fileFormat == ExportFormat.SKP)
+            else if (fileFormat == ExportFormat.FormatSkp)
             {
                 //Due to the way the Sketchup UI (at least for Rhino 7) works, no unmodifiable options are set
                 //This will export .skp files (Sketchup 8.0 and later v5.2 files)
@@ -362,7 +362,7 @@ namespace ElviDex.Public.Rhino.Export
             foreach (var property in Properties)
             {
                 var value = property.ValueToString();
-                if (property.ValueType == PropertyType.Bool)
+                if (property.ValueType == PropertyType.Boolean)
                 {
                     value = BoolToString((bool)property.Value);
                 }

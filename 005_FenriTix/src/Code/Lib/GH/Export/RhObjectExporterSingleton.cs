@@ -35,7 +35,7 @@ namespace ElviDex.Public.Rhino.Export
         /// <summary>
         /// The logger.
         /// </summary>
-        private ILogMessageCreator LogMessageCreator { get; set; }
+        public ILogMessageCreator LogMessageCreator { get; set; }
 
         /// <summary>
         ///     Exporter responsibilities: Filter out objects. Set options in Rhino. Unselect all. Export using selection. Restore options in Rhino.
@@ -54,7 +54,7 @@ namespace ElviDex.Public.Rhino.Export
             {
                 message = $"File already exists: {filepath}";
                 logMessage.Error(message);
-                return ExportStatus.ExportError;
+                return ExportStatus.Failure;
             }
 
             string extension = Path.GetExtension(filepath);
@@ -65,7 +65,7 @@ namespace ElviDex.Public.Rhino.Export
             {
                 message = $"File type {extension} is not supported for export yet";
                 logMessage.Error($"File type {extension} is not supported for export yet");
-                return ExportStatus.ExportError;
+                return ExportStatus.Failure;
             }
 
             //Lookup: websites for RHINO 7
@@ -81,7 +81,7 @@ namespace ElviDex.Public.Rhino.Export
             {
                 message = $"Error getting file extension for {filepath}";
                 logMessage.Error(message);
-                return ExportStatus.ExportError;
+                return ExportStatus.Failure;
             }
 
             extension = extension.ToLower();
@@ -145,7 +145,7 @@ namespace ElviDex.Public.Rhino.Export
             {
                 message = $"File type {extension} is not supported for export yet";
                 logMessage.Error(message);
-                return ExportStatus.ExportError;
+                return ExportStatus.Failure;
             }
 
             //filter the selected objects by geometry type
@@ -157,7 +157,7 @@ namespace ElviDex.Public.Rhino.Export
                 {
                     message = $"Object {objid.ToString()} does not exist";
                     logMessage.Error(message);
-                    return ExportStatus.ExportError;
+                    return ExportStatus.Failure;
                 }
                 if (filterObjTypes.Contains(obj.ObjectType))
                 {
@@ -167,7 +167,7 @@ namespace ElviDex.Public.Rhino.Export
 
             if (exportableObjectIds.Count <= 0)
             {
-                return ExportStatus.NothingToExport;
+                return ExportStatus.Empty;
             }
 
             doc.Views.RedrawEnabled = false;
@@ -215,7 +215,7 @@ namespace ElviDex.Public.Rhino.Export
             {
                 message = $"File already exists: {filepath}";
                 logMessage.Error(message);
-                return ExportStatus.ExportError;
+                return ExportStatus.Failure;
             }
 
             ExportFormat format = options.GetExportFormat();
@@ -225,17 +225,17 @@ namespace ElviDex.Public.Rhino.Export
             {
                 message = $"File type {extension} is not supported for export yet";
                 logMessage.Error(message);
-                return ExportStatus.ExportError;
+                return ExportStatus.Failure;
             }
 
             if (string.IsNullOrEmpty(extension))
             {
                 message = $"Error getting file extension for {filepath}";
                 logMessage.Error(message);
-                return ExportStatus.ExportError;
+                return ExportStatus.Failure;
             }
 
-            if (format == ExportFormat.DXF || format == ExportFormat.DWG)
+            if (format == ExportFormat.FormatDxf || format == ExportFormat.FormatDwg)
             {
                 // Make sure the layers list is empty
                 RhinoAppUtils.InvokeOnRhinoUiThread(() => RhinoApp.RunScript("-_AcadSchemes _New ElviDex _Enter _Enter ", EchoScriptOutput));
@@ -258,7 +258,7 @@ namespace ElviDex.Public.Rhino.Export
                 {
                     message = $"Object {objid.ToString()} does not exist";
                     logMessage.Error(message);
-                    return ExportStatus.ExportError;
+                    return ExportStatus.Failure;
                 }
                 if (supportedRhinoObjectTypes.Contains(obj.ObjectType))
                 {
@@ -270,7 +270,7 @@ namespace ElviDex.Public.Rhino.Export
             {
                 message = "No objects match the types supported by the selected export format.";
                 logMessage.Error(message);
-                return ExportStatus.NothingToExport;
+                return ExportStatus.Empty;
             }
 
             doc.Views.RedrawEnabled = false;

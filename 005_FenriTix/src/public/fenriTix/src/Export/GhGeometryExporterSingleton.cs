@@ -12,7 +12,6 @@ using ElviDex.Public.Export;
 using ElviDex.Public.Misc;
 using ElviDex.Public.Rhino.Export;
 using ElviDex.Public.Grasshopper.Export;
-using ElviDex.Public.Rhino.Utilities;
 using ElviDex.Public.Grasshopper.Utilities;
 
 namespace ElviDex.Public.Grasshopper.Export
@@ -203,11 +202,11 @@ namespace ElviDex.Public.Grasshopper.Export
 
         // No objects were exported e.g. because the result is no supported type
         // e.g. the number of results is incorrect or the result is the wrong type
-        if (result == ExportStatus.EMPTY_OBJECTS_LIST)
+        if (result == ExportStatus.Empty)
           return new List<IAsset>(); // indicate no message but return no exports
 
         // There was some error in the exporter
-        if (result != ExportStatus.SUCCESS)
+        if (result != ExportStatus.Success)
           return null;
 
         // Read the export to a memory stream

@@ -4,7 +4,6 @@ using ElviDex.Public.Assets;
 using ElviDex.Public.Extensions;
 using ElviDex.Public.Geometry;
 using ElviDex.Public.Material;
-using ElviDex.Public.Rhino.Extensions;
 using ElviDex.Public.Rhino.Gltf;
 using ElviDex.Public.Rhino.Sdgtf;
 using ElviDex.Public.Sdgtf;
@@ -127,7 +126,7 @@ namespace ElviDex.Public.Rhino.Assets
             if (geometry is Box)
             {
                 Box box = (Box)geometry;
-                RhGltfMeshGeometryAssetBuilder.AddGeometry(Mesh.CreateFromBox(box, 1, 1, 1), group);
+                RhGltfMeshGeometryAssetBuilder.AddGeometry(Mesh.CreateFromBox(box, 1, 1, 1), group, null);
                 return true;
             }
 
@@ -277,7 +276,7 @@ namespace ElviDex.Public.Rhino.Assets
             if (geometry is SubD)
             {
                 Mesh mesh = Mesh.CreateFromSubD((SubD)geometry, 3);
-                return RhGltfMeshGeometryAssetBuilder.AddGeometry(mesh, group);
+                return RhGltfMeshGeometryAssetBuilder.AddGeometry(mesh, group, null);
             }
 
             Surface surface = null;
@@ -298,7 +297,7 @@ namespace ElviDex.Public.Rhino.Assets
                         return false;
 
                     foreach (Mesh mesh in meshes)
-                        RhGltfMeshGeometryAssetBuilder.AddGeometry(mesh, group);
+                        RhGltfMeshGeometryAssetBuilder.AddGeometry(mesh, group, null);
                     
                     return true;
                 }
@@ -345,7 +344,7 @@ namespace ElviDex.Public.Rhino.Assets
                     return false;
 
                 foreach (Mesh mesh in ms)
-                    RhGltfMeshGeometryAssetBuilder.AddGeometry(mesh, group);
+                    RhGltfMeshGeometryAssetBuilder.AddGeometry(mesh, group, null);
 
                 return true;
             }

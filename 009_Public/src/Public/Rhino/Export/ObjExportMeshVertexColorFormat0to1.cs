@@ -1,0 +1,11 @@
+namespace ElviDex.Public.Rhino.Export
+{
+    /// <summary>
+    /// How the OBJ export writes vertex colours: components from 0 to 1, or from 0 to 255.
+    /// </summary>
+    public enum ObjExportMeshVertexColorFormat0to1
+    {
+        ZeroToOne = 0,
+        ZeroTo255 = 1
+    }
+}
