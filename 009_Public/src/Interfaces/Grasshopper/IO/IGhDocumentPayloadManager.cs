@@ -9,6 +9,7 @@ namespace ElviDex.Public.Interfaces.Grasshopper.IO
 		bool SaveDocumentPayload(GH_Document doc, IDocumentPayload payload);
 		bool FlushCache();
 		bool RemoveFromCache(GH_Document doc);
+		bool RemoveFromDocumentAndCache(GH_Document doc);
 		bool HasDocumentPayload(GH_Document doc);
 	}
 }
