@@ -120,9 +120,43 @@ namespace Grasshopper.GUI
   /// <summary>A custom control in a menu.</summary>
   public class GH_MenuCustomControl
   {
+    public delegate void KeyDownEventHandler(GH_MenuCustomControl sender, KeyEventArgs e);
     public GH_MenuCustomControl(ToolStrip menu, Control control, bool lockOnFocus) { Menu = menu; Control = control; }
     public ToolStrip Menu { get; }
     public Control Control { get; }
+    /// <summary>Closes the menu the control is in and the menus it drops down from.</summary>
+    public void CloseEntireMenuStructure()
+    {
+      for (var menu = Menu as ToolStripDropDown; menu != null; menu = menu.OwnerItem?.Owner as ToolStripDropDown)
+        menu.Close();
+    }
+  }
+
+  /// <summary>A text editor of a data tree's items, one item a line (branches separated by an empty line).</summary>
+  public class GH_MultilineGooEditor : TextBox
+  {
+    public GH_MultilineGooEditor() { Multiline = true; }
+    public void SetDataTree<T>(Grasshopper.Kernel.Data.GH_Structure<T> tree) where T : Grasshopper.Kernel.Types.IGH_Goo
+    {
+      Text = string.Join("\r\n\r\n", tree.Branches.Select(b => string.Join("\r\n", b.Select(x => x?.ToString() ?? string.Empty))));
+    }
+    /// <summary>The lines as items of type T (each cast from its text), a branch per block of lines.</summary>
+    public Grasshopper.Kernel.Data.GH_Structure<T> GetDataTree<T>() where T : Grasshopper.Kernel.Types.IGH_Goo
+    {
+      var tree = new Grasshopper.Kernel.Data.GH_Structure<T>();
+      var blocks = Text.Replace("\r\n", "\n").Split(new[] { "\n\n" }, StringSplitOptions.None);
+      for (var i = 0; i < blocks.Length; i++)
+      {
+        var path = new Grasshopper.Kernel.Data.GH_Path(i);
+        tree.EnsurePath(path);
+        foreach (var line in blocks[i].Split('\n').Where(l => l.Length > 0))
+        {
+          var goo = (T)Activator.CreateInstance(typeof(T));
+          if (goo.CastFrom(line)) tree.Append(goo, path);
+        }
+      }
+      return tree;
+    }
   }
 }
 

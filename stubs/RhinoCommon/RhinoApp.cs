@@ -119,5 +119,6 @@ namespace Rhino.Runtime
   }
 }
 
-// A namespace the project imports without using any of its types.
+// Namespaces the project imports without using any of their types.
 namespace Rhino.Runtime.InteropWrappers { internal static class NamespaceAnchor { } }
+namespace Rhino.ApplicationSettings { internal static class NamespaceAnchor { } }

@@ -44,7 +44,7 @@ namespace DalraDor.Components.AppBuilder
             RhinoUiUtils.DisplayError("Upload failed: " + ex.Message, "ElviDex Upload Error", SdForGhIocContainer.DocumentEditor);
           }));
         }
-      }), buttonHeight: 3.5f, tooltip: "Upload your model to ElviDex and publish it as an App.");
+      }), fontSize: 3.5f, toolTip: "Upload your model to ElviDex and publish it as an App.");
     }
 
     protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)

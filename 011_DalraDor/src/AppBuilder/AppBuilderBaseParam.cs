@@ -78,8 +78,8 @@ namespace DalraDor.ParameterComponents.AppBuilder
             base.AppendAdditionalMenuItems(menu);
             SdForGhIocContainer.GhParamContextMenuBuilder.BuildMenu(this, menu, typeof(Tdata), SourceTargetComponents,
                 GetDocumentationPath(),
-                passThroughCompatibilityCheck: PassThroughComponentHelpers.CheckPassThroughCompatibility,
-                passThroughParamResolver: PassThroughComponentHelpers.ResolvePassThroughParam);
+                customCompatibilityCheck: PassThroughComponentHelpers.CheckPassThroughCompatibility,
+                customParamResolver: PassThroughComponentHelpers.ResolvePassThroughParam);
         }
 
         /// <summary>

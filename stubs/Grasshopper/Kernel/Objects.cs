@@ -178,6 +178,13 @@ namespace Grasshopper.Kernel
     public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control) => new GH_MenuCustomControl(menu, control, false);
     public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, KeyEventHandler keydown) => new GH_MenuCustomControl(menu, control, false);
     public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, KeyEventHandler keydown, bool enabled, int height, bool lockOnFocus) => new GH_MenuCustomControl(menu, control, lockOnFocus);
+    /// <summary>A control in the menu; its key events reach the handler with the GH_MenuCustomControl.</summary>
+    public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, GH_MenuCustomControl.KeyDownEventHandler keydown)
+    {
+      var item = new GH_MenuCustomControl(menu, control, false);
+      if (keydown != null) control.KeyDown += (s, e) => keydown(item, e);
+      return item;
+    }
   }
 
   /// <summary>A runtime message of an active object.</summary>

@@ -63,6 +63,15 @@ namespace DalraDor.Components
         }
 
         /// <summary>
+        /// The value list options added for a specific input parameter (none if there are none).
+        /// </summary>
+        /// <param name="inputIndex">The input index.</param>
+        protected List<string> GetValueList(int inputIndex)
+        {
+            return InputIndexToValueListOptionsMap.TryGetValue(inputIndex, out var options) ? options.Item1 : new List<string>();
+        }
+
+        /// <summary>
         /// Calculate the center point for a floating parameter placed to the left of the component.
         /// </summary>
         /// <param name="inputIndex">The input index.</param>

@@ -44,6 +44,14 @@ namespace DalraDor.Goos.AppBuilder
     protected static T StaticInstance = new T();
 
     /// <summary>
+    /// Returns a goo of this type wrapping a copy of the value (made through its JSON, as it is stored).
+    /// </summary>
+    public override IGH_Goo Duplicate()
+    {
+      return new Tself() { Value = Value != null ? StaticInstance.Create(Value.ToJsonString(), out _) : default(T) };
+    }
+
+    /// <summary>
     /// Formats the given object as a multi-line string.
     /// </summary>
     public override string ToString()

@@ -4,7 +4,6 @@ using GH_IO.Serialization;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using DalraDor.Models.AppBuilder;
-using DalraDor.Utils;
 
 namespace DalraDor.Goos.AppBuilder
 {

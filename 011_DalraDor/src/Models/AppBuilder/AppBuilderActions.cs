@@ -253,17 +253,4 @@ namespace DalraDor.Models.AppBuilder
     }
     #endregion
 
-    #region Refs
-
-    /// <summary>
-    /// Represents a reference to a control within another parent component
-    /// </summary>
-    public class AppBuilderActionParameterRef
-    {
-        [JsonProperty("name", Required = Required.Always)]
-        public string Name { get; set; }
-        [JsonProperty("internalName")]
-        public string InternalName { get; set; }
-    }
-    #endregion
 }

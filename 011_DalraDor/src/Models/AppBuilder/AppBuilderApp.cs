@@ -46,42 +46,6 @@ namespace DalraDor.Models.AppBuilder
     }
 
     /// <summary>
-    /// Represents a container to be rendered
-    /// </summary>
-    public class AppBuilderContainer
-    {
-        /// <summary>
-        /// Container type
-        /// </summary>
-        [JsonProperty("type")]
-        public string Type { get; set; }
-
-        /// <summary>
-        /// Direction of alignment of this container
-        /// </summary>
-        [JsonProperty("align")]
-        public string Align { get; set; }
-
-        /// <summary>
-        /// Indicates if this container can be resized by the end-user
-        /// </summary>
-        [JsonProperty("isResizable")]
-        public bool? IsResizable { get; set; }
-
-        /// <summary>
-        /// The ordered list of controls in this container
-        /// </summary>
-        [JsonProperty("controls")]
-        public List<AppBuilderControlGeneric> Controls { get; set; }
-
-        /// <summary>
-        /// The (sorted) list of ElviDex exports inside this container
-        /// </summary>
-        [JsonProperty("exports")]
-        public List<AppBuilderContainerExport> Exports { get; set; }
-    }
-
-    /// <summary>
     /// Represents an export inside an <see cref="AppBuilderContainer"/>
     /// </summary>
     public class AppBuilderContainerExport

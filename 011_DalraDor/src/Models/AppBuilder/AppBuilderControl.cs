@@ -7,7 +7,7 @@ namespace DalraDor.Models.AppBuilder
     /// Base class for controls, holding a type and typed properties
     /// </summary>
     [JsonObject(MemberSerialization.OptIn)]
-    public abstract class AppBuilderControl<T, Tprops> : AppBuilderObject<AppBuilderControl<T, Tprops>>, IAppBuilderControl
+    public abstract class AppBuilderControl<T, Tprops> : AppBuilderObject<T>, IAppBuilderControl
     {
         public virtual string Type { get; set; }
 

@@ -138,12 +138,12 @@ namespace DalraDor
               {
                 var p = canvas.Viewport.MidPoint;
                 var payload = SdForGhIocContainer.DocumentPayloadManager.GetDocumentPayload(doc, true);
-                var is1 = payload.GltfVersion == DocumentPayloadGltfVersionEnum.v1;
+                var is1 = payload.GltfVersion == DocumentPayloadGltfVersionEnum.Gltf1;
                 var current = is1 ? "1.0" : "2.0";
                 var NotCurrent = is1 ? "2.0" : "1.0";
                 if (RhinoUiUtils.DisplayYesNoMessage($"This document uses glTF {current} by default. Do you want to switch to glTF {NotCurrent} ?", "Default glTF version", SdForGhIocContainer.DocumentEditor) == ShowMessageResult.Yes)
                 {
-                  payload.SetGltfVersion(is1?DocumentPayloadGltfVersionEnum.v2:DocumentPayloadGltfVersionEnum.v1);
+                  payload.SetGltfVersion(is1?DocumentPayloadGltfVersionEnum.Gltf2:DocumentPayloadGltfVersionEnum.Gltf1);
                   SdForGhIocContainer.DocumentPayloadManager.SaveDocumentPayload(doc, payload);
                   RhinoUiUtils.DisplayInfoMessage($"This document now uses glTF {NotCurrent} by default.", "Default glTF version", SdForGhIocContainer.DocumentEditor);
                 }
@@ -246,7 +246,7 @@ namespace DalraDor
       var userId = sdk.AuthenticationClient.GetUserId();
 
       // request basic data, extended by backend system
-      var userRes = await sdk.PlatformClient.UserApi.Get<UserDto>(userId, UserGetEmbeddableFields.BackendSystem);
+      var userRes = await sdk.PlatformClient.UserApi.Get<UserDto>(userId, true, UserGetEmbeddableFields.Backend_System);
       var user = userRes.Data;
 
       RhinoApp.InvokeOnUiThread(() =>

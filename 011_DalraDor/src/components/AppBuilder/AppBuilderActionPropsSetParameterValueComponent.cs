@@ -4,6 +4,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using static ElviDex.Newtonsoft.Json.Linq.Extensions;
 using DalraDor.Goos;
 using DalraDor.Goos.AppBuilder;
 using DalraDor.Models.AppBuilder;

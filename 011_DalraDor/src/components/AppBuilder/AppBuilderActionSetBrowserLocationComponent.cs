@@ -53,7 +53,7 @@ namespace DalraDor.Components.AppBuilder
 
       GH_String inputTarget = null;
       var target = DA.GetData(4, ref inputTarget) ? inputTarget.Value : null;
-      if (!string.IsNullOrEmpty(target) && JsonUtils.Parse<AppBuilderOpenBrowserTargetEnum>(target) == AppBuilderOpenBrowserTargetEnum._Undefined)
+      if (!string.IsNullOrEmpty(target) && JsonUtils.Parse<AppBuilderOpenBrowserTargetEnum>(target) == AppBuilderOpenBrowserTargetEnum.Unknown)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "The target \"" + target + "\" is not supported.");
         target = null;

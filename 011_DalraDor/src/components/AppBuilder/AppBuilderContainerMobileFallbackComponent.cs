@@ -119,7 +119,7 @@ namespace DalraDor.Components.AppBuilder
       SetOutput(DA, 0, goo);
       SetOutput(DA, 1, goo.Value.Disabled);
       SetOutput(DA, 2, goo.Value.PreviewIcon);
-      if (goo.Value.Container != AppBuilderContainerTypeEnum.none)
+      if (goo.Value.Container != AppBuilderContainerTypeEnum.Unknown)
         SetOutput(DA, 3, goo.Value.Container.ToString().ToLower());
     }
   }

@@ -205,7 +205,7 @@ namespace DalraDor.Components.AppBuilder
           out _);
 
         // Only assign if valid
-        if(newJustification != AppBuilderContainerJustification.none)
+        if(newJustification != AppBuilderContainerJustification.Unknown)
           goo.Value.Justification = newJustification;
       }
 

@@ -9,7 +9,7 @@ using ElviDex.Newtonsoft.Json.Linq;
 using Rhino.Geometry;
 using DalraDor.Goos.AppBuilder;
 using DalraDor.Models.AppBuilder;
-using SdForGhIocContainer;
+using SdForGhIocContainer = ElviDex.Public.Grasshopper.Utils.IocContainer;
 using DalraDor.ParameterComponents.AppBuilder;
 
 namespace DalraDor.Components.AppBuilder

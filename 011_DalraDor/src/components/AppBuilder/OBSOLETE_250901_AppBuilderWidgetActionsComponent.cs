@@ -50,7 +50,7 @@ namespace DalraDor.Components.AppBuilder
       {
         if (!actionsGh.All(a => a != null && a.IsValid))
           AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, "Some actions are invalid and will be skipped.");
-        actions = actionsGh.Where(a => a != null && a.IsValid).Select(a => a.Value).ToList();
+        actions = actionsGh.Where(a => a != null && a.IsValid).Select(a => (Models.AppBuilder.IAppBuilderAction)a.Value).ToList();
       }
       if (actions == null || actions.Count == 0)
         AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, "The widget is empty, no actions defined.");

@@ -65,7 +65,7 @@ namespace ElviDex.Public.Grasshopper.Menu
       return ElviDexMenuDropdown;
     }
 
-    public ToolStripMenuItem AddSubMenuItem(string menuItemName, bool checkOnClick, bool isChecked, EventHandler handler)
+    public ToolStripMenuItem AddSubMenuItem(string menuItemName, bool checkOnClick = false, bool isChecked = false, EventHandler handler = null)
     {
       return ElviDexMenuDropdown.AddSubMenuItem(menuItemName, checkOnClick, isChecked, handler);
     }

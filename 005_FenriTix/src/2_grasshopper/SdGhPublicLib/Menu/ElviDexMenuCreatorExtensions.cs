@@ -163,12 +163,14 @@ namespace ElviDex.Public.Grasshopper.Menu
       Type componentType,
       bool searchForExisting = false,
       bool bypassCompatibilityCheck = false,
-      Func<IGH_Component, IGH_Param, IGH_Param> customParamResolver = null)
+      Func<IGH_Component, IGH_Param, IGH_Param> customParamResolver = null,
+      bool showInToolbar = true,
+      bool enabled = true)
     {
       return menu.AppendMenuHelperItem(menuItemName, (s, e) =>
       {
         ghComponentWiring.InstantiateAndConnectComponent(param, componentType, searchForExisting, bypassCompatibilityCheck, customParamResolver);
-      }, enabled: true);
+      }, enabled: enabled);
     }
 
     /// <summary>

@@ -42,7 +42,9 @@ namespace ElviDex.Public.Grasshopper.Menu
       Type componentType,
       ComponentConnectionKind kind,
       bool searchForExisting = false,
-      bool bypassCompatibilityCheck = true)
+      bool bypassCompatibilityCheck = true,
+      bool showInToolbar = true,
+      bool allowToBraching = false)
     {
       return new SourceTargetComponentInfo(componentType, kind, searchForExisting, bypassCompatibilityCheck);
     }

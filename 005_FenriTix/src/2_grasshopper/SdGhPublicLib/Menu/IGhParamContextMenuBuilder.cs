@@ -15,7 +15,9 @@ namespace ElviDex.Public.Grasshopper.Menu
       Type componentType,
       ComponentConnectionKind kind,
       bool searchForExisting = false,
-      bool bypassCompatibilityCheck = true);
+      bool bypassCompatibilityCheck = true,
+      bool showInToolbar = true,
+      bool allowToBraching = false);
 
     void BuildMenu(
       IGH_Param param,

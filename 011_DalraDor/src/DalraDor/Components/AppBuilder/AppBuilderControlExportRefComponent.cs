@@ -1,7 +1,6 @@
 using DalraDor.Goos.AppBuilder;
 using DalraDor.Models.AppBuilder;
 using DalraDor.ParameterComponents.AppBuilder;
-using DalraDor.Utils.AppBuilder;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino;

@@ -1,5 +1,4 @@
 using Grasshopper.Kernel;
-using Grasshopper.Special;
 using DalraDor.Goos;
 using DalraDor.Properties;
 using System;

@@ -6,30 +6,6 @@ using System.Collections.Generic;
 namespace DalraDor.Models.AppBuilder
 {
   /// <summary>
-  /// Possible types of containers.
-  /// </summary>
-  [JsonConverter( typeof( AppBuilderContainerTypeEnumConverter ) )]
-  public enum AppBuilderContainerTypeEnum
-  {
-    /// <summary>
-    /// Unknown type
-    /// </summary>
-    Unknown,
-    /// <summary>
-    /// Grid with fixed containers
-    /// </summary>
-    Grid,
-    /// <summary>
-    /// Grid with rearrangeable containers
-    /// </summary>
-    Masonry,
-    /// <summary>
-    /// Highlight container
-    /// </summary>
-    Highlight
-  }
-
-  /// <summary>
   /// Converts <see cref="AppBuilderContainerTypeEnum"/> types, defaulting to <see cref="AppBuilderContainerTypeEnum.Unknown"/>
   /// </summary>
   public class AppBuilderContainerTypeEnumConverter : StringEnumConverter
@@ -54,29 +30,6 @@ namespace DalraDor.Models.AppBuilder
         return AppBuilderContainerTypeEnum.Unknown;
       }
     }
-  }
-
-  /// <summary>
-  /// Possible types of grids of a chart.
-  /// </summary>
-  [JsonConverter( typeof( AppBuilderChartGridTypeEnumConverter ) )]
-  public enum AppBuilderChartGridTypeEnum
-  {
-    /// <summary>
-    /// X axis only
-    /// </summary>
-    [JsonProperty( "x" )]
-    X,
-    /// <summary>
-    /// Y axis only
-    /// </summary>
-    [JsonProperty( "y" )]
-    Y,
-    /// <summary>
-    /// Both axes
-    /// </summary>
-    [JsonProperty( "xy" )]
-    XY
   }
 
   /// <summary>

@@ -6,8 +6,6 @@ using Rhino.Geometry;
 using DalraDor.Utilities;
 using ElviDex.Common.Utilities;
 using ElviDex.Public.Grasshopper;
-using ElviDex.Public.Grasshopper.General;
-using ElviDex.SdContainerInterfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -261,7 +259,7 @@ namespace DalraDor.Models.AppBuilder
   /// If other.PropertyA is not null, set this.PropertyA = new ValueTypeA(other.PropertyA).
   /// </summary>
   [JsonObject(MemberSerialization.OptIn)]
-  public abstract class AppBuilderParamSettings<T> : AppBuilderObject<AppBuilderParamSettings<T>> where T : AppBuilderParamSettings<T>, new()
+  public abstract class AppBuilderParamSettings<T> : AppBuilderObject<T> where T : AppBuilderParamSettings<T>, new()
   {
     /// <summary>
     /// Allows for setting additional parameter settings that are not defined

@@ -9,7 +9,7 @@ namespace DalraDor.Models.AppBuilder
   /// </summary>
   [JsonObject(MemberSerialization.OptIn)]
   public abstract class AppBuilderParameterValueSource<T, Tprops> :
-   AppBuilderObject<AppBuilderParameterValueSource<T, Tprops>>, IAppBuilderParameterValueSource
+   AppBuilderObject<T>, IAppBuilderParameterValueSource
   {
     #region Virtual properties
     /// <summary>

@@ -18,19 +18,6 @@ namespace DalraDor.Models.AppBuilder
   }
 
   /// <summary>
-  /// Line chart style.
-  /// </summary>
-  [JsonConverter( typeof( StringEnumConverter ) )]
-  public enum AppBuilderLineChartStyleEnum
-  {
-    /// <summary>
-    /// Monotone style
-    /// </summary>
-    [JsonProperty( "monotone" )]
-    Monotone
-  }
-
-  /// <summary>
   /// Converts <see cref="AppBuilderLineChartStyleEnum"/> types, defaulting to <see cref="AppBuilderLineChartStyleEnum.Monotone"/>.
   /// </summary>
   public class AppBuilderLineChartStyleEnumConverter : StringEnumConverter

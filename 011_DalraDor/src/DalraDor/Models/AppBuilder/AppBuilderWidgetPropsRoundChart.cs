@@ -5,36 +5,6 @@ using System;
 namespace DalraDor.Models.AppBuilder
 {
   /// <summary>
-  /// Properties for a round chart.
-  /// </summary>
-  [JsonObject( MemberSerialization.OptIn )]
-  public class AppBuilderWidgetPropsRoundChart : AppBuilderWidgetPropsSeriesChart<AppBuilderWidgetPropsRoundChart>
-  {
-    /// <summary>
-    /// Round chart style.
-    /// </summary>
-    [JsonProperty( "style" )]
-    public AppBuilderRoundChartStyleTypeEnum? Style { get; set; }
-  }
-
-  /// <summary>
-  /// Style of a round chart.
-  /// </summary>
-  [JsonConverter( typeof( StringEnumConverter ) )]
-  public enum AppBuilderRoundChartStyleTypeEnum
-  {
-    /// <summary>
-    /// Donut chart
-    /// </summary>
-    [JsonProperty( "donut" )]
-    Donut,
-    /// <summary>
-    /// Pie chart
-    /// </summary>
-    [JsonProperty( "pie" )]
-    Pie
-  }
-  /// <summary>
   /// Converts <see cref="AppBuilderRoundChartStyleTypeEnum"/> types, defaulting to <see cref="AppBuilderRoundChartStyleTypeEnum.Donut"/>
   /// </summary>
   public class AppBuilderRoundChartStyleTypeEnumConverter : StringEnumConverter

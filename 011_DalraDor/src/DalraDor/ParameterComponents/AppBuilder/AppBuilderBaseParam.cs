@@ -1,7 +1,6 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using ElviDex.Public.Grasshopper.Enums;
 using ElviDex.Public.Grasshopper.Menu;
 using DalraDor.Goos.AppBuilder;
 using DalraDor.Models.AppBuilder;

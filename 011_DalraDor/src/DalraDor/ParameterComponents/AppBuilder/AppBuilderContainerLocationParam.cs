@@ -1,12 +1,10 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using ElviDex.Public.Grasshopper.Enums;
 using ElviDex.Public.Grasshopper.Menu;
 using ElviDex.SDK.Util;
 using DalraDor.Components.AppBuilder;
 using DalraDor.Goos.AppBuilder;
 using DalraDor.Models.AppBuilder;
-using DalraDor.Parameters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -350,7 +348,7 @@ namespace DalraDor.ParameterComponents.AppBuilder
       base.AppendAdditionalMenuItems(menu);
 
       //  Quick set menus
-      SdForGhIocContainer.GhParamContextMenuBuilder.BuildMenu(this, menu, SourceTargetComponents: SourceTargetComponents);
+      SdForGhIocContainer.GhParamContextMenuBuilder.BuildMenu(this, menu, null, SourceTargetComponents);
 
 
       if (Kind != GH_ParamKind.input)

@@ -3,7 +3,6 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using ElviDex.Public.Grasshopper.Menu;
 using DalraDor.Properties;
-using DalraDor.UIComponents.AppBuilder;
 using DalraDor.Utilities;
 using System;
 using System.Windows.Forms;
@@ -37,7 +36,7 @@ namespace DalraDor.ParameterComponents.AppBuilder
 
       for (int i = 0; i < m_data.BranchCount; i++)
       {
-        var branch = m_data.get_Branch(i);
+        var branch = m_data.Branches[i];
         for (int j=0; j<branch.Count;j++)
         {
           var item = branch[j];

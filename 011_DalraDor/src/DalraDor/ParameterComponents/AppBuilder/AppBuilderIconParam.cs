@@ -1,7 +1,6 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using ElviDex.Public.Grasshopper.Menu;
-using DalraDor.UIComponents;
 using System;
 using System.Windows.Forms;
 

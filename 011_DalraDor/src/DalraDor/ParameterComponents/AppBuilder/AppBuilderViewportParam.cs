@@ -10,7 +10,6 @@ using DalraDor.Goos.AppBuilder;
 using DalraDor.Properties;
 using System.Drawing;
 using Rhino.Geometry.Collections;
-using DalraDor.Parameters;
 
 namespace DalraDor.ParameterComponents.AppBuilder
 {

@@ -7,7 +7,6 @@ using DalraDor.Goos.AppBuilder;
 using DalraDor.Models.AppBuilder;
 using DalraDor.Utilities;
 using ElviDex.Public.Grasshopper;
-using ElviDex.SdContainerInterfaces;
 using System;
 using static DalraDor.Goos.AppBuilder.AppBuilderWidgetBarChartGoo;
 namespace DalraDor.ParameterComponents.AppBuilder

@@ -13,7 +13,6 @@ using Grasshopper.Kernel.Parameters;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Grasshopper.Kernel.Types;
-using DalraDor.Util;
 
 namespace DalraDor {
   [Obsolete("Use ElviDexJSONConvertComponent")]

@@ -266,7 +266,7 @@ namespace DalraDor.Models.AppBuilder
   /// <summary>
   /// Type of round chart
   /// </summary>
-  [JsonConverter(typeof(AppBuilderChartGridTypeEnumConverter))]
+  [JsonConverter(typeof(AppBuilderRoundChartStyleTypeEnumConverter))]
   public enum AppBuilderRoundChartStyleTypeEnum
   {
     /// <summary>Donut</summary>

@@ -5,7 +5,7 @@ using ElviDex.Newtonsoft.Json;
 namespace DalraDor.Models.AppBuilder
 {
     [JsonObject(MemberSerialization.OptIn)]
-    public abstract class AppBuilderWidget<T, Tprops> : AppBuilderObject<AppBuilderWidget<T, Tprops>>, IAppBuilderWidget
+    public abstract class AppBuilderWidget<T, Tprops> : AppBuilderObject<T>, IAppBuilderWidget
     {
         #region Inherited
 

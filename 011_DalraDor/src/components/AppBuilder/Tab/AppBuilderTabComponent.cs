@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DalraDor.Extensions;
 
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;

@@ -81,7 +81,7 @@ namespace DalraDor.Components.AppBuilder
             string yLabel = DA.GetData(3, ref yLabelGoo) ? yLabelGoo.Value : null;
             GH_String gridGoo = null;
             string grid = DA.GetData(4, ref gridGoo) ? gridGoo.Value : null;
-            AppBuilderChartGridTypeEnum? grid_Param = !string.IsNullOrEmpty(grid) ? JsonUtils.Parse<AppBuilderChartGridTypeEnum>(grid) : AppBuilderChartGridTypeEnum.x;
+            AppBuilderChartGridTypeEnum? grid_Param = !string.IsNullOrEmpty(grid) ? JsonUtils.Parse<AppBuilderChartGridTypeEnum>(grid) : AppBuilderChartGridTypeEnum.X;
             GH_Boolean dotsGoo = null;
             bool? dots = DA.GetData(5, ref dotsGoo) ? dotsGoo.Value : true;
             GH_Boolean legendGoo = null;

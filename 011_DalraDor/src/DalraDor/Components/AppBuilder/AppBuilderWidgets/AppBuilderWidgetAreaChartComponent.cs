@@ -81,10 +81,10 @@ namespace DalraDor.Components.AppBuilder
             string name = DA.GetData(0, ref nameGoo) ? nameGoo.Value : null;
             GH_String typeGoo = null;
             string type = DA.GetData(1, ref typeGoo) ? typeGoo.Value : null;
-            AppBuilderAreaChartTypeEnum props_type = !string.IsNullOrEmpty(type) ? JsonUtils.Parse<AppBuilderAreaChartTypeEnum>(type) : AppBuilderAreaChartTypeEnum.@default;
+            AppBuilderAreaChartTypeEnum props_type = !string.IsNullOrEmpty(type) ? JsonUtils.Parse<AppBuilderAreaChartTypeEnum>(type) : AppBuilderAreaChartTypeEnum.Default;
             GH_String styleGoo = null;
             string style = DA.GetData(2, ref styleGoo) ? styleGoo.Value : null;
-            AppBuilderAreaChartStyleEnum props_style = !string.IsNullOrEmpty(style) ? JsonUtils.Parse<AppBuilderAreaChartStyleEnum>(style) : AppBuilderAreaChartStyleEnum.monotone;
+            AppBuilderAreaChartStyleEnum props_style = !string.IsNullOrEmpty(style) ? JsonUtils.Parse<AppBuilderAreaChartStyleEnum>(style) : AppBuilderAreaChartStyleEnum.Monotone;
             AppBuilderChartPlotSettingsGoo plotSettingsGoo = null;
             var plotSettings = DA.GetData(3, ref plotSettingsGoo) ? plotSettingsGoo.Value : null;
             if (plotSettings == null)

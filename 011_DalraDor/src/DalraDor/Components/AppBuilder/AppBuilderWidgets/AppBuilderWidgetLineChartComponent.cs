@@ -72,7 +72,7 @@ namespace DalraDor.Components.AppBuilder
             string name = DA.GetData(0, ref nameGoo) ? nameGoo.Value : null;
             GH_String styleGoo = null;
             string style = DA.GetData(1, ref styleGoo) ? styleGoo.Value : null;
-            AppBuilderLineChartStyleEnum props_style = !string.IsNullOrEmpty(style) ? JsonUtils.Parse<AppBuilderLineChartStyleEnum>(style) : AppBuilderLineChartStyleEnum.monotone;
+            AppBuilderLineChartStyleEnum props_style = !string.IsNullOrEmpty(style) ? JsonUtils.Parse<AppBuilderLineChartStyleEnum>(style) : AppBuilderLineChartStyleEnum.Monotone;
             AppBuilderChartPlotSettingsGoo plotSettingsGoo = null;
             var plotSettings = DA.GetData(2, ref plotSettingsGoo) ? plotSettingsGoo.Value : null;
             if (plotSettings == null)

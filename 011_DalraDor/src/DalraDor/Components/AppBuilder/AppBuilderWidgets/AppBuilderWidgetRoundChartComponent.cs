@@ -69,7 +69,7 @@ namespace DalraDor.Components.AppBuilder
             string name = DA.GetData(0, ref nameGoo) ? nameGoo.Value : null;
             GH_String styleGoo = null;
             string style = DA.GetData(1, ref styleGoo) ? styleGoo.Value : null;
-            AppBuilderRoundChartStyleTypeEnum props_style = !string.IsNullOrEmpty(style) ? JsonUtils.Parse<AppBuilderRoundChartStyleTypeEnum>(style) : AppBuilderRoundChartStyleTypeEnum.donut;
+            AppBuilderRoundChartStyleTypeEnum props_style = !string.IsNullOrEmpty(style) ? JsonUtils.Parse<AppBuilderRoundChartStyleTypeEnum>(style) : AppBuilderRoundChartStyleTypeEnum.Donut;
             GH_Boolean labelsGoo = null;
             bool? labels = DA.GetData(2, ref labelsGoo) ? labelsGoo.Value : true;
             GH_Boolean legendGoo = null;

@@ -10,7 +10,7 @@ namespace DalraDor.Models.AppBuilder
     /// <typeparam name="T">The return type of the Create method</typeparam>
     /// <typeparam name="Tprops">The properties of the action.</typeparam>
     [JsonObject(MemberSerialization.OptIn)]
-    public abstract class AppBuilderAction<T, Tprops> : AppBuilderObject<AppBuilderAction<T, Tprops>>, IAppBuilderAction
+    public abstract class AppBuilderAction<T, Tprops> : AppBuilderObject<T>, IAppBuilderAction
     {
         /// <inheritdoc />
         public virtual string Type { get; set; }

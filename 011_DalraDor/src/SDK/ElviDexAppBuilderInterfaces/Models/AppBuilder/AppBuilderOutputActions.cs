@@ -10,7 +10,7 @@ namespace DalraDor.Models.AppBuilder
     /// <typeparam name="T">The returned type of the Create method</typeparam>
     /// <typeparam name="Tprops">The type of the action properties</typeparam>
     [JsonObject(MemberSerialization.OptIn)]
-    public abstract class AppBuilderOutputAction<T, Tprops> : AppBuilderObject<AppBuilderOutputAction<T, Tprops>>, IAppBuilderOutputAction
+    public abstract class AppBuilderOutputAction<T, Tprops> : AppBuilderObject<T>, IAppBuilderOutputAction
     {
         /// <inheritdoc />
         public virtual string Type { get; set; }

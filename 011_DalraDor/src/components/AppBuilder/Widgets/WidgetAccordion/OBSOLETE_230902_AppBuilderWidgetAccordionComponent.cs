@@ -6,7 +6,6 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
 using DalraDor.ContextMenu;
-using DalraDor.Extensions;
 using DalraDor.Goos.AppBuilder;
 using DalraDor.Models.AppBuilder;
 using DalraDor.ParameterComponents.AppBuilder;

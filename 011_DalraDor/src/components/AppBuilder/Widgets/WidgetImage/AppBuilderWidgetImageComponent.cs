@@ -1,5 +1,4 @@
 using System;
-using DalraDor.Extensions;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 

@@ -44,7 +44,7 @@ namespace DalraDor.Components.AppBuilder
 
         strControls = controls
           .Where(control => control != null && control.IsValid)
-          .Select(control => control.Value)
+          .Select(control => (IAppBuilderControl)control.Value)
           .ToList();
       }
       if (strControls == null || strControls.Count == 0)

@@ -1,0 +1,122 @@
+using System.Drawing;
+
+namespace DalraDor.Properties
+{
+    /// <summary>
+    /// The plug-in's icons. Their art is not in the files: each is the one blank placeholder image.
+    /// </summary>
+    internal static class Resources
+    {
+        private static readonly Bitmap Placeholder = new Bitmap(24, 24);
+
+        internal static Bitmap _3dm_export_options => Placeholder;
+        internal static Bitmap _3ds_export_options => Placeholder;
+        internal static Bitmap _3mf_export_options => Placeholder;
+        internal static Bitmap _fbx_export_options => Placeholder;
+        internal static Bitmap AccessJSON_24 => Placeholder;
+        internal static Bitmap AnimEvent_24 => Placeholder;
+        internal static Bitmap AppBuilder_Action_AddToCart_24 => Placeholder;
+        internal static Bitmap AppBuilder_Action_CloseConfigurator_24 => Placeholder;
+        internal static Bitmap AppBuilder_Action_CreateModelState_24 => Placeholder;
+        internal static Bitmap AppBuilder_Action_SetBrowserLocation_24 => Placeholder;
+        internal static Bitmap AppBuilder_Action_SetParameterValues_24 => Placeholder;
+        internal static Bitmap AppBuilder_ActionControl_24 => Placeholder;
+        internal static Bitmap AppBuilder_App_24 => Placeholder;
+        internal static Bitmap AppBuilder_AreaChartWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_BarChartWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_ChartDataSeries_24 => Placeholder;
+        internal static Bitmap AppBuilder_ChartDataSet_24 => Placeholder;
+        internal static Bitmap AppBuilder_Container_24 => Placeholder;
+        internal static Bitmap AppBuilder_ControlsWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_ExportControl_24 => Placeholder;
+        internal static Bitmap AppBuilder_ExportReference_24 => Placeholder;
+        internal static Bitmap AppBuilder_FloatingContainer_24 => Placeholder;
+        internal static Bitmap AppBuilder_ImageWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_LineChartWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_MultipleAccordionWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_OutputControl_24 => Placeholder;
+        internal static Bitmap AppBuilder_ParameterControl_24 => Placeholder;
+        internal static Bitmap AppBuilder_ParameterReference_24 => Placeholder;
+        internal static Bitmap AppBuilder_ParameterWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_PlotSettings_24 => Placeholder;
+        internal static Bitmap AppBuilder_RoundChartData_24 => Placeholder;
+        internal static Bitmap AppBuilder_RoundChartWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_SingleAccordionWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_SliderMarkItemData_24 => Placeholder;
+        internal static Bitmap AppBuilder_SliderSettings_24 => Placeholder;
+        internal static Bitmap AppBuilder_StackWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_StaticContainer_24 => Placeholder;
+        internal static Bitmap AppBuilder_Tab_24 => Placeholder;
+        internal static Bitmap AppBuilder_TextWidget_24 => Placeholder;
+        internal static Bitmap AppBuilder_ValueListItemData_24 => Placeholder;
+        internal static Bitmap AppBuilder_ValueListSettings_24 => Placeholder;
+        internal static Bitmap BitmapProperties_24_24 => Placeholder;
+        internal static Bitmap CheckIcon => Placeholder;
+        internal static Bitmap ConstructJSON_24 => Placeholder;
+        internal static Bitmap ConvertJSON_24 => Placeholder;
+        internal static Bitmap CreateStream_24 => Placeholder;
+        internal static Bitmap direct_data_output => Placeholder;
+        internal static Bitmap Display_24 => Placeholder;
+        internal static Bitmap Display_External_24 => Placeholder;
+        internal static Bitmap dwg_export_options => Placeholder;
+        internal static Bitmap ElviDexMaterial_24 => Placeholder;
+        internal static Bitmap ExElviDexMaterial_24 => Placeholder;
+        internal static Bitmap ExglTF2Material_24 => Placeholder;
+        internal static Bitmap explode_gh_material => Placeholder;
+        internal static Bitmap export_attributes => Placeholder;
+        internal static Bitmap ExportDownload_24 => Placeholder;
+        internal static Bitmap ExportEmail_24 => Placeholder;
+        internal static Bitmap ExtractUV_24 => Placeholder;
+        internal static Bitmap glTF2Material_24 => Placeholder;
+        internal static Bitmap glTFDisplay_24 => Placeholder;
+        internal static Bitmap Gumball_Input_24 => Placeholder;
+        internal static Bitmap image_export_options => Placeholder;
+        internal static Bitmap ImportBitmap_24 => Placeholder;
+        internal static Bitmap ImportGeo_24 => Placeholder;
+        internal static Bitmap ImportStream_24 => Placeholder;
+        internal static Bitmap ImportText_24 => Placeholder;
+        internal static Bitmap Input_24 => Placeholder;
+        internal static Bitmap LoftMesh_24 => Placeholder;
+        internal static Bitmap MeshPatch_24 => Placeholder;
+        internal static Bitmap obj_export_options => Placeholder;
+        internal static Bitmap Output_24 => Placeholder;
+        internal static Bitmap ParameterValue_24 => Placeholder;
+        internal static Bitmap ParseJSON_24 => Placeholder;
+        internal static Bitmap pdf_export_options => Placeholder;
+        internal static Bitmap Points_Input_24 => Placeholder;
+        internal static Bitmap RotateAnim_24 => Placeholder;
+        internal static Bitmap ScaleAnim_24 => Placeholder;
+        internal static Bitmap sd_aws_logo_24x24 => Placeholder;
+        internal static Bitmap sd_beta_icon_24x24 => Placeholder;
+        internal static Bitmap sd_display_24x24 => Placeholder;
+        internal static Bitmap sd_export_download_24x24 => Placeholder;
+        internal static Bitmap sd_export_email_24x24 => Placeholder;
+        internal static Bitmap sd_export_properties_24x24 => Placeholder;
+        internal static Bitmap sd_export_shapeways_24x24 => Placeholder;
+        internal static Bitmap sd_import_24x24 => Placeholder;
+        internal static Bitmap sd_json => Placeholder;
+        internal static Bitmap sd_json_access_24x24 => Placeholder;
+        internal static Bitmap sd_json_convert_24x24 => Placeholder;
+        internal static Bitmap sd_material_bas_24x24 => Placeholder;
+        internal static Bitmap sd_material_ext_24x24 => Placeholder;
+        internal static Bitmap sd_set_properties_24x24 => Placeholder;
+        internal static Bitmap sd_shapeways_categories_24x24 => Placeholder;
+        internal static Bitmap sd_shapeways_credentials_24x24 => Placeholder;
+        internal static Bitmap sd_shapeways_material_24x24 => Placeholder;
+        internal static Bitmap sd_shapeways_price_24x24 => Placeholder;
+        internal static Bitmap sd_shapeways_printer_24x24 => Placeholder;
+        internal static Bitmap secret_input => Placeholder;
+        internal static Bitmap Selection_Input_24 => Placeholder;
+        internal static Bitmap SimpleMaterial_24 => Placeholder;
+        internal static Bitmap skp_export_options => Placeholder;
+        internal static Bitmap split_mesh => Placeholder;
+        internal static Bitmap SplitByOrientation_24 => Placeholder;
+        internal static Bitmap stl_export_options => Placeholder;
+        internal static Bitmap stp_export_options => Placeholder;
+        internal static Bitmap stream_export_options => Placeholder;
+        internal static Bitmap text_export_options => Placeholder;
+        internal static Bitmap TransformUV_24 => Placeholder;
+        internal static Bitmap TranslateAnim_24 => Placeholder;
+        internal static Bitmap ZipStreams_24 => Placeholder;
+    }
+}
