@@ -45,7 +45,7 @@ namespace Host
       AppDomain.CurrentDomain.AssemblyResolve += Resolve;
       Rhino.Runtime.HostScript.CommandHandler = RhinoCommands.Run;
       Instances.ActiveCanvas = new GH_Canvas { Document = Instances.DocumentServer.AddNewDocument() };
-      // The editor has no main menu: menus are Windows Forms controls, which Mono builds only with an X display.
+      // The editor has its main menu: a Windows Forms menu strip, with no X display one that nothing draws (HeadlessDisplay).
       Instances.DocumentEditor = new GH_DocumentEditor();
     }
 

@@ -221,9 +221,18 @@ namespace Grasshopper.Kernel
     /// <summary>
     /// Loads a .gha as Grasshopper does: its GH_AssemblyInfo, then every GH_AssemblyPriority's PriorityLoad (an Abort
     /// stops the load), then a proxy for every document object type with a public parameterless constructor.
-    /// Returns the messages of objects that could not be made.
+    /// Returns the messages of objects that could not be made. As in Grasshopper, whose editor opens once the libraries
+    /// are loaded, the document editor is not there while the library loads.
     /// </summary>
     public List<string> LoadAssembly(Assembly assembly, out GH_LoadingInstruction instruction)
+    {
+      var editor = Instances.DocumentEditor;
+      Instances.DocumentEditor = null;
+      try { return LoadLibrary(assembly, out instruction); }
+      finally { Instances.DocumentEditor = editor; }
+    }
+
+    List<string> LoadLibrary(Assembly assembly, out GH_LoadingInstruction instruction)
     {
       var messages = new List<string>();
       var types = assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).ToList();

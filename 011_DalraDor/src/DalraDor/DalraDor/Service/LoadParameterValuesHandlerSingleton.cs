@@ -5,7 +5,6 @@ using ElviDex.Public.Rhino.Ui;
 using ElviDex.SDK.GeometryBackend.DTO;
 using ElviDex.SDK.PlatformBackend;
 using ElviDex.SDK.PlatformBackend.DTO;
-using ElviDex.SDK.PlatformBackend.Resources;
 using DalraDor.Service.Interfaces;
 using System;
 using System.Collections.Generic;
