@@ -15,7 +15,7 @@ namespace DalraDor.ParameterComponents.AppBuilder
 	/// <summary>
     /// Add to cart action parameter component implementation.
     /// </summary>
-    public class AppBuilderActionAddToCartParam : AppBuilderBaseParam<AppBuilderLegacyActionAddToCartGoo,AppBuilderLegacyActionAddToCart>
+    public class AppBuilderActionAddToCartParam : AppBuilderBaseParam<AppBuilderActionAddToCartGoo,AppBuilderActionAddToCart>
     {
         /// <inheritdoc/>
         public override Guid ComponentGuid => new Guid("AFB86A17-8FD0-4D22-80F5-2EF0046B6159");

@@ -15,7 +15,7 @@ namespace DalraDor.ParameterComponents.AppBuilder
 	/// <summary>
     /// Close configurator action parameter component implementation.
     /// </summary>
-    public class AppBuilderActionCloseConfiguratorParam : AppBuilderBaseParam<AppBuilderLegacyActionCloseConfiguratorGoo, AppBuilderLegacyActionCloseConfigurator>
+    public class AppBuilderActionCloseConfiguratorParam : AppBuilderBaseParam<AppBuilderActionCloseConfiguratorGoo, AppBuilderActionCloseConfigurator>
     {
         /// <inheritdoc/>
         public override Guid ComponentGuid => new Guid("82A90389-3F56-4C6F-BB06-EE4DC7F6BE69");

@@ -15,7 +15,7 @@ namespace DalraDor.ParameterComponents.AppBuilder
 	/// <summary>
     /// Create model state parameter component implementation.
     /// </summary>
-    public class AppBuilderActionCreateModelStateParam : AppBuilderBaseParam<AppBuilderLegacyActionCreateModelStateGoo, AppBuilderLegacyActionCreateModelState>
+    public class AppBuilderActionCreateModelStateParam : AppBuilderBaseParam<AppBuilderActionCreateModelStateGoo, AppBuilderActionCreateModelState>
     {
         /// <inheritdoc/>
         public override Guid ComponentGuid => new Guid("336DEE77-391F-4AFF-9AA6-B48C71E49555");

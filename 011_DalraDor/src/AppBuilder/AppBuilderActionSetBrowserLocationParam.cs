@@ -15,7 +15,7 @@ namespace DalraDor.ParameterComponents.AppBuilder
 	/// <summary>
     /// Set browser location action parameter component implementation.
     /// </summary>  
-    public class AppBuilderActionSetBrowserLocationParam : AppBuilderBaseParam<AppBuilderLegacyActionSetBrowserLocationGoo,AppBuilderLegacyActionSetBrowserLocation>
+    public class AppBuilderActionSetBrowserLocationParam : AppBuilderBaseParam<AppBuilderActionSetBrowserLocationGoo,AppBuilderActionSetBrowserLocation>
     {
         /// <inheritdoc/>
         public override Guid ComponentGuid => new Guid("497C6FDE-7D8B-4A5D-BBFA-98BFBD2A8688");

@@ -93,6 +93,15 @@ namespace DalraDor.Goos.AppBuilder
                 return true;
             }
 
+            if (typeof(V).IsAssignableFrom(typeof(AppBuilderControlGenericGoo)))
+            {
+                target = (V)(object)new AppBuilderControlGenericGoo
+                {
+                    Value = new AppBuilderControlGeneric().Create(Value.ToJsonString(), out _),
+                };
+                return true;
+            }
+
             target = default;
             return false;
         }
