@@ -30,9 +30,6 @@ namespace Grasshopper.GUI
     static readonly ConcurrentDictionary<IntPtr, Window> s_windows = new ConcurrentDictionary<IntPtr, Window>();
     static long s_lastHandle = 0x1000;
 
-    /// <summary>Whether Windows Forms runs on this stand-in (set when it was installed).</summary>
-    public static bool Installed { get; private set; }
-
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void Install()
     {
@@ -46,7 +43,6 @@ namespace Grasshopper.GUI
         var path = EmitDriver();
         Environment.SetEnvironmentVariable("MONO_MWF_DRIVER", path);
         AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(Path.GetDirectoryName(path), true); } catch (IOException) { } catch (UnauthorizedAccessException) { } };
-        Installed = true;
       }
       catch (Exception e)
       {

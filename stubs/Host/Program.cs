@@ -13,7 +13,8 @@ namespace Host
   public static class Program
   {
     const string Usage = @"Usage: Host.exe <command> ... [options]
-  list <plug-in>                              the components of a .gha (inputs, outputs), the commands of a .rhp
+  list <plug-in>                              the components of a .gha (inputs, outputs) and the editor's menu, the
+                                              commands of a .rhp
   run <plug-in.gha> <component> [input=value]...
                                               runs one component (by name, nickname or guid); prints its outputs
   script <file>                               runs components wired in a script (see the README)
@@ -119,6 +120,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
             foreach (var o in c.Params.Output) w.WriteLine("  out " + Describe(o));
           }
         }
+      if (p.IsGrasshopper) WriteMenu(w);
       if (p.RhinoPlugIn != null)
       {
         if (p.RhinoPlugIn is FileExportPlugIn) w.WriteLine("  a file export plug-in");
@@ -127,6 +129,31 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
       }
       return true;
     }
+
+    /// <summary>
+    /// The editor's main menu as the libraries' loaders filled it. They may fill it on another thread once the editor is
+    /// there: the menu is written when it has not changed for a second.
+    /// </summary>
+    static void WriteMenu(TextWriter w)
+    {
+      var strip = Instances.DocumentEditor?.MainMenuStrip;
+      if (strip == null) return;
+      string last = null;
+      for (int i = 0, stable = 0; i < 120 && stable < 4; i++)
+      {
+        Thread.Sleep(250);
+        string now;
+        try { now = MenuText(strip.Items, "  "); }
+        catch (InvalidOperationException) { now = null; }
+        stable = now != null && now == last ? stable + 1 : 0;
+        last = now;
+      }
+      if (!string.IsNullOrEmpty(last)) w.Write("Editor menu:" + Environment.NewLine + last);
+    }
+
+    static string MenuText(System.Windows.Forms.ToolStripItemCollection items, string indent) =>
+      string.Concat(items.Cast<System.Windows.Forms.ToolStripItem>().ToList().Select(i => indent + (i is System.Windows.Forms.ToolStripSeparator ? "----" : i.Text) + Environment.NewLine
+        + (i is System.Windows.Forms.ToolStripMenuItem m && m.HasDropDownItems ? MenuText(m.DropDownItems, indent + "  ") : "")));
 
     static string Describe(IGH_Param p) => p.Name + " (" + p.NickName + "): " + p.TypeName + ", " + p.Access + (p.Optional ? ", optional" : "");
 

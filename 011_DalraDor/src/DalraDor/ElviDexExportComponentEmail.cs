@@ -2,7 +2,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
-using SdForGhIocContainer;
+using SdForGhIocContainer = ElviDex.Public.Grasshopper.Utils.IocContainer;
 using ElviDex.Public.Model;
 using System;
 using System.Collections.Generic;

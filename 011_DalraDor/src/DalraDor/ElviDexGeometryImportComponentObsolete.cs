@@ -9,7 +9,7 @@ using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
 
-using SdForGhIocContainer;
+using SdForGhIocContainer = ElviDex.Public.Grasshopper.Utils.IocContainer;
 using NetDxfExtensions;
 
 namespace DalraDor
