@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using CyroNor.Properties;
 using ElviDex.Public.Grasshopper.SdDtf.Util;
-using ElviDex.Public.Grasshopper.Util;
 using ElviDex.Public.SdDtf.Util;
 using ElviDex.SDK.Authentication;
 using ElviDex.SDK.GeometryBackend;
@@ -270,7 +269,7 @@ namespace CyroNor
             {
                 foreach (var param in context.ModelData.Parameters.Values.OrderBy(p => p.Order ?? 0))
                 {
-                    var ghParam = CyroNorContainer.SdGhParamUtils.CreateGhParameter(param);
+                    var ghParam = CyroNorContainer.SdGhParamUtils.CreateGhParameter(param, false);
                     if (ghParam != null)
                     {
                         ghParam.Optional = true;

@@ -115,7 +115,7 @@ namespace CyroNor
                 if (!this.contextMap.ContainsKey(key))
                 {
                     contextMap[key] = await this.sdk.GeometryBackendClient.GetSessionContext(platformModelId,
-                        this.sdk.PlatformClient, new[] { ModelTokenScopeEnum.MODEL_REQUEST_SESSION },
+                        this.sdk.PlatformClient, new[] { ModelTokenScopeEnum.GroupView },
                         tryGetOwnerScope);
                 }
 

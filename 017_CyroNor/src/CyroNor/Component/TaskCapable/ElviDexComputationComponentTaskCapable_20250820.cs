@@ -60,7 +60,7 @@ public class ElviDexComputationComponentObsolete_20250814
     public override void AddedToDocument(GH_Document document)
     {
         // Only create the button if the component is created by a user
-        if (this.InstanceSource == ElviDexComponentBase_20250902.InstanceSourceEnum.UserCreated)
+        if (this.InstanceSource == Common.ComponentInstanceSource.UserAddedFromLibrary)
         {
             this.floatingParametersService.CreateButton(this, this.idxActiveInput, "Compute");
         }

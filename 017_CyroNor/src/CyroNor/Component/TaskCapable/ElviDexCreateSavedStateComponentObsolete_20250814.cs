@@ -56,7 +56,7 @@ namespace CyroNor.Component.TaskCapable
 
         public override void AddedToDocument(GH_Document document)
         {
-            if (InstanceSource == ComponentInstanceSource.Default)
+            if (InstanceSource == Common.ComponentInstanceSource.UserAddedFromLibrary)
             {
                 floatingParametersService.CreateValueList(this, idxCategoryVisibilityInput, visibilityItems.ToArray());
                 floatingParametersService.CreateButton(this, idxActiveInput, "Create");
@@ -277,7 +277,7 @@ namespace CyroNor.Component.TaskCapable
 
             results.Messages.ForEach(kvp => AddRuntimeMessage(kvp.Key, kvp.Value));
             Params.OnParametersChanged();
-            Instances.ActiveCanvas.ScheduleRegen(1);
+            Grasshopper.Instances.ActiveCanvas.ScheduleRegen(1);
             AddRuntimeMessage(GH_RuntimeMessageLevel.Blank, $"Inputs have been added to the component.");
 
             return resultContext;
@@ -318,7 +318,7 @@ namespace CyroNor.Component.TaskCapable
                 }
 
                 // check if input value is acquired
-                GH_Structure<IGH_Goo> gh_values =
+                var gh_values =
                     this.facade.SdGhParamUtilsExt.GetInputDataAsStructure(DA, componentInputIndex, ghInputParam);
 
                 // gh_values can be null if no data was found

@@ -46,7 +46,7 @@ public class ElviDexListModelsComponent : ElviDexTaskCapableComponentBase<QueryR
     {
         // Setup custom UI components only if this is an original component
         // and not a copied instance.
-        if (InstanceSource == InstanceSourceEnum.New)
+        if (InstanceSource == Common.ComponentInstanceSource.UserAddedFromLibrary)
         {
             floatingParametersService.CreateValueList(this, idxCategoryInput, filterItems.ToArray());
         }
@@ -71,7 +71,7 @@ public class ElviDexListModelsComponent : ElviDexTaskCapableComponentBase<QueryR
                 true,
                 null,
                 requestFilters,
-                Sorter.Create(SorterType.Updated, SortOrder.Descending).ToList(),
+                new[] { Sorter.Create(SorterType.Updated_At, SortOrder.Desc) },
                 null
             );
             QueryResponseDto<ModelDto> queryResponse;
@@ -180,7 +180,7 @@ public class ElviDexListModelsComponent : ElviDexTaskCapableComponentBase<QueryR
                 .IsNull()
                 .And()
                 .Property<ModelQuery, ModelStatusEnum>(x => x.Status)
-                .EqualTo(ModelStatusEnum.Ready),
+                .EqualTo(ModelStatusEnum.Done),
         };
 
         result = filters;
@@ -212,19 +212,19 @@ public class ElviDexListModelsComponent : ElviDexTaskCapableComponentBase<QueryR
             result.Add(Queriable<ModelQuery>.Start.Property<ModelQuery, string>(x => x.OrganizationId)
                 .EqualTo(facade.TalvoNor.LoggedInUser.Result.Organization.Id));
             result.Add(Queriable<ModelQuery>.Start.Property<ModelQuery, VisibilityFilterEnum>(x => x.Visibility)
-                .EqualTo(VisibilityFilterEnum.ORGANIZATION.GetEnumMemberValue()));
+                .EqualTo(VisibilityFilterEnum.Organization.GetEnumMemberValue()));
         }
         else if (categoryInput == "public")
         {
             // Filter models by public ones
             result.Add(Queriable<ModelQuery>.Start.Property<ModelQuery, VisibilityFilterEnum>(x => x.Visibility)
-                .EqualTo(VisibilityFilterEnum.PUBLIC.GetEnumMemberValue()));
+                .EqualTo(VisibilityFilterEnum.Public.GetEnumMemberValue()));
         }
         else if (categoryInput == "sharedwithme")
         {
             // Filter models by ones shared with me
             result.Add(Queriable<ModelQuery>.Start.Property<ModelQuery, VisibilityFilterEnum>(x => x.Visibility)
-                .EqualTo(VisibilityFilterEnum.SHAREWITHME));
+                .EqualTo(VisibilityFilterEnum.Shared));
         }
         else
         {

@@ -62,7 +62,7 @@ namespace CyroNor.Component.TaskCapable
 
         public override void AddedToDocument(GH_Document document)
         {
-            if (InstanceSource == SolutionInstance.Document)
+            if (InstanceSource == ComponentInstanceSource.UserAddedFromLibrary)
             {
                 floatingParametersService.CreateValueList(this, idxCategoryInput, filterItems.ToArray());
             }
@@ -169,13 +169,13 @@ namespace CyroNor.Component.TaskCapable
             {
                 case "all":
                     {
-                        var visibilityFilter = QueryBuilder.InArray(QueryBuilder.Property(Queriable<SavedStateQuery>.Start, (SavedStateQuery x) => x.Visibility), new List<VisibilityFilterEnum>() { VisibilityFilterEnum.mystates, VisibilityFilterEnum.embedded, VisibilityFilterEnum.me, VisibilityFilterEnum.sharedwithme });
+                        var visibilityFilter = QueryBuilder.InArray(QueryBuilder.Property(Queriable<SavedStateQuery>.Start, (SavedStateQuery x) => x.Visibility), new List<VisibilityFilterEnum>() { VisibilityFilterEnum.Private, VisibilityFilterEnum.Organization, VisibilityFilterEnum.Public, VisibilityFilterEnum.Shared });
                         yield return visibilityFilter;
                         break;
                     }
                 case "sharedwithme":
                     {
-                        var ownerFilter = QueryBuilder.EqualTo(QueryBuilder.Property(Queriable<SavedStateQuery>.Start, (SavedStateQuery x) => x.Visibility), VisibilityFilterEnum.sharedwithme);
+                        var ownerFilter = QueryBuilder.EqualTo(QueryBuilder.Property(Queriable<SavedStateQuery>.Start, (SavedStateQuery x) => x.Visibility), VisibilityFilterEnum.Shared);
                         yield return ownerFilter;
                         break;
                     }
@@ -183,7 +183,7 @@ namespace CyroNor.Component.TaskCapable
                     {
                         var ownerFilter = QueryBuilder.EqualTo(QueryBuilder.Property(Queriable<SavedStateQuery>.Start, (SavedStateQuery x) => x.OwnerId), facade.PlatformClient.AuthenticationClient.GetUserId(null));
                         yield return ownerFilter;
-                        var visibilityFilter = QueryBuilder.InArray(QueryBuilder.Property(Queriable<SavedStateQuery>.Start, (SavedStateQuery x) => x.Visibility), new List<VisibilityFilterEnum>() { VisibilityFilterEnum.mystates, VisibilityFilterEnum.embedded, VisibilityFilterEnum.me, VisibilityFilterEnum.sharedwithme });
+                        var visibilityFilter = QueryBuilder.InArray(QueryBuilder.Property(Queriable<SavedStateQuery>.Start, (SavedStateQuery x) => x.Visibility), new List<VisibilityFilterEnum>() { VisibilityFilterEnum.Private, VisibilityFilterEnum.Organization, VisibilityFilterEnum.Public, VisibilityFilterEnum.Shared });
                         yield return visibilityFilter;
                         break;
                     }

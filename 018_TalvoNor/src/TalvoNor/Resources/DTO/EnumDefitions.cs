@@ -308,6 +308,10 @@ namespace ElviDex.SDK.GeometryBackend.DTO
         Drawing,
         [System.Runtime.Serialization.EnumMember(Value = "Interaction")]
         Interaction,
+        [System.Runtime.Serialization.EnumMember(Value = "Event")]
+        Event,
+        [System.Runtime.Serialization.EnumMember(Value = "Download")]
+        Download,
     }
 
 
@@ -343,6 +347,10 @@ namespace ElviDex.SDK.GeometryBackend.DTO
         Text,
         [System.Runtime.Serialization.EnumMember(Value = "toggle")]
         Toggle,
+        [System.Runtime.Serialization.EnumMember(Value = "multiline")]
+        MultiLine,
+        [System.Runtime.Serialization.EnumMember(Value = "color")]
+        Color,
     }
 
 

@@ -16,7 +16,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
-using facade;
+using CyroNor.Common;
 using CyroNor.Properties;
 
 namespace CyroNor.Component.TaskCapable
@@ -195,7 +195,7 @@ namespace CyroNor.Component.TaskCapable
                 {
                     var idx = kvp.Key;
                     var ighParam = Params.Input[idx];
-                    data[idx] = DA.GetInputDataAsStructure(idx, ighParam);
+                    data[idx] = facade.SdGhParamUtilsExt.GetInputDataAsStructure(DA, idx, ighParam);
                 }
 
                 ScheduleTask(() => RecomputePassCreateSavedState(data, modelInput, nameInput, descriptionInput, visibilityInput));

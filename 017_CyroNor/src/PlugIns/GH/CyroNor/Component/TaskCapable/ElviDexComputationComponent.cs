@@ -11,8 +11,6 @@ using CyroNor.Goo;
 using CyroNor.Models;
 using System.Threading.Tasks;
 using Rhino;
-using CyroNor.Facade.TfInterface;
-using Facade = CyroNor.Facade;
 using ElviDex.SDK.PlatformBackend.DTO;
 
 using ElviDex.Public.Grasshopper.SdDtf.Util;
@@ -20,7 +18,6 @@ using CyroNor.Dto;
 using CyroNor.Component.Result;
 using CyroNor.Service.Interfaces;
 using Container = CyroNor.CyroNorContainer;
-using CyroNor.Component.Base;
 
 namespace CyroNor.Component.TaskCapable;
 
@@ -71,7 +68,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
 
   public override void AddedToDocument(GH_Document document)
   {
-    if (InstanceSource is ElviDexComponentInstanceSource.Manual)
+    if (InstanceSource is Common.ComponentInstanceSource.UserAddedFromLibrary)
     {
       // Create a button right off the bat
       floatingParametersService.CreateButton(this, idxActiveInput, "Compute");
@@ -175,7 +172,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
       {
         var n = kvp.Key;
         var param = Params.Input[n];
-        data[n] = Facade.SdGhParamUtilsExt.GetInputDataAsStructure(DA, n, param);
+        data[n] = facade.SdGhParamUtilsExt.GetInputDataAsStructure(DA, n, param);
       }
 
       // Create computation task
@@ -225,7 +222,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
   /// <inheritdoc/>
   protected override void SetOutputData(IGH_DataAccess DA, ElviDexComputationComponentTaskResult result)
   {
-    if (result.Active && DA.Iteration == 0)
+    if (result?.Active == true && DA.Iteration == 0)
     {
       // new set from inputs plugin
       ResultContext.ClearCache();
@@ -242,7 +239,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
       var index = kvp.Key;
       var data = kvp.Value;
 
-      DA.SetDataTree(index, Facade.SdGhTreeUtils.AppendIndexToPaths(DA.Iteration, data));
+      DA.SetDataTree(index, facade.SdGhTreeUtils.AppendIndexToPaths(DA.Iteration, data));
     }
   }
 
@@ -253,7 +250,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
   private async Task InitializeSetupInputsAndOutputs(ElviDexModel model)
   {
     // Initialize SceneTree (i.e. parameters and outputs objects)
-    var geometryBackendContext = await Facade.GeometryBackendContextCache
+    var geometryBackendContext = await facade.GeometryBackendContextCache
       .GetContextAsync(model.PlatformBackendModelId, true, null);
 
     // If the SceneTree is already initialized, we return
@@ -270,7 +267,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
 
     foreach (var outputChunk in sortedOutputs)
     {
-      var param = Facade.SdGhParamUtilsExt.CreateGhParameter(outputChunk);
+      var param = facade.SdGhParamUtilsExt.CreateGhParameter(outputChunk);
 
       if (param != null)
         ResultContext.AddOutput(outputChunk.Id, Params, param);
@@ -283,7 +280,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
 
     foreach (var p in inputParameters)
     {
-      var param = Facade.SdGhParamUtilsExt.CreateGhParameter(p, false);
+      var param = facade.SdGhParamUtilsExt.CreateGhParameter(p, false);
 
       if (param != null)
       {
@@ -323,7 +320,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
   }
   private async Task<ElviDexComputationComponentTaskResult> ComputeOutputs(Dictionary<int, IGH_Structure> data)
   {
-    var geometryBackendContext = await Facade.GeometryBackendContextCache
+    var geometryBackendContext = await facade.GeometryBackendContextCache
       .GetContextAsync(ResultContext.ModelId, true, null);
 
     var parameterData = new List<IParameterData>();
@@ -349,9 +346,9 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
       var input = data[idx];
       if (input is not null)
       {
-        if (Facade.GeometryBackendUtil.ParameterTypeRequiresSdtf(modelParam.Type))
+        if (facade.GeometryBackendUtil.ParameterTypeRequiresSdtf(modelParam.Type))
         {
-          var sdtfBaseType = Facade.GeometryBackendUtil.CreateParameterData(modelParam, input);
+          var sdtfBaseType = facade.GeometryBackendUtil.CreateParameterData(modelParam, input);
           if (sdtfBaseType == null)
             throw new ArgumentException($"Parameter {modelParam.Name} (Id: {modelParam.Id}, Type: {modelParam.Type}): Could not handle value.");
           parameterData.Add(sdtfBaseType);
@@ -384,7 +381,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
 
         if (ghInput != null)
         {
-          var paramData = Facade.GeometryBackendUtil.CreateParameterData(modelParam, ghInput);
+          var paramData = facade.GeometryBackendUtil.CreateParameterData(modelParam, ghInput);
           if (paramData == null)
             throw new ArgumentException($"Parameter {modelParam.Name} (Id: {modelParam.Id}, Type: {modelParam.Type}): Could not handle value {ghInput}.");
           parameterData.Add(paramData);
@@ -403,7 +400,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
     {
       if (ResultContext.MapOutputChunkIdToParamIndex.TryGetValue(chunk.ChunkDto.Id, out var outputIndex))
       {
-        var chunkObj = Facade.GhStructureToSdtfAssetConverter.ExtractChunkData(chunk.ChunkWrapper.Chunk);
+        var chunkObj = facade.GhStructureToSdtfAssetConverter.ExtractChunkData(chunk.ChunkWrapper.Chunk);
         returnValue[outputIndex] = chunkObj.GH_Structure;
       }
       else
@@ -486,7 +483,7 @@ public class ElviDexComputationComponent : ElviDexTaskCapableComponentBase<ElviD
   {
     foreach (IGH_Param param in Params.Output)
     {
-      Facade.GhBaking.BakeGeometry(param, doc, att, obj_ids);
+      facade.GhBaking.BakeGeometry(param, doc, att, obj_ids);
     }
   }
   #endregion

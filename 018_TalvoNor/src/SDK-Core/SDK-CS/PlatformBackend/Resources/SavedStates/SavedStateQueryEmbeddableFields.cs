@@ -5,6 +5,7 @@ namespace ElviDex.SDK.PlatformBackend
         Model,
         Owner,
         Image,
-        Organization
+        Organization,
+        ParametersJson
     }
 }

@@ -29,6 +29,7 @@ namespace ElviDex.SDK.PlatformBackend
         Chargebee_Subscription,
         Chargebee_Plan,
         Chargebee_Addons,        
+        Customizations,
     }
 
     public enum UserQueryEmbeddableFields
