@@ -1,3 +1,5 @@
+using Castle.MicroKernel;
+using Castle.Windsor;
 using ElviDex.Common.Container;
 using System.Collections;
 using System.Reflection;
@@ -5,8 +7,9 @@ using System.Reflection;
 namespace ElviDex.Common.Mapper
 {
     /// <summary>
-    /// Maps with the mappings of every ISdMapperConfiguration of the container (a mapping from a source type also
-    /// takes its subtypes); an object mapped to its own type, which no configuration covers, is copied.
+    /// Maps with the mappings of every ISdMapperConfiguration the container can make (one whose services are not
+    /// among the plug-in's assemblies is left out); a mapping from a source type also takes its subtypes; an object
+    /// mapped to its own type, which no configuration covers, is copied.
     /// </summary>
     public class SdMapperSingleton : ISdMapper
     {
@@ -27,8 +30,9 @@ namespace ElviDex.Common.Mapper
                 if (mappers == null)
                 {
                     var all = new Dictionary<Tuple<Type, Type>, Func<object, object>>();
-                    foreach (var configuration in container.ResolveAll<ISdMapperConfiguration>())
-                        foreach (var mapper in configuration.GetMappers())
+                    var kernel = ((IWindsorContainer)container.GetContainer()).Kernel;
+                    foreach (var handler in kernel.GetHandlers(typeof(ISdMapperConfiguration)).Where(h => h.CurrentState == HandlerState.Valid))
+                        foreach (var mapper in ((ISdMapperConfiguration)kernel.Resolve(handler.ComponentModel.Name, typeof(ISdMapperConfiguration))).GetMappers())
                             all[mapper.Key] = mapper.Value;
                     mappers = all;
                 }

@@ -1,8 +1,9 @@
 // Stand-in for the product's geometry backend under {model_view_url}/api/v2 and for the platform's webhook routes
 // under /webhook/v1: model info and its file upload/download and check, sessions with their actions (close,
 // customize, cache, export, export-cache, file-upload, sdtf-upload, defaultparam), computed output and export
-// assets, model states. Every /api/v2 route needs a model token from POST /api/v1/tokens (Bearer) naming the
-// model; uploads go to one-time /upload/{ticket} targets. Errors are {error, desc, message}.
+// assets, uploaded sdTF assets, model states; the cache action also checks parameter values. Every /api/v2 route
+// needs a model token from POST /api/v1/tokens (Bearer) naming the model; uploads go to one-time /upload/{ticket}
+// targets. Errors are {error, desc, message}.
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
@@ -102,7 +103,16 @@ static class Geometry
             var session = SessionOf(c, store, sid);
             var versions = Values(await Http.ReadJson(c));
             lock (store.Sync)
-                return Reply(new JsonObject { ["outputs"] = Cached(store, store.GeoModels[session.ModelGuid], versions, "outputs", Http.BaseUrl(c)) });
+            {
+                var geo = store.GeoModels[session.ModelGuid];
+                // parameter values instead of output versions: the SDK's validation of values (answered 400 when invalid)
+                if (versions.Keys.Any(((JsonObject)Definition(geo)["parameters"]).ContainsKey))
+                {
+                    Resolve(store, geo, versions);
+                    return Reply(new JsonObject { ["outputs"] = new JsonObject() });
+                }
+                return Reply(new JsonObject { ["outputs"] = Cached(store, geo, versions, "outputs", Http.BaseUrl(c)) });
+            }
         });
         app.MapPut(api + "/session/{sid}/export", async (HttpContext c, string sid) =>
         {
@@ -164,6 +174,15 @@ static class Geometry
                     sdtf.Add(new JsonObject { ["id"] = id, ["namespace"] = Http.Str(part, "namespace"), ["href"] = UploadTarget(store, Http.BaseUrl(c), "sdtf", id, "model/vnd.sdtf") });
                 }
                 return Reply(new JsonObject { ["asset"] = new JsonObject { ["sdtf"] = sdtf } });
+            }
+        });
+        app.MapGet(api + "/session/{sid}/sdtf/{assetId}", (HttpContext c, string sid, string assetId) =>
+        {
+            SessionOf(c, store, sid);
+            lock (store.Sync)
+            {
+                var asset = store.Assets.GetValueOrDefault("sdtf/" + assetId) ?? throw HttpError.Geometry(404, "SdAssetNotFoundError", $"No sdTF asset '{assetId}'.");
+                return Results.File(asset.Data, asset.ContentType);
             }
         });
         app.MapPost(api + "/session/{sid}/model-state", async (HttpContext c, string sid) =>
@@ -414,7 +433,7 @@ static class Geometry
             output["bbmax"] = new JsonArray(width, width, height);
             output["content"] = new JsonArray(
                 Content(store, geo, $"output/{id}/{version}.glb", Assets.Glb(width, height, label), "glb", "model/gltf-binary", baseUrl),
-                Content(store, geo, $"output/{id}/{version}.sdtf", Assets.Sdtf(width, height, label, Id(geo, "chunk/Box")), "sdtf", "model/vnd.sdtf", baseUrl));
+                Content(store, geo, $"output/{id}/{version}.sdtf", Assets.Sdtf(width, height, Id(geo, "chunk/Box")), "sdtf", "model/vnd.sdtf", baseUrl));
         }
         store.Computations[geo.Guid + "/" + version] = resolved;
         return outputs;
@@ -458,8 +477,9 @@ static class Geometry
         resolved[Id(geo, "Label")]);
 
     /// <summary>
-    /// The numbers of one chunk of an uploaded sdTF asset; the value is the asset id or {"asset": {"id", "chunk": {"id", "name"}}}
-    /// (the chunk by id or by its Name attribute, else the first chunk). Null if there is no such asset or chunk.
+    /// The numbers of one chunk (its items, then its nodes' items) of an uploaded sdTF asset; the value is the asset id or
+    /// {"asset": {"id", "chunk": {"id", "name"}}} (the chunk by id or by its Name attribute, else the first chunk). Null if
+    /// there is no such asset or chunk.
     /// </summary>
     static List<double> SdtfNumbers(Store store, string value)
     {
@@ -480,7 +500,9 @@ static class Geometry
         if (found == null)
             return null;
         var items = content["items"] as JsonArray;
-        return (found["items"] as JsonArray ?? new JsonArray()).Select(i => items?[(int)i]?["value"])
+        // the chunk's items, then those of its nodes (Grasshopper writes a tree as one node per branch)
+        var nodes = (found["nodes"] as JsonArray ?? new JsonArray()).Select(n => (content["nodes"] as JsonArray)?[(int)n]?["items"] as JsonArray);
+        return (found["items"] as JsonArray ?? new JsonArray()).Concat(nodes.Where(n => n != null).SelectMany(n => n)).Select(i => items?[(int)i]?["value"])
             .Where(v => v is JsonValue n && n.TryGetValue<double>(out _)).Select(v => v.GetValue<double>()).ToList();
     }
 

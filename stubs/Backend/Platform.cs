@@ -422,7 +422,8 @@ static class Platform
         var copy = (JsonObject)state.DeepClone();
         copy["owner"] = MinimalUser(store.Users[(string)state["owner_id"]]);
         var model = store.FindModel((string)state["model_id"]);
-        if (embeds.Contains("model") && model != null)
+        // the model comes with every saved state (the plug-ins read its slug and geometry backend id unasked)
+        if (model != null)
             copy["model"] = RenderModel(store, model, me, new(), baseUrl);
         return copy;
     }

@@ -49,12 +49,14 @@ namespace Host
       ?? list.FirstOrDefault(p => string.Equals(p.NickName, name, StringComparison.OrdinalIgnoreCase))
       ?? throw new HostException(c.Name + " has no " + side + " " + name + " (its " + side + "s: " + string.Join(", ", list.Select(p => p.Name + " (" + p.NickName + ")")) + ")");
 
-    /// <summary>Gives an input its values through a parameter plugged into it: texts as on the host's command line (Values.Parse), or values.</summary>
+    /// <summary>Gives an input its values through a parameter plugged into it: texts as on the host's command line (Values.Parse), or values.
+    /// Like a wire dragged onto an input, it replaces what the input was wired to (e.g. a value list a component placed).</summary>
     public IGH_Param SetInput(IGH_Param input, params object[] values)
     {
       var source = new Param_GenericObject { Name = "Values", NickName = input.NickName };
       source.SetPersistentData(values.SelectMany(v => v is string s ? Values.Parse(s, input) : new[] { v }).ToArray());
       Document.AddObject(source, false, 0);
+      input.RemoveAllSources();
       input.AddSource(source);
       return source;
     }

@@ -9,6 +9,8 @@
 //   <id>.<input> = <value>                    gives an input a value as on the command line; repeated, a list
 //   <id>[.<output>] -> <id>[.<input>]         a wire (a component's only output may go unnamed; a panel takes wires)
 //   print <id>[.<output>], ...                what to print (by default the outputs of the last component)
+//   solve                                     solves the document now (the inputs given so far); later statements can
+//                                             use the inputs and outputs components added in that solution
 //   # ...                                     a comment
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -43,6 +45,12 @@ namespace Host
             PlugIns.Load(File.Exists(file) ? file : Path.Combine(folder, file));
           }
           else if ((m = Regex.Match(line, @"^print\s+(.+)$")).Success) prints.AddRange(m.Groups[1].Value.Split(',').Select(x => x.Trim()));
+          else if (line == "solve")
+          {
+            foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
+            inputs.Clear();
+            canvas.Solve();
+          }
           else if ((m = Regex.Match(line, @"^(\w+)(?:\.([^=]+?))?\s*->\s*(\w+)(?:\.([^=]+?))?$")).Success)
             canvas.Wire(Port(objects, m.Groups[1].Value, m.Groups[2].Value, false), Port(objects, m.Groups[3].Value, m.Groups[4].Value, true));
           else if ((m = Regex.Match(line, @"^(\w+)\.(.+?)\s*=\s*(.*)$")).Success)

@@ -1,7 +1,8 @@
 // Stand-in for RhinoCommon's RhinoApp (Rhino): the command line is standard output; RunScript runs a loaded
 // plug-in's command by name (with the rest of the script as its answers) or hands the script to the host's
-// handler (Rhino.Runtime.HostScript.CommandHandler). There is no UI thread: work "invoked on the UI thread" runs
-// at once, and the host raises Idle.
+// handler (Rhino.Runtime.HostScript.CommandHandler). Work "invoked on the UI thread" runs at once, but from another
+// thread while a Grasshopper solution holds the UI thread it runs when that solution ends (as Rhino runs it when its
+// UI thread is free again); the host raises Idle.
 using Rhino.Runtime;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Grasshopper")]
@@ -23,7 +24,25 @@ namespace Rhino
     public static void WriteLine(string format, params object[] args) => WriteLine(string.Format(format, args));
     public static void WriteLine(string format, object arg0) => WriteLine(string.Format(format, arg0));
 
-    public static void InvokeOnUiThread(Delegate method, params object[] args) => method.DynamicInvoke(args);
+    public static void InvokeOnUiThread(Delegate method, params object[] args)
+    {
+      lock (s_uiQueue)
+        if (s_busyUiThread != null && s_busyUiThread != System.Threading.Thread.CurrentThread) { s_uiQueue.Enqueue((method, args)); return; }
+      method.DynamicInvoke(args);
+    }
+    static readonly Queue<(Delegate method, object[] args)> s_uiQueue = new Queue<(Delegate, object[])>();
+    static System.Threading.Thread s_busyUiThread;
+    /// <summary>Grasshopper holds the UI thread (the calling thread) for a solution, or frees it: then what other threads invoked meanwhile runs.</summary>
+    internal static void SetUiThreadBusy(bool busy)
+    {
+      lock (s_uiQueue) s_busyUiThread = busy ? System.Threading.Thread.CurrentThread : null;
+      while (!busy)
+      {
+        (Delegate method, object[] args) next;
+        lock (s_uiQueue) { if (s_uiQueue.Count == 0 || s_busyUiThread != null) return; next = s_uiQueue.Dequeue(); }
+        next.method.DynamicInvoke(next.args);
+      }
+    }
     public static event EventHandler Idle;
     public static event EventHandler Closing;
     /// <summary>Raised by the host when it is idle (Rhino raises Idle from its message loop).</summary>

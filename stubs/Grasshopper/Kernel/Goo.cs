@@ -71,11 +71,12 @@ namespace Grasshopper.Kernel.Types
     public virtual IGH_GooProxy EmitProxy() => null;
     public virtual object ScriptVariable() => Value;
     public virtual bool CastFrom(object source) => false;
-    /// <summary>Casts to Q when the value is a Q, or when Q is a goo type that casts from this value.</summary>
+    /// <summary>Casts to Q when the value is a Q (so to object as its value), when this goo is a Q, or when Q is a goo type
+    /// that casts from this value.</summary>
     public virtual bool CastTo<Q>(ref Q target)
     {
-      if (this is Q self) { target = self; return true; }
       if (m_value is Q v) { target = v; return true; }
+      if (this is Q self) { target = self; return true; }
       if (typeof(IGH_Goo).IsAssignableFrom(typeof(Q)) && !typeof(Q).IsAbstract && !typeof(Q).IsInterface && typeof(Q).GetConstructor(Type.EmptyTypes) != null)
       {
         var goo = (IGH_Goo)Activator.CreateInstance(typeof(Q));

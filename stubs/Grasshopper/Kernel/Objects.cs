@@ -113,7 +113,8 @@ namespace Grasshopper.Kernel
       set => m_attributes = value;
     }
     public abstract void CreateAttributes();
-    public virtual GH_Document OnPingDocument() => m_document;
+    /// <summary>The document the object was added to, else the open document that holds it (an override of AddedToDocument may skip the base).</summary>
+    public virtual GH_Document OnPingDocument() => m_document ?? Instances.DocumentServer.FirstOrDefault(d => d.Objects.Contains(this));
     /// <summary>Clears this object's data and that of every object downstream of it; with recompute, solves the document.</summary>
     public virtual void ExpireSolution(bool recompute)
     {

@@ -9,7 +9,9 @@ using Xunit;
 
 namespace ElviDex.Tests.TalvoNor
 {
-    [CollectionDefinition("Backend")]
+    // one process and one SDK setting for all tests that use the stand-in; the plug-ins' tests also use the host's canvas
+    // (global state), so the collection runs apart from the other collections
+    [CollectionDefinition("Backend", DisableParallelization = true)]
     public class BackendCollection : ICollectionFixture<BackendFixture> { }
 
     /// <summary>

@@ -1,0 +1,166 @@
+using ElviDex.SDK;
+using ElviDex.SDK.GeometryBackend;
+using ElviDex.SDK.PlatformBackend;
+using ElviDex.SDK.PlatformBackend.DTO;
+using ElviDex.Tests.TalvoNor;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Special;
+using Grasshopper.Kernel.Types;
+using Host;
+using Xunit;
+using static ElviDex.Tests.CyroNor.CyroNorPlugIn;
+
+namespace ElviDex.Tests.CyroNor
+{
+    /// <summary>
+    /// The jobs of CyroNor.gha on the host's canvas against the backend stand-in (its model "Box": Width, Height, Label
+    /// and Heights in, the branch width, height, volume out). The collection runs apart: the canvas is global state.
+    /// </summary>
+    [Collection("Backend")]
+    public class CyroNorJobTests : IDisposable
+    {
+        private readonly BackendFixture backend;
+        private ITalvoNor sdk;
+
+        public CyroNorJobTests(BackendFixture backend)
+        {
+            this.backend = backend;
+            Assert.Empty(Loaded.Messages);
+        }
+
+        /// <summary>Signing out forgets the refresh token the test stored.</summary>
+        public void Dispose() => sdk?.Logout();
+
+        private async Task<ModelPublicDto> SignInAndGetBox()
+        {
+            sdk = await SignIn(backend);
+            return (await sdk.PlatformClient.ModelApi.Get("box")).Data;
+        }
+
+        private static string[] Texts(IGH_Component component, string output) => Data(component, output).Select(g => g?.ToString()).ToArray();
+
+        private static IGH_Component ListModels(Canvas canvas)
+        {
+            var models = Add(canvas, "List Models");
+            canvas.SetInput(models, "Filter", "box");
+            return models;
+        }
+
+        [Fact]
+        public async Task C1_ModelsModelPropertiesAndSavedStatesAreListed()
+        {
+            var box = await SignInAndGetBox();
+            await sdk.PlatformClient.SavedStateApi.Create(new SavedStateCreateDto { Name = "listed state", ModelId = box.Id, Visibility = VisibilityEnum.Private });
+            var canvas = new Canvas();
+            var models = ListModels(canvas);
+            var properties = Add(canvas, "ElviDex Model Properties");
+            var states = Add(canvas, "List Saved States");
+            canvas.Wire(Canvas.Output(models, "Model"), Canvas.Input(properties, "Model"));
+            canvas.Wire(Canvas.Output(models, "Model"), Canvas.Input(states, "Model"));
+            canvas.Solve();
+
+            // the category is the value list the component placed (My Models), the limit its default (10)
+            Assert.Equal("mymodels", ((GH_ValueList)Canvas.Input(models, "Category").Sources.Single()).FirstSelectedItem.Value.ToString());
+            Assert.Equal(new[] { "SD Model Box (box), private" }, Texts(models, "Model"));
+            Assert.Equal(new[] { "Box", "box", box.Id, box.GeometryBackendId }, new[] { "Name", "Slug", "ID", "GUID" }.Select(o => Texts(properties, o).Single()));
+            Assert.Contains("SD Saved State listed state, private", Texts(states, "Saved State"));
+        }
+
+        /// <summary>The state's Heights are an sdTF asset (a tree, as the plug-in writes one): read back through the asset
+        /// pool's download, and computed (their sum is the height).</summary>
+        [Fact]
+        public async Task C2_SavedStateInputsAndOutputs()
+        {
+            var box = await SignInAndGetBox();
+            var facade = Facade;
+            var context = await facade.GeometryBackendContextCache.GetContextAsync(box.Id, true);
+            string Id(string name) => context.ModelData.Parameters.Values.Single(p => p.Name == name).Id;
+            var heights = new Param_Number { NickName = "heights" };
+            for (int i = 0; i < 3; i++)
+                heights.AddVolatileData(new GH_Path(0), i, new GH_Number(i + 1));
+            var asset = facade.GhStructureToSdtfAssetConverter.CreateAsset(new[] { facade.GhStructureToSdtfAssetConverter.CreateChunkData(heights) });
+            var uploaded = (await facade.GeometryBackendClient.UploadSdtfAsset(context, new[] { new ParameterData(Id("Heights"), null, null, new ParameterDataAdvanced(asset, null)) })).Single();
+            await sdk.PlatformClient.SavedStateApi.Create(new SavedStateCreateDto
+            {
+                Name = "state with heights", ModelId = box.Id, Visibility = VisibilityEnum.Private,
+                Parameters = new Dictionary<string, string> { [Id("Width")] = "20", [Id("Heights")] = uploaded.AdvancedValue.Asset.AssetId },
+            });
+
+            var canvas = new Canvas();
+            var models = ListModels(canvas);
+            var states = Add(canvas, "List Saved States");
+            canvas.Wire(Canvas.Output(models, "Model"), Canvas.Input(states, "Model"));
+            canvas.SetInput(states, "Filter", "with heights");
+            var inputs = Add(canvas, "Saved State Inputs");
+            var outputs = Add(canvas, "Saved State Outputs");
+            canvas.Wire(Canvas.Output(states, "Saved State"), Canvas.Input(inputs, "Saved State"));
+            canvas.Wire(Canvas.Output(states, "Saved State"), Canvas.Input(outputs, "Saved State"));
+            canvas.Solve();
+            // the first solution adds an output per model parameter (output chunk), the next fills them in
+            Assert.Equal(new[] { "Width", "Height", "Label", "Heights" }, inputs.Params.Output.Select(p => p.Name));
+            canvas.Solve();
+
+            Assert.Equal(new[] { "20" }, Texts(inputs, "Width"));
+            Assert.Equal(new[] { "5" }, Texts(inputs, "Height"));
+            Assert.Equal(new[] { "Box" }, Texts(inputs, "Label"));
+            Assert.Equal(new[] { "1", "2", "3" }, Texts(inputs, "Heights"));
+            Assert.Equal(new[] { "20", "6", "2400" }, Texts(outputs, "Box"));
+        }
+
+        [Fact]
+        public async Task C3_ComputationAddsInputsAndOutputsComputesAndKeepsItsResultsWhenInactive()
+        {
+            await SignInAndGetBox();
+            var canvas = new Canvas();
+            var models = ListModels(canvas);
+            // the current Computation (a hidden older one has the same name)
+            var computation = Add(canvas, "FFF364B9-00C6-4AE9-A302-A0D4D2BD3C87");
+            canvas.Wire(Canvas.Output(models, "Model"), Canvas.Input(computation, "Model"));
+            canvas.SetInput(computation, "Active", true);
+            canvas.Solve();
+
+            // inputs per parameter, fed by floating parameters with the defaults; an output per chunk; then computed
+            Assert.Equal(new[] { "Model", "Active", "Width", "Height", "Label", "Heights" }, computation.Params.Input.Select(p => p.Name));
+            Assert.Equal("default state", canvas.Document.Objects.OfType<GH_Group>().Single().NickName);
+            Assert.Equal(new[] { "10", "5", "500" }, Texts(computation, "Box"));
+
+            canvas.SetInput(computation, "Width", 20);
+            canvas.Solve();
+            Assert.Equal(new[] { "20", "5", "2000" }, Texts(computation, "Box"));
+
+            canvas.SetInput(computation, "Active", false);
+            canvas.SetInput(computation, "Width", 30);
+            canvas.Solve();
+            Assert.Equal(new[] { "20", "5", "2000" }, Texts(computation, "Box"));
+        }
+
+        [Fact]
+        public async Task C4_CreateSavedStateCreatesItOnThePlatform()
+        {
+            var box = await SignInAndGetBox();
+            var canvas = new Canvas();
+            var models = ListModels(canvas);
+            var create = Add(canvas, "C4087C2A-B448-4C71-99B9-D31671AAC630");
+            canvas.Wire(Canvas.Output(models, "Model"), Canvas.Input(create, "Model"));
+            canvas.SetInput(create, "Name", "state one");
+            canvas.SetInput(create, "Visibility", "private");
+            canvas.SetInput(create, "Active", true);
+            canvas.Solve();
+
+            // the first pass adds the model's inputs (fed by the defaults), the next creates the state
+            Assert.Equal(new[] { "SD Saved State state one, private" }, Texts(create, "Saved State"));
+            var states = (await sdk.PlatformClient.SavedStateApi.Query<SavedStateDto>(filters: new[] { Queriable<SavedStateQuery>.Start.Property(s => s.Name).EqualTo("state one") })).Data.Result;
+            var state = Assert.Single(states);
+            Assert.Equal(box.Id, state.ModelId);
+            Assert.Equal(VisibilityEnum.Private, state.Visibility);
+            Assert.Equal("10", state.Parameters[Facade.GeometryBackendContextCache.GetContextAsync(box.Id, true).Result.ModelData.Parameters.Values.Single(p => p.Name == "Width").Id]);
+
+            canvas.SetInput(create, "Name", "four");
+            canvas.Solve();
+            Assert.Empty(Texts(create, "Saved State"));
+            Assert.Equal(new[] { "Please provide a name with at least 5 characters." }, ((GH_Component)create).RuntimeMessages(GH_RuntimeMessageLevel.Error));
+        }
+    }
+}
