@@ -155,7 +155,8 @@ namespace ElviDex.Tests.CyroNor
             var state = Assert.Single(states);
             Assert.Equal(box.Id, state.ModelId);
             Assert.Equal(VisibilityEnum.Private, state.Visibility);
-            Assert.Equal("10", state.Parameters[Facade.GeometryBackendContextCache.GetContextAsync(box.Id, true).Result.ModelData.Parameters.Values.Single(p => p.Name == "Width").Id]);
+            var context = await Facade.GeometryBackendContextCache.GetContextAsync(box.Id, true);
+            Assert.Equal("10", state.Parameters[context.ModelData.Parameters.Values.Single(p => p.Name == "Width").Id]);
 
             canvas.SetInput(create, "Name", "four");
             canvas.Solve();
