@@ -109,6 +109,17 @@ namespace ElviDex.Tests.CyroNor
             Assert.Equal(new[] { "20", "6", "2400" }, Texts(outputs, "Box"));
         }
 
+        /// <summary>Grasshopper duplicates data on its way: a model goo's copy maps the model to itself, which no mapping
+        /// configuration covers, so the mapper copies it.</summary>
+        [Fact]
+        public void ADuplicatedModelIsACopy()
+        {
+            var model = new global::CyroNor.Models.ElviDexModel { Title = "Box", Slug = "box", Visibility = "private" };
+            var copy = ((global::CyroNor.Goo.ElviDexModelGoo)model.CreateGoo().Duplicate()).Value;
+            Assert.NotSame(model, copy);
+            Assert.Equal(("Box", "box", "private"), (copy.Title, copy.Slug, copy.Visibility));
+        }
+
         [Fact]
         public async Task C3_ComputationAddsInputsAndOutputsComputesAndKeepsItsResultsWhenInactive()
         {
