@@ -1,5 +1,5 @@
 // Stand-in for Rhino's OBJ and STL file import and export: meshes read from and written to Wavefront OBJ (vertices,
-// texture coordinates, normals, faces; one mesh per object or group) and written to ASCII STL.
+// texture coordinates, normals, vertex colours as "v x y z r g b", faces; one mesh per object or group) and written to ASCII STL.
 using System.Globalization;
 using System.Text;
 using Rhino.Geometry;
@@ -15,7 +15,7 @@ namespace Host
     public static List<(string name, Mesh mesh)> ReadObj(string path)
     {
       if (!File.Exists(path)) throw new HostException("No such OBJ file: " + path);
-      var v = new List<Point3d>(); var vt = new List<Point2f>(); var vn = new List<Vector3f>();
+      var v = new List<Point3d>(); var vc = new List<System.Drawing.Color?>(); var vt = new List<Point2f>(); var vn = new List<Vector3f>();
       var result = new List<(string name, Mesh mesh)>();
       string name = Path.GetFileNameWithoutExtension(path);
       Mesh mesh = null; Dictionary<string, int> corners = null;
@@ -30,7 +30,10 @@ namespace Host
         if (t.Length == 0) continue;
         switch (t[0])
         {
-          case "v": v.Add(new Point3d(D(t[1]), D(t[2]), D(t[3]))); break;
+          case "v":
+            v.Add(new Point3d(D(t[1]), D(t[2]), D(t[3])));
+            vc.Add(t.Length >= 7 ? System.Drawing.Color.FromArgb((int)Math.Round(D(t[4]) * 255), (int)Math.Round(D(t[5]) * 255), (int)Math.Round(D(t[6]) * 255)) : (System.Drawing.Color?)null);
+            break;
           case "vt": vt.Add(new Point2f(D(t[1]), t.Length > 2 ? D(t[2]) : 0)); break;
           case "vn": vn.Add(new Vector3f((float)D(t[1]), (float)D(t[2]), (float)D(t[3]))); break;
           case "o": case "g": Finish(); if (t.Length > 1) name = string.Join(" ", t.Skip(1)); break;
@@ -44,6 +47,7 @@ namespace Host
               {
                 var parts = corner.Split('/');
                 index = mesh.Vertices.Add(v[Index(parts[0], v.Count)]);
+                if (vc[Index(parts[0], vc.Count)] is System.Drawing.Color colour && mesh.VertexColors.Count == index) mesh.VertexColors.Add(colour);
                 if (parts.Length > 1 && parts[1].Length > 0 && mesh.TextureCoordinates.Count == index) mesh.TextureCoordinates.SetTextureCoordinate(index, vt[Index(parts[1], vt.Count)]);
                 if (parts.Length > 2 && parts[2].Length > 0 && mesh.Normals.Count == index) mesh.Normals.SetNormal(index, vn[Index(parts[2], vn.Count)]);
                 corners[corner] = index;
@@ -61,6 +65,7 @@ namespace Host
       {
         if (m.TextureCoordinates.Count != m.Vertices.Count) m.TextureCoordinates.Clear();
         if (m.Normals.Count != m.Vertices.Count) m.Normals.Clear();
+        if (m.VertexColors.Count != m.Vertices.Count) m.VertexColors.Clear();
       }
       return result;
     }

@@ -23,6 +23,7 @@ Options:
   --load <plug-in>                            loads another plug-in too
   --point x,y,z | --polyline x,y,z;x,y,z;... | --box <box> | --mesh <box> | --obj <file.obj>
                                               adds objects to the Rhino document (<box>: sx,sy,sz or x0,y0,z0,x1,y1,z1)
+  --colour r,g,b                              gives the objects the option before it added their own display colour
   --answer <answer>                           answers the next prompt or dialog: Enter, Cancel, x,y,z, @N (the N-th
                                               object), @all, a number, an option Name=Value, Yes/No, a text or file
 Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], x,y,z; pt:x,y,z, vec:x,y,z,
@@ -58,7 +59,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
         {
           case "load": loads.Add(value); break;
           case "answer": answers.Add(value); break;
-          case "point": case "polyline": case "box": case "mesh": case "obj": objects.Add((option, value)); break;
+          case "point": case "polyline": case "box": case "mesh": case "obj": case "colour": objects.Add((option, value)); break;
           default: throw new HostException("Unknown option --" + option + Environment.NewLine + Usage);
         }
       }
@@ -70,7 +71,8 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
       var main = command == "script" ? null : Load(positional[1], w);
       foreach (var l in loads) Load(l, w);
       RhinoApp.RaiseIdle();
-      foreach (var (kind, value) in objects) RhinoCommands.Add(RhinoDoc.ActiveDoc, kind, value);
+      Guid[] added = new Guid[0];
+      foreach (var (kind, value) in objects) added = kind == "colour" ? RhinoCommands.Colour(RhinoDoc.ActiveDoc, added, value) : RhinoCommands.Add(RhinoDoc.ActiveDoc, kind, value);
       Rhino.Runtime.HostScript.Answer(answers.Select(Values.Answer).ToArray());
 
       bool ok;

@@ -127,6 +127,17 @@ namespace Host
       }
     }
 
+    /// <summary>Gives objects their own display colour (the object's colour, as the Properties panel sets it).</summary>
+    public static Guid[] Colour(RhinoDoc doc, Guid[] ids, string value)
+    {
+      foreach (var o in ids.Select(doc.Objects.FindId).Where(o => o != null))
+      {
+        o.Attributes.ObjectColor = Values.Colour(value);
+        o.Attributes.ColorSource = ObjectColorSource.ColorFromObject;
+      }
+      return ids;
+    }
+
     /// <summary>Writes what a document holds: its objects with their geometry and attributes, its layers and materials.</summary>
     public static void Describe(RhinoDoc doc, TextWriter w)
     {

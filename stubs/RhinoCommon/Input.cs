@@ -33,13 +33,13 @@ namespace Rhino.Input
       if (gn.Get() == GetResult.Number) outputNumber = gn.Number();
       return gn.CommandResult();
     }
-    /// <summary>The file name typed at the command line; Enter takes the default.</summary>
+    /// <summary>The file name typed at the command line; Enter takes the default. Rhino completes a name to a full path in its working folder (here the current directory).</summary>
     public static string GetFileNameScripted(GetFileNameMode mode, string defaultName)
     {
       var a = HostScript.Next("File name to " + mode.ToString().ToLowerInvariant() + " <" + defaultName + ">");
       if (a == HostScript.Cancel) return null;
-      if (a == HostScript.Enter) return defaultName;
-      return a as string;
+      var name = a == HostScript.Enter ? defaultName : a as string;
+      return string.IsNullOrEmpty(name) ? name : System.IO.Path.GetFullPath(name);
     }
   }
 }

@@ -165,7 +165,7 @@ namespace Rhino.DocObjects.Tables
     public override IEnumerator<RhinoObject> GetEnumerator() => Live.ToList().GetEnumerator();
 
     public Guid Add(GeometryBase geometry) => Add(geometry, null);
-    public Guid Add(GeometryBase geometry, ObjectAttributes attributes) => geometry == null ? Guid.Empty : AddObject(new RhinoObject(Document, geometry.Duplicate(), attributes?.Duplicate())).Id;
+    public Guid Add(GeometryBase geometry, ObjectAttributes attributes) => geometry == null ? Guid.Empty : AddObject(RhinoObject.Create(Document, geometry.Duplicate(), attributes?.Duplicate())).Id;
     internal RhinoObject AddObject(RhinoObject o)
     {
       if (o.Attributes.LayerIndex < 0 || o.Attributes.LayerIndex >= Document.Layers.Count) o.Attributes.LayerIndex = Document.Layers.CurrentLayerIndex;
@@ -216,7 +216,7 @@ namespace Rhino.DocObjects.Tables
     public bool Replace(Guid objectId, Brep brep) => Replace(objectId, (GeometryBase)brep);
     bool ReplaceGeometry(RhinoObject old, GeometryBase geometry)
     {
-      var replacement = new RhinoObject(Document, geometry.Duplicate(), old.Attributes);
+      var replacement = RhinoObject.Create(Document, geometry.Duplicate(), old.Attributes);
       old.IsDeleted = true; m_items[m_items.IndexOf(old)] = replacement;
       Document.FireReplace(old, replacement);
       return true;
@@ -292,7 +292,7 @@ namespace Rhino.DocObjects.Tables
       {
         // definition geometry is stored relative to the base point
         var d = g.Duplicate(); d.Transform(Transform.Translation(Point3d.Origin - basePoint));
-        def.Objects.Add(new RhinoObject(Document, d, attrs != null && i < attrs.Count ? attrs[i]?.Duplicate() : null) { });
+        def.Objects.Add(RhinoObject.Create(Document, d, attrs != null && i < attrs.Count ? attrs[i]?.Duplicate() : null));
         i++;
       }
       m_items.Add(def);

@@ -99,6 +99,16 @@ namespace Rhino.DocObjects
       _ => new Mesh[0],
     };
     public override string ToString() => ObjectType + " " + Id;
+    /// <summary>The object Rhino makes for a piece of geometry: a MeshObject for a mesh.</summary>
+    internal static RhinoObject Create(RhinoDoc doc, GeometryBase geometry, ObjectAttributes attributes) =>
+      geometry is Mesh ? new MeshObject(doc, geometry, attributes) : new RhinoObject(doc, geometry, attributes);
+  }
+
+  /// <summary>A mesh in a document.</summary>
+  public class MeshObject : RhinoObject
+  {
+    internal MeshObject(RhinoDoc doc, GeometryBase geometry, ObjectAttributes attributes) : base(doc, geometry, attributes) { }
+    public Mesh MeshGeometry => (Mesh)Geometry;
   }
 
   public enum MeshType { Default = 0, Render = 1 }
