@@ -1,6 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
-using Rhino.Display;
 using Rhino.DocObjects;
 using Rhino.Geometry;
 using ElviDex.Common.Container;
@@ -32,6 +32,7 @@ namespace ElviDex.Public.Rhino.Assets
             IRhGeometryDiscretizer rhGeometryDiscretizer,
             IRhObjectAttributeReader attributeReader,
             IRhMaterialFactory rhMaterialFactory,
+            IMaterialFactory materialFactory,
             IRhTransformUtilities rhTransformUtilities,
             IGltfV1ComponentFactory gltfV1ComponentFactory
         )
@@ -40,6 +41,7 @@ namespace ElviDex.Public.Rhino.Assets
             RhGeometryDiscretizer = rhGeometryDiscretizer;
             AttributeReader = attributeReader;
             RhMaterialFactory = rhMaterialFactory;
+            MaterialFactory = materialFactory;
             RhTransformUtilities = rhTransformUtilities;
             GltfV1ComponentFactory = gltfV1ComponentFactory;
         }
@@ -51,6 +53,8 @@ namespace ElviDex.Public.Rhino.Assets
         private IRhObjectAttributeReader AttributeReader { get; set; }
 
         private IRhMaterialFactory RhMaterialFactory { get; set; }
+
+        private IMaterialFactory MaterialFactory { get; set; }
 
         private IRhTransformUtilities RhTransformUtilities { get; set; }
 
@@ -200,15 +204,30 @@ namespace ElviDex.Public.Rhino.Assets
         }
 
         /// <summary>
-        /// The material of the object (following layer and parent instances), or a material of its display color.
+        /// The material of the object (following layer and parent instances), or a material of its display color with the
+        /// metalness, roughness, transparency and textures its user text gives (as IxreNo bakes the objects it converts).
         /// A material without normals is flat shaded.
         /// </summary>
         private IMaterial CreateMaterial(ExplodedBlockObject part, bool bMaterialSourceIsMaterial, bool flatShading)
         {
-            var displayMaterial = bMaterialSourceIsMaterial
-                ? AttributeReader.CreateDisplayMaterialFromRenderMaterial(AttributeReader.GetRenderMaterial(part.RhinoObject, part.Parent))
-                : new DisplayMaterial(AttributeReader.ReadColor(part.RhinoObject, part.Parent));
-            return RhMaterialFactory.CreateFromRhinoDisplayMaterial(displayMaterial, flatShading);
+            if (bMaterialSourceIsMaterial)
+                return RhMaterialFactory.CreateFromRhinoDisplayMaterial(
+                    AttributeReader.CreateDisplayMaterialFromRenderMaterial(AttributeReader.GetRenderMaterial(part.RhinoObject, part.Parent)), flatShading);
+
+            var attributes = part.RhinoObject.Attributes;
+            return MaterialFactory.Create(
+                AttributeReader.ReadColor(part.RhinoObject, part.Parent),
+                UserTextNumber(attributes, "metalness", 0.0),
+                UserTextNumber(attributes, "roughness", 1.0),
+                UserTextNumber(attributes, "transparency", 0.0),
+                attributes.GetUserString("bitmaptexture"),
+                attributes.GetUserString("metalnesstexture"),
+                flatShading);
+        }
+
+        private static double UserTextNumber(ObjectAttributes attributes, string key, double defaultValue)
+        {
+            return double.TryParse(attributes.GetUserString(key), NumberStyles.Float, CultureInfo.InvariantCulture, out var value) ? value : defaultValue;
         }
 
         /// <summary>

@@ -133,13 +133,17 @@ namespace ElviDex.Tests.LordaRio
             foreach (var _ in mesh.Vertices)
                 mesh.VertexColors.Add(Color.Green);
             var blue = new Rhino.DocObjects.Material { DiffuseColor = Color.Blue };
-            doc.Objects.AddMesh(mesh, new ObjectAttributes { ObjectColor = Color.Red, ColorSource = ObjectColorSource.ColorFromObject, MaterialIndex = doc.Materials.Add(blue), MaterialSource = ObjectMaterialSource.MaterialFromObject });
+            var attributes = new ObjectAttributes { ObjectColor = Color.Red, ColorSource = ObjectColorSource.ColorFromObject, MaterialIndex = doc.Materials.Add(blue), MaterialSource = ObjectMaterialSource.MaterialFromObject };
+            attributes.SetUserString("metalness", "0.5");
+            doc.Objects.AddMesh(mesh, attributes);
 
-            // none of them: no normals (the material is flat shaded), no texture coordinates, no vertex colours
+            // none of them: no normals (the material is flat shaded), no texture coordinates, no vertex colours; the
+            // display colour with the metalness of the user text
             var json = Convert(doc, true, false, false, false, false, false, true, true, null);
             var primitive = json["meshes"][0]["primitives"].Single();
             Assert.Equal(new[] { "POSITION" }, ((JObject)primitive["attributes"]).Properties().Select(p => p.Name));
-            Assert.Equal(1.0, (double)json["materials"][0]["pbrMetallicRoughness"]["baseColorFactor"][0]);
+            Assert.Equal(new[] { 1.0, 0, 0, 1 }, json["materials"][0]["pbrMetallicRoughness"]["baseColorFactor"].Select(v => (double)v));
+            Assert.Equal(0.5, (double)json["materials"][0]["pbrMetallicRoughness"]["metallicFactor"]);
 
             // all of them, the colour from the object's material
             json = Convert(doc, true, true, true, true, true, false, true, true, null);
