@@ -5,7 +5,6 @@ namespace IxreNo
     using Rhino.Geometry;
     using ElviDex.Common.Container;
     using ElviDex.Public.Assets;
-    using ElviDex.Public.ProcessModel.Constants;
     using ElviDex.Public.Rhino.Assets;
     using System;
     using System.Collections.Generic;

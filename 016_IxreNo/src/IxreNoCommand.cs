@@ -112,16 +112,14 @@ namespace IxreNo
 
             var filter = "Excel workbooks (*.xlsx)|*.xlsx";
             var title = "Open the Excel defining export options per layer";
-            var openFileDialogExportOptionsPerLayer = new System.Windows.Forms.OpenFileDialog
+            var openFileDialogExportOptionsPerLayer = new Rhino.UI.OpenFileDialog
             {
                 FileName = "ExportOptionsPerLayer.xlsx",
                 Filter = filter,
                 Title = title,
-                CheckFileExists = true,
             };
 
-            var result = openFileDialogExportOptionsPerLayer.ShowDialog();
-            if (result != System.Windows.Forms.DialogResult.OK)
+            if (!openFileDialogExportOptionsPerLayer.ShowOpenDialog())
             {
                 return Result.Cancel;
             }
@@ -174,16 +172,14 @@ namespace IxreNo
 
             filter = "Excel workbooks (*.xlsx)|*.xlsx";
             title = "Open the Excel defining conversions to be done";
-            var openFileDialog = new System.Windows.Forms.OpenFileDialog
+            var openFileDialog = new Rhino.UI.OpenFileDialog
             {
                 FileName = "Conversions.xlsx",
                 Filter = filter,
                 Title = title,
-                CheckFileExists = true,
             };
 
-            result = openFileDialog.ShowDialog();
-            if (result != System.Windows.Forms.DialogResult.OK)
+            if (!openFileDialog.ShowOpenDialog())
             {
                 return Result.Cancel;
             }

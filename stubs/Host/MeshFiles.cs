@@ -1,5 +1,6 @@
 // Stand-in for Rhino's OBJ and STL file import and export: meshes read from and written to Wavefront OBJ (vertices,
-// texture coordinates, normals, vertex colours as "v x y z r g b", faces; one mesh per object or group) and written to ASCII STL.
+// texture coordinates, normals, vertex colours as "v x y z r g b", faces; one mesh per object or group, a group's name
+// also its layer, as Rhino imports OBJ groups as layers) and written to ASCII STL.
 using System.Globalization;
 using System.Text;
 using Rhino.Geometry;
@@ -11,15 +12,15 @@ namespace Host
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static string F(double x) => x.ToString("R", Inv);
 
-    /// <summary>The meshes of an OBJ file, one per object ("o") or group ("g"), each with the name it has there.</summary>
-    public static List<(string name, Mesh mesh)> ReadObj(string path)
+    /// <summary>The meshes of an OBJ file, one per object ("o") or group ("g"), each with the name it has there and its group's name as its layer (null outside a group).</summary>
+    public static List<(string name, string layer, Mesh mesh)> ReadObj(string path)
     {
       if (!File.Exists(path)) throw new HostException("No such OBJ file: " + path);
       var v = new List<Point3d>(); var vc = new List<System.Drawing.Color?>(); var vt = new List<Point2f>(); var vn = new List<Vector3f>();
-      var result = new List<(string name, Mesh mesh)>();
-      string name = Path.GetFileNameWithoutExtension(path);
+      var result = new List<(string name, string layer, Mesh mesh)>();
+      string name = Path.GetFileNameWithoutExtension(path), layer = null;
       Mesh mesh = null; Dictionary<string, int> corners = null;
-      void Finish() { if (mesh != null && mesh.Faces.Count > 0) result.Add((name, mesh)); mesh = null; }
+      void Finish() { if (mesh != null && mesh.Faces.Count > 0) result.Add((name, layer, mesh)); mesh = null; }
       double D(string s) => double.Parse(s, NumberStyles.Float, Inv);
       int Index(string s, int count) { var i = int.Parse(s, Inv); return i < 0 ? count + i : i - 1; }
       foreach (var raw in File.ReadLines(path))
@@ -36,7 +37,7 @@ namespace Host
             break;
           case "vt": vt.Add(new Point2f(D(t[1]), t.Length > 2 ? D(t[2]) : 0)); break;
           case "vn": vn.Add(new Vector3f((float)D(t[1]), (float)D(t[2]), (float)D(t[3]))); break;
-          case "o": case "g": Finish(); if (t.Length > 1) name = string.Join(" ", t.Skip(1)); break;
+          case "o": case "g": Finish(); if (t.Length > 1) name = string.Join(" ", t.Skip(1)); if (t[0] == "g") layer = t.Length > 1 ? name : null; break;
           case "f":
             if (mesh == null) { mesh = new Mesh(); corners = new Dictionary<string, int>(); }
             var face = new List<int>();
@@ -61,7 +62,7 @@ namespace Host
         }
       }
       Finish();
-      foreach (var (_, m) in result)
+      foreach (var (_, _, m) in result)
       {
         if (m.TextureCoordinates.Count != m.Vertices.Count) m.TextureCoordinates.Clear();
         if (m.Normals.Count != m.Vertices.Count) m.Normals.Clear();

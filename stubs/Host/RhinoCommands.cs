@@ -97,8 +97,8 @@ namespace Host
       if (!File.Exists(file)) { RhinoApp.WriteLine("File not found: " + file); return null; }
       var ids = new List<Guid>();
       if (Path.GetExtension(file).Equals(".obj", StringComparison.OrdinalIgnoreCase))
-        foreach (var (name, mesh) in MeshFiles.ReadObj(file))
-          ids.Add(doc.Objects.AddMesh(mesh, new ObjectAttributes { Name = name }));
+        foreach (var (name, layer, mesh) in MeshFiles.ReadObj(file))
+          ids.Add(doc.Objects.AddMesh(mesh, new ObjectAttributes { Name = name, LayerIndex = layer == null ? -1 : doc.Layers.FindName(layer)?.Index ?? doc.Layers.Add(layer, System.Drawing.Color.Black) }));
       else
       {
         var model = File3dm.Read(file);

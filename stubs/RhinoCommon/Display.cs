@@ -104,6 +104,18 @@ namespace Rhino.Render
     public Material ToMaterial(RenderTexture.TextureGeneration tg) => Material;
   }
 
+  /// <summary>A texture mapping; the planar one: a point's coordinates in the plane, each as a fraction of its interval.</summary>
+  public class TextureMapping
+  {
+    Plane m_plane; Interval m_dx, m_dy;
+    public static TextureMapping CreatePlaneMapping(Plane plane, Interval dx, Interval dy, Interval dz) => new TextureMapping { m_plane = plane, m_dx = dx, m_dy = dy };
+    internal Point2f Map(Point3d point)
+    {
+      m_plane.RemapToPlaneSpace(point, out var local);
+      return new Point2f(m_dx.NormalizedParameterAt(local.X), m_dy.NormalizedParameterAt(local.Y));
+    }
+  }
+
   public class RenderTexture
   {
     public enum TextureGeneration { Skip = 2 }

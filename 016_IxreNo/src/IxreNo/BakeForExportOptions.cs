@@ -157,7 +157,7 @@ namespace IxreNo
         {
             if(BitmapTextureFullPath != null)
             {
-                return Utilities.GetRelativePath(BitmapTextureFullPath, basePath, allowAbsoluteFormat: true);
+                return Utilities.GetRelativePath(BitmapTextureFullPath, basePath, returnUrl: true);
             }
             return BitmapTexture;
         }
@@ -176,7 +176,7 @@ namespace IxreNo
         {
             if (MetalnessRoughnessTextureFullPath != null)
             {
-                return Utilities.GetRelativePath(MetalnessRoughnessTextureFullPath, basePath, allowAbsoluteFormat: true);
+                return Utilities.GetRelativePath(MetalnessRoughnessTextureFullPath, basePath, returnUrl: true);
             }
             return MetalnessRoughnessTexture;
         }

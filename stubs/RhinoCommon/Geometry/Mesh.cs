@@ -30,7 +30,7 @@ namespace Rhino.Geometry
     public Mesh()
     {
       Vertices = new MeshVertexList(this); Faces = new MeshFaceList(this); Normals = new MeshVertexNormalList(this);
-      FaceNormals = new MeshFaceNormalList(this); VertexColors = new MeshVertexColorList(); TextureCoordinates = new MeshTextureCoordinateList();
+      FaceNormals = new MeshFaceNormalList(this); VertexColors = new MeshVertexColorList(); TextureCoordinates = new MeshTextureCoordinateList { Owner = this };
     }
     public override ObjectType ObjectType => ObjectType.Mesh;
     public MeshVertexList Vertices { get; }
@@ -388,6 +388,13 @@ namespace Rhino.Geometry.Collections
     public int Add(double s, double t) => Add(new Point2f(s, t));
     public bool SetTextureCoordinate(int index, Point2f tc) { if (index == m_uv.Count) m_uv.Add(tc); else m_uv[index] = tc; return true; }
     public bool SetTextureCoordinates(Point2f[] textureCoordinates) { m_uv.Clear(); m_uv.AddRange(textureCoordinates); return true; }
+    internal Mesh Owner { get; set; }
+    /// <summary>A coordinate per vertex from the mapping (the mesh's own vertices).</summary>
+    public bool SetTextureCoordinates(Render.TextureMapping mapping)
+    {
+      if (mapping == null || Owner == null) return false;
+      return SetTextureCoordinates(Enumerable.Range(0, Owner.Vertices.Count).Select(i => mapping.Map(Owner.Vertices.Point3dAt(i))).ToArray());
+    }
     public void Clear() => m_uv.Clear();
     public IEnumerator<Point2f> GetEnumerator() => m_uv.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();

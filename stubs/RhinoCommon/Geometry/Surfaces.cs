@@ -296,6 +296,7 @@ namespace Rhino.Geometry
     public double RelativeTolerance { get; set; }
     public double MinimumTolerance { get; set; }
     public double RefineAngle { get; set; }
+    public double GridAmplification { get; set; } = 1.0;
     public bool RefineGrid { get; set; }
     public bool JaggedSeams { get; set; }
     public bool SimplePlanes { get; set; }

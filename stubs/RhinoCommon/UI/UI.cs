@@ -35,7 +35,7 @@ namespace Rhino.UI
 
   public enum ShowMessageMode { ApplicationModal = 0 }
 
-  /// <summary>A file dialog answered with a file name (Cancel dismisses it).</summary>
+  /// <summary>A file dialog answered with a file name (Cancel dismisses it), completed to a full path as a file dialog gives it.</summary>
   public abstract class FileDialogBase
   {
     public string FileName { get; set; }
@@ -48,7 +48,7 @@ namespace Rhino.UI
     {
       var a = HostScript.Next("[" + (Title ?? kind) + "] " + kind + " file" + (FileName == null ? "" : " <" + FileName + ">"));
       if (a == HostScript.Cancel) return false;
-      if (a is string s) FileName = s;
+      if (a is string s) FileName = Path.GetFullPath(s);
       return FileName != null;
     }
   }
