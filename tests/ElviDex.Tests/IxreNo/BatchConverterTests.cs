@@ -60,6 +60,8 @@ namespace ElviDex.Tests.IxreNo
         static Result Run(string folder, out string commandLine)
         {
             Assert.NotNull(Loaded.RhinoPlugIn);
+            // the host answers -_Open (another test may have put its own handler in its place)
+            HostScript.CommandHandler = RhinoCommands.Run;
             HostScript.Clear();
             HostScript.Answer(Path.Combine(folder, "ExportOptionsPerLayer.xlsx"), Path.Combine(folder, "Conversions.xlsx"), ShowMessageResult.OK);
             var output = new StringWriter();
