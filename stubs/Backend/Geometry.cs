@@ -343,7 +343,7 @@ static class Geometry
                 var id = Id(geo, name);
                 parameters[id] = new JsonObject
                 {
-                    ["id"] = id, ["name"] = name, ["displayname"] = name, ["type"] = type, ["structure"] = type == "sNumber" ? "list" : "item",
+                    ["id"] = id, ["name"] = name, ["displayname"] = name, ["type"] = type, ["structure"] = type == "sNumber" || type == "sMesh" ? "list" : "item",
                     ["defval"] = geo.Defaults.GetValueOrDefault(id, defval), ["min"] = min, ["max"] = max,
                     ["decimalplaces"] = type == "Float" ? 2 : null, ["order"] = order, ["hidden"] = false,
                 };
@@ -353,11 +353,14 @@ static class Geometry
             Param("Label", "String", "Box", 0, 64, 2);
             // numbers given as an uploaded sdTF asset: when given, the box's height is their sum
             Param("Heights", "sNumber", "", null, null, 3);
+            // objects (e.g. meshes) given as an uploaded sdTF asset: the output's chunk "Objects" holds them
+            Param("Objects", "sMesh", "", null, null, 4);
             var box = Id(geo, "output/Box");
             outputs[box] = new JsonObject
             {
                 ["id"] = box, ["uid"] = box, ["name"] = "Box", ["displayname"] = "Box", ["hidden"] = false,
-                ["chunks"] = new JsonArray(new JsonObject { ["id"] = Id(geo, "chunk/Box"), ["name"] = "Box", ["typeHint"] = "double" }),
+                ["chunks"] = new JsonArray(new JsonObject { ["id"] = Id(geo, "chunk/Box"), ["name"] = "Box", ["typeHint"] = "double" },
+                    new JsonObject { ["id"] = Id(geo, "chunk/Objects"), ["name"] = "Objects", ["typeHint"] = "rhino.mesh" }),
             };
             var file = Id(geo, "export/Box file");
             exports[file] = new JsonObject { ["id"] = file, ["uid"] = file, ["name"] = "Box file", ["displayname"] = "Box file", ["type"] = "geometry/glb", ["hidden"] = false };
@@ -381,6 +384,11 @@ static class Geometry
             {
                 if (value.Length > 0 && SdtfNumbers(store, value) == null)
                     throw HttpError.Geometry(400, "SdParameterValidationError", $"Parameter '{p["name"]}': '{value}' names no uploaded sdTF asset with numbers.");
+            }
+            else if ((string)p["type"] == "sMesh")
+            {
+                if (value.Length > 0 && SdtfChunk(store, value, out _, out _) == null)
+                    throw HttpError.Geometry(400, "SdParameterValidationError", $"Parameter '{p["name"]}': '{value}' names no chunk of an uploaded sdTF asset.");
             }
             else if ((string)p["type"] == "Float")
             {
@@ -409,12 +417,16 @@ static class Geometry
         {
             var output = (JsonObject)node;
             var (width, height, label) = Box(store, geo, resolved);
+            var objects = resolved[Id(geo, "Objects")];
+            JsonObject objectsContent = null;
+            byte[] objectsBinary = null;
+            var objectsChunk = objects.Length > 0 ? SdtfChunk(store, objects, out objectsContent, out objectsBinary) : null;
             output["version"] = version;
             output["bbmin"] = new JsonArray(0, 0, 0);
             output["bbmax"] = new JsonArray(width, width, height);
             output["content"] = new JsonArray(
                 Content(store, geo, $"output/{id}/{version}.glb", Assets.Glb(width, height, label), "glb", "model/gltf-binary", baseUrl),
-                Content(store, geo, $"output/{id}/{version}.sdtf", Assets.Sdtf(width, height, label, Id(geo, "chunk/Box")), "sdtf", "model/vnd.sdtf", baseUrl));
+                Content(store, geo, $"output/{id}/{version}.sdtf", Assets.Sdtf(width, height, label, Id(geo, "chunk/Box"), Id(geo, "chunk/Objects"), objectsContent, objectsChunk, objectsBinary), "sdtf", "model/vnd.sdtf", baseUrl));
         }
         store.Computations[geo.Guid + "/" + version] = resolved;
         return outputs;
@@ -463,25 +475,37 @@ static class Geometry
     /// </summary>
     static List<double> SdtfNumbers(Store store, string value)
     {
+        var found = SdtfChunk(store, value, out var content, out _);
+        if (found == null)
+            return null;
+        var items = content["items"] as JsonArray;
+        return (found["items"] as JsonArray ?? new JsonArray()).Select(i => items?[(int)i]?["value"])
+            .Where(v => v is JsonValue n && n.TryGetValue<double>(out _)).Select(v => v.GetValue<double>()).ToList();
+    }
+
+    /// <summary>
+    /// The chunk of an uploaded sdTF asset a value names (see <see cref="SdtfNumbers"/>), with the asset's JSON content
+    /// and its binary body. Null if there is no such asset or chunk.
+    /// </summary>
+    static JsonNode SdtfChunk(Store store, string value, out JsonObject content, out byte[] binary)
+    {
+        content = null;
+        binary = null;
         JsonNode reference = null;
         try { reference = value.TrimStart().StartsWith("{") ? JsonNode.Parse(value) : null; } catch (System.Text.Json.JsonException) { return null; }
         var asset = Http.Get(reference, "asset");
         var id = reference == null ? value : Http.Str(asset, "id");
         if (id == null || !store.Assets.TryGetValue("sdtf/" + id, out var data) || data.Data.Length < 20)
             return null;
-        JsonNode content;
-        try { content = JsonNode.Parse(Encoding.UTF8.GetString(data.Data, 20, (int)BitConverter.ToUInt32(data.Data, 12))); } catch (Exception) { return null; }
+        var length = (int)BitConverter.ToUInt32(data.Data, 12);
+        try { content = JsonNode.Parse(Encoding.UTF8.GetString(data.Data, 20, length)) as JsonObject; } catch (Exception) { return null; }
+        binary = data.Data.Skip(20 + length).ToArray();
         var chunk = Http.Get(asset, "chunk");
         string chunkId = Http.Str(chunk, "id"), chunkName = Http.Str(chunk, "name");
-        var attributes = content["attributes"] as JsonArray;
-        var found = (content["chunks"] as JsonArray ?? new JsonArray()).FirstOrDefault(c =>
+        var attributes = content?["attributes"] as JsonArray;
+        return (content?["chunks"] as JsonArray ?? new JsonArray()).FirstOrDefault(c =>
             chunkId != null ? (string)c["name"] == chunkId
             : chunkName == null || (c["attributes"] is JsonValue a && Http.Str(Http.Get(attributes?[(int)a], "Name"), "value") == chunkName));
-        if (found == null)
-            return null;
-        var items = content["items"] as JsonArray;
-        return (found["items"] as JsonArray ?? new JsonArray()).Select(i => items?[(int)i]?["value"])
-            .Where(v => v is JsonValue n && n.TryGetValue<double>(out _)).Select(v => v.GetValue<double>()).ToList();
     }
 
     static JsonObject Content(Store store, GeoModel geo, string path, byte[] data, string format, string contentType, string baseUrl)

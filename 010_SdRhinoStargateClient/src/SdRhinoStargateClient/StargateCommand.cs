@@ -6,8 +6,6 @@ using ElviDex.Public.Rhino.Ui;
 using ElviDex.SDK.Stargate.Client.Interfaces;
 using ElviDex.SDK.Stargate.Commands.Interfaces;
 using ElviDex.SDK.Stargate.Dto.Commands;
-using Request = ElviDex.SDK.Stargate.Client.Interfaces.StargateRequest;
-using Reply = ElviDex.SDK.Stargate.Client.Interfaces.StargateReply;
 using SdRhinoStargateClient;
 using ElviDex.SDK.Stargate;
 using ElviDex.Common.Rhino.Logging;

@@ -24,7 +24,7 @@ namespace SdRhinoStargateClient.Services
                 contextCache[platformModelId] = await sdk.GeometryBackendClient.GetSessionContext(
                     platformModelId,
                     sdk.PlatformClient,
-                    new ModelTokenScopeEnum[] { ModelTokenScopeEnum.ModelView });
+                    new ModelTokenScopeEnum[] { ModelTokenScopeEnum.GroupView });
 
             return contextCache[platformModelId];
         }

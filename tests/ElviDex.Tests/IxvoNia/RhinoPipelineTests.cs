@@ -48,10 +48,11 @@ namespace ElviDex.Tests.IxvoNia
                 new[] { keys.Name, keys.Layer, keys.Color, "material" }.Select(k => picked.Attributes.ToDictionary()[k]));
             Assert.Equal(PlatformPipelineGetResultEnum.CANCEL, pipeline.Get(getContext).Result);
 
-            // the Stargate plug-in's ElviDexBake command names itself to the repository and bakes what it holds
+            // a bake command names itself to the repository and bakes what it holds, as the Stargate plug-in's ElviDexBake
+            // does (under another name: that plug-in, once loaded by its tests, answers "-_ElviDexBake" itself)
             var repository = container.Resolve<IBakeRepository>();
-            repository.BakeCommandName = "ElviDexBake";
-            HostScript.CommandHandler = (d, script) => script == "-_ElviDexBake" && repository.Bake(d).Count > 0;
+            repository.BakeCommandName = "PipelineTestBake";
+            HostScript.CommandHandler = (d, script) => script == "-_PipelineTestBake" && repository.Bake(d).Count > 0;
             doc.Objects.Delete(curveId, true);
             var bakeContext = pipeline.ComponentFactory.CreateContext(ParamDataStructure.Unknown, inclusion, "Edges", Guid.NewGuid(), ParamTypeCodes.Unknown, picked.Value.GetType());
             try

@@ -5,7 +5,6 @@ using ElviDex.SDK.Stargate.Dto.Commands;
 using ElviDex.SDK.Stargate;
 using System;
 using ElviDex.SDK.Stargate.Commands;
-using ElviDex.SDK.Stargate.Elements;
 using System.Threading.Tasks;
 using ElviDex.SDK.Stargate.Client.Interfaces;
 using SdRhinoStargateClient.Service.Interfaces;
@@ -32,7 +31,7 @@ namespace SdRhinoStargateClient.StargateCommandHandlers
         public async Task<BakeDataReplyDto> Handle(BakeDataCommandDto data)
         {
             // Write log message
-            using (this.LogMessageCreator.Create("BAKE_DATA", data))
+            using (this.LogMessageCreator.Create("BAKE_DATA", data, false))
             {
                 // Make sure that we are logged in
                 await facade.TalvoNor.Login();
@@ -49,13 +48,13 @@ namespace SdRhinoStargateClient.StargateCommandHandlers
                 var output = outputs[data.Output.Id];
                 bool hasChunkId = false;
                 bool hasChunkName = false;
-                if (!string.IsNullOrEmpty(data.Output.Chunk.Id))
+                if (!string.IsNullOrEmpty(data.Output.Chunk?.Id))
                 {
                     if (!output.Chunks.Any(x => x.Id == data.Output.Chunk.Id))
                         throw new StargateException($"Chunk id '{data.Output.Chunk.Id}' not found in output '{data.Output.Id}'.");
                     hasChunkId = true;
                 }
-                else if (!string.IsNullOrEmpty(data.Output.Chunk.Name))
+                else if (!string.IsNullOrEmpty(data.Output.Chunk?.Name))
                 {
                     if (!output.Chunks.Any(x => x.Name == data.Output.Chunk.Name))
                         throw new StargateException($"Chunk name '{data.Output.Chunk.Name}' not found in output '{data.Output.Id}'.");
@@ -101,7 +100,7 @@ namespace SdRhinoStargateClient.StargateCommandHandlers
                 // Add the hyper objects to the collection
                 foreach (var hyper in objects)
                 {
-                    platformPipelineDataCollection.Add(hyper.Object, hyper.Attributes);
+                    platformPipelineDataCollection.Add(hyper.Value, hyper.Attributes);
                     ++numItemsToBake;
                 }
 
@@ -122,7 +121,7 @@ namespace SdRhinoStargateClient.StargateCommandHandlers
                 inclusionSettings.PlotWeight = true;
                 inclusionSettings.UserText = true;
                 inclusionSettings.UserTextPriority = false;
-                var t = objects.First().Object.GetType();
+                var t = objects.First().Value.GetType();
                 var platformPipelineDataContext = facade.PlatformPipeline.ComponentFactory.CreateContext(structure, inclusionSettings, chunk.Name, new Guid(chosenChunkWrapper.Id), type, t);
 
                 // Bake it
@@ -135,7 +134,7 @@ namespace SdRhinoStargateClient.StargateCommandHandlers
                     if (msg.Length > 0 && msg.Last() != ' ')
                         msg += " ";
                     msg += $"No items could be baked.";
-                    return Reply(BakeDataResultEnum.FailedToBake, 0, msg);
+                    return Reply(BakeDataResultEnum.Failure, 0, msg);
                 }
                 if (bakeResult.NumItems < numItemsToBake)
                 {
