@@ -25,6 +25,8 @@ Options:
                                               adds objects to the Rhino document (<box>: sx,sy,sz or x0,y0,z0,x1,y1,z1)
   --answer <answer>                           answers the next prompt or dialog: Enter, Cancel, x,y,z, @N (the N-th
                                               object), @all, a number, an option Name=Value, Yes/No, a text or file
+  --wait <seconds>                            stays open that long after the command (as Rhino stays open while a
+                                              plug-in works in the background), then prints the document again
 Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], x,y,z; pt:x,y,z, vec:x,y,z,
   col:r,g,b[,a], box:<box>, mesh:<box>, obj:<file.obj>, @N, @all, text:<text>. A name given twice makes a list.";
 
@@ -48,6 +50,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
       var loads = new List<string>();
       var objects = new List<(string kind, string value)>();
       var answers = new List<string>();
+      double wait = 0;
       for (int i = 0; i < args.Length; i++)
       {
         if (!args[i].StartsWith("--")) { positional.Add(args[i]); continue; }
@@ -58,6 +61,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
         {
           case "load": loads.Add(value); break;
           case "answer": answers.Add(value); break;
+          case "wait": wait = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture); break;
           case "point": case "polyline": case "box": case "mesh": case "obj": objects.Add((option, value)); break;
           default: throw new HostException("Unknown option --" + option + Environment.NewLine + Usage);
         }
@@ -83,6 +87,12 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
         default: ok = Export(positional[2], w); break;
       }
       RhinoApp.RaiseIdle();
+      if (wait > 0)
+      {
+        for (var until = DateTime.Now.AddSeconds(wait); DateTime.Now < until; Thread.Sleep(100)) RhinoApp.RaiseIdle();
+        w.WriteLine("After " + wait + " s:");
+        RhinoCommands.Describe(RhinoDoc.ActiveDoc, w);
+      }
       if (Rhino.Runtime.HostScript.PendingAnswers > 0) w.WriteLine("Answers left unused: " + Rhino.Runtime.HostScript.PendingAnswers);
       RhinoApp.RaiseClosing();
       PlugIn.ShutdownAll();

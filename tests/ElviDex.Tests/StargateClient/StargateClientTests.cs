@@ -83,8 +83,8 @@ namespace ElviDex.Tests.RhinoStargateClient
         /// <summary>
         /// R1: the ElviDex command signs in (with the refresh token the SDK keeps for the plug-in's client id), reads the
         /// Stargate config and registers; BAKE_DATA computes the model with two uploaded meshes, downloads the output's
-        /// sdTF and hands its chunk "Objects" (the meshes and the stand-in's point) to the Rhino platform pipeline; a
-        /// BAKE_DATA naming no chunk gets the handler's own error.
+        /// sdTF and hands its chunk "Objects" (the meshes and the stand-in's point) to the Rhino platform pipeline; STATUS
+        /// has no handler; a BAKE_DATA naming no chunk gets the handler's own error.
         /// </summary>
         [Fact]
         public async Task ElviDexRegistersAndBakeDataComputesTheOutputChunk()
@@ -126,6 +126,10 @@ namespace ElviDex.Tests.RhinoStargateClient
                 var info = (await Push(sdk, clientId, new JObject { ["command"] = "BAKE_DATA", ["data"] = bake }))["data"]["info"];
                 Assert.Equal(new JToken[] { 0, "failure", "No items could be baked." }, new[] { info["count"], info["result"], info["message"] });
                 Assert.Empty(RhinoDoc.ActiveDoc.Objects);
+
+                // commands the plug-in adds without a handler get the SDK's reply
+                var status = await Push(sdk, clientId, new JObject { ["command"] = "STATUS", ["data"] = new JObject() });
+                Assert.Equal("No handler has been registered for this command.", (string)status["error"]["message"]);
 
                 bake["output"]["chunk"].Parent.Remove();
                 var noChunk = await Push(sdk, clientId, new JObject { ["command"] = "BAKE_DATA", ["data"] = bake });
