@@ -1,20 +1,38 @@
 #!/usr/bin/env python3
-# Stand-in for a user signing in once in the browser: signs in at the backend stand-in with user and password under a
-# client id (a plug-in's) and keeps the refresh token where the SDK keeps it off Windows (the JSON file of
-# SdkEnvironmentJsonConfigSingleton: {sha256(client id): {"RefreshToken": ...}} in ElviDex/sdk.json of the user's
-# application data folder). The plug-ins sign in with that token, as after a sign-in in the browser.
-#   python3 stubs/Backend/sign-in.py <stand-in url> <client id> [user] [password]
-import hashlib, json, os, sys, urllib.parse, urllib.request
+# Stand-in for a user's earlier browser sign-in (the SDK opens the sign-in page in the desktop's browser, which a headless
+# machine has not): signs in to the backend stand-in with a password and, for a client id, keeps the refresh token where
+# the SDK keeps it after its own sign-in (the SDK's settings off Windows: ElviDex/sdk.json in the user's application data
+# folder, under the SHA-256 of the client id), so that the client's next sign-in refreshes it. Prints the access token
+# (e.g. for pushing Stargate commands as the web frontend does).
+import argparse
+import hashlib
+import json
+import os
+import urllib.parse
+import urllib.request
 
-url, client_id = sys.argv[1].rstrip("/"), sys.argv[2]
-user = sys.argv[3] if len(sys.argv) > 3 else "user@example.com"
-password = sys.argv[4] if len(sys.argv) > 4 else "password"
-body = urllib.parse.urlencode({"grant_type": "password", "username": user, "password": password, "client_id": client_id}).encode()
-token = json.load(urllib.request.urlopen(url + "/oauth/token", body))["refresh_token"]
-path = os.path.join(os.environ.get("XDG_CONFIG_HOME") or os.path.expanduser("~/.config"), "ElviDex", "sdk.json")
-os.makedirs(os.path.dirname(path), exist_ok=True)
-values = json.load(open(path)) if os.path.exists(path) else {}
-values.setdefault(hashlib.sha256(client_id.encode()).hexdigest(), {})["RefreshToken"] = token
-with open(path, "w") as f:
-    json.dump(values, f, indent=2)
-print("signed in " + user + " for client " + client_id + " (" + path + ")")
+parser = argparse.ArgumentParser(description="Signs in to the backend stand-in.")
+parser.add_argument("url", help="the stand-in, e.g. http://127.0.0.1:5000")
+parser.add_argument("--client-id", help="keep the refresh token for this client id of the SDK")
+parser.add_argument("--user", default="user@example.com")
+parser.add_argument("--password", default="password")
+args = parser.parse_args()
+
+form = {"grant_type": "password", "username": args.user, "password": args.password}
+if args.client_id:
+    form["client_id"] = args.client_id
+with urllib.request.urlopen(args.url.rstrip("/") + "/oauth/token", urllib.parse.urlencode(form).encode()) as response:
+    tokens = json.load(response)
+
+if args.client_id:
+    folder = os.path.join(os.environ.get("XDG_CONFIG_HOME") or os.path.expanduser("~/.config"), "ElviDex")
+    path = os.path.join(folder, "sdk.json")
+    settings = {}
+    if os.path.exists(path):
+        with open(path) as f:
+            settings = json.load(f) or {}
+    settings.setdefault(hashlib.sha256(args.client_id.encode()).hexdigest(), {})["RefreshToken"] = tokens["refresh_token"]
+    os.makedirs(folder, exist_ok=True)
+    with open(path, "w") as f:
+        json.dump(settings, f, indent=2)
+print(tokens["access_token"])

@@ -99,7 +99,7 @@ namespace ElviDex.Tests.CyroNor
             canvas.Wire(Canvas.Output(states, "Saved State"), Canvas.Input(outputs, "Saved State"));
             canvas.Solve();
             // the first solution adds an output per model parameter (output chunk), the next fills them in
-            Assert.Equal(new[] { "Width", "Height", "Label", "Heights" }, inputs.Params.Output.Select(p => p.Name));
+            Assert.Equal(new[] { "Width", "Height", "Label", "Heights", "Objects" }, inputs.Params.Output.Select(p => p.Name));
             canvas.Solve();
 
             Assert.Equal(new[] { "20" }, Texts(inputs, "Width"));
@@ -133,7 +133,8 @@ namespace ElviDex.Tests.CyroNor
             canvas.Solve();
 
             // inputs per parameter, fed by floating parameters with the defaults; an output per chunk; then computed
-            Assert.Equal(new[] { "Model", "Active", "Width", "Height", "Label", "Heights" }, computation.Params.Input.Select(p => p.Name));
+            Assert.Equal(new[] { "Model", "Active", "Width", "Height", "Label", "Heights", "Objects" }, computation.Params.Input.Select(p => p.Name));
+            Assert.Equal(new[] { "Box", "Objects" }, computation.Params.Output.Select(p => p.Name));
             Assert.Equal("default state", canvas.Document.Objects.OfType<GH_Group>().Single().NickName);
             Assert.Equal(new[] { "10", "5", "500" }, Texts(computation, "Box"));
 
