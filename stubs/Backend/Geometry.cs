@@ -1,8 +1,9 @@
 // Stand-in for the product's geometry backend under {model_view_url}/api/v2 and for the platform's webhook routes
 // under /webhook/v1: model info and its file upload/download and check, sessions with their actions (close,
 // customize, cache, export, export-cache, file-upload, sdtf-upload, defaultparam), computed output and export
-// assets, model states. Every /api/v2 route needs a model token from POST /api/v1/tokens (Bearer) naming the
-// model; uploads go to one-time /upload/{ticket} targets. Errors are {error, desc, message}.
+// assets, uploaded sdTF assets, model states; the cache action also checks parameter values. Every /api/v2 route
+// needs a model token from POST /api/v1/tokens (Bearer) naming the model; uploads go to one-time /upload/{ticket}
+// targets. Errors are {error, desc, message}.
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
@@ -102,7 +103,16 @@ static class Geometry
             var session = SessionOf(c, store, sid);
             var versions = Values(await Http.ReadJson(c));
             lock (store.Sync)
-                return Reply(new JsonObject { ["outputs"] = Cached(store, store.GeoModels[session.ModelGuid], versions, "outputs", Http.BaseUrl(c)) });
+            {
+                var geo = store.GeoModels[session.ModelGuid];
+                // parameter values instead of output versions: the SDK's validation of values (answered 400 when invalid)
+                if (versions.Keys.Any(((JsonObject)Definition(geo)["parameters"]).ContainsKey))
+                {
+                    Resolve(store, geo, versions);
+                    return Reply(new JsonObject { ["outputs"] = new JsonObject() });
+                }
+                return Reply(new JsonObject { ["outputs"] = Cached(store, geo, versions, "outputs", Http.BaseUrl(c)) });
+            }
         });
         app.MapPut(api + "/session/{sid}/export", async (HttpContext c, string sid) =>
         {
@@ -164,6 +174,15 @@ static class Geometry
                     sdtf.Add(new JsonObject { ["id"] = id, ["namespace"] = Http.Str(part, "namespace"), ["href"] = UploadTarget(store, Http.BaseUrl(c), "sdtf", id, "model/vnd.sdtf") });
                 }
                 return Reply(new JsonObject { ["asset"] = new JsonObject { ["sdtf"] = sdtf } });
+            }
+        });
+        app.MapGet(api + "/session/{sid}/sdtf/{assetId}", (HttpContext c, string sid, string assetId) =>
+        {
+            SessionOf(c, store, sid);
+            lock (store.Sync)
+            {
+                var asset = store.Assets.GetValueOrDefault("sdtf/" + assetId) ?? throw HttpError.Geometry(404, "SdAssetNotFoundError", $"No sdTF asset '{assetId}'.");
+                return Results.File(asset.Data, asset.ContentType);
             }
         });
         app.MapPost(api + "/session/{sid}/model-state", async (HttpContext c, string sid) =>
@@ -343,7 +362,7 @@ static class Geometry
                 var id = Id(geo, name);
                 parameters[id] = new JsonObject
                 {
-                    ["id"] = id, ["name"] = name, ["displayname"] = name, ["type"] = type, ["structure"] = type == "sNumber" ? "list" : "item",
+                    ["id"] = id, ["name"] = name, ["displayname"] = name, ["type"] = type, ["structure"] = type == "sNumber" || type == "sMesh" ? "list" : "item",
                     ["defval"] = geo.Defaults.GetValueOrDefault(id, defval), ["min"] = min, ["max"] = max,
                     ["decimalplaces"] = type == "Float" ? 2 : null, ["order"] = order, ["hidden"] = false,
                 };
@@ -353,11 +372,15 @@ static class Geometry
             Param("Label", "String", "Box", 0, 64, 2);
             // numbers given as an uploaded sdTF asset: when given, the box's height is their sum
             Param("Heights", "sNumber", "", null, null, 3);
+            // objects (e.g. meshes) given as an uploaded sdTF asset: the output's chunk "Objects" holds them
+            Param("Objects", "sMesh", "", null, null, 4);
             var box = Id(geo, "output/Box");
             outputs[box] = new JsonObject
             {
                 ["id"] = box, ["uid"] = box, ["name"] = "Box", ["displayname"] = "Box", ["hidden"] = false,
-                ["chunks"] = new JsonArray(new JsonObject { ["id"] = Id(geo, "chunk/Box"), ["name"] = "Box", ["typeHint"] = "double" }),
+                ["chunks"] = new JsonArray(new JsonObject { ["id"] = Id(geo, "chunk/Box"), ["name"] = "Box", ["typeHint"] = "double" },
+                    // typed by the item it always holds (a Grasshopper client makes an output of that type): the box's point
+                    new JsonObject { ["id"] = Id(geo, "chunk/Objects"), ["name"] = "Objects", ["typeHint"] = "geometry.point3d" }),
             };
             var file = Id(geo, "export/Box file");
             exports[file] = new JsonObject { ["id"] = file, ["uid"] = file, ["name"] = "Box file", ["displayname"] = "Box file", ["type"] = "geometry/glb", ["hidden"] = false };
@@ -381,6 +404,11 @@ static class Geometry
             {
                 if (value.Length > 0 && SdtfNumbers(store, value) == null)
                     throw HttpError.Geometry(400, "SdParameterValidationError", $"Parameter '{p["name"]}': '{value}' names no uploaded sdTF asset with numbers.");
+            }
+            else if ((string)p["type"] == "sMesh")
+            {
+                if (value.Length > 0 && SdtfChunk(store, value, out _, out _) == null)
+                    throw HttpError.Geometry(400, "SdParameterValidationError", $"Parameter '{p["name"]}': '{value}' names no chunk of an uploaded sdTF asset.");
             }
             else if ((string)p["type"] == "Float")
             {
@@ -409,12 +437,16 @@ static class Geometry
         {
             var output = (JsonObject)node;
             var (width, height, label) = Box(store, geo, resolved);
+            var objects = resolved[Id(geo, "Objects")];
+            JsonObject objectsContent = null;
+            byte[] objectsBinary = null;
+            var objectsChunk = objects.Length > 0 ? SdtfChunk(store, objects, out objectsContent, out objectsBinary) : null;
             output["version"] = version;
             output["bbmin"] = new JsonArray(0, 0, 0);
             output["bbmax"] = new JsonArray(width, width, height);
             output["content"] = new JsonArray(
                 Content(store, geo, $"output/{id}/{version}.glb", Assets.Glb(width, height, label), "glb", "model/gltf-binary", baseUrl),
-                Content(store, geo, $"output/{id}/{version}.sdtf", Assets.Sdtf(width, height, label, Id(geo, "chunk/Box")), "sdtf", "model/vnd.sdtf", baseUrl));
+                Content(store, geo, $"output/{id}/{version}.sdtf", Assets.Sdtf(width, height, label, Id(geo, "chunk/Box"), Id(geo, "chunk/Objects"), objectsContent, objectsChunk, objectsBinary), "sdtf", "model/vnd.sdtf", baseUrl));
         }
         store.Computations[geo.Guid + "/" + version] = resolved;
         return outputs;
@@ -458,30 +490,45 @@ static class Geometry
         resolved[Id(geo, "Label")]);
 
     /// <summary>
-    /// The numbers of one chunk of an uploaded sdTF asset; the value is the asset id or {"asset": {"id", "chunk": {"id", "name"}}}
-    /// (the chunk by id or by its Name attribute, else the first chunk). Null if there is no such asset or chunk.
+    /// The numbers of one chunk (its items, then its nodes' items) of an uploaded sdTF asset; the value is the asset id or
+    /// {"asset": {"id", "chunk": {"id", "name"}}} (the chunk by id or by its Name attribute, else the first chunk). Null if
+    /// there is no such asset or chunk.
     /// </summary>
     static List<double> SdtfNumbers(Store store, string value)
     {
+        var found = SdtfChunk(store, value, out var content, out _);
+        if (found == null)
+            return null;
+        var items = content["items"] as JsonArray;
+        // the chunk's items, then those of its nodes (Grasshopper writes a tree as one node per branch)
+        var nodes = (found["nodes"] as JsonArray ?? new JsonArray()).Select(n => (content["nodes"] as JsonArray)?[(int)n]?["items"] as JsonArray);
+        return (found["items"] as JsonArray ?? new JsonArray()).Concat(nodes.Where(n => n != null).SelectMany(n => n)).Select(i => items?[(int)i]?["value"])
+            .Where(v => v is JsonValue n && n.TryGetValue<double>(out _)).Select(v => v.GetValue<double>()).ToList();
+    }
+
+    /// <summary>
+    /// The chunk of an uploaded sdTF asset a value names (see <see cref="SdtfNumbers"/>), with the asset's JSON content
+    /// and its binary body. Null if there is no such asset or chunk.
+    /// </summary>
+    static JsonNode SdtfChunk(Store store, string value, out JsonObject content, out byte[] binary)
+    {
+        content = null;
+        binary = null;
         JsonNode reference = null;
         try { reference = value.TrimStart().StartsWith("{") ? JsonNode.Parse(value) : null; } catch (System.Text.Json.JsonException) { return null; }
         var asset = Http.Get(reference, "asset");
         var id = reference == null ? value : Http.Str(asset, "id");
         if (id == null || !store.Assets.TryGetValue("sdtf/" + id, out var data) || data.Data.Length < 20)
             return null;
-        JsonNode content;
-        try { content = JsonNode.Parse(Encoding.UTF8.GetString(data.Data, 20, (int)BitConverter.ToUInt32(data.Data, 12))); } catch (Exception) { return null; }
+        var length = (int)BitConverter.ToUInt32(data.Data, 12);
+        try { content = JsonNode.Parse(Encoding.UTF8.GetString(data.Data, 20, length)) as JsonObject; } catch (Exception) { return null; }
+        binary = data.Data.Skip(20 + length).ToArray();
         var chunk = Http.Get(asset, "chunk");
         string chunkId = Http.Str(chunk, "id"), chunkName = Http.Str(chunk, "name");
-        var attributes = content["attributes"] as JsonArray;
-        var found = (content["chunks"] as JsonArray ?? new JsonArray()).FirstOrDefault(c =>
+        var attributes = content?["attributes"] as JsonArray;
+        return (content?["chunks"] as JsonArray ?? new JsonArray()).FirstOrDefault(c =>
             chunkId != null ? (string)c["name"] == chunkId
             : chunkName == null || (c["attributes"] is JsonValue a && Http.Str(Http.Get(attributes?[(int)a], "Name"), "value") == chunkName));
-        if (found == null)
-            return null;
-        var items = content["items"] as JsonArray;
-        return (found["items"] as JsonArray ?? new JsonArray()).Select(i => items?[(int)i]?["value"])
-            .Where(v => v is JsonValue n && n.TryGetValue<double>(out _)).Select(v => v.GetValue<double>()).ToList();
     }
 
     static JsonObject Content(Store store, GeoModel geo, string path, byte[] data, string format, string contentType, string baseUrl)

@@ -97,8 +97,8 @@ namespace Host
       if (!File.Exists(file)) { RhinoApp.WriteLine("File not found: " + file); return null; }
       var ids = new List<Guid>();
       if (Path.GetExtension(file).Equals(".obj", StringComparison.OrdinalIgnoreCase))
-        foreach (var (name, mesh) in MeshFiles.ReadObj(file))
-          ids.Add(doc.Objects.AddMesh(mesh, new ObjectAttributes { Name = name }));
+        foreach (var (name, layer, mesh) in MeshFiles.ReadObj(file))
+          ids.Add(doc.Objects.AddMesh(mesh, new ObjectAttributes { Name = name, LayerIndex = layer == null ? -1 : doc.Layers.FindName(layer)?.Index ?? doc.Layers.Add(layer, System.Drawing.Color.Black) }));
       else
       {
         var model = File3dm.Read(file);
@@ -125,6 +125,17 @@ namespace Host
         case "obj": return Import(doc, value, false) ?? throw new HostException("Cannot import " + value);
         default: throw new HostException("Unknown kind of object: " + kind);
       }
+    }
+
+    /// <summary>Gives objects their own display colour (the object's colour, as the Properties panel sets it).</summary>
+    public static Guid[] Colour(RhinoDoc doc, Guid[] ids, string value)
+    {
+      foreach (var o in ids.Select(doc.Objects.FindId).Where(o => o != null))
+      {
+        o.Attributes.ObjectColor = Values.Colour(value);
+        o.Attributes.ColorSource = ObjectColorSource.ColorFromObject;
+      }
+      return ids;
     }
 
     /// <summary>Writes what a document holds: its objects with their geometry and attributes, its layers and materials.</summary>

@@ -71,7 +71,7 @@ namespace Grasshopper.Kernel.Types
     public virtual IGH_GooProxy EmitProxy() => null;
     public virtual object ScriptVariable() => Value;
     public virtual bool CastFrom(object source) => false;
-    /// <summary>Casts to Q when the value is a Q (so to object gives the value), when this goo is a Q, or when Q is a goo type
+    /// <summary>Casts to Q when the value is a Q (so to object as its value), when this goo is a Q, or when Q is a goo type
     /// that casts from this value.</summary>
     public virtual bool CastTo<Q>(ref Q target)
     {

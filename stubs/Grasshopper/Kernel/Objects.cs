@@ -113,7 +113,7 @@ namespace Grasshopper.Kernel
       set => m_attributes = value;
     }
     public abstract void CreateAttributes();
-    /// <summary>The document holding this object (also while it is being added, before AddedToDocument has run).</summary>
+    /// <summary>The document the object was added to, else the open document that holds it (an override of AddedToDocument may skip the base).</summary>
     public virtual GH_Document OnPingDocument() => m_document ?? Instances.DocumentServer.FirstOrDefault(d => d.Objects.Contains(this));
     /// <summary>Clears this object's data and that of every object downstream of it; with recompute, solves the document.</summary>
     public virtual void ExpireSolution(bool recompute)
