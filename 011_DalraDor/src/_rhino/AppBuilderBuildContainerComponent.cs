@@ -41,7 +41,7 @@ namespace DalraDor.Components.AppBuilder
 
             // check name
             var name = ghName.Value;
-            if (!string.IsNullOrEmpty(name) && JsonUtils.Parse<AppBuilderContainerTypeEnum>(name) == AppBuilderContainerTypeEnum.Unknown)
+            if (!string.IsNullOrEmpty(name) && JsonUtils.Parse<AppBuilderContainerTypeEnum>(name) == AppBuilderContainerTypeEnum.none)
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"The container name \"{name}\" is not one of the predefined ones (\"left\", \"right\", \"top\" and \"bottom\").");
 
             // check tabs

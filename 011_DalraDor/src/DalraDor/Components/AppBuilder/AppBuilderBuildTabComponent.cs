@@ -76,7 +76,7 @@ namespace DalraDor.Components.AppBuilder
 
       // Check for logic
       if (!string.IsNullOrEmpty(varIcon) &&
-        JsonUtils.Parse<AppBuilderIconTypeEnum>(varIcon) == AppBuilderIconTypeEnum.Unknown)
+        JsonUtils.Parse<AppBuilderIconTypeEnum>(varIcon) == AppBuilderIconTypeEnum.Undefined)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "The icon name \"" + varIcon + "\" is not contained in the list of preset icons.");
       }
