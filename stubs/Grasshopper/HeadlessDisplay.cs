@@ -4,7 +4,7 @@
 // (through its MONO_MWF_DRIVER setting, before Windows Forms starts) a driver that keeps each window as a record
 // (bounds, visibility, parent) and runs work invoked on a control at once on the calling thread: menus, menu items and
 // the editor's main menu are then real Windows Forms objects that hold their items, text and handlers, and nothing is
-// drawn. The driver is a subclass of Mono's own XplatUIDriver, emitted at start-up into a temporary file.
+// drawn. The driver is a subclass of Mono's own XplatUIDriver, emitted once into the temporary folder.
 using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Drawing;
@@ -40,9 +40,7 @@ namespace Grasshopper.GUI
           || !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"))
           || !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("MONO_MWF_DRIVER")))
           return;
-        var path = EmitDriver();
-        Environment.SetEnvironmentVariable("MONO_MWF_DRIVER", path);
-        AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(Path.GetDirectoryName(path), true); } catch (IOException) { } catch (UnauthorizedAccessException) { } };
+        Environment.SetEnvironmentVariable("MONO_MWF_DRIVER", Driver());
       }
       catch (Exception e)
       {
@@ -50,16 +48,39 @@ namespace Grasshopper.GUI
       }
     }
 
+    const string DriverName = "GrasshopperHeadlessDriver";
+
     /// <summary>
-    /// Writes the driver assembly: a subclass of Mono's XplatUIDriver whose members call the same-named members of this
-    /// class, or do nothing and give the default value, and a Bootstrap.CreateInstance as MONO_MWF_DRIVER asks for.
+    /// The driver assembly for this Mono's Windows Forms and this stand-in, written once into the temporary folder (into a
+    /// folder of its own first, then moved into place, so that processes starting together do not write the same file).
     /// </summary>
-    static string EmitDriver()
+    static string Driver()
+    {
+      string Key(Assembly a) => a.ManifestModule.ModuleVersionId.ToString("N").Substring(0, 12);
+      var directory = Path.Combine(Path.GetTempPath(), "grasshopper-headless-" + Key(typeof(Control).Assembly) + "-" + Key(typeof(HeadlessDisplay).Assembly));
+      var path = Path.Combine(directory, DriverName + ".dll");
+      if (File.Exists(path)) return path;
+      var staging = Path.Combine(directory, Guid.NewGuid().ToString("N"));
+      Directory.CreateDirectory(staging);
+      try
+      {
+        EmitDriver(staging);
+        try { File.Move(Path.Combine(staging, DriverName + ".dll"), path); }
+        catch (IOException) when (File.Exists(path)) { }
+      }
+      finally { Directory.Delete(staging, true); }
+      return path;
+    }
+
+    /// <summary>
+    /// Writes the driver assembly into the folder: a subclass of Mono's XplatUIDriver whose members call the same-named
+    /// members of this class, or do nothing and give the default value, and a Bootstrap.CreateInstance as MONO_MWF_DRIVER
+    /// asks for.
+    /// </summary>
+    static void EmitDriver(string directory)
     {
       var driverType = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIDriver", true);
-      var directory = Path.Combine(Path.GetTempPath(), "grasshopper-headless-" + Guid.NewGuid().ToString("N"));
-      Directory.CreateDirectory(directory);
-      const string name = "GrasshopperHeadlessDriver";
+      const string name = DriverName;
       var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(name), AssemblyBuilderAccess.Save, directory);
       var module = assembly.DefineDynamicModule(name, name + ".dll");
       var type = module.DefineType("HeadlessDriver", TypeAttributes.Public | TypeAttributes.Class, driverType);
@@ -103,7 +124,6 @@ namespace Grasshopper.GUI
       cg.Emit(OpCodes.Ret);
       bootstrap.CreateType();
       assembly.Save(name + ".dll");
-      return Path.Combine(directory, name + ".dll");
     }
 
     static IntPtr Add(IntPtr parent, int x, int y, int width, int height)
