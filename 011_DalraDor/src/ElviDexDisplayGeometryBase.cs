@@ -182,7 +182,7 @@ namespace DalraDor
         public bool CheckElviDexMaterial(IMaterial mat)
         {
             bool check_transparency_texture_with_solid_material = false;
-            if (mat.Version == MaterialVersion.GlTf2_0_MetallicRoughness)
+            if (mat.Version == MaterialVersion.GLTF2)
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Consider using a ElviDex material instead of a glTF 2.0 material.");
             if (mat.Type >= 0)
                 if (mat.Type < 1 || mat.Type > 9999)
@@ -411,7 +411,7 @@ namespace DalraDor
                             else if (threader.CastFrom(url_extracted))
                             {
                                 url = threader.Value;
-                                SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(url_null, ref transforms);
+                                SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(url_null, out transforms);
                             }
                             if (!SdForGhIocContainer.AssetUtilities.CheckURLValidHttp(url) && !SdForGhIocContainer.AssetUtilities.CheckURLValidS3(url))
                                 continue;
@@ -500,7 +500,7 @@ namespace DalraDor
                                 {
                                     HashSet<Transform> transforms = null;
                                     IGH_Goo goo = geo as IGH_Goo;
-                                    if (goo == null || !SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(goo, ref transforms))
+                                    if (goo == null || !SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(goo, out transforms))
                                     {
                                         Rhino.Runtime.CommonObject rh_obj = null;
                                         if (SdForGhIocContainer.GhCasting.GetRhRuntimeCommonObjFromGhObject(geo, ref rh_obj))
@@ -594,7 +594,7 @@ namespace DalraDor
                             else if (threader.CastFrom(url_extracted))
                             {
                                 url = threader.Value;
-                                SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(url_null, ref transforms);
+                                SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(url_null, out transforms);
                             }
                             if (!SdForGhIocContainer.AssetUtilities.CheckURLValidHttp(url) && !SdForGhIocContainer.AssetUtilities.CheckURLValidS3(url))
                                 continue;
@@ -660,7 +660,7 @@ namespace DalraDor
                                 {
                                     HashSet<Transform> transforms = null;
                                     IGH_Goo goo = geo as IGH_Goo;
-                                    if (goo == null || !SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(goo, ref transforms))
+                                    if (goo == null || !SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(goo, out transforms))
                                     {
                                         Rhino.Runtime.CommonObject rh_obj = null;
                                         if (SdForGhIocContainer.GhCasting.GetRhRuntimeCommonObjFromGhObject(geo, ref rh_obj))
@@ -747,7 +747,7 @@ namespace DalraDor
                                 else if (threader.CastFrom(url_extracted))
                                 {
                                     url = threader.Value;
-                                    SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(url_null, ref transforms);
+                                    SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(url_null, out transforms);
                                 }
                                 if (!SdForGhIocContainer.AssetUtilities.CheckURLValidHttp(url) && !SdForGhIocContainer.AssetUtilities.CheckURLValidS3(url))
                                     continue;
@@ -816,7 +816,7 @@ namespace DalraDor
                                     {
                                         HashSet<Transform> transforms = null;
                                         IGH_GeometricGoo geo_goo = geo as IGH_GeometricGoo;
-                                        if (geo_goo == null || !SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(geo_goo, ref transforms))
+                                        if (geo_goo == null || !SdForGhIocContainer.GhCasting.TryGetTransformFromAttributes(geo_goo, out transforms))
                                         {
                                             Rhino.Runtime.CommonObject rh_obj = null;
                                             if (SdForGhIocContainer.GhCasting.GetRhRuntimeCommonObjFromGhObject(geo, ref rh_obj))

@@ -14,5 +14,7 @@ namespace ElviDex.Public.Material
         Bitmap Bitmap { get; }
 
         ITexture DeepClone();
+
+        object GetUriOrBitmap();
     }
 }

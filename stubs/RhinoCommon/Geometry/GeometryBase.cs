@@ -149,3 +149,13 @@ namespace Rhino.Geometry
     }
   }
 }
+
+namespace Rhino.Geometry
+{
+  /// <summary>A block definition as geometry (Grasshopper's block references hold one): its name and description.</summary>
+  public class InstanceDefinitionGeometry : Runtime.CommonObject
+  {
+    public string Name { get; set; }
+    public string Description { get; set; }
+  }
+}

@@ -8,7 +8,6 @@ using Grasshopper.Kernel;
 using ElviDex.Public.Grasshopper;
 using ElviDex.Public.Model;
 using DalraDor.ContextMenu;
-using DalraDor.GenericTypes.Signatures;
 using DalraDor.Service.Interfaces;
 
 namespace DalraDor {

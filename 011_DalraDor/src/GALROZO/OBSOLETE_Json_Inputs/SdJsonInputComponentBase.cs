@@ -5,7 +5,6 @@ using ElviDex.Newtonsoft.Json.Linq;
 using GH_IO.Serialization;
 using System.Windows.Forms;
 using ElviDex.Public.Model;
-using DalraDor.GenericTypes.Signatures;
 
 namespace DalraDor {
 	public abstract class SdJsonInputComponentBase<Tvalue> : GH_Component, ISdJsonInput

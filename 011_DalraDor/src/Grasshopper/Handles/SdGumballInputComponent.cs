@@ -12,10 +12,8 @@ using Grasshopper.Kernel.Types;
 using GH_IO.Serialization;
 using ElviDex.Newtonsoft.Json;
 using ElviDex.Public.Model;
-using ElviDex.Public.Helpers.Types;
 using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.Public.Rhino.Misc;
-using ElviDex.Public.Interface.Sdk;
 using ElviDex.Common.Utilities;
 using ElviDex.Public.Grasshopper;
 using Rhino.Geometry;
@@ -203,10 +201,10 @@ namespace DalraDor
 
             // User-editable inputs
             ContextMenu.ToolStripDropDownExtension.AddMultilineTextEditItem(main_menu, NameFilters, "Name filters", () => { var doc = OnPingDocument(); if (doc != null) doc.IsModified = true; }, "Set filter criteria for names of objects that can be transformed.");
-            ContextMenu.ToolStripDropDownExtension.AddComboBoxSideMenu(main_menu, "Translation handles", AxesStrings, EnableTranslationAxes.GetStringList(), (selected, value) => { EnableTranslationAxes.SetFromString(selected, value); ExpireSolution(true); }, "Show translation handles for the Gumball.", enableDefaultButton: true);
-            ContextMenu.ToolStripDropDownExtension.AddComboBoxSideMenu(main_menu, "Rotation handles", AxesStrings, EnableRotationAxes.GetStringList(), (selected, value) => { EnableRotationAxes.SetFromString(selected, value); ExpireSolution(true); }, "Show rotation handles for the Gumball.", enableDefaultButton: true);
-            ContextMenu.ToolStripDropDownExtension.AddComboBoxSideMenu(main_menu, "Scaling handles", AxesStrings, EnableScalingAxes.GetStringList(), (selected, value) => { EnableScalingAxes.SetFromString(selected, value); ExpireSolution(true); }, "Show scaling handles for the Gumball.", enableDefaultButton: true);
-            ContextMenu.ToolStripDropDownExtension.AddButton(main_menu, "Hover", (sender, e) => { Hover = !Hover; var doc = OnPingDocument(); if (doc != null) doc.IsModified = true; }, "Highlight hovered objects that can be transformed.", initiallyChecked: Hover, enableDefaultButton: true);
+            ContextMenu.ToolStripDropDownExtension.AddComboBoxSideMenu(main_menu, "Translation handles", AxesStrings, EnableTranslationAxes.GetStringList(), (selected, value) => { EnableTranslationAxes.SetFromString(selected, value); ExpireSolution(true); }, "Show translation handles for the Gumball.");
+            ContextMenu.ToolStripDropDownExtension.AddComboBoxSideMenu(main_menu, "Rotation handles", AxesStrings, EnableRotationAxes.GetStringList(), (selected, value) => { EnableRotationAxes.SetFromString(selected, value); ExpireSolution(true); }, "Show rotation handles for the Gumball.");
+            ContextMenu.ToolStripDropDownExtension.AddComboBoxSideMenu(main_menu, "Scaling handles", AxesStrings, EnableScalingAxes.GetStringList(), (selected, value) => { EnableScalingAxes.SetFromString(selected, value); ExpireSolution(true); }, "Show scaling handles for the Gumball.");
+            ContextMenu.ToolStripDropDownExtension.AddButton(main_menu, "Hover", (sender, e) => { Hover = !Hover; var doc = OnPingDocument(); if (doc != null) doc.IsModified = true; }, "Highlight hovered objects that can be transformed.", @checked: Hover);
 
             // Separator
             ContextMenu.ToolStripDropDownExtension.AddSeparator(main_menu);

@@ -12,8 +12,6 @@ using IxvoNia;
 using ElviDex.Common.Utilities;
 using ElviDex.Newtonsoft.Json;
 using ElviDex.Newtonsoft.Json.Linq;
-using ElviDex.Sdk.Utility.Definition;
-using ElviDex.Sdk.Utility.Definition.DtoMappers;
 using ElviDex.SDK.Util;
 using ElviDex.Public.Grasshopper;
 using DalraDor.ContextMenu;
@@ -242,7 +240,7 @@ namespace DalraDor
                     ExpireSolution(true);
                 },
                 failed_reason => { AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, failed_reason); },
-                min: 0, decimal_places: 0,
+                min_value: 0, decimals: 0,
                 tooltip: "The user will be asked to pick at least this number of points.");
             main_menu.AddNumberInputSideMenu("Max. point count",
                 MaxPointCount,
@@ -255,7 +253,7 @@ namespace DalraDor
                     ExpireSolution(true);
                 },
                 failed_reason => { AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, failed_reason); },
-                min: 1, decimal_places: 0,
+                min_value: 1, decimals: 0,
                 tooltip: "The user will not be able to pick more than this number of points.");
 
             var selectedValueList = new List<string>();
@@ -303,8 +301,8 @@ namespace DalraDor
                         MarkDocumentModified();
                     },
                     failed_reason => { AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, failed_reason); },
-                    min: 0,
-                    decimal_places: 4,
+                    min_value: 0,
+                    decimals: 4,
                     tooltip: "Set the grid unit for snapping. Enter zero to enable automatic grid scaling.");
             }
 

@@ -3,7 +3,6 @@ using ElviDex.Public.Aws.InstanceInfo;
 using ElviDex.Public.Rhino.Ui;
 using ElviDex.SDK;
 using ElviDex.SDK.Authentication;
-using ElviDex.SDK.Logging;
 using ElviDex.SDK.PlatformBackend;
 using ElviDex.SDK.PlatformBackend.DTO;
 using DalraDor.Service.Interfaces;

@@ -93,7 +93,7 @@ namespace DalraDor
                 return;
             }
 
-            if (material.Version != MaterialVersion.glTF2)
+            if (material.Version != MaterialVersion.GLTF2)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some properties might be lost. Consider using the Explode ElviDex Material component instead");
             }

@@ -3,8 +3,6 @@ using System;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;
 
-using GrasshopperHyperGoo;
-using GrasshopperBitmap;
 
 using RH = Rhino.Geometry;
 using Grasshopper.Kernel.Parameters.Hints;
@@ -14,17 +12,10 @@ using ElviDex.Public.Grasshopper.Components;
 using GH_IO.Serialization;
 using System.Runtime.InteropServices;
 using Rhino.Runtime.InteropWrappers;
-using ElviDex.Public.Grasshopper.Interfaces;
 using ElviDex.Public.Grasshopper.Parameters;
 using ElviDex.Public.Grasshopper.Goos;
-using ElviDex.Public.Grasshopper.UI.KeyValueEditor;
-using ElviDex.Public.Grasshopper.Bakery;
-using ElviDex.Public.Logger.Enums;
 using IO = System.IO;
 using ElviDex.Public.Grasshopper.Attributes;
-using ElviDex.Public.Grasshopper.Exceptions;
-using ElviDex.Public.Grasshopper.Constants;
-using ElviDex.Public.Gltf.Infrastructure.Items;
 using ElviDex.Public.Assets;
 
 namespace DalraDor

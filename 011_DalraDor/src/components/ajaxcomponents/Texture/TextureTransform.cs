@@ -4,7 +4,6 @@ using Rhino.Geometry.Collections;
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using Constants = ElviDex.SDK.Core.Constants;
 
 
 namespace DalraDor

@@ -5,7 +5,6 @@ using Rhino.Render;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Constants = ElviDex.SDK.Core.Constants;
 
 
 namespace DalraDor

@@ -1,10 +1,8 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using ElviDex.Public.Grasshopper.Lib.Display;
 using System;
 using System.Collections.Generic;
 using ElviDex.Public.Grasshopper.Components;
-using Constants = ElviDex.SDK.Core.Constants;
 
 namespace DalraDor
 {

@@ -6,7 +6,7 @@ using Grasshopper.Kernel;
 using DalraDor.Properties;
 using ElviDex.Public.Material;
 using Grasshopper.Kernel.Types;
-using SdForGhIocContainer;
+using static ElviDex.Public.Grasshopper.Utils.IocContainer;
 
 namespace DalraDor
 {
@@ -115,7 +115,7 @@ namespace DalraDor
             }
 
             // CREATE MATERIAL 
-            var material = GhMaterialFactory.CreateGltfV2MaterialFromGrasshopperParameterKvps(mat_properties, out var errors, out var warnings);
+            var material = GhMaterialFactory.CreateGltfV2MaterialFromGrasshopperParameterKvps(mat_properties, out var warnings, out var errors);
             this.AddRuntimeMessages(errors);
             this.AddRuntimeMessages(warnings);
 

@@ -8,7 +8,7 @@ using Grasshopper.Kernel.Parameters;
 using DalraDor.Properties;
 using ElviDex.Public.Material;
 using Grasshopper.Kernel.Types;
-using SdForGhIocContainer;
+using static ElviDex.Public.Grasshopper.Utils.IocContainer;
 
 namespace DalraDor
 {

@@ -6,8 +6,7 @@ using ElviDex.Public.Material;
 using Grasshopper.Kernel.Types;
 using ElviDex.Public.Grasshopper.Goos;
 using ElviDex.Public.Grasshopper.Parameters;
-using SdForGhIocContainer;
-using ElviDex.Public.MaterialFamilies;
+using static ElviDex.Public.Grasshopper.Utils.IocContainer;
 
 namespace DalraDor
 {

@@ -1,5 +1,6 @@
 using Grasshopper.Kernel;
 using ElviDex.Public.Grasshopper.Goos;
+using ElviDex.Public.Grasshopper.Parameters;
 using DalraDor.Properties;
 using System.Collections.Generic;
 using System.Drawing;

@@ -4,7 +4,6 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using ElviDex.Public.Assets;
-using ElviDex.Public.Display.Utils;
 using ElviDex.Public.Grasshopper;
 using ElviDex.Public.Grasshopper.Components;
 using ElviDex.Public.Grasshopper.Display;
@@ -104,7 +103,7 @@ namespace DalraDor
                 {
                     IGH_Goo mat_goo = item["Material"];
                     IMaterial mat_base = SdForGhIocContainer.GhMaterialFactory.TryCreateFromGrasshopperGoo(mat_goo);
-                    if (mat_base != null && mat_base.Version != MaterialVersion.VERSION_2)
+                    if (mat_base != null && mat_base.Version != MaterialVersion.V2)
                     {
                         AddRuntimeMessage(
                             GH_RuntimeMessageLevel.Remark,

@@ -3,7 +3,6 @@ using ElviDex.Common.Utilities;
 using ElviDex.Newtonsoft.Json;
 using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.Public.Grasshopper;
-using ElviDex.Public.Grasshopper.Classifier;
 using ElviDex.Public.Rhino.Ui;
 using System;
 using System.Collections.Generic;
