@@ -3,10 +3,13 @@
 // wires from outputs to inputs, sliders, panels, toggles and value lists, a solution of the document, and the data
 // trees and runtime messages read back as the canvas shows them.
 using System.Globalization;
+using System.Windows.Forms;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Special;
+using Rhino;
+using Rhino.Display;
 
 namespace Host
 {
@@ -92,6 +95,35 @@ namespace Host
 
     /// <summary>Solves the document, as Grasshopper does when its inputs change.</summary>
     public void Solve() => Document.NewSolution(true);
+
+    /// <summary>Draws the previews of the document's components as Rhino's viewport does after a solution (the stand-in's
+    /// pipeline draws nothing, but the components do their preview's work, e.g. make their display materials).</summary>
+    public void Preview()
+    {
+      var args = new GH_PreviewArgs(Document, new DisplayPipeline(), RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport);
+      foreach (var c in Document.Objects.OfType<GH_Component>().Where(c => !c.Hidden && c.IsPreviewCapable))
+      {
+        c.DrawViewportMeshes(args);
+        c.DrawViewportWires(args);
+      }
+    }
+
+    /// <summary>Right-clicks an object and picks an item of its context menu: a path of item texts through sub-menus.</summary>
+    public static ToolStripItem Menu(IGH_DocumentObject obj, params string[] path)
+    {
+      var menu = new ContextMenuStrip();
+      ((GH_DocumentObject)obj).AppendMenuItems(menu);
+      var items = menu.Items;
+      ToolStripItem item = null;
+      foreach (var text in path)
+      {
+        item = items?.Cast<ToolStripItem>().FirstOrDefault(i => string.Equals(i.Text, text, StringComparison.OrdinalIgnoreCase))
+          ?? throw new HostException(obj.Name + "'s menu has no item " + text + (items == null ? "" : " (its items: " + string.Join(", ", items.Cast<ToolStripItem>().Select(i => i.Text)) + ")"));
+        items = (item as ToolStripDropDownItem)?.DropDownItems;
+      }
+      item?.PerformClick();
+      return item;
+    }
 
     /// <summary>Writes each output's data tree.</summary>
     public static void WriteOutputs(IGH_Component component, TextWriter w)

@@ -11,6 +11,8 @@
 //   print <id>[.<output>], ...                what to print (by default the outputs of the last component)
 //   solve                                     solves the document now (the inputs given so far); later statements can
 //                                             use the inputs and outputs components added in that solution
+//   preview                                   draws the components' previews, as Rhino's viewport does after a solution
+//   menu <id> <item>[ > <item>]...            right-clicks an object and picks an item of its context menu (or sub-menu)
 //   # ...                                     a comment
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -51,6 +53,9 @@ namespace Host
             inputs.Clear();
             canvas.Solve();
           }
+          else if (line == "preview") canvas.Preview();
+          else if ((m = Regex.Match(line, @"^menu\s+(\w+)\s+(.+)$")).Success)
+            Canvas.Menu(Object(objects, m.Groups[1].Value), m.Groups[2].Value.Split('>').Select(x => x.Trim()).ToArray());
           else if ((m = Regex.Match(line, @"^(\w+)(?:\.([^=]+?))?\s*->\s*(\w+)(?:\.([^=]+?))?$")).Success)
             canvas.Wire(Port(objects, m.Groups[1].Value, m.Groups[2].Value, false), Port(objects, m.Groups[3].Value, m.Groups[4].Value, true));
           else if ((m = Regex.Match(line, @"^(\w+)\.(.+?)\s*=\s*(.*)$")).Success)

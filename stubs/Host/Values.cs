@@ -17,7 +17,8 @@ namespace Host
     /// <summary>
     /// The values a text gives an input. Prefixed texts make values of their own: "pt:x,y,z", "vec:x,y,z",
     /// "col:r,g,b[,a]" (or a colour name, "#rrggbb"), "box:..." (a box), "mesh:..." (a mesh box), "obj:file.obj" (its
-    /// meshes), "@N" / "@all" (objects of the Rhino document, as referenced geometry), "text:..." (the text as is).
+    /// meshes), "@N" / "@all" (objects of the Rhino document, as referenced geometry), "text:..." (the text as is),
+    /// "move:x,y,z" (a translation, as Grasshopper's Move transform gives it), "bitmap:file" (an image file's bitmap).
     /// Other texts go to a generic input as an integer, number, boolean or text, and to a typed input as text, which
     /// the input casts to its own type (numbers, booleans, colours "r,g,b", points and vectors "x,y,z", JSON, paths).
     /// </summary>
@@ -43,6 +44,8 @@ namespace Host
       if (Rest("box:") is string bx) return new object[] { Box(bx) };
       if (Rest("mesh:") is string m) return new object[] { Mesh.CreateFromBox(Box(m), 1, 1, 1) };
       if (Rest("obj:") is string file) return MeshFiles.ReadObj(file).Select(x => (object)x.mesh).ToArray();
+      if (Rest("move:") is string mv) return new object[] { Transform.Translation(new Vector3d(Point(mv))) };
+      if (Rest("bitmap:") is string bmp) return new object[] { new Bitmap(bmp) };
       if (text.StartsWith("@")) return ObjectIds(text).Cast<object>().ToArray();
       return null;
     }

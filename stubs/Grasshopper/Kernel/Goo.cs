@@ -175,6 +175,7 @@ namespace Grasshopper.Kernel.Types
         case Vector3d v: value = new Point3d(v); return true;
         case Rhino.Geometry.Point pt: value = pt.Location; return true;
         case Point2d p2: value = new Point3d(p2.X, p2.Y, 0); return true;
+        case Point2f p2f: value = new Point3d(p2f.X, p2f.Y, 0); return true;
         case string str:
           var parts = str.Trim().Trim('{', '}', '(', ')', '[', ']').Split(',');
           if (parts.Length < 2 || parts.Length > 3) return false;

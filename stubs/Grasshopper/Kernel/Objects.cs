@@ -223,12 +223,19 @@ namespace Grasshopper.Kernel
     public override bool Read(GH_IReader reader) { base.Read(reader); if (reader.ItemExists("Locked")) Locked = reader.GetBoolean("Locked"); return true; }
   }
 
-  public class GH_PreviewArgs : EventArgs
+  /// <summary>What a preview is drawn with: the viewport, its pipeline and the canvas's preview colours and materials.</summary>
+  public class GH_PreviewArgs : EventArgs, IGH_PreviewArgs
   {
     public GH_PreviewArgs(GH_Document document, Rhino.Display.DisplayPipeline display, Rhino.Display.RhinoViewport viewport) { Document = document; Display = display; Viewport = viewport; }
     public GH_Document Document { get; }
     public Rhino.Display.DisplayPipeline Display { get; }
     public Rhino.Display.RhinoViewport Viewport { get; }
+    public Color WireColour { get; } = Color.FromArgb(150, 0, 0);
+    public Color WireColour_Selected { get; } = Color.FromArgb(0, 150, 0);
+    public Rhino.Display.DisplayMaterial ShadeMaterial { get; } = new Rhino.Display.DisplayMaterial(Color.FromArgb(150, 0, 0), 0.5);
+    public Rhino.Display.DisplayMaterial ShadeMaterial_Selected { get; } = new Rhino.Display.DisplayMaterial(Color.FromArgb(0, 150, 0), 0.5);
+    public Rhino.Geometry.MeshingParameters MeshingParameters { get; } = Rhino.Geometry.MeshingParameters.Default;
+    public int DefaultCurveThickness { get; } = 2;
   }
   public interface IGH_PreviewArgs
   {

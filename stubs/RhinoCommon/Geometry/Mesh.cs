@@ -114,8 +114,11 @@ namespace Rhino.Geometry
     }
 
     public bool RebuildNormals() { FaceNormals.ComputeFaceNormals(); Normals.Clear(); return Normals.ComputeNormals(); }
-    /// <summary>Vertices grouped by location (the mesh's topology).</summary>
-    public MeshTopologyVertexList TopologyVertices => new MeshTopologyVertexList(this);
+    /// <summary>Vertices grouped by location (the mesh's topology), kept until the vertices or faces change.</summary>
+    public MeshTopologyVertexList TopologyVertices => m_topology != null && m_topology.Version == Version ? m_topology : m_topology = new MeshTopologyVertexList(this);
+    MeshTopologyVertexList m_topology;
+    /// <summary>Counts the changes of the vertex and face lists.</summary>
+    internal int Version;
 
     /// <summary>Gives every face its own copy of a vertex whose adjacent faces' normals differ by more than the angle.</summary>
     public bool Unweld(double angleToleranceRadians, bool modifyNormals)
@@ -257,14 +260,14 @@ namespace Rhino.Geometry.Collections
       if (n > 0) m_mesh.Compact();
       return n;
     }
-    public int Count { get => m_points.Count; set { while (m_points.Count > value) m_points.RemoveAt(m_points.Count - 1); while (m_points.Count < value) m_points.Add(Point3d.Origin); } }
+    public int Count { get => m_points.Count; set { m_mesh.Version++; while (m_points.Count > value) m_points.RemoveAt(m_points.Count - 1); while (m_points.Count < value) m_points.Add(Point3d.Origin); } }
     public bool UseDoublePrecisionVertices { get; set; }
-    public Point3f this[int index] { get => (Point3f)m_points[index]; set => m_points[index] = value; }
+    public Point3f this[int index] { get => (Point3f)m_points[index]; set { m_mesh.Version++; m_points[index] = value; } }
     public Point3d Point3dAt(int index) => m_points[index];
     public int Add(Point3f vertex) => Add(new Point3d(vertex));
-    public int Add(Point3d vertex) { m_points.Add(vertex); return m_points.Count - 1; }
-    public bool SetVertex(int index, Point3d vertex) { if (index == m_points.Count) m_points.Add(vertex); else m_points[index] = vertex; return true; }
-    public void Clear() => m_points.Clear();
+    public int Add(Point3d vertex) { m_mesh.Version++; m_points.Add(vertex); return m_points.Count - 1; }
+    public bool SetVertex(int index, Point3d vertex) { m_mesh.Version++; if (index == m_points.Count) m_points.Add(vertex); else m_points[index] = vertex; return true; }
+    public void Clear() { m_mesh.Version++; m_points.Clear(); }
     public Point3d[] ToPoint3dArray() => m_points.ToArray();
     public float[] ToFloatArray() => m_points.SelectMany(p => new[] { (float)p.X, (float)p.Y, (float)p.Z }).ToArray();
     public IEnumerator<Point3f> GetEnumerator() => m_points.Select(p => (Point3f)p).GetEnumerator();
@@ -289,18 +292,18 @@ namespace Rhino.Geometry.Collections
     public int CullDegenerateFaces()
     {
       var n = m_faces.Count;
-      m_faces.RemoveAll(f => !f.IsValid(m_mesh.Vertices.Count));
+      m_mesh.Version++; m_faces.RemoveAll(f => !f.IsValid(m_mesh.Vertices.Count));
       if (n != m_faces.Count && m_mesh.FaceNormals.Count > 0) m_mesh.FaceNormals.ComputeFaceNormals();
       return n - m_faces.Count;
     }
-    public int Count { get => m_faces.Count; set { while (m_faces.Count > value) m_faces.RemoveAt(m_faces.Count - 1); } }
-    public MeshFace this[int index] { get => m_faces[index]; set => m_faces[index] = value; }
-    public int AddFace(MeshFace face) { m_faces.Add(face); return m_faces.Count - 1; }
+    public int Count { get => m_faces.Count; set { m_mesh.Version++; while (m_faces.Count > value) m_faces.RemoveAt(m_faces.Count - 1); } }
+    public MeshFace this[int index] { get => m_faces[index]; set { m_mesh.Version++; m_faces[index] = value; } }
+    public int AddFace(MeshFace face) { m_mesh.Version++; m_faces.Add(face); return m_faces.Count - 1; }
     public int AddFace(int a, int b, int c) => AddFace(new MeshFace(a, b, c));
     public int AddFace(int a, int b, int c, int d) => AddFace(new MeshFace(a, b, c, d));
-    public bool SetFace(int index, MeshFace face) { m_faces[index] = face; return true; }
-    public void Clear() => m_faces.Clear();
-    public int DeleteFaces(IEnumerable<int> faceIndexes) { var del = new HashSet<int>(faceIndexes); var n = m_faces.Count; var kept = m_faces.Where((f, i) => !del.Contains(i)).ToList(); m_faces.Clear(); m_faces.AddRange(kept); return n - kept.Count; }
+    public bool SetFace(int index, MeshFace face) { m_mesh.Version++; m_faces[index] = face; return true; }
+    public void Clear() { m_mesh.Version++; m_faces.Clear(); }
+    public int DeleteFaces(IEnumerable<int> faceIndexes) { m_mesh.Version++; var del = new HashSet<int>(faceIndexes); var n = m_faces.Count; var kept = m_faces.Where((f, i) => !del.Contains(i)).ToList(); m_faces.Clear(); m_faces.AddRange(kept); return n - kept.Count; }
     public int[] ToIntArray(bool asTriangles)
     {
       var r = new List<int>();
@@ -407,9 +410,11 @@ namespace Rhino.Geometry.Collections
   public class MeshTopologyVertexList
   {
     readonly Mesh m_mesh; readonly int[] m_topoOf; readonly List<List<int>> m_groups = new List<List<int>>();
+    List<int>[] m_faces;
+    internal readonly int Version;
     internal MeshTopologyVertexList(Mesh mesh)
     {
-      m_mesh = mesh; m_topoOf = new int[mesh.Vertices.Count];
+      m_mesh = mesh; m_topoOf = new int[mesh.Vertices.Count]; Version = mesh.Version;
       var byPoint = new Dictionary<Point3f, int>();
       for (int i = 0; i < m_topoOf.Length; i++)
       {
@@ -419,10 +424,19 @@ namespace Rhino.Geometry.Collections
       }
     }
     public int TopologyVertexIndex(int vertexIndex) => m_topoOf[vertexIndex];
+    /// <summary>The faces using any vertex of the topology vertex, in face order.</summary>
     public int[] ConnectedFaces(int topologyVertexIndex)
     {
-      var verts = new HashSet<int>(m_groups[topologyVertexIndex]);
-      return Enumerable.Range(0, m_mesh.Faces.Count).Where(i => { var f = m_mesh.Faces[i]; return verts.Contains(f.A) || verts.Contains(f.B) || verts.Contains(f.C) || verts.Contains(f.D); }).ToArray();
+      if (m_faces == null)
+      {
+        m_faces = m_groups.Select(_ => new List<int>()).ToArray();
+        for (int i = 0; i < m_mesh.Faces.Count; i++)
+        {
+          var f = m_mesh.Faces[i];
+          foreach (var t in new[] { f.A, f.B, f.C, f.D }.Where(v => v >= 0 && v < m_topoOf.Length).Select(v => m_topoOf[v]).Distinct()) m_faces[t].Add(i);
+        }
+      }
+      return m_faces[topologyVertexIndex].ToArray();
     }
   }
 }

@@ -76,7 +76,7 @@ namespace ElviDex.Public.Misc
             JObject obj = new JObject();
 
             foreach (IProperty prop in Properties) {
-                if (prop.Value != null) {
+                if ((object)prop.Value != null) {
                     if (prop.Value is JProperty) {
                         obj[prop.Key] = new JObject(prop.Value);
                     }

@@ -103,7 +103,7 @@ namespace DalraDor
                 {
                     IGH_Goo mat_goo = item["Material"];
                     IMaterial mat_base = SdForGhIocContainer.GhMaterialFactory.TryCreateFromGrasshopperGoo(mat_goo);
-                    if (mat_base != null && mat_base.Version != MaterialVersion.V2)
+                    if (mat_base != null && mat_base.Version != MaterialVersion.GLTF2)
                     {
                         AddRuntimeMessage(
                             GH_RuntimeMessageLevel.Remark,

@@ -1,0 +1,91 @@
+using System.Drawing;
+using System.Reflection;
+using System.Text;
+using ElviDex.Newtonsoft.Json.Linq;
+using ElviDex.Public.Assets;
+using ElviDex.Public.Grasshopper.Goos;
+using Grasshopper.Kernel;
+using Host;
+using Xunit;
+
+namespace ElviDex.Tests.DalraDor
+{
+    /// <summary>
+    /// The display and material components on the host's canvas (global state: one collection).
+    /// </summary>
+    [Collection("Rhino host script")]
+    public class DisplayMaterialTests
+    {
+        private readonly Canvas canvas = new Canvas();
+
+        private IGH_Component Add(string name) => (IGH_Component)canvas.Add(name);
+
+        private static object Item(IGH_Component component, string output) =>
+            Canvas.Output(component, output).VolatileData.AllData(false).Single()?.ScriptVariable();
+
+        /// <summary>The glTF the display component makes of its inputs: what its "Save glTF 2.0" menu item writes to a file
+        /// (the item's file dialog needs a display) and what the platform shows under the component's nickname.</summary>
+        private static JObject Gltf(IGH_Component display)
+        {
+            var create = display.GetType().GetMethod("CreateGltfV2Asset", BindingFlags.Instance | BindingFlags.NonPublic);
+            var asset = (IAssetGeometry)create.Invoke(display, new object[] { display.Params.Input[0], display.Params.Input[1], null });
+            var glb = new MemoryStream();
+            asset.Stream.Seek(0, SeekOrigin.Begin);
+            asset.Stream.CopyTo(glb);
+            var bytes = glb.ToArray();
+            Assert.Equal("glTF", Encoding.ASCII.GetString(bytes, 0, 4));
+            Assert.Equal(2u, BitConverter.ToUInt32(bytes, 4));
+            return JObject.Parse(Encoding.UTF8.GetString(bytes, 20, BitConverter.ToInt32(bytes, 12)));
+        }
+
+        [Fact]
+        public void G7_TwoMeshesAndAGltf2MaterialAreDisplayedAndExplodedAndAPresetIsBuilt()
+        {
+            Assert.Empty(DalraDorPlugIn.Loaded.Messages);
+            using (var server = new TextureServer(Color.FromArgb(200, 30, 30)))
+            {
+                var material = Add("glTF2Material");
+                canvas.SetInput(material, "Name", "red");
+                canvas.SetInput(material, "BaseColorFactor", "200,30,30");
+                canvas.SetInput(material, "RoughnessFactor", 0.4);
+                canvas.SetInput(material, "BaseColorTexture", server.Url("red.png"));
+                var display = Add("2CA4E724-A44F-4345-B9A1-9AAA1EE5E2C6");
+                display.NickName = "Boxes";
+                canvas.SetInput(display, "Geometry", "mesh:1,1,1", "mesh:2,0,0,3,2,5");
+                canvas.Wire(Canvas.Output(material, "Material"), Canvas.Input(display, "Material"));
+                var explode = Add("ExglTFMaterial");
+                canvas.Wire(Canvas.Output(material, "Material"), Canvas.Input(explode, "Material"));
+                var preset = Add("PresetMaterial");
+                canvas.SetInput(preset, "Color", "0,0,255");
+                canvas.SetInput(preset, "MaterialIndex", 300);
+                var notMaterial = Add("ExglTFMaterial");
+                canvas.SetInput(notMaterial, "Material", 42);
+                canvas.Solve();
+                canvas.Preview();
+
+                // the glTF: both boxes (24 vertices each) with the material, its texture by its URL
+                var gltf = Gltf(display);
+                var primitives = gltf["meshes"].SelectMany(m => m["primitives"]).ToList();
+                Assert.Equal(48, primitives.Sum(p => (int)gltf["accessors"][(int)p["attributes"]["POSITION"]]["count"]));
+                var red = (JObject)gltf["materials"].Single();
+                Assert.All(primitives, p => Assert.Equal(0, (int)p["material"]));
+                Assert.Equal("red", (string)red["name"]);
+                Assert.Equal(0.4, (double)red["pbrMetallicRoughness"]["roughnessFactor"], 6);
+                Assert.Equal(Math.Pow((200 / 255.0 + 0.055) / 1.055, 2.4), (double)red["pbrMetallicRoughness"]["baseColorFactor"][0], 3); // linear
+                var texture = gltf["textures"][(int)red["pbrMetallicRoughness"]["baseColorTexture"]["index"]];
+                Assert.Equal(server.Url("red.png"), (string)gltf["images"][(int)texture["source"]]["uri"]);
+                // the preview downloaded the texture for Rhino's display material
+                var request = Assert.Single(server.Requests);
+                Assert.Equal("GET /red.png HTTP/1.1", request.request);
+                Assert.StartsWith("ElviDex/", request.userAgent);
+                Assert.Empty(((GH_Component)display).RuntimeMessages(GH_RuntimeMessageLevel.Warning));
+
+                Assert.Equal(("red", 0.4, server.Url("red.png")), ((string)Item(explode, "Name"), (double)Item(explode, "RoughnessFactor"), (string)Item(explode, "BaseColorTexture")));
+                Assert.Equal(Color.FromArgb(200, 30, 30).ToArgb(), ((Color)Item(explode, "BaseColorFactor")).ToArgb());
+                var presetMaterial = ((MaterialGoo)Canvas.Output(preset, "Material").VolatileData.AllData(false).Single()).Value;
+                Assert.Equal((300, Color.Blue.ToArgb()), (presetMaterial.Type, presetMaterial.Color.ToArgb()));
+                Assert.Equal(new[] { "Input is not a glTF 2.0 material" }, ((GH_Component)notMaterial).RuntimeMessages(GH_RuntimeMessageLevel.Error));
+            }
+        }
+    }
+}
