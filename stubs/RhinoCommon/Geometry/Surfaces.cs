@@ -19,6 +19,10 @@ namespace Rhino.Geometry
     {
       var pts = Grid(8, 8).ToList();
       var ok = Plane.FitPlaneToPoints(pts, out plane) != PlaneFitResult.Failure;
+      // the plane's normal points where the surface's normal (du x dv) does
+      Interval du = Domain(0), dv = Domain(1);
+      var mid = PointAt(du.Mid, dv.Mid);
+      if (ok && plane.Normal * Vector3d.CrossProduct(PointAt(du.ParameterAt(0.75), dv.Mid) - mid, PointAt(du.Mid, dv.ParameterAt(0.75)) - mid) < 0) plane.Flip();
       var pl = plane;
       return ok && pts.All(p => System.Math.Abs(pl.DistanceTo(p)) <= System.Math.Max(tolerance, 1e-9));
     }
