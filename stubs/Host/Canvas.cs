@@ -108,21 +108,27 @@ namespace Host
       }
     }
 
-    /// <summary>Right-clicks an object and picks an item of its context menu: a path of item texts through sub-menus.</summary>
+    /// <summary>Right-clicks an object and picks an item of its context menu: a path of item texts through sub-menus. As
+    /// in Grasshopper, this holds the UI thread: what other threads invoke on it meanwhile runs afterwards.</summary>
     public static ToolStripItem Menu(IGH_DocumentObject obj, params string[] path)
     {
-      var menu = new ContextMenuStrip();
-      ((GH_DocumentObject)obj).AppendMenuItems(menu);
-      var items = menu.Items;
-      ToolStripItem item = null;
-      foreach (var text in path)
+      RhinoApp.SetUiThreadBusy(true);
+      try
       {
-        item = items?.Cast<ToolStripItem>().FirstOrDefault(i => string.Equals(i.Text, text, StringComparison.OrdinalIgnoreCase))
-          ?? throw new HostException(obj.Name + "'s menu has no item " + text + (items == null ? "" : " (its items: " + string.Join(", ", items.Cast<ToolStripItem>().Select(i => i.Text)) + ")"));
-        items = (item as ToolStripDropDownItem)?.DropDownItems;
+        var menu = new ContextMenuStrip();
+        ((GH_DocumentObject)obj).AppendMenuItems(menu);
+        var items = menu.Items;
+        ToolStripItem item = null;
+        foreach (var text in path)
+        {
+          item = items?.Cast<ToolStripItem>().FirstOrDefault(i => string.Equals(i.Text, text, StringComparison.OrdinalIgnoreCase))
+            ?? throw new HostException(obj.Name + "'s menu has no item " + text + (items == null ? "" : " (its items: " + string.Join(", ", items.Cast<ToolStripItem>().Select(i => i.Text)) + ")"));
+          items = (item as ToolStripDropDownItem)?.DropDownItems;
+        }
+        item?.PerformClick();
+        return item;
       }
-      item?.PerformClick();
-      return item;
+      finally { RhinoApp.SetUiThreadBusy(false); }
     }
 
     /// <summary>Writes each output's data tree.</summary>

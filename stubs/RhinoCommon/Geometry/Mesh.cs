@@ -116,7 +116,7 @@ namespace Rhino.Geometry
     public bool RebuildNormals() { FaceNormals.ComputeFaceNormals(); Normals.Clear(); return Normals.ComputeNormals(); }
     /// <summary>Vertices grouped by location (the mesh's topology), kept until the vertices or faces change.</summary>
     public MeshTopologyVertexList TopologyVertices => m_topology != null && m_topology.Version == Version ? m_topology : m_topology = new MeshTopologyVertexList(this);
-    MeshTopologyVertexList m_topology;
+    [NonSerialized] MeshTopologyVertexList m_topology;
     /// <summary>Counts the changes of the vertex and face lists.</summary>
     internal int Version;
 

@@ -78,7 +78,8 @@ namespace ElviDex.Tests.DalraDor
                 var request = Assert.Single(server.Requests);
                 Assert.Equal("GET /red.png HTTP/1.1", request.request);
                 Assert.StartsWith("ElviDex/", request.userAgent);
-                Assert.Empty(((GH_Component)display).RuntimeMessages(GH_RuntimeMessageLevel.Warning));
+                // a glTF 2.0 material needs no remark on extensions of ElviDex's own
+                Assert.Empty(new[] { GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark }.SelectMany(((GH_Component)display).RuntimeMessages));
 
                 Assert.Equal(("red", 0.4, server.Url("red.png")), ((string)Item(explode, "Name"), (double)Item(explode, "RoughnessFactor"), (string)Item(explode, "BaseColorTexture")));
                 Assert.Equal(Color.FromArgb(200, 30, 30).ToArgb(), ((Color)Item(explode, "BaseColorFactor")).ToArgb());

@@ -38,7 +38,7 @@ namespace ElviDex.Tests.DalraDor
             (mesh.Vertices.Point3dAt(f.A) + mesh.Vertices.Point3dAt(f.B) + mesh.Vertices.Point3dAt(f.C) + mesh.Vertices.Point3dAt(f.D)) / 4);
 
         [Fact]
-        public void G10_MeshesAreSplitLoftedAndTheirTextureCoordinatesTransformedAndExtracted()
+        public void G10_MeshesAreSplitLoftedAndSortedAndTheirTextureCoordinatesTransformedAndExtracted()
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             var grid = Grid(200);
@@ -58,6 +58,11 @@ namespace ElviDex.Tests.DalraDor
             var uvs = Add("MeshUV");
             canvas.Wire(Canvas.Output(transform, "Mesh"), Canvas.Input(uvs, "Mesh"));
 
+            var orientation = Add("Split by Orientation");
+            canvas.SetInput(orientation, "Geometry", "box:1,2,3");
+            canvas.SetInput(orientation, "dx", "0 to 1");
+            canvas.SetInput(orientation, "dy", "0 to 1");
+
             var bitmap = Add("BmpProp");
             canvas.SetInput(bitmap, "Bitmap", new GrasshopperBitmapGoo(new Bitmap(32, 16)));
             canvas.Solve();
@@ -76,6 +81,9 @@ namespace ElviDex.Tests.DalraDor
             Assert.Equal(24, moved.Count);
             Assert.Equal(new Point3d(0.5, 0.25, 0), moved.First());
             Assert.Equal(new Point3d(1.5, 1.25, 0), moved.Last());
+
+            // a box's faces, one on each side
+            Assert.All(orientation.Params.Output, side => Assert.Equal(side.NickName.Length == 2 ? 1 : 0, side.VolatileDataCount));
 
             Assert.Equal(new object[] { 32, 16 }, new[] { Items(bitmap, "Width").Single(), Items(bitmap, "Height").Single() });
         }
