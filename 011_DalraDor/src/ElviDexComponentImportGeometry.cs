@@ -7,7 +7,7 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Newtonsoft.Json;
 using Rhino.FileIO;
-using static SdForGhIocContainer;
+using static ElviDex.Public.Grasshopper.Utils.IocContainer;
 using System.Collections.Generic;
 using Rhino.Render;
 using ElviDex.Public.Grasshopper;
@@ -116,8 +116,8 @@ namespace DalraDor
                     stream,
                     fileEnding,
                     true,
-                    ref exceptionMsg,
-                    ref materials);
+                    out exceptionMsg,
+                    out materials);
 
                 if (result == null)
                 {

@@ -93,6 +93,16 @@ namespace Host
     /// <summary>Solves the document, as Grasshopper does when its inputs change.</summary>
     public void Solve() => Document.NewSolution(true);
 
+    /// <summary>Opens an object's context menu, as a right-click on it does, and clicks the item with this text.</summary>
+    public static void ClickMenuItem(IGH_DocumentObject obj, string text)
+    {
+      var menu = new System.Windows.Forms.ToolStripDropDownMenu();
+      ((GH_DocumentObject)obj).AppendMenuItems(menu);
+      var item = menu.Items.OfType<System.Windows.Forms.ToolStripMenuItem>().FirstOrDefault(i => i.Text == text)
+        ?? throw new HostException(obj.Name + " has no menu item " + text + " (its items: " + string.Join(", ", menu.Items.OfType<System.Windows.Forms.ToolStripItem>().Select(i => i.Text).Where(t => t.Length > 0)) + ")");
+      item.PerformClick();
+    }
+
     /// <summary>Writes each output's data tree.</summary>
     public static void WriteOutputs(IGH_Component component, TextWriter w)
     {

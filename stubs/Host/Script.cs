@@ -11,6 +11,8 @@
 //   print <id>[.<output>], ...                what to print (by default the outputs of the last component)
 //   solve                                     solves the document now (the inputs given so far); later statements can
 //                                             use the inputs and outputs components added in that solution
+//   menu <id> <item>                          solves, then clicks the item of the object's context menu (its dialogs are
+//                                             answered by --answer)
 //   # ...                                     a comment
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -50,6 +52,13 @@ namespace Host
             foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
             inputs.Clear();
             canvas.Solve();
+          }
+          else if ((m = Regex.Match(line, @"^menu\s+(\w+)\s+(.+)$")).Success)
+          {
+            foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
+            inputs.Clear();
+            canvas.Solve();
+            Canvas.ClickMenuItem(Object(objects, m.Groups[1].Value), m.Groups[2].Value.Trim());
           }
           else if ((m = Regex.Match(line, @"^(\w+)(?:\.([^=]+?))?\s*->\s*(\w+)(?:\.([^=]+?))?$")).Success)
             canvas.Wire(Port(objects, m.Groups[1].Value, m.Groups[2].Value, false), Port(objects, m.Groups[3].Value, m.Groups[4].Value, true));

@@ -2,7 +2,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
-using SdForGhIocContainer = ElviDex.Public.Grasshopper.Utils.IocContainer;
+using static ElviDex.Public.Grasshopper.Utils.IocContainer;
 using ElviDex.Public.Model;
 using System;
 using System.Collections.Generic;
@@ -242,7 +242,7 @@ namespace DalraDor
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Input S (Subject) does not support multiple input items, the first value will be used.");
                 }
-                GH_String subject = ghSubject.FirstItem;
+                GH_String subject = ghSubject.FirstItem(true);
                 if (subject == null || !subject.IsValid || subject.Value == null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, $"Input S (Subject): A default email subject will be used.");
@@ -260,7 +260,7 @@ namespace DalraDor
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Input B (Body) does not support multiple input items, the first value will be used.");
                 }
-                GH_String body = ghBody.FirstItem;
+                GH_String body = ghBody.FirstItem(true);
                 if (body == null || !body.IsValid || body.Value == null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, $"Input B (Body): A default email body will be used, showing parameter names and values used for the export.");
@@ -278,7 +278,7 @@ namespace DalraDor
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Input AE (Attach export) does not support multiple input items, the first value will be used.");
                 }
-                GH_Boolean attachExport = ghAttachExport.FirstItem;
+                GH_Boolean attachExport = ghAttachExport.FirstItem(true);
                 if (attachExport != null && attachExport.IsValid)
                 {
                     AttachExport = attachExport.Value;
@@ -292,7 +292,7 @@ namespace DalraDor
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Input AJ (Attach JSON) does not support multiple input items, the first value will be used.");
                 }
-                GH_Boolean attachParams = ghAttachParams.FirstItem;
+                GH_Boolean attachParams = ghAttachParams.FirstItem(true);
                 if (attachParams != null && attachParams.IsValid)
                 {
                     AttachParams = attachParams.Value;

@@ -9,7 +9,7 @@ using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
 
-using SdForGhIocContainer = ElviDex.Public.Grasshopper.Utils.IocContainer;
+using static ElviDex.Public.Grasshopper.Utils.IocContainer;
 using NetDxfExtensions;
 
 namespace DalraDor
@@ -107,7 +107,7 @@ namespace DalraDor
 				else if(uri.Scheme == "s3")
 				{
 					// AWS S3
-					var s3client = AwsClientFactoryPublic.GetS3Client();
+					var s3client = (Amazon.S3.IAmazonS3)AwsClientFactoryPublic.GetS3Client();
 					if(s3client == null)
 					{
 

@@ -7,8 +7,7 @@ using Rhino.DocObjects;
 using Rhino.FileIO;
 using Rhino.Geometry;
 using Rhino.Runtime;
-using SdForGhIocContainer;
-using SdGhCommonLib;
+using static ElviDex.Public.Grasshopper.Utils.IocContainer;
 using System;
 using System.Collections.Generic;
 

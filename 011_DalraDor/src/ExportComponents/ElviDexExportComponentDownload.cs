@@ -4,8 +4,6 @@ using System;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
-using SdGhCommonLib;
-using SdGhGeometry;
 using Newtonsoft.Json.Linq;
 using Grasshopper.Kernel.Parameters;
 using System.Linq;

@@ -189,7 +189,8 @@ namespace Grasshopper.Kernel
     public GH_DataComparison DataComparison { get; set; } = GH_DataComparison.LongestList;
     public bool Hidden { get; set; }
     public virtual bool IsPreviewCapable => Params.Output.Any(p => p.IsPreviewCapable);
-    public virtual bool IsBakeCapable => IsPreviewCapable;
+    /// <summary>Bakeable when an output previews geometry, or an input holds bake-aware data (components that bake what they are given, as exports do).</summary>
+    public virtual bool IsBakeCapable => IsPreviewCapable || Params.Input.Any(p => p.VolatileData.AllData(true).OfType<IGH_BakeAwareData>().Any());
     public virtual Rhino.Geometry.BoundingBox ClippingBox
     {
       get

@@ -3,6 +3,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using ElviDex.Common.Asset;
 using ElviDex.Common.Assets;
 
 namespace ElviDex.Public.Assets
@@ -87,10 +88,146 @@ namespace ElviDex.Public.Assets
                 return l.First().Key;
             }
 
-            return defaultFileEnding;
+            return ContentTypeDataFromMimeType(contentType)?.FileExtension ?? defaultFileEnding;
         }
 
         private Dictionary<string, string> DictFileTypeToContentType { get; set; }
+
+        /// <summary>
+        /// The content types of file assets: for each kind of file its main MIME type with the name users see, then the
+        /// other MIME types it is sent under (without a name, naming the main one).
+        /// </summary>
+        private static readonly List<FileAssetContentTypeData> ContentTypeData = new List<FileAssetContentTypeData>
+        {
+            new FileAssetContentTypeData("image/bmp", "bmp", "Bitmap"),
+            new FileAssetContentTypeData("image/gif", "gif", "GIF"),
+            new FileAssetContentTypeData("image/jpeg", "jpg", "JPEG"),
+            new FileAssetContentTypeData("image/jpeg", "jpeg", "", "image/jpeg"),
+            new FileAssetContentTypeData("image/png", "png", "PNG"),
+            new FileAssetContentTypeData("image/tiff", "tiff", "TIFF"),
+            new FileAssetContentTypeData("image/tif", "tif", "", "image/tiff"),
+            new FileAssetContentTypeData("image/svg+xml", "svg", "SVG"),
+            new FileAssetContentTypeData("text/plain", "txt", "Text"),
+            new FileAssetContentTypeData("text/csv", "csv", "CSV"),
+            new FileAssetContentTypeData("application/json", "json", "JSON"),
+            new FileAssetContentTypeData("application/xml", "xml", "XML"),
+            new FileAssetContentTypeData("text/xml", "xml", "", "application/xml"),
+            new FileAssetContentTypeData("application/x-step", "ifc", "IFC"),
+            new FileAssetContentTypeData("application/pdf", "pdf", "PDF"),
+            new FileAssetContentTypeData("application/postscript", "eps", "PostScript"),
+            new FileAssetContentTypeData("application/ai", "ai", "Adobe Illustrator"),
+            new FileAssetContentTypeData("application/zip", "zip", "ZIP"),
+            new FileAssetContentTypeData("application/3dm", "3dm", "Rhino 3D"),
+            new FileAssetContentTypeData("x-world/x-3dmf", "3dm", "", "application/3dm"),
+            new FileAssetContentTypeData("model/vnd.3dm", "3dm", "", "application/3dm"),
+            new FileAssetContentTypeData("application/3ds", "3ds", "3D Studio"),
+            new FileAssetContentTypeData("application/dxf", "dxf", "DXF"),
+            new FileAssetContentTypeData("image/vnd.dxf", "dxf", "", "application/dxf"),
+            new FileAssetContentTypeData("application/dwg", "dwg", "DWG"),
+            new FileAssetContentTypeData("image/vnd.dwg", "dwg", "", "application/dwg"),
+            new FileAssetContentTypeData("application/dgn", "dgn", "MicroStation"),
+            new FileAssetContentTypeData("application/fbx", "fbx", "FBX"),
+            new FileAssetContentTypeData("application/wavefront-obj", "obj", "OBJ"),
+            new FileAssetContentTypeData("model/obj", "obj", "", "application/wavefront-obj"),
+            new FileAssetContentTypeData("application/sla", "stl", "STL"),
+            new FileAssetContentTypeData("model/stl", "stl", "", "application/sla"),
+            new FileAssetContentTypeData("application/step", "stp", "STEP"),
+            new FileAssetContentTypeData("model/step", "stp", "", "application/step"),
+            new FileAssetContentTypeData("application/step", "step", "", "application/step"),
+            new FileAssetContentTypeData("model/iges", "igs", "IGES"),
+            new FileAssetContentTypeData("application/iges", "igs", "", "model/iges"),
+            new FileAssetContentTypeData("model/iges", "iges", "", "model/iges"),
+            new FileAssetContentTypeData("model/3mf", "3mf", "3MF"),
+            new FileAssetContentTypeData("application/amf", "amf", "AMF"),
+            new FileAssetContentTypeData("application/off", "off", "OFF"),
+            new FileAssetContentTypeData("application/ply", "ply", "PLY"),
+            new FileAssetContentTypeData("application/skp", "skp", "SketchUp"),
+            new FileAssetContentTypeData("application/slc", "slc", "SLC"),
+            new FileAssetContentTypeData("application/vda", "vda", "VDA-FS"),
+            new FileAssetContentTypeData("gltf+json", "gltf", "glTF"),
+            new FileAssetContentTypeData("model/gltf+json", "gltf", "", "gltf+json"),
+            new FileAssetContentTypeData("model/gltf-binary", "glb", "glTF binary"),
+            new FileAssetContentTypeData("application/octet-stream", "bin", ""),
+        };
+
+        public string GenericBinaryContentType => "application/octet-stream";
+
+        public IEnumerable<IFileAssetContentTypeData> GetSupportedContentTypeData() => ContentTypeData;
+
+        public IFileAssetContentTypeData ContentTypeDataFromMimeType(string mimeType) => FindContentTypeData(mimeType);
+
+        private FileAssetContentTypeData FindContentTypeData(string mimeType)
+        {
+            var mediaType = mimeType?.Split(';')[0].Trim().ToLowerInvariant();
+            return ContentTypeData.FirstOrDefault(d => d.MIMEType == mediaType);
+        }
+
+        public IFileAssetContentTypeData ContentTypeDataFromFileName(string fileNameOrExtension)
+        {
+            var extension = fileNameOrExtension?.Split('.').Last().Trim().ToLowerInvariant();
+            return ContentTypeData.FirstOrDefault(d => d.FileExtension == extension);
+        }
+
+        public IFileAssetContentTypeData ContentTypeDataFromFileNameAndMimeType(string fileNameOrExtension, string mimeType)
+        {
+            var extension = fileNameOrExtension?.Split('.').Last().Trim().ToLowerInvariant();
+            var mediaType = mimeType?.Split(';')[0].Trim().ToLowerInvariant();
+            return ContentTypeData.FirstOrDefault(d => d.FileExtension == extension && d.MIMEType == mediaType);
+        }
+
+        /// <summary>
+        /// The content type by the name users see, alone or as the file inputs' menus show it ("DXF files (*.dxf)").
+        /// </summary>
+        public IFileAssetContentTypeData ContentTypeDataFromUIFriendlyName(string name)
+        {
+            return ContentTypeData.FirstOrDefault(d => !string.IsNullOrEmpty(d.UserFriendlyUIName) &&
+                (d.UserFriendlyUIName == name || $"{d.UserFriendlyUIName} files (*.{d.FileExtension})" == name));
+        }
+
+        public IEnumerable<string> AlternativeContentTypes(string contentType, bool includeGiven = false)
+        {
+            return AlternativeContentTypes(new[] { contentType }, includeGiven);
+        }
+
+        public IEnumerable<string> AlternativeContentTypes(IEnumerable<string> contentTypes, bool includeGiven = false)
+        {
+            var result = new List<string>();
+            foreach (var contentType in contentTypes)
+            {
+                if (includeGiven)
+                    result.Add(contentType);
+                var main = FindContentTypeData(contentType)?.MainMIMEType;
+                result.AddRange(ContentTypeData.Where(d => d.MainMIMEType == main && d.MIMEType != contentType).Select(d => d.MIMEType));
+            }
+            return result.Distinct();
+        }
+
+        public string FixGenericContentType(string contentType, string fileName, IEnumerable<string> acceptedContentTypes, out string reason)
+        {
+            reason = null;
+            var data = string.IsNullOrEmpty(fileName) || !fileName.Contains('.') ? null : ContentTypeDataFromFileName(fileName);
+            if (data == null || !acceptedContentTypes.Contains(data.MIMEType))
+                return null;
+            if (contentType != null && contentType.Split(';')[0].Trim() != data.MIMEType)
+                reason = $"The content type {contentType} was replaced by {data.MIMEType}, which the file name {fileName} says.";
+            return data.MIMEType;
+        }
+
+        private class FileAssetContentTypeData : IFileAssetContentTypeData
+        {
+            public FileAssetContentTypeData(string mimeType, string fileExtension, string userFriendlyUIName, string mainMIMEType = null)
+            {
+                MIMEType = mimeType;
+                MainMIMEType = mainMIMEType ?? mimeType;
+                FileExtension = fileExtension;
+                UserFriendlyUIName = userFriendlyUIName;
+            }
+
+            public string MIMEType { get; }
+            public string FileExtension { get; }
+            public string UserFriendlyUIName { get; }
+            public string MainMIMEType { get; }
+        }
 
         /// <summary>
         /// True for the content types that only say "binary data" and tell nothing about the format.
@@ -178,7 +315,7 @@ namespace ElviDex.Public.Assets
             return ret;
         }
 
-        public string DecodeStreamData(Stream responseStream, string contentType, out string errMsg)
+        public string DecodeStreamData(Stream responseStream, string contentType, ref string errMsg)
         {
             errMsg = "";
 

@@ -204,7 +204,7 @@ namespace DalraDor
 
               var attributes = SdForGhIocContainer.HyperGooUtils.CreateSdGhObjectAttributes();
               attributes.UserDictionary["Name"] = new GH_String(name);
-              if(SdForGhIocContainer.HyperGooUtils.TryCreateHyperGoo(new GH_Mesh(mesh), attributes, ref goo)) {
+              if(SdForGhIocContainer.HyperGooUtils.TryCreateHyperGoo(new GH_Mesh(mesh), attributes, out goo)) {
                 output.Add(goo);
               }
             }

@@ -4,7 +4,6 @@ using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using ElviDex.Public.Aws.ClientFactory;
-using ElviDex.Public.Grasshopper.Loader;
 using ElviDex.Public.Grasshopper.Parameters;
 using ElviDex.Public.Interfaces.Model;
 using ElviDex.Public.Rhino.Ui;
@@ -208,7 +207,7 @@ namespace DalraDor
         {
           AddRuntimeMessage( GH_RuntimeMessageLevel.Warning, "Input U (URI) does not support multiple input items, the first value will be used." );
         }
-        GH_String uri_str = param_uri.FirstItem;
+        GH_String uri_str = param_uri.FirstItem(true);
         if ( uri_str != null )
         {
           string uri_str_value = uri_str.ToString();
@@ -550,7 +549,7 @@ namespace DalraDor
       }
       catch ( Exception ex )
       {
-        RhinoUiUtils.DisplayError( ex );
+        RhinoUiUtils.DisplayError( ex, null );
       }
     }
     #endregion

@@ -1,7 +1,6 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using ElviDex.Public.Grasshopper;
-using ElviDex.Public.Grasshopper.Loader;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -102,7 +101,7 @@ namespace DalraDor
                 List<Grasshopper.Kernel.Types.GH_Material> materials = new List<Grasshopper.Kernel.Types.GH_Material>();
                 var extension = SdForGhIocContainer.AssetUtilities.FileEndingFromContentType( content_type );
 
-                var result = SdForGhIocContainer.RhinoLoader.LoadUsingRhino( stream, extension, ref log, ref materials );
+                var result = SdForGhIocContainer.RhinoLoader.LoadUsingRhino( stream, extension, out log, out materials );
 
                 if ( result == null )
                 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ElviDex.Common.Asset.Supported;
 using Grasshopper.Kernel;
-using ElviDex.Logging.Exceptions;
 using ElviDex.Public.Grasshopper.Parameters;
-using DalraDor.GenericTypes.Signatures;
 
 namespace DalraDor
 {

@@ -24,5 +24,10 @@ namespace ElviDex.Public.Grasshopper.Export
         /// This method prepares the geometry for export, generating a set of assets retrieved by the provided options object.
         /// </summary>
         IEnumerable<IAsset> ExportData(IGH_Param param, IExportOptions options);
+
+        /// <summary>
+        /// Exports the given data to one asset, in the format of the options.
+        /// </summary>
+        IAsset ExportData(IEnumerable<global::Grasshopper.Kernel.Types.IGH_Goo> goos, IExportOptions options);
     }
 }

@@ -143,7 +143,8 @@ namespace ElviDex.Public.Rhino.Export
     public enum DwgDxfProject
     {
         None = 0,
-        CPlane = 1
+        CPlane = 1,
+        WorldXYPlane = 2
     }
 
     public enum DwgDxfSurfacesAs

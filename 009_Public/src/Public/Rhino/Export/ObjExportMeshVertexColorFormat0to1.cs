@@ -5,7 +5,7 @@ namespace ElviDex.Public.Rhino.Export
     /// </summary>
     public enum ObjExportMeshVertexColorFormat0to1
     {
-        ZeroToOne = 0,
-        ZeroTo255 = 1
+        VertexColorInUnitSpace = 0,
+        VertexColorInRhinoSpace = 1
     }
 }

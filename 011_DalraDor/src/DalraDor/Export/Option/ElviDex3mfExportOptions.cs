@@ -53,7 +53,7 @@ namespace DalraDor.Export.Option
         {
             ElviDex.Public.Rhino.Export.IRhObjectExporterOptions exportOptions =
                 SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
-            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat._3mf);
+            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.Format3mf);
 
             string _title = null;
             DA.GetData(_idxInpTitle, ref _title);

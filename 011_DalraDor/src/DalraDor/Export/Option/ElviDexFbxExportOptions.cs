@@ -50,7 +50,7 @@ namespace DalraDor.Export.Option
         {
             ElviDex.Public.Rhino.Export.IRhObjectExporterOptions exportOptions =
                 SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
-            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.Fbx);
+            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.FormatFbx);
 
             // *** Yup ***
             bool? yUp = null;

@@ -71,7 +71,7 @@ namespace DalraDor.Export.Option
         {
             ElviDex.Public.Rhino.Export.IRhObjectExporterOptions exportOptions =
                 SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
-            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.Stream);
+            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.FormatStream);
             
             // *** Default ContentType and FileEnding ***
             exportOptions.SetExportOption(ElviDex.Public.Rhino.Export.StreamExportOptions.ContentType.ToString(),

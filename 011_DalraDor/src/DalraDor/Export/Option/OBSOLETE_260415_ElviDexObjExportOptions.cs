@@ -90,7 +90,7 @@ namespace DalraDor.Export.Option
         {
             ElviDex.Public.Rhino.Export.IRhObjectExporterOptions exportOptions =
                 SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
-            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.Obj);
+            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.FormatObj);
 
             // *** ObjEndOfLine ***
             ElviDex.Public.Rhino.Export.ObjEndOfLine? eol = null;

@@ -44,26 +44,26 @@ namespace DalraDor.Export.Option
             ElviDex.Public.Rhino.Export.IRhObjectExporterOptions options = SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
 
             string format = null;
-            ElviDex.Public.Export.ExportFormat exportFormat = ElviDex.Public.Export.ExportFormat.Jpg;
+            ElviDex.Public.Export.ExportFormat exportFormat = ElviDex.Public.Export.ExportFormat.FormatJpg;
             DA.GetData(_idx_inp_format, ref format);
             if (format != null)
             {
                 switch (format.ToLower())
                 {
                     case "jpg":
-                        exportFormat = ElviDex.Public.Export.ExportFormat.Jpg;
+                        exportFormat = ElviDex.Public.Export.ExportFormat.FormatJpg;
                         break;
                     case "png":
-                        exportFormat = ElviDex.Public.Export.ExportFormat.Png;
+                        exportFormat = ElviDex.Public.Export.ExportFormat.FormatPng;
                         break;
                     case "tiff":
-                        exportFormat = ElviDex.Public.Export.ExportFormat.Tiff;
+                        exportFormat = ElviDex.Public.Export.ExportFormat.FormatTiff;
                         break;
                     case "bmp":
-                        exportFormat = ElviDex.Public.Export.ExportFormat.Bmp;
+                        exportFormat = ElviDex.Public.Export.ExportFormat.FormatBmp;
                         break;
                     case "gif":
-                        exportFormat = ElviDex.Public.Export.ExportFormat.Gif;
+                        exportFormat = ElviDex.Public.Export.ExportFormat.FormatGif;
                         break;
                     default:
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Specified format has to be jpg, png, tiff, bmp, or gif.");

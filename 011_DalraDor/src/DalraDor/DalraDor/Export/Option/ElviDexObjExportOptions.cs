@@ -69,7 +69,7 @@ namespace DalraDor.Export.Option
         {
             // Create ElviDexRhObjectExporterOptions object with default values.
             var options = SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
-            options.SetExportFormat(ElviDex.Public.Export.ExportFormat.Obj);
+            options.SetExportFormat(ElviDex.Public.Export.ExportFormat.FormatObj);
 
             ObjEndOfLine? endOfLine = null;
             string endOfLine_inp = null;

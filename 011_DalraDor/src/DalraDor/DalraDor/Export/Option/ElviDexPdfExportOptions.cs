@@ -25,7 +25,7 @@ namespace DalraDor.Export.Option
         {
             // Create ElviDexRhObjectExporterOptions object with default values.
             var options = SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
-            options.SetExportFormat(ElviDex.Public.Export.ExportFormat.Pdf);
+            options.SetExportFormat(ElviDex.Public.Export.ExportFormat.FormatPdf);
 
             DA.SetData(_idxOutpOption, options);
         }

@@ -46,7 +46,7 @@ namespace DalraDor.Export.Option
         {
             // Create ElviDexRhObjectExporterOptions object with default values.
             var options = SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
-            options.SetExportFormat(ElviDex.Public.Export.ExportFormat.Step);
+            options.SetExportFormat(ElviDex.Public.Export.ExportFormat.FormatStep);
 
             string schema_inp = null;
             StpSchema schema = StpSchema.AP203ConfigControlDesign;

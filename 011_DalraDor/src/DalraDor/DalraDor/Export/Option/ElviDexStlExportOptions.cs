@@ -39,7 +39,7 @@ namespace DalraDor.Export.Option
         {
             // Create ElviDexRhObjectExporterOptions object with default values.
             var options = SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
-            options.SetExportFormat(ElviDex.Public.Export.ExportFormat.Stl);
+            options.SetExportFormat(ElviDex.Public.Export.ExportFormat.FormatStl);
 
             StlExportFileAs? exportFileAs = null;
             string exportFileAs_inp = null;
@@ -49,7 +49,7 @@ namespace DalraDor.Export.Option
                 switch (exportFileAs_inp.ToLower())
                 {
                     case "ascii":
-                        exportFileAs = StlExportFileAs.Ascii;
+                        exportFileAs = StlExportFileAs.ASCII;
                         break;
                     case "binary":
                         exportFileAs = StlExportFileAs.Binary;

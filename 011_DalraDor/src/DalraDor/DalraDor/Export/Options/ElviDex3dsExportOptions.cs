@@ -27,7 +27,7 @@ namespace DalraDor.Export.Option
     protected override void SolveInstance(IGH_DataAccess DA)
     {
       IRhObjectExporterOptions option = SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
-      if (!option.SetExportFormat(ExportFormat.THREE_DS))
+      if (!option.SetExportFormat(ExportFormat.Format3ds))
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "This export format is not allowed.");
       else
         DA.SetData(_idxOutpOption, option);

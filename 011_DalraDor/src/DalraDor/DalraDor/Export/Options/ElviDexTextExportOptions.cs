@@ -57,38 +57,38 @@ namespace DalraDor.Export.Option
     {
       IRhObjectExporterOptions options = SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
 
-      options.SetExportFormat(ExportFormat.TXT);
+      options.SetExportFormat(ExportFormat.FormatTxt);
 
       string stExt = null;
       DA.GetData(_idx_inp_extension, ref stExt);
 
       if (stExt.ToLower() == "txt")
       {
-        options.SetExportFormat(ExportFormat.TXT);
+        options.SetExportFormat(ExportFormat.FormatTxt);
       }
       else if (stExt.ToLower() == "g")
       {
-        options.SetExportFormat(ExportFormat.G);
+        options.SetExportFormat(ExportFormat.FormatG);
       }
       else if (stExt.ToLower() == "gcode")
       {
-        options.SetExportFormat(ExportFormat.GCODE);
+        options.SetExportFormat(ExportFormat.FormatGcode);
       }
       else if (stExt.ToLower() == "csv")
       {
-        options.SetExportFormat(ExportFormat.CSV);
+        options.SetExportFormat(ExportFormat.FormatCsv);
       }
       else if (stExt.ToLower() == "xml")
       {
-        options.SetExportFormat(ExportFormat.XML);
+        options.SetExportFormat(ExportFormat.FormatXml);
       }
       else if (stExt.ToLower() == "json")
       {
-        options.SetExportFormat(ExportFormat.JSON);
+        options.SetExportFormat(ExportFormat.FormatJson);
       }
       else if (stExt.ToLower() == "ifc")
       {
-        options.SetExportFormat(ExportFormat.IFC);
+        options.SetExportFormat(ExportFormat.FormatIfc);
       }
       else
       {

@@ -12,9 +12,7 @@ using Rhino;
 using Rhino.DocObjects;
 using Grasshopper.Kernel.Parameters;
 
-using ElviDex.Public.IoC;
 using ElviDex.Public.Grasshopper.Parameters;
-using ElviDex.Public.Ui;
 using ElviDex.Public.Grasshopper.Goos;
 using ElviDex.Public.Grasshopper.Utilities;
 using ElviDex.Public.Rhino.Baking;
@@ -270,7 +268,7 @@ namespace DalraDor
                 string errorMsg = null;
                 if (options == null || this.ExportUtilities.IsGeometryFileFormat(options.GetExportFormat()))
                 {
-                    assetsEnum = this.GhGeometryExporter.BakeAndExportGeometry(this, RhinoDoc.ActiveDoc, null, options, null, ref errorMsg);
+                    assetsEnum = this.GhGeometryExporter.BakeAndExportGeometry(this, RhinoDoc.ActiveDoc, null, options, null, out errorMsg);
                     this.RhCommonObjectBaking.RemoveAllBlockInstanceDefinitions(RhinoDoc.ActiveDoc);
                 }
                 else

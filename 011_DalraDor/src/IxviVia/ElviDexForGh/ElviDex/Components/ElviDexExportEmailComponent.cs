@@ -5,7 +5,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using ElviDex.Public.Grasshopper.Utilities;
-using ElviDex.Public.Ui;
 
 namespace DalraDor
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using Grasshopper.Kernel;
 using ElviDex.Public.Export;
 using ElviDex.Public.Rhino.Export;
-using DalraDor.Geometry;
 
 namespace DalraDor.Export.Option
 {
@@ -116,10 +115,10 @@ namespace DalraDor.Export.Option
         switch (format.ToLower())
         {
           case "dwg":
-            opt.SetExportFormat(ExportFormat.Dwg);
+            opt.SetExportFormat(ExportFormat.FormatDwg);
             break;
           case "dxf":
-            opt.SetExportFormat(ExportFormat.Dxf);
+            opt.SetExportFormat(ExportFormat.FormatDxf);
             break;
           default:
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error,
@@ -127,7 +126,7 @@ namespace DalraDor.Export.Option
             return;
         }
       }
-      else opt.SetExportFormat(ExportFormat.Dwg);
+      else opt.SetExportFormat(ExportFormat.FormatDwg);
 
       string surfacesAsValue = null;
       DA.GetData(_idxInpSurfacesAs, ref surfacesAsValue);
@@ -168,7 +167,7 @@ namespace DalraDor.Export.Option
             break;
           case "3dfaces":
           case "3dface":
-            opt.SetExportOption("MeshesAs", DwgDxfMeshesAs._3DFace);
+            opt.SetExportOption("MeshesAs", DwgDxfMeshesAs.ThreeDFaces);
             break;
           default:
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error,
@@ -252,7 +251,7 @@ namespace DalraDor.Export.Option
             break;
           case "3dpolylines":
           case "3dpolyline":
-            linesAs = DwgDxfLinesAs._3DPolylines;
+            linesAs = DwgDxfLinesAs.ThreeDPolylines;
             break;
           case "splines":
           case "spline":
@@ -292,7 +291,7 @@ namespace DalraDor.Export.Option
             break;
           case "3dpolylines":
           case "3dpolyline":
-            arcsAs = DwgDxfArcsAs._3DPolylines;
+            arcsAs = DwgDxfArcsAs.ThreeDPolylines;
             break;
           case "splines":
           case "spline":
@@ -323,7 +322,7 @@ namespace DalraDor.Export.Option
             break;
           case "3dpolylines":
           case "3dpolyline":
-            lwPolylines = DwgDxfPolylinesAs._3DPolylines;
+            lwPolylines = DwgDxfPolylinesAs.ThreeDPolylines;
             break;
           case "splines":
           case "spline":
@@ -362,7 +361,7 @@ namespace DalraDor.Export.Option
             break;
           case "3dpolylines":
           case "3dpolyline":
-            polycurves = DwgDxfPolycurvesAs._3DPolylines;
+            polycurves = DwgDxfPolycurvesAs.ThreeDPolylines;
             break;
           case "splines":
           case "spline":

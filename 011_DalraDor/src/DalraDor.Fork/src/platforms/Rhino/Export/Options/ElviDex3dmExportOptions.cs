@@ -1,10 +1,8 @@
 using System;
 using System.Drawing;
-using ElviDex.Public.Grasshopper.Resources;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Special;
 using ElviDex.Public.Rhino.Export;
-using DalraDor.Unmanaged.Factories.IoC;
 using DalraDor.Properties;
 
 namespace DalraDor.Export.Option
@@ -54,7 +52,7 @@ namespace DalraDor.Export.Option
                 }
             }
 
-            if (!exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.RHINO_3DM))
+            if (!exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.Format3dm))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "This export format is not allowed.");
                 return;

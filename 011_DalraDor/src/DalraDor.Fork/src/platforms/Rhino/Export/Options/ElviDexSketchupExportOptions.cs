@@ -5,7 +5,6 @@ using System.Linq;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Special;
 using ElviDex.Public.Rhino.Export;
-using DalraDor.Unmanaged.Factories.IoC;
 using DalraDor.Properties;
 
 namespace DalraDor.Export.Option
@@ -35,7 +34,7 @@ namespace DalraDor.Export.Option
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             _idxInpSaveAsType = pManager.AddTextParameter("SaveAsType", "S", "Save As Type.",
-                GH_ParamAccess.item, Enum.GetName(typeof(SketchupSaveAsType), SketchupSaveAsType.SKP_2021));
+                GH_ParamAccess.item, Enum.GetName(typeof(SketchupSaveAsType), SketchupSaveAsType.Sketchup2021));
             _idxInpExportPlanarRegionsAsPolygons = pManager.AddBooleanParameter("ExportPlanarRegionsAsPolygons", "E",
                 "Export Planar Regions As Polygons", GH_ParamAccess.item, true);
             _idxInpCullUnnecessaryVertices = pManager.AddBooleanParameter("CullUnnecessaryVertices", "C",
@@ -63,7 +62,7 @@ namespace DalraDor.Export.Option
             IRhObjectExporterOptions exportOptions = 
                 SdForGhIocContainer.RhObjectExporterOptionsFactory.CreateDefaultOptions();
 
-            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.SKP_STUDIO);
+            exportOptions.SetExportFormat(ElviDex.Public.Export.ExportFormat.FormatSkp);
 
             string saveAsTypeStr = null;
             DA.GetData(_idxInpSaveAsType, ref saveAsTypeStr);

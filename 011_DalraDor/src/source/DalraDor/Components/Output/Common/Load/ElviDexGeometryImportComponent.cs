@@ -80,7 +80,7 @@ namespace DalraDor
         var error = "";
         var mats = new List<GH_Material>();
         var file_ending = SdForGhIocContainer.AssetUtilities.FileEndingFromContentType(content_type);
-        var out_data = SdForGhIocContainer.RhinoLoader.LoadUsingRhino(stream, file_ending, true, ref error, ref mats);
+        var out_data = SdForGhIocContainer.RhinoLoader.LoadUsingRhino(stream, file_ending, true, out error, out mats);
 
         if (out_data == null)
         {
@@ -276,7 +276,7 @@ namespace DalraDor
               var attributes = SdForGhIocContainer.HyperGooUtils.CreateSdGhObjectAttributes();
               ((ISdObjectAttributesGeneric<IGH_Goo>)attributes).UserDictionary["Name"] = new GH_String(name);
               IHyperGoo geo_hgoo = null;
-              if(SdForGhIocContainer.HyperGooUtils.TryCreateHyperGoo(new GH_Mesh(mesh), attributes, ref geo_hgoo))
+              if(SdForGhIocContainer.HyperGooUtils.TryCreateHyperGoo(new GH_Mesh(mesh), attributes, out geo_hgoo))
                 meshes.Add(geo_hgoo);
             }
 
