@@ -5,8 +5,6 @@ using Rhino.Display;
 using Rhino.DocObjects;
 using Rhino.FileIO;
 using Rhino.Geometry;
-using SdGhCommonLib;
-using SdGhGeometry;
 using System;
 using System.Collections.Generic;
 

@@ -7,6 +7,13 @@ namespace ElviDex.Tests.DalraDor
     /// </summary>
     internal static class DalraDorPlugIn
     {
-        internal static readonly LoadedPlugIn Loaded = PlugIns.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalraDor.gha"));
+        internal static readonly LoadedPlugIn Loaded = Load();
+
+        private static LoadedPlugIn Load()
+        {
+            // the tests run on a user's machine, not on an EC2 cloud worker (which refuses file URIs), wherever CI runs them
+            Environment.SetEnvironmentVariable("SD_RUNNING_ON_EC2", "false");
+            return PlugIns.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalraDor.gha"));
+        }
     }
 }

@@ -126,7 +126,7 @@ namespace DalraDor
             {
                 try
                 {
-                    table = Table.LoadTable(client, tablename);
+                    table = (Table)Table.LoadTable(client, tablename);
                     if (table == null)
                     {
                         this.AddRuntimeMessage(

@@ -100,7 +100,7 @@ namespace DalraDor {
       if (!_tables.ContainsKey(tablename)) {
         // Describe table if we haven't yet
         try {
-          table = Table.LoadTable(client, tablename);
+          table = (Table)Table.LoadTable(client, tablename);
 
           if (table == null) {
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error describing DynamoDB table \"" + tablename + "\". Please configure local AWS profile DalraDor.");
