@@ -108,25 +108,25 @@ namespace Host
       }
     }
 
-    /// <summary>Right-clicks an object and picks an item of its context menu: a path of item texts through sub-menus. As
-    /// in Grasshopper, this holds the UI thread: what other threads invoke on it meanwhile runs afterwards.</summary>
-    public static ToolStripItem Menu(IGH_DocumentObject obj, params string[] path)
+    /// <summary>Opens an object's context menu, as a right-click on it does, and clicks the item with this text (a path of
+    /// item texts through sub-menus). As in Grasshopper, this holds the UI thread: what other threads invoke on it
+    /// meanwhile runs afterwards.</summary>
+    public static void ClickMenuItem(IGH_DocumentObject obj, params string[] path)
     {
       RhinoApp.SetUiThreadBusy(true);
       try
       {
-        var menu = new ContextMenuStrip();
+        var menu = new ToolStripDropDownMenu();
         ((GH_DocumentObject)obj).AppendMenuItems(menu);
         var items = menu.Items;
         ToolStripItem item = null;
         foreach (var text in path)
         {
-          item = items?.Cast<ToolStripItem>().FirstOrDefault(i => string.Equals(i.Text, text, StringComparison.OrdinalIgnoreCase))
-            ?? throw new HostException(obj.Name + "'s menu has no item " + text + (items == null ? "" : " (its items: " + string.Join(", ", items.Cast<ToolStripItem>().Select(i => i.Text)) + ")"));
+          item = items?.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text == text)
+            ?? throw new HostException(obj.Name + " has no menu item " + text + (items == null ? "" : " (its items: " + string.Join(", ", items.OfType<ToolStripItem>().Select(i => i.Text).Where(t => t.Length > 0)) + ")"));
           items = (item as ToolStripDropDownItem)?.DropDownItems;
         }
         item?.PerformClick();
-        return item;
       }
       finally { RhinoApp.SetUiThreadBusy(false); }
     }

@@ -11,8 +11,9 @@
 //   print <id>[.<output>], ...                what to print (by default the outputs of the last component)
 //   solve                                     solves the document now (the inputs given so far); later statements can
 //                                             use the inputs and outputs components added in that solution
+//   menu <id> <item>[ > <item>]...            solves, then clicks the item of the object's context menu (or of its sub-menu;
+//                                             its dialogs are answered by --answer)
 //   preview                                   draws the components' previews, as Rhino's viewport does after a solution
-//   menu <id> <item>[ > <item>]...            right-clicks an object and picks an item of its context menu (or sub-menu)
 //   # ...                                     a comment
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -53,9 +54,14 @@ namespace Host
             inputs.Clear();
             canvas.Solve();
           }
-          else if (line == "preview") canvas.Preview();
           else if ((m = Regex.Match(line, @"^menu\s+(\w+)\s+(.+)$")).Success)
-            Canvas.Menu(Object(objects, m.Groups[1].Value), m.Groups[2].Value.Split('>').Select(x => x.Trim()).ToArray());
+          {
+            foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
+            inputs.Clear();
+            canvas.Solve();
+            Canvas.ClickMenuItem(Object(objects, m.Groups[1].Value), m.Groups[2].Value.Split('>').Select(x => x.Trim()).ToArray());
+          }
+          else if (line == "preview") canvas.Preview();
           else if ((m = Regex.Match(line, @"^(\w+)(?:\.([^=]+?))?\s*->\s*(\w+)(?:\.([^=]+?))?$")).Success)
             canvas.Wire(Port(objects, m.Groups[1].Value, m.Groups[2].Value, false), Port(objects, m.Groups[3].Value, m.Groups[4].Value, true));
           else if ((m = Regex.Match(line, @"^(\w+)\.(.+?)\s*=\s*(.*)$")).Success)

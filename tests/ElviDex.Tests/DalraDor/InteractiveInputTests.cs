@@ -64,7 +64,7 @@ namespace ElviDex.Tests.DalraDor
                 util.CreateParamDto(Guid.Empty, "Mover", "{\"names\": [\"box\"], \"transformations\": [[1,0,0,0, 0,1,0,0, 0,0,1,0, 5,6,7,1]]}"),
             });
             Assert.All(set, dto => Assert.True(dto.ValueSet && dto.ValueChanged, dto.Exception?.ToString()));
-            Canvas.Menu(secret, "Secret name", "1. g11-token");
+            Canvas.ClickMenuItem(secret, "Secret name", "1. g11-token");
 
             Assert.Equal(new object[] { "s3cr3t" }, Items(secret, "Secret"));
             var outline = (PolylineCurve)Items(points, "Points").Single();
