@@ -162,7 +162,7 @@ namespace ElviDex.SDK.PlatformBackend.DTO
         [EnumMember(Value = "sharing")]
         Sharing = 1,
         [EnumMember(Value = "organization")]
-        Organization = 2
+        Organization = 4
     }
 
     /// <summary>
