@@ -199,9 +199,9 @@ namespace DalraDor
                             if (!dict.Set(name, (Font)value))
                                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Adding Font {name} failed");
                         }
-                        else if (value is Point)
+                        else if (value is System.Drawing.Point)
                         {
-                            if (!dict.Set(name, (Point)value))
+                            if (!dict.Set(name, (System.Drawing.Point)value))
                                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Adding System.Drawing.Point {name} failed");
                         }
                         else if (value is Transform)

@@ -65,6 +65,29 @@ namespace ElviDex.Public.Model
     public List<ISdParameterRepresentation> OutputParameters { get; private set; }
     public IModelToleranceSettings ToleranceSettings { get; private set; }
 
+    public bool HasPlatformModelIds => PlatformModelIds.Count > 0;
+    public bool HasPendingModelIds => PendingModelIds.Count > 0;
+
+    /// <summary>
+    /// Adds a model id unless it is there already.
+    /// </summary>
+    public void AddPlatformModelId(Guid modelId)
+    {
+      if (!PlatformModelIds.Contains(modelId))
+        PlatformModelIds.Add(modelId);
+    }
+
+    public void AddPendingModelId(Guid modelId)
+    {
+      if (!PendingModelIds.Contains(modelId))
+        PendingModelIds.Add(modelId);
+    }
+
+    public void RemovePendingModelId(Guid modelId)
+    {
+      PendingModelIds.Remove(modelId);
+    }
+
     public void SetGltfVersion(DocumentPayloadGltfVersionEnum gltfVersion)
     {
       GltfVersion = gltfVersion;

@@ -177,9 +177,9 @@ namespace DalraDor.Editor
                     //  by locking out V1
                     if(!DocumentIdsUsingGltf1ByDefault.Contains(doc.DocumentID)
                         && docPayload.VersionCreated >= VersionUseGltf2ByDefault
-                        && docPayload.GltfVersion != DocumentPayloadGltfVersionEnum.V2)
+                        && docPayload.GltfVersion != DocumentPayloadGltfVersionEnum.Gltf2)
                     {
-                        docPayload.SetGltfVersion(DocumentPayloadGltfVersionEnum.V2);
+                        docPayload.SetGltfVersion(DocumentPayloadGltfVersionEnum.Gltf2);
                         SdForGhIocContainer.DocumentPayloadManager.SaveDocumentPayload(doc, docPayload);
                     }
                 }
@@ -193,9 +193,9 @@ namespace DalraDor.Editor
                         // Ensure the doc payload has a version to lock to new default.
                         if (!DocumentIdsUsingGltf1ByDefault.Contains(doc.DocumentID)
                             && docPayload.VersionCreated >= VersionAddPayloadAndUseGltf2ByDefault
-                            && docPayload.GltfVersion != DocumentPayloadGltfVersionEnum.V2)
+                            && docPayload.GltfVersion != DocumentPayloadGltfVersionEnum.Gltf2)
                         {
-                            docPayload.SetGltfVersion(DocumentPayloadGltfVersionEnum.V2);
+                            docPayload.SetGltfVersion(DocumentPayloadGltfVersionEnum.Gltf2);
                             SdForGhIocContainer.DocumentPayloadManager.SaveDocumentPayload(doc, docPayload);
                         }
                     }

@@ -29,6 +29,11 @@ namespace ElviDex.Public.Model
 
         List<Guid> PlatformModelIds { get; }
         List<Guid> PendingModelIds { get; }
+        bool HasPlatformModelIds { get; }
+        bool HasPendingModelIds { get; }
+        void AddPlatformModelId(Guid modelId);
+        void AddPendingModelId(Guid modelId);
+        void RemovePendingModelId(Guid modelId);
 
         List<ISdParameterRepresentation> InputParameters { get; }
         List<ISdParameterRepresentation> OutputParameters { get; }

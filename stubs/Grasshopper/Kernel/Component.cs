@@ -284,6 +284,12 @@ namespace Grasshopper.Kernel
     {
       base.Read(reader);
       if (reader.ItemExists("Hidden")) Hidden = reader.GetBoolean("Hidden");
+      // a variable parameter component gets back the parameters a user added
+      if (this is IGH_VariableParameterComponent variable)
+      {
+        while (reader.ChunkExists("param_input", Params.Input.Count)) Params.RegisterInputParam(variable.CreateParameter(GH_ParameterSide.Input, Params.Input.Count));
+        while (reader.ChunkExists("param_output", Params.Output.Count)) Params.RegisterOutputParam(variable.CreateParameter(GH_ParameterSide.Output, Params.Output.Count));
+      }
       for (int i = 0; i < Params.Input.Count; i++) { var c = reader.FindChunk("param_input", i); if (c != null) Params.Input[i].Read(c); }
       for (int i = 0; i < Params.Output.Count; i++) { var c = reader.FindChunk("param_output", i); if (c != null) Params.Output[i].Read(c); }
       return true;

@@ -26,7 +26,7 @@ namespace Grasshopper.Kernel
 
   public enum GH_SolutionState { Unknown = 0, Busy = 1, Finished = 2 }
 
-  public class GH_Document
+  public class GH_Document : GH_IO.GH_ISerializable
   {
     readonly List<IGH_DocumentObject> m_objects = new List<IGH_DocumentObject>();
     readonly List<(int delay, GH_ScheduleDelegate callback)> m_scheduled = new List<(int, GH_ScheduleDelegate)>();
@@ -138,6 +138,85 @@ namespace Grasshopper.Kernel
       NewSolution(false);
     }
 
+    /// <summary>Writes the document as Grasshopper writes a definition: its id, its value table and its objects (each with
+    /// its component guid and its own state, which holds its parameters' sources).</summary>
+    public bool Write(GH_IWriter writer)
+    {
+      writer.SetGuid("DocumentID", DocumentID);
+      ValueTable.Write(writer.CreateChunk("ValueTable"));
+      var objects = writer.CreateChunk("DefinitionObjects");
+      for (int i = 0; i < m_objects.Count; i++)
+      {
+        var chunk = objects.CreateChunk("Object", i);
+        chunk.SetGuid("GUID", m_objects[i].ComponentGuid);
+        chunk.SetString("Name", m_objects[i].Name ?? string.Empty);
+        m_objects[i].Write(chunk.CreateChunk("Container"));
+      }
+      return true;
+    }
+
+    /// <summary>Reads a written definition into this document: each object made from its component guid (by the loaded
+    /// libraries, or Grasshopper's own objects), read and added, then the wires from the sources its parameters name
+    /// (restored as Grasshopper reads them, without the events of a wire drawn by a user).</summary>
+    public bool Read(GH_IReader reader)
+    {
+      if (reader.ItemExists("DocumentID")) DocumentID = reader.GetGuid("DocumentID");
+      var values = reader.FindChunk("ValueTable");
+      if (values != null) ValueTable.Read(values);
+      var read = new List<(IGH_DocumentObject obj, GH_IReader chunk)>();
+      foreach (var chunk in reader.FindChunk("DefinitionObjects")?.Chunks ?? new List<GH_IReader>())
+      {
+        var id = chunk.GetGuid("GUID");
+        var obj = Instances.ComponentServer.EmitObject(id) ?? GH_StandIn.EmitBuiltIn(id);
+        if (obj == null) continue;
+        var container = chunk.FindChunk("Container");
+        obj.CreateAttributes();
+        obj.Read(container);
+        read.Add((obj, container));
+      }
+      foreach (var (obj, _) in read) AddObject(obj, false);
+      void Wire(IGH_Param param, GH_IReader chunk)
+      {
+        for (int i = 0; chunk != null && chunk.ItemExists("Source", i); i++)
+          if (FindObject(chunk.GetGuid("Source", i), false) is IGH_Param source) { param.Sources.Add(source); source.Recipients.Add(param); }
+      }
+      foreach (var (obj, chunk) in read)
+      {
+        if (obj is IGH_Param param) Wire(param, chunk);
+        if (obj is IGH_Component component)
+          for (int i = 0; i < component.Params.Input.Count; i++) Wire(component.Params.Input[i], chunk.FindChunk("param_input", i));
+      }
+      IsModified = false;
+      return true;
+    }
+
+  }
+
+  /// <summary>Saves a document to a file and opens one, as Grasshopper's File > Save and Open (the stand-in's archive: the
+  /// XML of <see cref="GH_IO.Serialization.GH_Archive"/>, not Grasshopper's .gh format).</summary>
+  public class GH_DocumentIO
+  {
+    public GH_DocumentIO() { }
+    public GH_DocumentIO(GH_Document document) { Document = document; }
+    public GH_Document Document { get; private set; }
+    public bool SaveQuiet(string path)
+    {
+      var archive = new GH_Archive();
+      archive.CreateTopLevelNode("Grasshopper");
+      if (!archive.AppendObject(Document, "Definition") || !archive.WriteToFile(path, true, false)) return false;
+      Document.FilePath = path;
+      Document.IsModified = false;
+      return true;
+    }
+    public bool Open(string path)
+    {
+      var archive = new GH_Archive();
+      var document = new GH_Document();
+      if (!archive.ReadFromFile(path) || !archive.ExtractObject(document, "Definition")) return false;
+      document.FilePath = path;
+      Document = document;
+      return true;
+    }
   }
 
   public class GH_DocumentServer : IEnumerable<GH_Document>
@@ -288,6 +367,22 @@ namespace Grasshopper
     public double GetValue(string key, double @default) => m_values.TryGetValue(key, out var v) ? (v is double d ? d : v is int i ? i : @default) : @default;
     public string GetValue(string key, string @default) => m_values.TryGetValue(key, out var v) && v is string s ? s : @default;
     public bool DeleteValue(string key) => m_values.Remove(key);
+    internal void Write(GH_IWriter writer)
+    {
+      foreach (var kv in m_values)
+        switch (kv.Value)
+        {
+          case bool b: writer.SetBoolean(kv.Key, b); break;
+          case int i: writer.SetInt32(kv.Key, i); break;
+          case double d: writer.SetDouble(kv.Key, d); break;
+          case Color c: writer.SetDrawingColor(kv.Key, c); break;
+          default: writer.SetString(kv.Key, kv.Value as string ?? string.Empty); break;
+        }
+    }
+    internal void Read(GH_IReader reader)
+    {
+      foreach (var item in reader.Items) m_values[item.Name] = item.InternalData;
+    }
     public void Clear() => m_values.Clear();
   }
 

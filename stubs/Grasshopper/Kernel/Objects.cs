@@ -31,6 +31,22 @@ namespace Grasshopper.Kernel
     {
       using (var md5 = System.Security.Cryptography.MD5.Create()) return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(name)));
     }
+
+    static Dictionary<Guid, Type> s_builtIn;
+    /// <summary>A new one of Grasshopper's own objects (sliders, panels, parameters, ...) by its component guid, or null.</summary>
+    public static IGH_DocumentObject EmitBuiltIn(Guid id)
+    {
+      if (s_builtIn == null)
+      {
+        var found = new Dictionary<Guid, Type>();
+        foreach (var t in typeof(GH_StandIn).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && typeof(IGH_DocumentObject).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null))
+        {
+          try { found[((IGH_DocumentObject)Activator.CreateInstance(t)).ComponentGuid] = t; } catch (Exception) { }
+        }
+        s_builtIn = found;
+      }
+      return s_builtIn.TryGetValue(id, out var type) ? (IGH_DocumentObject)Activator.CreateInstance(type) : null;
+    }
   }
 
   public interface IGH_InstanceDescription

@@ -1,12 +1,39 @@
+using System.Runtime.CompilerServices;
+using ElviDex.SDK;
+using ElviDex.Tests.TalvoNor;
 using Host;
 
 namespace ElviDex.Tests.DalraDor
 {
     /// <summary>
-    /// DalraDor.gha loaded as the host loads it (assembly info, priority loaders, components).
+    /// DalraDor.gha loaded as the host loads it (assembly info, priority loaders, components), with its SDK pointed at a
+    /// backend stand-in started first: the plug-in's one SDK reads its settings (sdkconfig.json) once, when it is made.
     /// </summary>
     internal static class DalraDorPlugIn
     {
-        internal static readonly LoadedPlugIn Loaded = PlugIns.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalraDor.gha"));
+        internal static readonly BackendFixture Backend = new BackendFixture();
+
+        internal static readonly LoadedPlugIn Loaded = Load();
+
+        private static LoadedPlugIn Load()
+        {
+            var loaded = PlugIns.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalraDor.gha"));
+            MakeSdk();
+            return loaded;
+        }
+
+        /// <summary>The plug-in's SDK, made now (its menu makes it too, on the UI thread). Apart, as it names the plug-in's
+        /// types, which resolve once the plug-in is loaded.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void MakeSdk() => _ = global::DalraDor.SdForGhIocContainer.TalvoNor;
+
+        /// <summary>Signs in as the plug-in's user would have in a browser: the SDK keeps the refresh token for the
+        /// plug-in's client id, which the plug-in's SDK signs in with. Sign out of the returned SDK to forget it.</summary>
+        internal static async Task<ITalvoNor> SignIn()
+        {
+            var sdk = Backend.Container.Resolve<ITalvoNor>(new[] { new KeyValuePair<string, object>("clientId", global::DalraDor.SdForGhIocContainer.TalvoNor.AuthenticationClient.ClientId) });
+            await sdk.AuthenticationClient.Authenticate(BackendFixture.User, BackendFixture.Password);
+            return sdk;
+        }
     }
 }

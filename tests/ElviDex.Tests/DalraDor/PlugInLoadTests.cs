@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using Grasshopper;
+using Host;
 using Xunit;
 
 namespace ElviDex.Tests.DalraDor
@@ -7,6 +8,11 @@ namespace ElviDex.Tests.DalraDor
     [Collection("Rhino host script")]
     public class PlugInLoadTests
     {
+        public PlugInLoadTests()
+        {
+            Assert.Empty(DalraDorPlugIn.Loaded.Messages);
+        }
+
         /// <summary>The items the priority loaders put into the ElviDex menu of the editor (they are added on another thread).</summary>
         private static List<string> ElviDexMenuItems()
         {
@@ -32,6 +38,12 @@ namespace ElviDex.Tests.DalraDor
             Assert.Equal(new[] { "Set default glTF version", "Remove payload" }, Sub("Document"));
             Assert.Equal(new[] { "Load from JSON", "Load from State" }, Sub("Parameter values"));
             Assert.Equal(new[] { "Help Center", "Video Tutorials", "Forum" }, Sub("Support"));
+
+            // the document payload's loader (SdDocumentPayloadMgmt) follows the documents: an ElviDex Output placed on a new
+            // document is in the editor registry at once
+            var canvas = new Canvas();
+            var output = canvas.Add("ElviDex Output");
+            Assert.Same(output, global::DalraDor.SdForGhIocContainer.SdEditorComponentRegistry.GetOutputComponents(canvas.Document.DocumentID).Single());
         }
     }
 }

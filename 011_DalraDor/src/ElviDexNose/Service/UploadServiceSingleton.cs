@@ -17,7 +17,6 @@ using ElviDex.SDK.PlatformBackend.DTO;
 using ElviDex.SDK.PlatformBackend;
 using ElviDex.SDK.Util;
 using DalraDor.Service.Interfaces;
-using DalraDor.Util;
 using GeometryModelStatusEnum = ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum;
 
 namespace DalraDor.Service
@@ -54,7 +53,7 @@ namespace DalraDor.Service
         private async Task<UserDto> GetUserCached()
         {
             if (_UserCached == null)
-                _UserCached = (await SDK.PlatformClient.UserApi.Get<UserDto>(SDK.AuthenticationClient.GetUserId(), UserGetEmbeddableFields.BackendSystem, UserGetEmbeddableFields.Models)).Data;
+                _UserCached = (await SDK.PlatformClient.UserApi.Get<UserDto>(SDK.AuthenticationClient.GetUserId(), UserGetEmbeddableFields.Backend_System, UserGetEmbeddableFields.Models)).Data;
             return _UserCached;
         }
 
@@ -69,8 +68,7 @@ namespace DalraDor.Service
                 };
 
                 var response = await SDK.PlatformClient.BackendsystemApi.Query(NUM_OF_BACKENDS_TO_QUERY,
-                    countAll: true,
-                    filter: filters);
+                    filters: filters);
 
                 _BackendSystemsCached = response.Data.Result;
             }
@@ -257,7 +255,7 @@ namespace DalraDor.Service
             List<ModelDto> models = new List<ModelDto>();
 
             // sorter
-            var sorters = new List<ISorter> { Sorter.Create(field: SorterType.CreatedAt, SortOrder.Descending) };
+            var sorters = new List<ISorter> { Sorter.Create(SorterType.Created_At, SortOrder.Desc) };
             // embedded fields
             var embed = new List<ModelQueryEmbeddableFields> { ModelQueryEmbeddableFields.Tags, ModelQueryEmbeddableFields.Tokens, ModelQueryEmbeddableFields.User };
 
@@ -276,10 +274,9 @@ namespace DalraDor.Service
                     QueryBuilder.Property<ModelQuery, string>(Queriable<ModelQuery>.Start, x => x.Id), localModelIds
                 ));
                 modelsConfirmedLocalBody = SDK.PlatformClient.ModelApi.CreateQueryBody(NUM_OF_MODELS_TO_QUERY,
-                    countAll: true,
-                    filter: filtersConfirmedLocal,
-                    sorter: sorters,
-                    embeddedFields: embed
+                    filters: filtersConfirmedLocal,
+                    sorters: sorters,
+                    embeddable_fields: embed
                 );
                 var modelsConfirmedLocal = (await SDK.PlatformClient.ModelApi.Query<ModelDto>(modelsConfirmedLocalBody)).Data;
                 models.AddRange(modelsConfirmedLocal.Result);
@@ -302,10 +299,9 @@ namespace DalraDor.Service
                     QueryBuilder.Property<ModelQuery, string>(Queriable<ModelQuery>.Start, x => x.Id), modelIds
                 ));
                 var modelsConfirmedBody = SDK.PlatformClient.ModelApi.CreateQueryBody(NUM_OF_MODELS_TO_QUERY,
-                    countAll: true,
-                    filter: filtersConfirmed,
-                    sorter: sorters,
-                    embeddedFields: embed
+                    filters: filtersConfirmed,
+                    sorters: sorters,
+                    embeddable_fields: embed
                 );
                 var responseConfirmed = await SDK.PlatformClient.ModelApi.Query<ModelDto>(modelsConfirmedBody);
                 foreach (var model in responseConfirmed.Data.Result)
@@ -339,7 +335,7 @@ namespace DalraDor.Service
             List<ModelDto> models = new List<ModelDto>();
 
             // sorter
-            var sorters = new List<ISorter> { Sorter.Create(field: SorterType.CreatedAt, SortOrder.Descending) };
+            var sorters = new List<ISorter> { Sorter.Create(SorterType.Created_At, SortOrder.Desc) };
             // embedded fields
             var embed = new List<ModelQueryEmbeddableFields> { ModelQueryEmbeddableFields.Tags, ModelQueryEmbeddableFields.Tokens, ModelQueryEmbeddableFields.User };
 
@@ -357,10 +353,9 @@ namespace DalraDor.Service
                 ));
 
                 var body = SDK.PlatformClient.ModelApi.CreateQueryBody(NUM_OF_MODELS_TO_QUERY,
-                    countAll: true,
-                    filter: filters,
-                    sorter: sorters,
-                    embeddedFields: embed
+                    filters: filters,
+                    sorters: sorters,
+                    embeddable_fields: embed
                 );
                 var response = (await SDK.PlatformClient.ModelApi.Query<ModelDto>(body)).Data;
                 models.AddRange(response.Result);
@@ -566,7 +561,7 @@ namespace DalraDor.Service
                 if (await ExceptionWrapper(async () =>
                 {
                     // swap slugs
-                    var response = await SDK.PlatformClient.ModelApi.SwapSlug(modelDto.Id, prevModelDto.Id);
+                    var response = await SDK.PlatformClient.ModelApi.SwapSlug(modelDto.Id, prevModelDto.Id, modelDto.Slug);
                     return response.Success;
                 }, "Failed to swap the model slugs"))
                 {
@@ -644,7 +639,7 @@ namespace DalraDor.Service
 
             int waitTime = 60;
             int waitCounter = 1;
-            while (context.ModelData.Model.Status == GeometryModelStatusEnum.Pending)
+            while (context.ModelData.Model.Status == GeometryModelStatusEnum.Uploaded)
             {
                 if (ShouldCancel())
                 {
@@ -653,11 +648,11 @@ namespace DalraDor.Service
                 }
 
                 Status.AddMessage($"The checking process is taking longer than usual (waited {waitCounter * waitTime} seconds)...");
-                context = await ExceptionWrapper(() => SDK.GeometryBackendClient.WaitForModelChecking(context, validatePacakge: false, progress: (p, message) =>
+                context = await ExceptionWrapper(() => SDK.GeometryBackendClient.WaitForModelChecking(context, publish: false, progress: (p, message) =>
                 {
                     Status.AddMessage(message);
                     Status.UpdateProgress(p);
-                }, timeout: waitTime), "Checking process failed", onReupload: reuploadAction);
+                }, waitTime: waitTime), "Checking process failed", onReupload: reuploadAction);
                 if (context == null)
                     return;
 
@@ -668,7 +663,7 @@ namespace DalraDor.Service
             Status.AddMessage("Finalizing upload...");
             Status.UpdateProgress(value: 95);
 
-            if (context.ModelData.Model.Status == GeometryModelStatusEnum.Pending_Confirm)
+            if (context.ModelData.Model.Status == GeometryModelStatusEnum.Pending)
             {
                 Status.AddMessage("");
                 Status.AddMessage("Your model contains scripts or encrypted clusters and is awaiting confirmation.");
@@ -710,8 +705,8 @@ namespace DalraDor.Service
             }
         }
 
-        static readonly List<ModelTokenScopeEnum> ModelTokenScopesRead = new List<ModelTokenScopeEnum> { ModelTokenScopeEnum.Read };
-        static readonly List<ModelTokenScopeEnum> ModelTokenScopesWrite = new List<ModelTokenScopeEnum> { ModelTokenScopeEnum.Read, ModelTokenScopeEnum.Write };
+        static readonly List<ModelTokenScopeEnum> ModelTokenScopesRead = new List<ModelTokenScopeEnum> { ModelTokenScopeEnum.GroupView };
+        static readonly List<ModelTokenScopeEnum> ModelTokenScopesWrite = new List<ModelTokenScopeEnum> { ModelTokenScopeEnum.GroupView, ModelTokenScopeEnum.GroupOwner };
 
         #endregion
     }

@@ -1,7 +1,5 @@
 using Grasshopper.Kernel;
 using ElviDex.SDK.PlatformBackend.DTO;
-using DalraDor.Service.Model;
-using DalraDor.ElviDexDataAccess;
 using System.Collections.Generic;
 using System.Linq;
 

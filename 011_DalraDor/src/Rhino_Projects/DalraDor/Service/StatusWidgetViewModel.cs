@@ -11,9 +11,9 @@ namespace DalraDor.Service
 
         public bool IsProgressIndeterminate => ProgressValue < 0 || ProgressValue > 100;
 
-        public void UpdateProgress(int progressValue)
+        public void UpdateProgress(int value)
         {
-            ProgressValue = progressValue;
+            ProgressValue = value;
             OnPropertyChanged(nameof(ProgressValue));
             OnPropertyChanged(nameof(IsProgressIndeterminate));
         }

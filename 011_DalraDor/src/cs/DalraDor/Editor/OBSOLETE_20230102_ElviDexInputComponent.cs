@@ -25,16 +25,16 @@ namespace DalraDor.Editor
 
     protected override void RegisterInputParams( GH_Component.GH_InputParamManager pManager )
     {
-      pManager.AddGenericParameter( "in: " + (object) SdEditorComponentBase._lastNumber, "in: " + (object) SdEditorComponentBase._lastNumber++, "ElviDex input", GH_ParamAccess.list );
+      pManager.AddGenericParameter( "in: " + (object) _lastNumber, "in: " + (object) _lastNumber++, "ElviDex input", GH_ParamAccess.list );
       pManager[ 0 ].Optional = true;
     }
 
     protected override ISdParameterRepresentation CreateParameterRepresentation( IGH_Param source )
     {
       Guid componentInstanceGuid = this.InstanceGuid;
-      if ( !DalraDor.GhParamValidator.IsSupportedInput( ( IGH_DocumentObject ) source ) )
+      if ( !GhParamValidator.IsSupportedInput( ( IGH_DocumentObject ) source ) )
         return ( ISdParameterRepresentation ) null;
-      ParamTypeCodes inputParamTypeCode = DalraDor.GhParamValidator.GetInputParamTypeCode( ( IGH_DocumentObject ) source );
+      ParamTypeCodes inputParamTypeCode = GhParamValidator.GetInputParamTypeCode( ( IGH_DocumentObject ) source );
       Guid instanceGuid = source.InstanceGuid;
       string nickName = source.NickName;
       string prototypeDefaultValueStringRepr = string.Empty;
@@ -43,7 +43,7 @@ namespace DalraDor.Editor
       return SdParameterRepresentationFactory.Create( instanceGuid, componentInstanceGuid, nickName, prototypeDefaultValueStringRepr, inputParamTypeCode, paramDataStructure, yCoordinate, (Dictionary<string, object>) null );
     }
 
-    protected override bool IsSupported( IGH_Param source ) => DalraDor.GhParamValidator.IsSupportedInput( ( IGH_DocumentObject ) source );
+    protected override bool IsSupported( IGH_Param source ) => GhParamValidator.IsSupportedInput( ( IGH_DocumentObject ) source );
 
     protected override bool IsConnectedToOtherType( IGH_Param source )
     {

@@ -20,7 +20,6 @@ using ElviDex.Public.Grasshopper.SdDtf.Util;
 using ElviDex.Public.Interfaces.Grasshopper.IO;
 using ElviDex.Public.Model;
 using ElviDex.Public.SdDtf;
-using ElviDex.Public.SdDtf.Chunks;
 using ElviDex.Public.SdDtf.Factory;
 using ElviDex.Public.SdDtf.Writer;
 using ElviDex.Public.Vetting;

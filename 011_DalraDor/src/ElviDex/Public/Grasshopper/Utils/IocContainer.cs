@@ -27,6 +27,7 @@ using ElviDex.Public.Rhino.Material;
 using ElviDex.Public.Rhino.Misc;
 using ElviDex.SDK;
 using ElviDex.SDK.GeometryBackend;
+using DalraDor.Editor;
 using DalraDor.Service;
 using DalraDor.Service.Interfaces;
 
@@ -121,6 +122,11 @@ namespace ElviDex.Public.Grasshopper.Utils
         public static IGhDocumentPayloadManager DocumentPayloadManager => Get<IGhDocumentPayloadManager>();
 
         public static IGhSdtfLoader GhSdtfLoader => Get<IGhSdtfLoader>();
+
+        /// <summary>
+        /// The ElviDex Input and Output components of each open document (plain state, kept here once).
+        /// </summary>
+        public static SdEditorComponentRegistryGlobal SdEditorComponentRegistry { get; } = new SdEditorComponentRegistryGlobal();
 
         public static ILoadParameterValuesHandler LoadParameterValuesHandler => Get<ILoadParameterValuesHandler>();
 

@@ -11,6 +11,7 @@ namespace ElviDex.SDK.PlatformBackend
         User,
         Organization,
         Previous_Model,
-        Successor_Models
+        Successor_Models,
+        Tokens
     }
 }

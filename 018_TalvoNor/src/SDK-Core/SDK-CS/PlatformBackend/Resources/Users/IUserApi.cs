@@ -30,6 +30,7 @@ namespace ElviDex.SDK.PlatformBackend
         Chargebee_Plan,
         Chargebee_Addons,        
         Customizations,
+        Models,
     }
 
     public enum UserQueryEmbeddableFields
