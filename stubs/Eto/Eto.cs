@@ -292,13 +292,23 @@ namespace Eto.Forms
     {
       var e = new CancelEventArgs(); Closing?.Invoke(this, e);
       if (e.Cancel) return;
-      Visible = false; Closed?.Invoke(this, EventArgs.Empty);
+      Visible = false; Application.Instance.Remove(this); Closed?.Invoke(this, EventArgs.Empty);
     }
   }
 
   public class Form : Window
   {
     public Form() { Visible = false; }
-    public void Show() => Visible = true;
+    public void Show() { Visible = true; Application.Instance.Add(this); }
+  }
+
+  /// <summary>The application: its open windows (where a host finds the dialog a plug-in shows).</summary>
+  public class Application
+  {
+    readonly List<Window> m_windows = new List<Window>();
+    public static Application Instance { get; } = new Application();
+    public IEnumerable<Window> Windows { get { lock (m_windows) return m_windows.ToList(); } }
+    internal void Add(Window window) { lock (m_windows) if (!m_windows.Contains(window)) m_windows.Add(window); }
+    internal void Remove(Window window) { lock (m_windows) m_windows.Remove(window); }
   }
 }

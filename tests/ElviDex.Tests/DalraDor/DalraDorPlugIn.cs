@@ -1,4 +1,6 @@
 using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Grasshopper;
 using ElviDex.SDK;
 using ElviDex.Tests.TalvoNor;
 using Host;
@@ -23,9 +25,32 @@ namespace ElviDex.Tests.DalraDor
         }
 
         /// <summary>The plug-in's SDK, made now (its menu makes it too, on the UI thread). Apart, as it names the plug-in's
-        /// types, which resolve once the plug-in is loaded.</summary>
+        /// types, which resolve once the plug-in is loaded (so the tests name them in method bodies only, not in the fields of
+        /// closures or async state, which the runner's discovery would load before).</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void MakeSdk() => _ = global::DalraDor.SdForGhIocContainer.TalvoNor;
+
+        /// <summary>An item of the ElviDex menu of Grasshopper's editor, by its path (the plug-in's loaders add them on
+        /// another thread).</summary>
+        internal static ToolStripMenuItem MenuItem(params string[] path)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(30);
+            while (true)
+            {
+                var items = Instances.DocumentEditor.MainMenuStrip.Items;
+                ToolStripMenuItem item = null;
+                foreach (var name in new[] { "ElviDex" }.Concat(path))
+                {
+                    item = items.Find(name, false).OfType<ToolStripMenuItem>().FirstOrDefault();
+                    if (item == null)
+                        break;
+                    items = item.DropDownItems;
+                }
+                if (item != null || DateTime.UtcNow > deadline)
+                    return item;
+                Thread.Sleep(100);
+            }
+        }
 
         /// <summary>Signs in as the plug-in's user would have in a browser: the SDK keeps the refresh token for the
         /// plug-in's client id, which the plug-in's SDK signs in with. Sign out of the returned SDK to forget it.</summary>

@@ -32,7 +32,9 @@ namespace ElviDex.Tests.DalraDor
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             var items = ElviDexMenuItems();
-            Assert.Equal(new[] { "Upload", "Log In", "Account Details", "-", "Load sdTF", "Document", "Parameter values", "Clear texture cache", "-", "Go to Platform", "Support", "-", "Version 1.0.0.0" }, items);
+            // Log In, or Log Out once the plug-in's SDK is signed in (by the tests that sign in on the backend stand-in)
+            var logInOut = global::DalraDor.SdForGhIocContainer.TalvoNor.AuthenticationClient.IsAuthenticated ? "Log Out" : "Log In";
+            Assert.Equal(new[] { "Upload", logInOut, "Account Details", "-", "Load sdTF", "Document", "Parameter values", "Clear texture cache", "-", "Go to Platform", "Support", "-", "Version 1.0.0.0" }, items);
             var menu = (ToolStripMenuItem)Instances.DocumentEditor.MainMenuStrip.Items["ElviDex"];
             string[] Sub(string name) => ((ToolStripMenuItem)menu.DropDownItems[name]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
             Assert.Equal(new[] { "Set default glTF version", "Remove payload" }, Sub("Document"));
