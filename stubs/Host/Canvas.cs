@@ -20,7 +20,24 @@ namespace Host
       Instances.ActiveCanvas.Document = Document;
     }
 
-    public GH_Document Document { get; }
+    public GH_Document Document { get; private set; }
+
+    /// <summary>File > Save: the document written to a file (the stand-in's archive), its payloads first (Rhino is idle).</summary>
+    public void Save(string path)
+    {
+      Rhino.RhinoApp.RaiseIdle();
+      if (!new GH_DocumentIO(Document).SaveQuiet(Path.GetFullPath(path))) throw new HostException("Could not save " + path);
+    }
+
+    /// <summary>File > Open: a written document read into a new document on the canvas.</summary>
+    public void Open(string path)
+    {
+      var io = new GH_DocumentIO();
+      if (!io.Open(Path.GetFullPath(path))) throw new HostException("Could not open " + path + " (a document the host saved)");
+      Document = io.Document;
+      Instances.DocumentServer.AddDocument(Document);
+      Instances.ActiveCanvas.Document = Document;
+    }
 
     /// <summary>The loaded object with this component guid, name or nickname (a current one before an obsolete one).</summary>
     public static IGH_ObjectProxy Find(string nameOrGuid)

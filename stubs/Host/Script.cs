@@ -1,6 +1,7 @@
 // Stand-in for a user wiring components on Grasshopper's canvas: a short text script places components and input
 // objects, sets inputs, draws wires, solves the document and prints the outputs asked for. One statement a line:
-//   load <plug-in>                            loads a .gha/.rhp (a path relative to the script's folder or the working one)
+//   load <plug-in>                            loads a .gha/.rhp (a path relative to the script's folder or the working one;
+//                                             the loads come first, before the canvas's document opens)
 //   <id> = <component name, nickname or guid>  places a component
 //   <id> = slider <min> <max> <value>         a number slider (integer when all three are integers)
 //   <id> = panel <text>                       a panel ("\n" starts a new line)
@@ -8,7 +9,16 @@
 //   <id> = list <name>=<expr>, ... [; <name>] a value list (the item after ";" is selected, else the first)
 //   <id>.<input> = <value>                    gives an input a value as on the command line; repeated, a list
 //   <id>[.<output>] -> <id>[.<input>]         a wire (a component's only output may go unnamed; a panel takes wires)
-//   print <id>[.<output>], ...                what to print (by default the outputs of the last component)
+//   <id> = param <type> [<value> ...]        one of Grasshopper's own parameters (Param_<type>) holding the values
+//   name <id> <nickname>                      renames an object (its nickname)
+//   addinput <id>                             adds an input to a component with variable inputs (the + on its input side)
+//   save <file> | open <file>                 File > Save (the stand-in's archive) and File > Open of such a file
+//   menu <item> > <item> ...                  clicks an item of the editor's main menu (waits for the loaders to add it)
+//   click <text>                              clicks the button of that text in an open dialog once it shows
+//   wait <text> | wait <seconds>              waits until an open dialog or the editor's menu shows the text, or that
+//                                             long (Rhino idle meanwhile)
+//   print <id>[.<output>], ...                what to print (by default the outputs of the last component); also
+//                                             "document" (its value table) and "dialog" (what the open dialogs show)
 //   solve                                     solves the document now (the inputs given so far); later statements can
 //                                             use the inputs and outputs components added in that solution
 //   # ...                                     a comment
@@ -25,6 +35,12 @@ namespace Host
     {
       if (!File.Exists(path)) throw new HostException("No such script: " + path);
       var folder = Path.GetDirectoryName(Path.GetFullPath(path));
+      // Grasshopper loads its libraries before a document opens (their loaders follow the documents opened after)
+      foreach (var load in File.ReadAllLines(path).Select(l => Regex.Match(l.Trim(), @"^load\s+(.+)$")).Where(l => l.Success))
+      {
+        var file = load.Groups[1].Value.Trim();
+        PlugIns.Load(File.Exists(file) ? file : Path.Combine(folder, file));
+      }
       var canvas = new Canvas();
       var objects = new Dictionary<string, IGH_DocumentObject>(StringComparer.OrdinalIgnoreCase);
       var inputs = new List<(IGH_Param input, List<object> values)>();
@@ -39,12 +55,15 @@ namespace Host
         try
         {
           Match m;
-          if ((m = Regex.Match(line, @"^load\s+(.+)$")).Success)
-          {
-            var file = m.Groups[1].Value.Trim();
-            PlugIns.Load(File.Exists(file) ? file : Path.Combine(folder, file));
-          }
+          if ((m = Regex.Match(line, @"^load\s+(.+)$")).Success) { }
           else if ((m = Regex.Match(line, @"^print\s+(.+)$")).Success) prints.AddRange(m.Groups[1].Value.Split(',').Select(x => x.Trim()));
+          else if ((m = Regex.Match(line, @"^name\s+(\w+)\s+(.+)$")).Success) Object(objects, m.Groups[1].Value).NickName = m.Groups[2].Value.Trim();
+          else if ((m = Regex.Match(line, @"^addinput\s+(\w+)$")).Success) AddInput(Object(objects, m.Groups[1].Value));
+          else if ((m = Regex.Match(line, @"^save\s+(.+)$")).Success) canvas.Save(Path.Combine(folder, m.Groups[1].Value.Trim()));
+          else if ((m = Regex.Match(line, @"^open\s+(.+)$")).Success) canvas.Open(Path.Combine(folder, m.Groups[1].Value.Trim()));
+          else if ((m = Regex.Match(line, @"^menu\s+(.+)$")).Success) Dialogs.Menu(m.Groups[1].Value.Split('>').Select(x => x.Trim()).ToArray());
+          else if ((m = Regex.Match(line, @"^click\s+(.+)$")).Success) Dialogs.Click(m.Groups[1].Value.Trim());
+          else if ((m = Regex.Match(line, @"^wait\s+(.+)$")).Success) Dialogs.Wait(m.Groups[1].Value.Trim());
           else if (line == "solve")
           {
             foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
@@ -78,7 +97,9 @@ namespace Host
       foreach (var p in prints)
       {
         var parts = p.Split(new[] { '.' }, 2);
-        if (parts.Length == 1 && Object(objects, p) is IGH_Component c) { w.WriteLine(p + " (" + c.Name + "):"); Canvas.WriteOutputs(c, w); }
+        if (p == "document" && !objects.ContainsKey(p)) Dialogs.WriteValueTable(canvas.Document, w);
+        else if (p == "dialog" && !objects.ContainsKey(p)) Dialogs.Write(w);
+        else if (parts.Length == 1 && Object(objects, p) is IGH_Component c) { w.WriteLine(p + " (" + c.Name + "):"); Canvas.WriteOutputs(c, w); }
         else Canvas.WriteTree(Port(objects, parts[0], parts.Length > 1 ? parts[1] : "", false), w, p);
       }
       bool error = false;
@@ -89,11 +110,19 @@ namespace Host
 
     static IGH_DocumentObject Declare(Canvas canvas, string what)
     {
-      var m = Regex.Match(what, @"^(slider|panel|toggle|list)\b\s*(.*)$", RegexOptions.IgnoreCase);
+      var m = Regex.Match(what, @"^(slider|panel|toggle|list|param)\b\s*(.*)$", RegexOptions.IgnoreCase);
       if (!m.Success) return canvas.Add(what);
       var rest = m.Groups[2].Value.Trim();
       switch (m.Groups[1].Value.ToLowerInvariant())
       {
+        case "param":
+          var words = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+          var type = typeof(Grasshopper.Kernel.Parameters.Param_Number).Assembly.GetType("Grasshopper.Kernel.Parameters.Param_" + words.FirstOrDefault(), false, true)
+            ?? throw new HostException("Grasshopper has no parameter Param_" + words.FirstOrDefault());
+          var param = canvas.Add((IGH_Param)Activator.CreateInstance(type));
+          if (words.Length > 1)
+            ((dynamic)param).SetPersistentData(words[1].Split(' ').SelectMany(v => Values.Parse(v, param)).ToArray());
+          return param;
         case "slider":
           var n = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
           if (n.Length != 3) throw new HostException("A slider takes <min> <max> <value>");
@@ -111,6 +140,16 @@ namespace Host
           }).ToList();
           return canvas.ValueList(items, halves.Length > 1 ? halves[1].Trim() : null);
       }
+    }
+
+    /// <summary>Adds an input to a component with variable inputs, as the + on its input side does.</summary>
+    static void AddInput(IGH_DocumentObject o)
+    {
+      if (!(o is IGH_Component c && o is IGH_VariableParameterComponent v && v.CanInsertParameter(GH_ParameterSide.Input, c.Params.Input.Count)))
+        throw new HostException(o.Name + " takes no more inputs");
+      c.Params.RegisterInputParam(v.CreateParameter(GH_ParameterSide.Input, c.Params.Input.Count));
+      v.VariableParameterMaintenance();
+      c.Params.OnParametersChanged();
     }
 
     static IEnumerable<string> SplitOutsideQuotes(string text)
