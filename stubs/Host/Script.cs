@@ -13,7 +13,7 @@
 //   name <id> <nickname>                      renames an object (its nickname)
 //   addinput <id>                             adds an input to a component with variable inputs (the + on its input side)
 //   save <file> | open <file>                 File > Save (the stand-in's archive) and File > Open of such a file
-//   menu <item> > <item> ...                  clicks an item of the editor's main menu (waits for the loaders to add it)
+//   mainmenu <item> > <item> ...              clicks an item of the editor's main menu (waits for the loaders to add it)
 //   click <text>                              clicks the button of that text in an open dialog once it shows
 //   wait <text> | wait <seconds>              waits until an open dialog or the editor's menu shows the text, or that
 //                                             long (Rhino idle meanwhile)
@@ -21,6 +21,8 @@
 //                                             "document" (its value table) and "dialog" (what the open dialogs show)
 //   solve                                     solves the document now (the inputs given so far); later statements can
 //                                             use the inputs and outputs components added in that solution
+//   menu <id> <item>                          solves, then clicks the item of the object's context menu (its dialogs are
+//                                             answered by --answer)
 //   # ...                                     a comment
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -61,7 +63,7 @@ namespace Host
           else if ((m = Regex.Match(line, @"^addinput\s+(\w+)$")).Success) AddInput(Object(objects, m.Groups[1].Value));
           else if ((m = Regex.Match(line, @"^save\s+(.+)$")).Success) canvas.Save(Path.Combine(folder, m.Groups[1].Value.Trim()));
           else if ((m = Regex.Match(line, @"^open\s+(.+)$")).Success) canvas.Open(Path.Combine(folder, m.Groups[1].Value.Trim()));
-          else if ((m = Regex.Match(line, @"^menu\s+(.+)$")).Success) Dialogs.Menu(m.Groups[1].Value.Split('>').Select(x => x.Trim()).ToArray());
+          else if ((m = Regex.Match(line, @"^mainmenu\s+(.+)$")).Success) Dialogs.Menu(m.Groups[1].Value.Split('>').Select(x => x.Trim()).ToArray());
           else if ((m = Regex.Match(line, @"^click\s+(.+)$")).Success) Dialogs.Click(m.Groups[1].Value.Trim());
           else if ((m = Regex.Match(line, @"^wait\s+(.+)$")).Success) Dialogs.Wait(m.Groups[1].Value.Trim());
           else if (line == "solve")
@@ -69,6 +71,13 @@ namespace Host
             foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
             inputs.Clear();
             canvas.Solve();
+          }
+          else if ((m = Regex.Match(line, @"^menu\s+(\w+)\s+(.+)$")).Success)
+          {
+            foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
+            inputs.Clear();
+            canvas.Solve();
+            Canvas.ClickMenuItem(Object(objects, m.Groups[1].Value), m.Groups[2].Value.Trim());
           }
           else if ((m = Regex.Match(line, @"^(\w+)(?:\.([^=]+?))?\s*->\s*(\w+)(?:\.([^=]+?))?$")).Success)
             canvas.Wire(Port(objects, m.Groups[1].Value, m.Groups[2].Value, false), Port(objects, m.Groups[3].Value, m.Groups[4].Value, true));

@@ -19,6 +19,8 @@ namespace ElviDex.Tests.DalraDor
 
         private static LoadedPlugIn Load()
         {
+            // the tests run on a user's machine, not on an EC2 cloud worker (which refuses file URIs), wherever CI runs them
+            Environment.SetEnvironmentVariable("SD_RUNNING_ON_EC2", "false");
             var loaded = PlugIns.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalraDor.gha"));
             MakeSdk();
             return loaded;
