@@ -112,6 +112,7 @@ namespace ElviDex.Tests.DalraDor
             var saved = new GH_DocumentIO();
             Assert.True(saved.Open(path));
             Assert.Equal(first.Id, saved.Document.ValueTable.GetValue("ElviDex.PlatformModelIds", ""));
+            Directory.Delete(Path.GetDirectoryName(path), true);
         }
     }
 }
