@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using Grasshopper;
+using Host;
 using Xunit;
 
 namespace ElviDex.Tests.DalraDor
@@ -7,6 +8,11 @@ namespace ElviDex.Tests.DalraDor
     [Collection("Rhino host script")]
     public class PlugInLoadTests
     {
+        public PlugInLoadTests()
+        {
+            Assert.Empty(DalraDorPlugIn.Loaded.Messages);
+        }
+
         /// <summary>The items the priority loaders put into the ElviDex menu of the editor (they are added on another thread).</summary>
         private static List<string> ElviDexMenuItems()
         {
@@ -26,12 +32,20 @@ namespace ElviDex.Tests.DalraDor
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             var items = ElviDexMenuItems();
-            Assert.Equal(new[] { "Upload", "Log In", "Account Details", "-", "Load sdTF", "Document", "Parameter values", "Clear texture cache", "-", "Go to Platform", "Support", "-", "Version 1.0.0.0" }, items);
+            // Log In, or Log Out once the plug-in's SDK is signed in (by the tests that sign in on the backend stand-in)
+            var logInOut = global::DalraDor.SdForGhIocContainer.TalvoNor.AuthenticationClient.IsAuthenticated ? "Log Out" : "Log In";
+            Assert.Equal(new[] { "Upload", logInOut, "Account Details", "-", "Load sdTF", "Document", "Parameter values", "Clear texture cache", "-", "Go to Platform", "Support", "-", "Version 1.0.0.0" }, items);
             var menu = (ToolStripMenuItem)Instances.DocumentEditor.MainMenuStrip.Items["ElviDex"];
             string[] Sub(string name) => ((ToolStripMenuItem)menu.DropDownItems[name]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
             Assert.Equal(new[] { "Set default glTF version", "Remove payload" }, Sub("Document"));
             Assert.Equal(new[] { "Load from JSON", "Load from State" }, Sub("Parameter values"));
             Assert.Equal(new[] { "Help Center", "Video Tutorials", "Forum" }, Sub("Support"));
+
+            // the document payload's loader (SdDocumentPayloadMgmt) follows the documents: an ElviDex Output placed on a new
+            // document is in the editor registry at once
+            var canvas = new Canvas();
+            var output = canvas.Add("ElviDex Output");
+            Assert.Same(output, global::DalraDor.SdForGhIocContainer.SdEditorComponentRegistry.GetOutputComponents(canvas.Document.DocumentID).Single());
         }
     }
 }
