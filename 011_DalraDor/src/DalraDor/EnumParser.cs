@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Runtime.Serialization;
+using ElviDex.SDK.Util;
 
 namespace DalraDor
 {
@@ -55,7 +55,7 @@ namespace DalraDor
       foreach (var kvp in ValidEnumDescriptionsDict)
       {
         if (string.Equals(kvp.Key.ToString(), trimmed, StringComparison.OrdinalIgnoreCase)
-          || string.Equals(MemberValue(kvp.Key), trimmed, StringComparison.OrdinalIgnoreCase)
+          || string.Equals(kvp.Key.GetEnumMemberValue(), trimmed, StringComparison.OrdinalIgnoreCase)
           || string.Equals(kvp.Value, trimmed, StringComparison.OrdinalIgnoreCase))
         {
           value = kvp.Key;
@@ -70,13 +70,6 @@ namespace DalraDor
     {
       var field = typeof(TEnum).GetField(value.ToString());
       return field?.GetCustomAttributes(typeof(DescriptionAttribute), false).OfType<DescriptionAttribute>().FirstOrDefault()?.Description
-        ?? value.ToString();
-    }
-
-    private static string MemberValue(TEnum value)
-    {
-      var field = typeof(TEnum).GetField(value.ToString());
-      return field?.GetCustomAttributes(typeof(EnumMemberAttribute), false).OfType<EnumMemberAttribute>().FirstOrDefault()?.Value
         ?? value.ToString();
     }
   }
