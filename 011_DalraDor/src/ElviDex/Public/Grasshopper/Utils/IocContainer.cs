@@ -173,20 +173,6 @@ namespace ElviDex.Public.Grasshopper.Utils
         /// <summary>
         /// The geometry backend contexts of the plug-in's SDK (<see cref="TalvoNor"/>).
         /// </summary>
-        public static IGeometryBackendContextCache GeometryBackendContextCache
-        {
-            get
-            {
-                lock (Lock)
-                {
-                    if (!Services.TryGetValue(typeof(IGeometryBackendContextCache), out var cache))
-                    {
-                        cache = Init() ? IocContainer_.Resolve<IGeometryBackendContextCache>(new { sdk = TalvoNor }) : null;
-                        Services[typeof(IGeometryBackendContextCache)] = cache;
-                    }
-                    return (IGeometryBackendContextCache)cache;
-                }
-            }
-        }
+        public static IGeometryBackendContextCache GeometryBackendContextCache => Get<IGeometryBackendContextCache>();
     }
 }
