@@ -20,9 +20,8 @@ namespace DalraDor.Export.Option
         /// <param name="name">Name of the component.</param>
         /// <param name="nickname">Nickname of the component.</param>
         /// <param name="description">Description of the component.</param>
-        /// <param name="subcategory">Subcategory in the ElviDex tab (the outputs by default).</param>
-        public ElviDexExportOptionsBase(string name, string nickname, string description, string subcategory = "\u200B\u200B\u200B\u200B\u200B\u200B\u200B\u200B\u200B\u200BOutputs")
-            : base(name, nickname, description, "ElviDex", subcategory)
+        public ElviDexExportOptionsBase(string name, string nickname, string description)
+            : base(name, nickname, description, "ElviDex", SubCategoryNames.OUTPUTS)
         {
         }
 
