@@ -1,7 +1,6 @@
 using ElviDex.Public.Interfaces.Grasshopper.Utilities;
 using ElviDex.SDK;
 using ElviDex.SDK.PlatformBackend.DTO;
-using ElviDex.Tests.TalvoNor;
 using Grasshopper.Kernel;
 using Host;
 using Rhino.Geometry;
@@ -42,8 +41,7 @@ namespace ElviDex.Tests.DalraDor
         public async Task G11_SecretFromThePlatformAndPointsAndGumballFromTheirDefaultsAndServerValues()
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
-            sdk = DalraDorPlugIn.Backend.Container.Resolve<ITalvoNor>(new[] { new KeyValuePair<string, object>("clientId", SdForGhIocContainer.TalvoNor.AuthenticationClient.ClientId) });
-            await sdk.AuthenticationClient.Authenticate(BackendFixture.User, BackendFixture.Password);
+            sdk = await DalraDorPlugIn.SignIn();
             await sdk.PlatformClient.UserSecretsApi.Create(new SecretDto { Key = "g11-token", Value = "s3cr3t" });
 
             var secret = Add("Secret Input", "SecretInput");
