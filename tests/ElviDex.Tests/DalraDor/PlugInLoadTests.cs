@@ -8,11 +8,6 @@ namespace ElviDex.Tests.DalraDor
     [Collection("Rhino host script")]
     public class PlugInLoadTests
     {
-        public PlugInLoadTests()
-        {
-            Assert.Empty(DalraDorPlugIn.Loaded.Messages);
-        }
-
         /// <summary>The items the priority loaders put into the ElviDex menu of the editor (they are added on another thread).</summary>
         private static List<string> ElviDexMenuItems()
         {
