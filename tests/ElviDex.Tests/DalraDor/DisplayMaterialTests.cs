@@ -44,11 +44,14 @@ namespace ElviDex.Tests.DalraDor
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             using (var server = new TextureServer(Color.FromArgb(200, 30, 30)))
             {
+                // a path of this run's own: a downloaded texture stays in the temporary folder under a name made of its URL,
+                // which a port used again would share with an earlier run's
+                var path = Guid.NewGuid().ToString("N") + "/red.png";
                 var material = Add("glTF2Material");
                 canvas.SetInput(material, "Name", "red");
                 canvas.SetInput(material, "BaseColorFactor", "200,30,30");
                 canvas.SetInput(material, "RoughnessFactor", 0.4);
-                canvas.SetInput(material, "BaseColorTexture", server.Url("red.png"));
+                canvas.SetInput(material, "BaseColorTexture", server.Url(path));
                 var display = Add("2CA4E724-A44F-4345-B9A1-9AAA1EE5E2C6");
                 display.NickName = "Boxes";
                 canvas.SetInput(display, "Geometry", "mesh:1,1,1", "mesh:2,0,0,3,2,5");
@@ -73,15 +76,15 @@ namespace ElviDex.Tests.DalraDor
                 Assert.Equal(0.4, (double)red["pbrMetallicRoughness"]["roughnessFactor"], 6);
                 Assert.Equal(Math.Pow((200 / 255.0 + 0.055) / 1.055, 2.4), (double)red["pbrMetallicRoughness"]["baseColorFactor"][0], 3); // linear
                 var texture = gltf["textures"][(int)red["pbrMetallicRoughness"]["baseColorTexture"]["index"]];
-                Assert.Equal(server.Url("red.png"), (string)gltf["images"][(int)texture["source"]]["uri"]);
+                Assert.Equal(server.Url(path), (string)gltf["images"][(int)texture["source"]]["uri"]);
                 // the preview downloaded the texture for Rhino's display material
                 var request = Assert.Single(server.Requests);
-                Assert.Equal("GET /red.png HTTP/1.1", request.request);
+                Assert.Equal($"GET /{path} HTTP/1.1", request.request);
                 Assert.StartsWith("ElviDex/", request.userAgent);
                 // a glTF 2.0 material needs no remark on extensions of ElviDex's own
                 Assert.Empty(new[] { GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark }.SelectMany(((GH_Component)display).RuntimeMessages));
 
-                Assert.Equal(("red", 0.4, server.Url("red.png")), ((string)Item(explode, "Name"), (double)Item(explode, "RoughnessFactor"), (string)Item(explode, "BaseColorTexture")));
+                Assert.Equal(("red", 0.4, server.Url(path)), ((string)Item(explode, "Name"), (double)Item(explode, "RoughnessFactor"), (string)Item(explode, "BaseColorTexture")));
                 Assert.Equal(Color.FromArgb(200, 30, 30).ToArgb(), ((Color)Item(explode, "BaseColorFactor")).ToArgb());
                 var presetMaterial = ((MaterialGoo)Canvas.Output(preset, "Material").VolatileData.AllData(false).Single()).Value;
                 Assert.Equal((300, Color.Blue.ToArgb()), (presetMaterial.Type, presetMaterial.Color.ToArgb()));
