@@ -4,13 +4,14 @@
 # localhost) in build/Backend/cert (generated, never committed), and makes the CA trusted: in the system store
 # (update-ca-certificates, when run as root) and in Mono's store (cert-sync; Mono's TLS checks the server name
 # against the DNS names of the certificate, so 127.0.0.1 is also listed as a DNS name). cert-sync makes Mono's
-# store equal to the bundle it is given, so it is always given the whole system bundle plus the CA.
+# store equal to the bundle it is given, so it is always given the whole system bundle plus the CA. Each CA made has a
+# subject of its own: Mono's store keeps a certificate by its subject and does not replace one of the same subject.
 set -euo pipefail
 cd "$(dirname "$0")/../.."
 dir=build/Backend/cert
 mkdir -p "$dir"
 if [ ! -f "$dir/server.crt" ] || [ ! -f "$dir/server.key" ] || [ ! -f "$dir/ca.crt" ]; then
-  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=ElviDex backend stand-in local CA $(pwd | sha1sum | cut -c1-8)" \
+  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=ElviDex backend stand-in local CA $(date +%s%N)" \
     -addext "basicConstraints=critical,CA:TRUE" -addext "keyUsage=critical,keyCertSign,cRLSign" \
     -keyout "$dir/ca.key" -out "$dir/ca.crt" 2>/dev/null
   openssl req -newkey rsa:2048 -nodes -subj "/CN=127.0.0.1" -keyout "$dir/server.key" -out "$dir/server.csr" 2>/dev/null
