@@ -52,12 +52,10 @@ namespace ElviDex.Common.Container
             {
                 windsor.Install(FromAssembly.Instance(a));
             }
-            foreach (var a in assemblies)
-            {
-                RegisterByConvention(windsor, ExportedTypes(a));
-            }
+            var types = assemblies.SelectMany(ExportedTypes).ToList();
+            RegisterByConvention(windsor, types);
 
-            foreach (var configurationType in assemblies.SelectMany(ExportedTypes)
+            foreach (var configurationType in types
                 .Where(t => typeof(IIocConfiguration).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract))
             {
                 ((IIocConfiguration)Activator.CreateInstance(configurationType)).Configure(container);
@@ -105,10 +103,9 @@ namespace ElviDex.Common.Container
         /// </summary>
         private static void RegisterByConvention(IWindsorContainer windsor, IEnumerable<Type> types)
         {
-            var registered = new HashSet<Type>(windsor.Kernel.GetAssignableHandlers(typeof(object))
-                .Select(h => h.ComponentModel.Implementation));
-            var registeredServices = new HashSet<Type>(windsor.Kernel.GetAssignableHandlers(typeof(object))
-                .SelectMany(h => h.ComponentModel.Services));
+            var handlers = windsor.Kernel.GetAssignableHandlers(typeof(object));
+            var registered = new HashSet<Type>(handlers.Select(h => h.ComponentModel.Implementation));
+            var registeredServices = new HashSet<Type>(handlers.SelectMany(h => h.ComponentModel.Services));
 
             foreach (var type in types)
             {
