@@ -134,7 +134,7 @@ static class Platform
                 state["updated_at"] = Http.Now();
                 state["permissions"] = new JsonArray();
                 store.SavedStates.Add(state);
-                return Reply(c, RenderSavedState(store, state, me, new(), Http.BaseUrl(c)));
+                return Reply(c, RenderSavedState(store, state, me, Http.BaseUrl(c)));
             }
         });
         app.MapGet(api + "/saved_states/{id}", (HttpContext c, string id) =>
@@ -143,7 +143,7 @@ static class Platform
             lock (store.Sync)
             {
                 var state = store.SavedStates.FirstOrDefault(s => (string)s["id"] == id) ?? throw HttpError.Platform(404, "Saved state not found");
-                return Reply(c, RenderSavedState(store, state, me, Embeds(c.Request.Query["embed"]), Http.BaseUrl(c)));
+                return Reply(c, RenderSavedState(store, state, me, Http.BaseUrl(c)));
             }
         });
         app.MapPost(api + "/saved_states/query", async (HttpContext c) =>
@@ -152,9 +152,8 @@ static class Platform
             var body = await Http.ReadJson(c);
             lock (store.Sync)
             {
-                var embeds = Embeds(body["embed"] as JsonArray);
                 var states = store.SavedStates.Where(s => (string)s["owner_id"] == (string)me["id"] || (string)s["visibility"] != "private")
-                    .Select(s => RenderSavedState(store, s, me, embeds, Http.BaseUrl(c)));
+                    .Select(s => RenderSavedState(store, s, me, Http.BaseUrl(c)));
                 return Reply(c, Query.Run(states, body));
             }
         });
@@ -417,7 +416,7 @@ static class Platform
         return copy;
     }
 
-    static JsonObject RenderSavedState(Store store, JsonObject state, JsonObject me, HashSet<string> embeds, string baseUrl)
+    static JsonObject RenderSavedState(Store store, JsonObject state, JsonObject me, string baseUrl)
     {
         var copy = (JsonObject)state.DeepClone();
         copy["owner"] = MinimalUser(store.Users[(string)state["owner_id"]]);
