@@ -68,7 +68,7 @@ namespace ElviDex.Public.Container
             return Container.ResolveAll(type, ContainerArguments.From(arguments));
         }
 
-            public IEnumerable<T> ResolveAll<T>()
+        public IEnumerable<T> ResolveAll<T>()
         {
             return Container.ResolveAll<T>();
         }
