@@ -74,11 +74,8 @@ static class Http
         return null;
     }
 
-    public static string Str(JsonNode node, params string[] names)
-    {
-        var value = Get(node, names);
-        return value is JsonValue v ? (v.TryGetValue<string>(out var s) ? s : v.ToJsonString()) : null;
-    }
+    /// <summary>The text of a plain value of a JSON object (see <see cref="Get"/>), null for none or for an object or array.</summary>
+    public static string Str(JsonNode node, params string[] names) => Get(node, names) is JsonValue v ? Text(v) : null;
 
     public static string Text(JsonNode value) =>
         value is JsonValue v && v.TryGetValue<string>(out var s) ? s : value?.ToJsonString();
