@@ -26,7 +26,6 @@ namespace Eto.Drawing
   public static class Colors
   {
     public static Color Red => new Color(1, 0, 0);
-    public static Color Black => new Color(0, 0, 0);
   }
 }
 
@@ -134,7 +133,6 @@ namespace Eto.Forms
     object m_dataContext; bool m_visible = true, m_enabled = true;
     internal event Action<string> PropertyChangedInternal;
     protected void OnPropertyChanged(string name) => PropertyChangedInternal?.Invoke(name);
-    public string ID { get; set; }
     public string ToolTip { get; set; }
     public bool Visible { get => m_visible; set { if (m_visible == value) return; m_visible = value; OnPropertyChanged(nameof(Visible)); } }
     public bool Enabled { get => m_enabled; set { if (m_enabled == value) return; m_enabled = value; OnPropertyChanged(nameof(Enabled)); } }
@@ -148,7 +146,6 @@ namespace Eto.Forms
     }
     public event EventHandler<EventArgs> DataContextChanged;
     public event EventHandler<EventArgs> LostFocus;
-    public void OnLostFocus(EventArgs e) => LostFocus?.Invoke(this, e);
   }
 
   public class TextChangingEventArgs : CancelEventArgs
@@ -175,7 +172,6 @@ namespace Eto.Forms
   public class Label : TextControl
   {
     public Color TextColor { get; set; }
-    public TextAlignment TextAlignment { get; set; }
   }
 
   public class Button : TextControl
@@ -187,16 +183,7 @@ namespace Eto.Forms
   public class TextBox : TextControl
   {
     public string PlaceholderText { get; set; }
-    public bool ReadOnly { get; set; }
     public event EventHandler<TextChangingEventArgs> TextChanging;
-    /// <summary>Text typed by the user: refused when a TextChanging handler cancels it.</summary>
-    public bool TypeText(string text)
-    {
-      var e = new TextChangingEventArgs(text, Text, true);
-      TextChanging?.Invoke(this, e);
-      if (e.Cancel) return false;
-      Text = text; return true;
-    }
   }
 
   public class TextArea : TextControl
