@@ -22,14 +22,6 @@ namespace Grasshopper.GUI.Canvas
     public void Dispose() { }
   }
 
-  public class GH_PaletteStyle
-  {
-    public GH_PaletteStyle(Color fill, Color edge, Color text) { Fill = fill; Edge = edge; Text = text; }
-    public Color Fill { get; set; }
-    public Color Edge { get; set; }
-    public Color Text { get; set; }
-  }
-
   public class GH_Viewport
   {
     public PointF Tx { get; set; }
@@ -49,7 +41,6 @@ namespace Grasshopper.GUI.Canvas
       set { var old = m_document; m_document = value; if (old != value) DocumentChanged?.Invoke(this, new GH_CanvasDocumentChangedEventArgs(old, value)); }
     }
     public GH_Viewport Viewport { get; } = new GH_Viewport();
-    public Graphics Graphics => null;
     public IntPtr Handle => IntPtr.Zero;
     public int RegenCount { get; private set; }
     public void ScheduleRegen(int delay) => RegenCount++;

@@ -1,5 +1,5 @@
 // Stand-in for GH_IO (Grasshopper's archive library): named chunks of typed, named (and optionally indexed) items,
-// held in memory and serialised to XML text (or its UTF-8 bytes). The XML layout is this stand-in's own.
+// held in memory and serialised to XML text. The XML layout is this stand-in's own.
 using System.Drawing;
 using System.Globalization;
 using System.Xml.Linq;
@@ -19,9 +19,6 @@ namespace GH_IO.Serialization
   public interface GH_IChunk
   {
     string Name { get; }
-    int Index { get; }
-    int ItemCount { get; }
-    int ChunkCount { get; }
   }
 
   public interface GH_IReader : GH_IChunk
@@ -34,63 +31,39 @@ namespace GH_IO.Serialization
     List<GH_Item> Items { get; }
     bool ItemExists(string name);
     bool ItemExists(string name, int index);
-    GH_Item FindItem(string name);
-    GH_Item FindItem(string name, int index);
     bool GetBoolean(string name);
-    bool GetBoolean(string name, int index);
     int GetInt32(string name);
-    int GetInt32(string name, int index);
-    long GetInt64(string name);
-    float GetSingle(string name);
     double GetDouble(string name);
-    double GetDouble(string name, int index);
     string GetString(string name);
-    string GetString(string name, int index);
     Guid GetGuid(string name);
     Guid GetGuid(string name, int index);
-    DateTime GetDate(string name);
     byte[] GetByteArray(string name);
     double[] GetDoubleArray(string name);
     Color GetDrawingColor(string name);
-    Color GetDrawingColor(string name, int index);
     PointF GetDrawingPointF(string name);
     Bitmap GetDrawingBitmap(string name);
-    bool TryGetBoolean(string name, ref bool value);
     bool TryGetInt32(string name, ref int value);
-    bool TryGetDouble(string name, ref double value);
     bool TryGetString(string name, ref string value);
-    bool TryGetGuid(string name, ref Guid value);
-    bool TryGetDrawingColor(string name, ref Color value);
   }
 
   public interface GH_IWriter : GH_IChunk
   {
     GH_IWriter CreateChunk(string name);
     GH_IWriter CreateChunk(string name, int index);
-    bool RemoveChunk(string name);
-    bool RemoveItem(string name);
     void SetBoolean(string name, bool value);
-    void SetBoolean(string name, int index, bool value);
     void SetInt32(string name, int value);
-    void SetInt32(string name, int index, int value);
-    void SetInt64(string name, long value);
-    void SetSingle(string name, float value);
     void SetDouble(string name, double value);
-    void SetDouble(string name, int index, double value);
     void SetString(string name, string value);
-    void SetString(string name, int index, string value);
     void SetGuid(string name, Guid value);
     void SetGuid(string name, int index, Guid value);
-    void SetDate(string name, DateTime value);
     void SetByteArray(string name, byte[] value);
     void SetDoubleArray(string name, double[] value);
     void SetDrawingColor(string name, Color value);
-    void SetDrawingColor(string name, int index, Color value);
     void SetDrawingPointF(string name, PointF value);
     void SetDrawingBitmap(string name, Bitmap value);
   }
 
-  public enum GH_Types { gh_bool, gh_int32, gh_int64, gh_single, gh_double, gh_string, gh_guid, gh_date, gh_bytearray, gh_doublearray, gh_drawing_color, gh_drawing_pointf, gh_drawing_bitmap }
+  public enum GH_Types { gh_bool, gh_int32, gh_double, gh_string, gh_guid, gh_bytearray, gh_doublearray, gh_drawing_color, gh_drawing_pointf, gh_drawing_bitmap }
 
   /// <summary>One named, typed value of a chunk.</summary>
   public class GH_Item
@@ -98,10 +71,8 @@ namespace GH_IO.Serialization
     internal GH_Item(string name, int index, GH_Types type, object value) { Name = name; Index = index; Type = type; InternalData = value; }
     public string Name { get; }
     public int Index { get; }
-    public bool HasIndex => Index >= 0;
     public GH_Types Type { get; }
     public object InternalData { get; }
-    public string DebuggerDisplay => Name + (HasIndex ? "(" + Index + ")" : "") + " = " + Text(this);
 
     internal static string Text(GH_Item i) => i.Type switch
     {
@@ -110,20 +81,15 @@ namespace GH_IO.Serialization
       GH_Types.gh_drawing_color => ((Color)i.InternalData).ToArgb().ToString(CultureInfo.InvariantCulture),
       GH_Types.gh_drawing_pointf => ((PointF)i.InternalData).X.ToString("R", CultureInfo.InvariantCulture) + ";" + ((PointF)i.InternalData).Y.ToString("R", CultureInfo.InvariantCulture),
       GH_Types.gh_drawing_bitmap => Convert.ToBase64String(BitmapBytes((Bitmap)i.InternalData)),
-      GH_Types.gh_date => ((DateTime)i.InternalData).Ticks.ToString(CultureInfo.InvariantCulture),
       GH_Types.gh_double => ((double)i.InternalData).ToString("R", CultureInfo.InvariantCulture),
-      GH_Types.gh_single => ((float)i.InternalData).ToString("R", CultureInfo.InvariantCulture),
       _ => Convert.ToString(i.InternalData, CultureInfo.InvariantCulture),
     };
     internal static object Parse(GH_Types t, string s) => t switch
     {
       GH_Types.gh_bool => bool.Parse(s),
       GH_Types.gh_int32 => int.Parse(s, CultureInfo.InvariantCulture),
-      GH_Types.gh_int64 => long.Parse(s, CultureInfo.InvariantCulture),
-      GH_Types.gh_single => float.Parse(s, CultureInfo.InvariantCulture),
       GH_Types.gh_double => double.Parse(s, CultureInfo.InvariantCulture),
       GH_Types.gh_guid => Guid.Parse(s),
-      GH_Types.gh_date => new DateTime(long.Parse(s, CultureInfo.InvariantCulture)),
       GH_Types.gh_bytearray => Convert.FromBase64String(s),
       GH_Types.gh_doublearray => s.Length == 0 ? new double[0] : s.Split(';').Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray(),
       GH_Types.gh_drawing_color => Color.FromArgb(int.Parse(s, CultureInfo.InvariantCulture)),
@@ -143,8 +109,6 @@ namespace GH_IO.Serialization
     public GH_Chunk(string name, int index) { Name = name; Index = index; }
     public string Name { get; }
     public int Index { get; }
-    public int ItemCount => m_items.Count;
-    public int ChunkCount => m_chunks.Count;
     public List<GH_IReader> Chunks => m_chunks.Cast<GH_IReader>().ToList();
     public List<GH_Item> Items => m_items.ToList();
 
@@ -155,13 +119,11 @@ namespace GH_IO.Serialization
     public bool ChunkExists(string name, int index) => FindChunk(name, index) != null;
     public GH_IWriter CreateChunk(string name) => CreateChunk(name, -1);
     public GH_IWriter CreateChunk(string name, int index) { var c = new GH_Chunk(name, index); m_chunks.Add(c); return c; }
-    public bool RemoveChunk(string name) => m_chunks.RemoveAll(c => Match(c.Name, name)) > 0;
 
     public GH_Item FindItem(string name) => m_items.FirstOrDefault(i => Match(i.Name, name) && i.Index < 0) ?? m_items.FirstOrDefault(i => Match(i.Name, name));
     public GH_Item FindItem(string name, int index) => m_items.FirstOrDefault(i => Match(i.Name, name) && i.Index == index);
     public bool ItemExists(string name) => FindItem(name) != null;
     public bool ItemExists(string name, int index) => FindItem(name, index) != null;
-    public bool RemoveItem(string name) => m_items.RemoveAll(i => Match(i.Name, name)) > 0;
     void Set(string name, int index, GH_Types type, object value)
     {
       if (name == null) throw new ArgumentNullException(nameof(name));
@@ -183,50 +145,30 @@ namespace GH_IO.Serialization
     sealed class KeyError : KeyNotFoundException { public KeyError(string name, int index, string chunk) : base("Item '" + name + (index >= 0 ? "(" + index + ")" : "") + "' does not exist in chunk '" + chunk + "'") { } }
 
     public void SetBoolean(string name, bool value) => Set(name, -1, GH_Types.gh_bool, value);
-    public void SetBoolean(string name, int index, bool value) => Set(name, index, GH_Types.gh_bool, value);
     public void SetInt32(string name, int value) => Set(name, -1, GH_Types.gh_int32, value);
-    public void SetInt32(string name, int index, int value) => Set(name, index, GH_Types.gh_int32, value);
-    public void SetInt64(string name, long value) => Set(name, -1, GH_Types.gh_int64, value);
-    public void SetSingle(string name, float value) => Set(name, -1, GH_Types.gh_single, value);
     public void SetDouble(string name, double value) => Set(name, -1, GH_Types.gh_double, value);
-    public void SetDouble(string name, int index, double value) => Set(name, index, GH_Types.gh_double, value);
     public void SetString(string name, string value) => Set(name, -1, GH_Types.gh_string, value ?? string.Empty);
-    public void SetString(string name, int index, string value) => Set(name, index, GH_Types.gh_string, value ?? string.Empty);
     public void SetGuid(string name, Guid value) => Set(name, -1, GH_Types.gh_guid, value);
     public void SetGuid(string name, int index, Guid value) => Set(name, index, GH_Types.gh_guid, value);
-    public void SetDate(string name, DateTime value) => Set(name, -1, GH_Types.gh_date, value);
     public void SetByteArray(string name, byte[] value) => Set(name, -1, GH_Types.gh_bytearray, value ?? new byte[0]);
     public void SetDoubleArray(string name, double[] value) => Set(name, -1, GH_Types.gh_doublearray, value ?? new double[0]);
     public void SetDrawingColor(string name, Color value) => Set(name, -1, GH_Types.gh_drawing_color, value);
-    public void SetDrawingColor(string name, int index, Color value) => Set(name, index, GH_Types.gh_drawing_color, value);
     public void SetDrawingPointF(string name, PointF value) => Set(name, -1, GH_Types.gh_drawing_pointf, value);
     public void SetDrawingBitmap(string name, Bitmap value) => Set(name, -1, GH_Types.gh_drawing_bitmap, value);
 
     public bool GetBoolean(string name) => Get<bool>(name, -1);
-    public bool GetBoolean(string name, int index) => Get<bool>(name, index);
     public int GetInt32(string name) => Get<int>(name, -1);
-    public int GetInt32(string name, int index) => Get<int>(name, index);
-    public long GetInt64(string name) => Get<long>(name, -1);
-    public float GetSingle(string name) => Get<float>(name, -1);
     public double GetDouble(string name) => Get<double>(name, -1);
-    public double GetDouble(string name, int index) => Get<double>(name, index);
     public string GetString(string name) => Get<string>(name, -1);
-    public string GetString(string name, int index) => Get<string>(name, index);
     public Guid GetGuid(string name) => Get<Guid>(name, -1);
     public Guid GetGuid(string name, int index) => Get<Guid>(name, index);
-    public DateTime GetDate(string name) => Get<DateTime>(name, -1);
     public byte[] GetByteArray(string name) => Get<byte[]>(name, -1);
     public double[] GetDoubleArray(string name) => Get<double[]>(name, -1);
     public Color GetDrawingColor(string name) => Get<Color>(name, -1);
-    public Color GetDrawingColor(string name, int index) => Get<Color>(name, index);
     public PointF GetDrawingPointF(string name) => Get<PointF>(name, -1);
     public Bitmap GetDrawingBitmap(string name) => Get<Bitmap>(name, -1);
-    public bool TryGetBoolean(string name, ref bool value) => TryGet(name, ref value);
     public bool TryGetInt32(string name, ref int value) => TryGet(name, ref value);
-    public bool TryGetDouble(string name, ref double value) => TryGet(name, ref value);
     public bool TryGetString(string name, ref string value) => TryGet(name, ref value);
-    public bool TryGetGuid(string name, ref Guid value) => TryGet(name, ref value);
-    public bool TryGetDrawingColor(string name, ref Color value) => TryGet(name, ref value);
 
     internal XElement ToXml()
     {
@@ -254,12 +196,11 @@ namespace GH_IO.Serialization
     }
   }
 
-  /// <summary>An archive: a root chunk with the objects written into it, serialised to XML text or bytes.</summary>
+  /// <summary>An archive: a root chunk with the objects written into it, serialised to XML text.</summary>
   public class GH_Archive
   {
     GH_Chunk m_root = new GH_Chunk("Root");
     public GH_IWriter CreateTopLevelNode(string name) { m_root = new GH_Chunk(name); return m_root; }
-    public GH_IReader GetRootNode => m_root;
     public bool AppendObject(GH_ISerializable obj, string name) => obj.Write(m_root.CreateChunk(name));
     public bool ExtractObject(GH_ISerializable obj, string name) { var c = m_root.FindChunk(name); return c != null && obj.Read(c); }
     public string Serialize_Xml() => new XDocument(new XElement("Archive", m_root.ToXml())).ToString();
@@ -268,8 +209,6 @@ namespace GH_IO.Serialization
       try { m_root = GH_Chunk.FromXml(XDocument.Parse(xml).Root.Element("chunk")); return true; }
       catch (Exception) { return false; }
     }
-    public byte[] Serialize_Binary() => System.Text.Encoding.UTF8.GetBytes(Serialize_Xml());
-    public bool Deserialize_Binary(byte[] data) => data != null && Deserialize_Xml(System.Text.Encoding.UTF8.GetString(data));
     public bool WriteToFile(string path, bool overwrite, bool createBackup)
     {
       if (File.Exists(path) && !overwrite) return false;

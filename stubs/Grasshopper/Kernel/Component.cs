@@ -65,7 +65,6 @@ namespace Grasshopper.Kernel
       if (isolate) foreach (var r in param.Recipients.ToList()) r.RemoveSource(param);
       return true;
     }
-    public IEnumerator<IGH_Param> GetEnumerator() => Input.Concat(Output).GetEnumerator();
     /// <summary>The first nickname made of the given characters (then pairs of them, and so on) that no parameter uses.</summary>
     public static string InventUniqueNickname(string characters, IEnumerable<IGH_Param> existingParameters)
     {
@@ -88,17 +87,11 @@ namespace Grasshopper.Kernel
   public interface IGH_DataAccess
   {
     int Iteration { get; }
-    GH_Component Component { get; }
     bool GetData<T>(int index, ref T destination);
-    bool GetData<T>(string name, ref T destination);
     bool GetDataList<T>(int index, List<T> list);
-    bool GetDataList<T>(string name, List<T> list);
     bool GetDataTree<T>(int index, out GH_Structure<T> tree) where T : IGH_Goo;
-    bool GetDataTree<T>(string name, out GH_Structure<T> tree) where T : IGH_Goo;
     bool SetData(int paramIndex, object data);
-    bool SetData(string paramName, object data);
     bool SetDataList(int paramIndex, System.Collections.IEnumerable data);
-    bool SetDataList(string paramName, System.Collections.IEnumerable data);
     bool SetDataTree(int paramIndex, IGH_DataTree tree);
     bool SetDataTree(int paramIndex, IGH_Structure tree);
     void AbortComponentSolution();
@@ -107,7 +100,6 @@ namespace Grasshopper.Kernel
   public abstract class GH_Component : GH_ActiveObject, IGH_Component
   {
     protected GH_Component(string name, string nickname, string description, string category, string subCategory) : base(name, nickname, description, category, subCategory) { Initialise(); }
-    protected GH_Component(IGH_InstanceDescription tag) : base(tag) { Initialise(); }
     void Initialise()
     {
       Params = new GH_ComponentParamServer(this);
@@ -146,7 +138,6 @@ namespace Grasshopper.Kernel
       public int AddGenericParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_GenericObject, IGH_Goo>(name, nickname, description, access, null);
       public int AddTextParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_String, GH_String>(name, nickname, description, access, null);
       public int AddTextParameter(string name, string nickname, string description, GH_ParamAccess access, string @default) => Add<Param_String, GH_String>(name, nickname, description, access, One(@default));
-      public int AddTextParameter(string name, string nickname, string description, GH_ParamAccess access, IEnumerable<string> @default) => Add<Param_String, GH_String>(name, nickname, description, access, @default);
       public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Number, GH_Number>(name, nickname, description, access, null);
       public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access, double @default) => Add<Param_Number, GH_Number>(name, nickname, description, access, One(@default));
       public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Integer, GH_Integer>(name, nickname, description, access, null);
@@ -305,7 +296,6 @@ namespace Grasshopper.Kernel
       GH_Path m_masterPath = new GH_Path(0);
       public DataAccess(GH_Component owner) { m_owner = owner; }
       public int Iteration { get; private set; }
-      public GH_Component Component => m_owner;
       List<IGH_Param> In => m_owner.Params.Input;
       List<IGH_Param> Out => m_owner.Params.Output;
 
@@ -343,18 +333,6 @@ namespace Grasshopper.Kernel
         var b = Branch(p);
         return b.Count == 0 ? null : b[Math.Min(m_item, b.Count - 1)] as IGH_Goo;
       }
-      int IndexOf(string name)
-      {
-        var i = In.FindIndex(p => p.Name == name || p.NickName == name);
-        if (i < 0) throw new ArgumentException("No input parameter named " + name);
-        return i;
-      }
-      int OutIndexOf(string name)
-      {
-        var i = Out.FindIndex(p => p.Name == name || p.NickName == name);
-        if (i < 0) throw new ArgumentException("No output parameter named " + name);
-        return i;
-      }
 
       public bool GetData<T>(int index, ref T destination)
       {
@@ -365,7 +343,6 @@ namespace Grasshopper.Kernel
         destination = value;
         return true;
       }
-      public bool GetData<T>(string name, ref T destination) => GetData(IndexOf(name), ref destination);
       public bool GetDataList<T>(int index, List<T> list)
       {
         if (list == null) throw new ArgumentNullException(nameof(list));
@@ -378,7 +355,6 @@ namespace Grasshopper.Kernel
         }
         return true;
       }
-      public bool GetDataList<T>(string name, List<T> list) => GetDataList(IndexOf(name), list);
       public bool GetDataTree<T>(int index, out GH_Structure<T> tree) where T : IGH_Goo
       {
         var s = In[index].VolatileData;
@@ -396,7 +372,6 @@ namespace Grasshopper.Kernel
         }
         return true;
       }
-      public bool GetDataTree<T>(string name, out GH_Structure<T> tree) where T : IGH_Goo => GetDataTree(IndexOf(name), out tree);
 
       public bool SetData(int paramIndex, object data)
       {
@@ -407,7 +382,6 @@ namespace Grasshopper.Kernel
         p.AddVolatileData(m_masterPath, count, data);
         return true;
       }
-      public bool SetData(string paramName, object data) => SetData(OutIndexOf(paramName), data);
       public bool SetDataList(int paramIndex, System.Collections.IEnumerable data)
       {
         if (m_discardOutputs) return true;
@@ -416,7 +390,6 @@ namespace Grasshopper.Kernel
         Out[paramIndex].AddVolatileDataList(path, data ?? new object[0]);
         return true;
       }
-      public bool SetDataList(string paramName, System.Collections.IEnumerable data) => SetDataList(OutIndexOf(paramName), data);
       public bool SetDataTree(int paramIndex, IGH_DataTree tree) => SetTree(paramIndex, tree as IPathItems);
       public bool SetDataTree(int paramIndex, IGH_Structure tree) => SetTree(paramIndex, tree as IPathItems);
       bool SetTree(int paramIndex, IPathItems tree)

@@ -25,7 +25,6 @@ namespace Grasshopper.Kernel.Data
     public bool Valid => m_indices.All(i => i >= 0);
     public GH_Path AppendElement(int element) => new GH_Path(this, element);
     public GH_Path PrependElement(int element) => new GH_Path(new[] { element }.Concat(m_indices).ToArray());
-    public GH_Path Increment(int index, int offset) { var a = (int[])m_indices.Clone(); a[index] += offset; return new GH_Path(a); }
     public int CompareTo(GH_Path other)
     {
       if (other is null) return 1;
@@ -99,19 +98,13 @@ namespace Grasshopper.Kernel.Data
     IList<GH_Path> Paths { get; }
     int PathCount { get; }
     int DataCount { get; }
-    bool IsEmpty { get; }
     IList get_Branch(GH_Path path);
     IList get_Branch(int index);
     GH_Path get_Path(int index);
     bool PathExists(GH_Path path);
-    void EnsurePath(GH_Path path);
     IGH_StructureEnumerator AllData(bool skipNulls);
-    void Clear();
     void Flatten(GH_Path path = null);
     void Graft(GH_GraftMode mode);
-    void Simplify(GH_SimplifyMode mode);
-    string TopologyDescription { get; }
-    string DataDescription(bool includeIndices, bool includePaths);
   }
 
   public class GH_Structure<T> : IGH_Structure, IPathItems, GH_IO.GH_ISerializable, IEnumerable<T> where T : IGH_Goo
@@ -131,14 +124,10 @@ namespace Grasshopper.Kernel.Data
     public IList get_Branch(GH_Path path) => m_data.Map.TryGetValue(path, out var b) ? b : null;
     public IList get_Branch(int index) => m_data.Map.Values[index];
     public GH_Path get_Path(int index) => m_data.Map.Keys[index];
-    public T get_DataItem(GH_Path path, int index) => m_data.Map.TryGetValue(path, out var b) && index >= 0 && index < b.Count ? b[index] : default;
-    public T get_DataItem(int index) { foreach (var b in m_data.Map.Values) { if (index < b.Count) return b[index]; index -= b.Count; } return default; }
     public T FirstItem(bool ignoreNulls) => get_FirstItem(ignoreNulls);
     public T get_FirstItem(bool ignoreNulls) => ignoreNulls ? m_data.All.FirstOrDefault(x => x != null) : m_data.All.FirstOrDefault();
     public bool PathExists(GH_Path path) => m_data.Map.ContainsKey(path);
     public List<T> EnsurePath(GH_Path path) => m_data.Ensure(path);
-    void IGH_Structure.EnsurePath(GH_Path path) => m_data.Ensure(path);
-    public void EnsurePath(params int[] path) => m_data.Ensure(new GH_Path(path));
     public void Append(T data) => Append(data, new GH_Path(0));
     public void Append(T data, GH_Path path) => m_data.Ensure(path).Add(data);
     public void AppendRange(IEnumerable<T> data) => AppendRange(data, new GH_Path(0));
@@ -161,17 +150,6 @@ namespace Grasshopper.Kernel.Data
     public void Simplify(GH_SimplifyMode mode) => m_data.Simplify(mode);
     public void Reverse() => m_data.Reverse();
     public GH_Structure<T> Duplicate() => new GH_Structure<T>(this, false);
-    public string TopologyDescription => string.Join(Environment.NewLine, m_data.Map.Select(kv => kv.Key + " (N = " + kv.Value.Count + ")"));
-    public string DataDescription(bool includeIndices, bool includePaths)
-    {
-      var sb = new System.Text.StringBuilder();
-      foreach (var kv in m_data.Map)
-      {
-        if (includePaths) sb.AppendLine(kv.Key.ToString());
-        for (int i = 0; i < kv.Value.Count; i++) sb.AppendLine((includeIndices ? i + ": " : "") + (kv.Value[i]?.ToString() ?? "<null>"));
-      }
-      return sb.ToString();
-    }
     public override string ToString() => PathCount == 0 ? "Empty structure" : PathCount + " branches, " + DataCount + " items";
     IEnumerable<(GH_Path, IEnumerable<object>)> IPathItems.Items => m_data.Map.Select(kv => (kv.Key, kv.Value.Cast<object>()));
     public IEnumerator<T> GetEnumerator() => m_data.All.ToList().GetEnumerator();
@@ -239,13 +217,10 @@ namespace Grasshopper
     public IList<GH_Path> Paths => m_data.Map.Keys.ToList();
     public int BranchCount => m_data.Map.Count;
     public List<T> Branch(GH_Path path) => m_data.Map.TryGetValue(path, out var b) ? b : null;
-    public bool PathExists(GH_Path path) => m_data.Map.ContainsKey(path);
     public List<T> EnsurePath(GH_Path path) => m_data.Ensure(path);
     public void Add(T data) => Add(data, new GH_Path(0));
     public void Add(T data, GH_Path path) => m_data.Ensure(path).Add(data);
-    public void AddRange(IEnumerable<T> data, GH_Path path) => m_data.Ensure(path).AddRange(data);
     public void MergeTree(DataTree<T> other) { foreach (var kv in other.m_data.Map) m_data.Ensure(kv.Key).AddRange(kv.Value); }
-    public void Clear() => m_data.Map.Clear();
     public override string ToString() => "Tree {P:" + BranchCount + "}";
     IEnumerable<(GH_Path, IEnumerable<object>)> IPathItems.Items => m_data.Map.Select(kv => (kv.Key, kv.Value.Cast<object>()));
   }

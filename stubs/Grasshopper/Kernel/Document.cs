@@ -93,9 +93,6 @@ namespace Grasshopper.Kernel
       }
       return null;
     }
-    public T FindObject<T>(Guid id, bool topLevelOnly) where T : class, IGH_DocumentObject => FindObject(id, topLevelOnly) as T;
-    public IGH_Component FindComponent(Guid id) => FindObject(id, true) as IGH_Component;
-    public IGH_Param FindParameter(Guid id) => FindObject(id, false) as IGH_Param;
 
     /// <summary>Expires (optionally all objects) and recomputes every active object in order, sources first.</summary>
     public void NewSolution(bool expireAllObjects)
@@ -226,8 +223,6 @@ namespace Grasshopper.Kernel
     public delegate void DocumentRemovedEventHandler(GH_DocumentServer sender, GH_Document doc);
     public event DocumentAddedEventHandler DocumentAdded;
     public event DocumentRemovedEventHandler DocumentRemoved;
-    public int DocumentCount => m_docs.Count;
-    public GH_Document this[int index] => m_docs[index];
     public void AddDocument(GH_Document document) { if (document == null || m_docs.Contains(document)) return; m_docs.Add(document); DocumentAdded?.Invoke(this, document); }
     public void RemoveDocument(GH_Document document) { if (m_docs.Remove(document)) DocumentRemoved?.Invoke(this, document); }
     public GH_Document AddNewDocument() { var d = new GH_Document(); AddDocument(d); return d; }
@@ -257,8 +252,6 @@ namespace Grasshopper.Kernel
     IGH_DocumentObject CreateInstance();
   }
 
-  public enum GH_ObjectType { CompiledObject = 1 }
-
   public class GH_ObjectProxy : IGH_ObjectProxy
   {
     internal GH_ObjectProxy(IGH_DocumentObject sample, Guid library)
@@ -282,15 +275,12 @@ namespace Grasshopper.Kernel
     readonly List<GH_AssemblyInfo> m_libraries = new List<GH_AssemblyInfo>();
     readonly Dictionary<string, Bitmap> m_categoryIcons = new Dictionary<string, Bitmap>();
     readonly Dictionary<string, char> m_categorySymbols = new Dictionary<string, char>();
-    readonly Dictionary<string, string> m_categoryShortNames = new Dictionary<string, string>();
     public List<IGH_ObjectProxy> ObjectProxies => m_proxies.ToList();
     public List<GH_AssemblyInfo> Libraries => m_libraries.ToList();
     public void AddCategoryIcon(string category, Bitmap icon) => m_categoryIcons[category] = icon;
     public void AddCategorySymbolName(string category, char symbol) => m_categorySymbols[category] = symbol;
     public IGH_ObjectProxy EmitObjectProxy(Guid id) => m_proxies.FirstOrDefault(p => p.Guid == id);
     public IGH_DocumentObject EmitObject(Guid id) => EmitObjectProxy(id)?.CreateInstance();
-    public IGH_ObjectProxy FindObjectByName(string name, bool allowNickName, bool allowLegacy) =>
-      m_proxies.FirstOrDefault(p => string.Equals(p.Desc.Name, name, StringComparison.OrdinalIgnoreCase) || (allowNickName && string.Equals(p.Desc.NickName, name, StringComparison.OrdinalIgnoreCase)));
     public bool AddProxy(IGH_ObjectProxy proxy)
     {
       // one component per id: the later load replaces the earlier
@@ -342,11 +332,9 @@ namespace Grasshopper
   {
     public static GH_DocumentServer DocumentServer { get; } = new GH_DocumentServer();
     public static GH_ComponentServer ComponentServer { get; } = new GH_ComponentServer();
-    public static GH_SettingsServer Settings { get; } = new GH_SettingsServer("grasshopper_kernel");
     public static GH_Canvas ActiveCanvas { get; set; }
     public static GH_DocumentEditor DocumentEditor { get; set; }
     public static Eto.Forms.Window EtoDocumentEditor { get; set; }
-    public static void RedrawCanvas() => ActiveCanvas?.Refresh();
   }
 
   public enum GH_SettingsType { @bool = 0, integer = 1, floating_point = 2, text = 3, colour = 4 }
@@ -383,7 +371,6 @@ namespace Grasshopper
     {
       foreach (var item in reader.Items) m_values[item.Name] = item.InternalData;
     }
-    public void Clear() => m_values.Clear();
   }
 
   public static class Versioning

@@ -60,7 +60,6 @@ namespace Grasshopper.Kernel.Types
     protected T m_value;
     protected GH_Goo() { }
     protected GH_Goo(T internal_data) { m_value = internal_data; }
-    protected GH_Goo(GH_Goo<T> other) { if (other == null) throw new ArgumentNullException(nameof(other)); m_value = other.m_value; }
     public virtual T Value { get => m_value; set => m_value = value; }
     public abstract bool IsValid { get; }
     public virtual string IsValidWhyNot => IsValid ? string.Empty : "Data is not valid";
@@ -275,7 +274,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_Number() { }
     public GH_Number(double number) : base(number) { }
-    public GH_Number(GH_Number other) : base(other) { }
     public override bool IsValid => RhinoMath.IsValidDouble(m_value);
     public override string TypeName => "Number";
     public override string TypeDescription => "A double precision floating point number";
@@ -299,7 +297,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_Integer() { }
     public GH_Integer(int number) : base(number) { }
-    public GH_Integer(GH_Integer other) : base(other) { }
     public override bool IsValid => true;
     public override string TypeName => "Integer";
     public override string TypeDescription => "A 32-bit signed integer";
@@ -322,7 +319,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_Boolean() { }
     public GH_Boolean(bool value) : base(value) { }
-    public GH_Boolean(GH_Boolean other) : base(other) { }
     public override bool IsValid => true;
     public override string TypeName => "Boolean";
     public override string TypeDescription => "A boolean value (True or False)";
@@ -345,7 +341,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_String() { m_value = string.Empty; }
     public GH_String(string text) : base(text) { }
-    public GH_String(GH_String other) : base(other) { }
     public override bool IsValid => m_value != null;
     public override string TypeName => "Text";
     public override string TypeDescription => "A text string";
@@ -375,7 +370,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_Colour() { }
     public GH_Colour(Color colour) : base(colour) { }
-    public GH_Colour(GH_Colour other) : base(other) { }
     public override bool IsValid => true;
     public override string TypeName => "Colour";
     public override string TypeDescription => "ARGB Colour";
@@ -505,7 +499,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_Transform() { m_value = Rhino.Geometry.Transform.Identity; }
     public GH_Transform(Transform transform) : base(transform) { }
-    public GH_Transform(GH_Transform other) : base(other) { }
     public override bool IsValid => m_value.IsValid;
     public override string TypeName => "Transform";
     public override string TypeDescription => "A 4x4 transformation matrix";
@@ -590,7 +583,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_Material() { m_value = new Rhino.Display.DisplayMaterial(); }
     public GH_Material(Rhino.Display.DisplayMaterial material) : base(material) { }
-    public GH_Material(Color colour) : base(new Rhino.Display.DisplayMaterial(colour)) { }
     public override bool IsValid => m_value != null;
     public override string TypeName => "Shader";
     public override string TypeDescription => "A display material";
@@ -610,7 +602,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_ObjectWrapper() { }
     public GH_ObjectWrapper(object data) : base(data) { }
-    public GH_ObjectWrapper(GH_ObjectWrapper other) : base(other) { }
     public override bool IsValid => m_value != null;
     public override string TypeName => m_value == null ? "Null" : m_value.GetType().Name;
     public override string TypeDescription => "A wrapped object";
@@ -631,21 +622,13 @@ namespace Grasshopper.Kernel.Types
   {
     protected GH_GeometricGoo() { }
     protected GH_GeometricGoo(T internal_data) : base(internal_data) { }
-    protected GH_GeometricGoo(GH_GeometricGoo<T> other) : base(other) { }
     public virtual Guid ReferenceID { get; set; }
     public virtual bool IsReferencedGeometry => ReferenceID != Guid.Empty;
-    public virtual bool IsGeometryLoaded => m_value != null;
     public abstract BoundingBox Boundingbox { get; }
     public abstract BoundingBox GetBoundingBox(Transform xform);
     public abstract IGH_GeometricGoo Transform(Transform xform);
     public abstract IGH_GeometricGoo Morph(SpaceMorph xmorph);
     public abstract IGH_GeometricGoo DuplicateGeometry();
-    public virtual bool LoadGeometry(RhinoDoc doc)
-    {
-      if (!IsReferencedGeometry || doc == null) return IsGeometryLoaded;
-      var o = doc.Objects.FindId(ReferenceID);
-      return o != null && CastFrom(o.Geometry);
-    }
     public override IGH_Goo Duplicate() => DuplicateGeometry();
     public virtual bool CastTo<Q>(out Q target)
     {
@@ -986,7 +969,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_Curve() { }
     public GH_Curve(Curve curve) : base(curve) { }
-    public GH_Curve(GH_Curve other) : base(other.m_value) { ReferenceID = other.ReferenceID; }
     public override string TypeName => "Curve";
     public override string TypeDescription => "A curve";
     public override IGH_GeometricGoo DuplicateGeometry() => new GH_Curve((Curve)m_value?.Duplicate()) { ReferenceID = ReferenceID };
@@ -1016,7 +998,6 @@ namespace Grasshopper.Kernel.Types
     public GH_Surface() { }
     public GH_Surface(Brep brep) : base(brep) { }
     public GH_Surface(Surface surface) : base(Brep.CreateFromSurface(surface)) { }
-    public GH_Surface(GH_Surface other) : base(other.m_value) { ReferenceID = other.ReferenceID; }
     public override string TypeName => "Surface";
     public override string TypeDescription => "A single-face brep";
     public override bool IsValid => base.IsValid && m_value.Faces.Count == 1;
@@ -1044,7 +1025,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_Brep() { }
     public GH_Brep(Brep brep) : base(brep) { }
-    public GH_Brep(GH_Brep other) : base(other.m_value) { ReferenceID = other.ReferenceID; }
     public override string TypeName => "Brep";
     public override string TypeDescription => "A boundary representation";
     public override IGH_GeometricGoo DuplicateGeometry() => new GH_Brep(m_value?.DuplicateBrep()) { ReferenceID = ReferenceID };
@@ -1070,7 +1050,6 @@ namespace Grasshopper.Kernel.Types
   {
     public GH_Mesh() { }
     public GH_Mesh(Mesh mesh) : base(mesh) { }
-    public GH_Mesh(GH_Mesh other) : base(other.m_value) { ReferenceID = other.ReferenceID; }
     public override string TypeName => "Mesh";
     public override string TypeDescription => "A polygon mesh";
     public override IGH_GeometricGoo DuplicateGeometry() => new GH_Mesh(m_value?.DuplicateMesh()) { ReferenceID = ReferenceID };

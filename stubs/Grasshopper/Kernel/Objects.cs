@@ -21,7 +21,7 @@ namespace Grasshopper.Kernel
   public enum GH_GetterResult { cancel = 1 }
   public enum GH_LoadingInstruction { Proceed = 0, Abort = 1 }
   public enum GH_ParamData { @void = 0, @local = 1, remote = 2 }
-  public enum GH_ObjectEventType { Sources = 1, PersistentData = 9, Custom = 11 }
+  public enum GH_ObjectEventType { Sources = 1, PersistentData = 9 }
 
   /// <summary>Helpers of this stand-in.</summary>
   internal static class GH_StandIn
@@ -106,10 +106,8 @@ namespace Grasshopper.Kernel
   public class GH_ObjectChangedEventArgs : EventArgs
   {
     public GH_ObjectChangedEventArgs(IGH_DocumentObject sender, GH_ObjectEventType type) { Sender = sender; Type = type; }
-    public GH_ObjectChangedEventArgs(IGH_DocumentObject sender, string customEvent) : this(sender, GH_ObjectEventType.Custom) { CustomEvent = customEvent; }
     public IGH_DocumentObject Sender { get; }
     public GH_ObjectEventType Type { get; }
-    public string CustomEvent { get; }
   }
 
   public abstract class GH_DocumentObject : GH_InstanceDescription, IGH_DocumentObject
@@ -192,9 +190,6 @@ namespace Grasshopper.Kernel
       menu?.Items.Add(box.TextBoxItem);
       return box.TextBoxItem;
     }
-    public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control) => new GH_MenuCustomControl(menu, control, false);
-    public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, KeyEventHandler keydown) => new GH_MenuCustomControl(menu, control, false);
-    public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, KeyEventHandler keydown, bool enabled, int height, bool lockOnFocus) => new GH_MenuCustomControl(menu, control, lockOnFocus);
     /// <summary>A control in the menu; its key events reach the handler with the GH_MenuCustomControl.</summary>
     public static GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, GH_MenuCustomControl.KeyDownEventHandler keydown)
     {
@@ -323,7 +318,6 @@ namespace Grasshopper.Kernel
     protected virtual void Render(GH_Canvas canvas, Graphics graphics, GH_CanvasChannel channel) { }
     public virtual GH_ObjectResponse RespondToMouseDown(GH_Canvas sender, GH_CanvasMouseEvent e) => GH_ObjectResponse.Ignore;
     public virtual GH_ObjectResponse RespondToMouseMove(GH_Canvas sender, GH_CanvasMouseEvent e) => GH_ObjectResponse.Ignore;
-    public virtual GH_ObjectResponse RespondToMouseDoubleClick(GH_Canvas sender, GH_CanvasMouseEvent e) => GH_ObjectResponse.Ignore;
     public virtual void SetupTooltip(PointF point, GH_TooltipDisplayEventArgs e) { }
     public virtual bool Write(GH_IWriter writer) { writer.SetDrawingPointF("Pivot", Pivot); return true; }
     public virtual bool Read(GH_IReader reader) { if (reader.ItemExists("Pivot")) Pivot = reader.GetDrawingPointF("Pivot"); return true; }

@@ -24,7 +24,6 @@ namespace Grasshopper.Kernel
     IGH_Structure VolatileData { get; }
     int VolatileDataCount { get; }
     void AddSource(IGH_Param source);
-    void AddSource(IGH_Param source, int index);
     void RemoveSource(IGH_Param source);
     void RemoveAllSources();
     void AddVolatileData(GH_Path path, int index, object data);
@@ -41,7 +40,6 @@ namespace Grasshopper.Kernel
     readonly List<IGH_Param> m_sources = new List<IGH_Param>();
     readonly List<IGH_Param> m_recipients = new List<IGH_Param>();
     protected GH_Param(IGH_InstanceDescription tag) : base(tag) { }
-    protected GH_Param(IGH_InstanceDescription tag, GH_ParamAccess access) : base(tag) { Access = access; }
     protected GH_Param(string name, string nickname, string description, string category, string subcategory, GH_ParamAccess access) : base(name, nickname, description, category, subcategory) { Access = access; }
     public Type Type => typeof(T);
     public virtual string TypeName => typeof(T).Name.Replace("GH_", "");
@@ -73,11 +71,6 @@ namespace Grasshopper.Kernel
     public void RemoveSource(IGH_Param source) { if (m_sources.Remove(source)) { source.Recipients.Remove(this); SourcesChanged(); } }
     void SourcesChanged() { OnObjectChanged(GH_ObjectEventType.Sources); (OwnerObject as IGH_Component)?.Params.OnSourcesChanged(this); }
     public void RemoveAllSources() { foreach (var s in m_sources.ToList()) RemoveSource(s); }
-    public bool ReplaceSource(IGH_Param old_source, IGH_Param new_source)
-    {
-      var i = m_sources.IndexOf(old_source); if (i < 0) return false;
-      RemoveSource(old_source); AddSource(new_source, i); return true;
-    }
 
     public override void ClearData() { base.ClearData(); m_data.Clear(); }
     internal override IEnumerable<IGH_DocumentObject> Downstream() =>
@@ -181,7 +174,6 @@ namespace Grasshopper.Kernel
   {
     GH_Structure<T> m_persistent = new GH_Structure<T>();
     protected GH_PersistentParam(IGH_InstanceDescription tag) : base(tag) { }
-    protected GH_PersistentParam(IGH_InstanceDescription tag, bool bHidden) : base(tag) { }
     protected GH_PersistentParam(string name, string nickname, string description, string category, string subcategory) : base(name, nickname, description, category, subcategory, GH_ParamAccess.item) { }
     public GH_Structure<T> PersistentData => m_persistent;
     public int PersistentDataCount => m_persistent.DataCount;

@@ -107,7 +107,6 @@ namespace Grasshopper.Kernel.Special
   {
     public GH_NumberSlider() : base("Number Slider", "Slider", "Numeric slider for single values") { }
     public GH_SliderBase Slider { get; } = new GH_SliderBase();
-    public string ImpliedNickName => string.IsNullOrEmpty(NickName) ? Slider.Value.ToString(CultureInfo.InvariantCulture) : NickName;
     public void SetSliderValue(decimal newValue) { Slider.Value = newValue; OnObjectChanged(GH_ObjectEventType.PersistentData); }
     protected override IEnumerable<GH_Number> CurrentValues() { yield return new GH_Number((double)Slider.Value); }
     public override bool Write(GH_IWriter writer)

@@ -25,18 +25,15 @@ namespace Grasshopper.Kernel.Undo
     public string Name { get; }
     public Guid Guid { get; }
     public void AddAction(IGH_UndoAction action) { if (action != null) m_actions.Add(action); }
-    public void Undo(GH_Document doc) { for (int i = m_actions.Count - 1; i >= 0; i--) m_actions[i].Undo(doc); }
-    public void Redo(GH_Document doc) { foreach (var a in m_actions) a.Redo(doc); }
   }
 
   public class GH_UndoServer
   {
     readonly GH_Document m_doc;
-    readonly Stack<GH_UndoRecord> m_undo = new Stack<GH_UndoRecord>(), m_redo = new Stack<GH_UndoRecord>();
+    readonly Stack<GH_UndoRecord> m_undo = new Stack<GH_UndoRecord>();
     internal GH_UndoServer(GH_Document doc) { m_doc = doc; }
-    public void PushUndoRecord(GH_UndoRecord record) { m_undo.Push(record); m_redo.Clear(); m_doc.Modified(); }
+    public void PushUndoRecord(GH_UndoRecord record) { m_undo.Push(record); m_doc.Modified(); }
     public Guid PushUndoRecord(string name, IGH_UndoAction action) { var r = new GH_UndoRecord(name, action); PushUndoRecord(r); return r.Guid; }
-    public void Clear() { m_undo.Clear(); m_redo.Clear(); }
   }
 
   public class GH_UndoUtil
