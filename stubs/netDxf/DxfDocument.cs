@@ -1,4 +1,4 @@
-// Stand-in for netDxf: DxfDocument, a drawing's entities (with their layers), loaded from and saved as ASCII DXF text.
+// Stand-in for netDxf: DxfDocument, a drawing's entities (with their layers), loaded from ASCII DXF text.
 using System.Text;
 using netDxf.Entities;
 
@@ -19,8 +19,6 @@ namespace netDxf
     public IEnumerable<PolyfaceMesh> PolyfaceMeshes => entities.OfType<PolyfaceMesh>();
     public IEnumerable<Face3d> Faces3d => entities.OfType<Face3d>();
 
-    internal IReadOnlyList<EntityObject> Entities => entities;
-
     public void AddEntity( EntityObject entity )
     {
       entities.Add( entity ?? throw new ArgumentNullException( nameof( entity ) ) );
@@ -34,21 +32,6 @@ namespace netDxf
     {
       using ( var reader = new StreamReader( stream, Encoding.UTF8, true, 4096, true ) )
         return DxfReader.Read( reader );
-    }
-
-    /// <summary>
-    /// Writes the document as DXF text (header, layer table, entities); the stream stays open.
-    /// </summary>
-    public void Save( Stream stream )
-    {
-      using ( var writer = new StreamWriter( stream, new UTF8Encoding( false ), 4096, true ) )
-        DxfWriter.Write( this, writer );
-    }
-
-    public void Save( string file )
-    {
-      using ( var stream = File.Create( file ) )
-        Save( stream );
     }
   }
 }

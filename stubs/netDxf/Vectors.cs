@@ -61,8 +61,6 @@ namespace netDxf
       this.m31 = m31; this.m32 = m32; this.m33 = m33;
     }
 
-    public Matrix3 Transpose() => new Matrix3( m11, m21, m31, m12, m22, m32, m13, m23, m33 );
-
     public static Vector3 operator *( Matrix3 m, Vector3 u ) => new Vector3(
       m.m11 * u.X + m.m12 * u.Y + m.m13 * u.Z,
       m.m21 * u.X + m.m22 * u.Y + m.m23 * u.Z,
