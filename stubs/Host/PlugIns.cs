@@ -35,8 +35,6 @@ namespace Host
     static readonly List<string> s_folders = new List<string>();
     static bool s_started;
 
-    public static IReadOnlyList<LoadedPlugIn> Loaded => s_loaded;
-
     /// <summary>Sets up the host once: the canvas and editor of Grasshopper, the handler of Rhino's own commands.</summary>
     public static void Start()
     {
@@ -62,9 +60,6 @@ namespace Host
       var ext = Path.GetExtension(full).ToLowerInvariant();
       return Load(Assembly.LoadFrom(full), ext != ".rhp", ext != ".gha");
     }
-
-    /// <summary>Loads an assembly already at hand as Grasshopper (a GH_AssemblyInfo or document objects) and Rhino (a PlugIn class) would.</summary>
-    public static LoadedPlugIn Load(Assembly assembly) => Load(assembly, true, true);
 
     static LoadedPlugIn Load(Assembly assembly, bool asGrasshopper, bool asRhino)
     {
