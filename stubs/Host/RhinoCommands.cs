@@ -150,8 +150,6 @@ namespace Host
         w.WriteLine("  " + o.ObjectType + " " + o.Id + (a.Name == null ? "" : " \"" + a.Name + "\"") + " layer " + layer + ": " + Geometry(o));
         if (a.ColorSource == ObjectColorSource.ColorFromObject) w.WriteLine("    colour " + Rgb(a.ObjectColor));
         if (a.MaterialIndex >= 0 && a.MaterialIndex < doc.Materials.Count) w.WriteLine("    material " + doc.Materials[a.MaterialIndex].Name);
-        var groups = a.GetGroupList();
-        if (groups != null) w.WriteLine("    groups " + string.Join(", ", groups.Select(g => g < doc.Groups.Count ? doc.Groups[g] : g.ToString())));
         var strings = a.GetUserStrings();
         foreach (string key in strings) w.WriteLine("    user text " + key + " = " + strings[key]);
       }

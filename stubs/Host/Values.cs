@@ -59,7 +59,7 @@ namespace Host
       throw new HostException("No object " + text + " in the document (it holds " + ids.Length + ")");
     }
 
-    /// <summary>An answer to a prompt or dialog: Enter, Cancel (or Escape), "x,y,z" (a point), "@N"/"@all" (objects), else the text (a number, an option "Name=Value", Yes/No, a file name).</summary>
+    /// <summary>An answer to a prompt or dialog: Enter, Cancel (or Escape), "x,y,z" (a point), "@N"/"@all" (objects), else the text (an option "Name=Value", Yes/No, a file name).</summary>
     public static object Answer(string text)
     {
       if (text.Equals("Enter", StringComparison.OrdinalIgnoreCase)) return HostScript.Enter;

@@ -27,7 +27,6 @@ namespace Rhino.Display
   public class Text3d
   {
     public Text3d(string text) { Text = text; }
-    public Text3d(string text, Plane plane, double height) { Text = text; TextPlane = plane; Height = height; }
     public string Text { get; set; }
     public Plane TextPlane { get; set; } = Plane.WorldXY;
     public double Height { get; set; } = 1.0;
@@ -54,8 +53,6 @@ namespace Rhino.Display
     public DisplayMaterial() { }
     public DisplayMaterial(Color diffuse) { Diffuse = diffuse; }
     public DisplayMaterial(Color diffuse, double transparency) : this(diffuse) { Transparency = transparency; }
-    public DisplayMaterial(Color diffuse, Color specular, Color ambient, Color emission, double shine, double transparency)
-    { Diffuse = diffuse; Specular = specular; Ambient = ambient; Emission = emission; Shine = shine; Transparency = transparency; }
     public DisplayMaterial(Material material)
     {
       Diffuse = material.DiffuseColor; Specular = material.SpecularColor; Ambient = material.AmbientColor; Emission = material.EmissionColor;
@@ -85,7 +82,6 @@ namespace Rhino.Display
     public bool SetBumpTexture(string filename, bool front) => SetBumpTexture(new Texture { FileName = filename, TextureType = TextureType.Bump }, front);
     public Texture GetBumpTexture(bool front) => m_textures.TryGetValue(TextureType.Bump, out var t) ? t : null;
     public bool SetBumpTexture(Texture texture, bool front) { m_textures[TextureType.Bump] = texture; return true; }
-    public bool SetEnvironmentTexture(Texture texture, bool front) { m_textures[TextureType.Emap] = texture; return true; }
   }
 }
 

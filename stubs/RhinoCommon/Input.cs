@@ -1,5 +1,5 @@
 // Stand-in for RhinoCommon's user input (Rhino.Input, Rhino.Input.Custom): every Get* takes its answer from the
-// host's script (Rhino.Runtime.HostScript): points, objects, options, strings and numbers, Enter or Cancel.
+// host's script (Rhino.Runtime.HostScript): points, objects and options, Enter or Cancel.
 using Rhino.Commands;
 using Rhino.DocObjects;
 using Rhino.Geometry;
@@ -8,7 +8,7 @@ using Rhino.Runtime;
 
 namespace Rhino.Input
 {
-  public enum GetResult { NoResult = 0, Cancel = 1, Nothing = 2, Option = 3, Number = 4, Point = 8, Object = 12, String = 13 }
+  public enum GetResult { NoResult = 0, Cancel = 1, Nothing = 2, Option = 3, Point = 8, Object = 12 }
   public enum GetFileNameMode { Export = 13 }
 
   public static class RhinoGet
@@ -26,12 +26,6 @@ namespace Rhino.Input
       go.SetCustomGeometryFilter(filter); go.SetCommandPrompt(prompt); go.GetMultiple(1, 0);
       rhObjects = go.Objects();
       return go.CommandResult();
-    }
-    public static Result GetNumber(string prompt, bool acceptNothing, ref double outputNumber)
-    {
-      var gn = new GetNumber { AcceptNothingValue = acceptNothing }; gn.SetCommandPrompt(prompt); gn.SetDefaultNumber(outputNumber);
-      if (gn.Get() == GetResult.Number) outputNumber = gn.Number();
-      return gn.CommandResult();
     }
     /// <summary>The file name typed at the command line; Enter takes the default. Rhino completes a name to a full path in its working folder (here the current directory).</summary>
     public static string GetFileNameScripted(GetFileNameMode mode, string defaultName)
@@ -57,29 +51,12 @@ namespace Rhino.Input.Custom
     internal string OnValue { get; }
   }
 
-  public class OptionDouble
-  {
-    public OptionDouble(double initialValue) { InitialValue = CurrentValue = initialValue; }
-    public double InitialValue { get; }
-    public double CurrentValue { get; set; }
-    internal double Min = double.MinValue, Max = double.MaxValue;
-  }
-
-  public class OptionInteger
-  {
-    public OptionInteger(int initialValue) { InitialValue = CurrentValue = initialValue; }
-    public int InitialValue { get; }
-    public int CurrentValue { get; set; }
-    internal int Min = int.MinValue, Max = int.MaxValue;
-  }
-
   public class CommandLineOption
   {
     internal CommandLineOption(int index, string englishName) { Index = index; EnglishName = englishName; }
     public int Index { get; }
     public string EnglishName { get; }
-    public int CurrentListOptionIndex { get; internal set; } = -1;
-    internal OptionToggle Toggle; internal OptionDouble Double; internal OptionInteger Integer; internal string[] List;
+    internal OptionToggle Toggle;
   }
 
   /// <summary>What all the Get* classes share: the prompt, the options, and reading an answer from the host's script.</summary>
@@ -89,13 +66,9 @@ namespace Rhino.Input.Custom
     protected string Prompt { get; private set; }
     internal bool AcceptNothingValue { get; set; }
     GetResult m_result = GetResult.NoResult;
-    CommandLineOption m_option;
-    internal string m_string; internal double m_number = RhinoMath.UnsetValue;
     public void SetCommandPrompt(string prompt) => Prompt = prompt;
-    public int AddOption(string englishOption) => Add(new CommandLineOption(m_options.Count + 1, englishOption));
     public int AddOptionToggle(string englishName, ref OptionToggle toggleValue) => Add(new CommandLineOption(m_options.Count + 1, englishName) { Toggle = toggleValue });
     int Add(CommandLineOption o) { m_options.Add(o); return o.Index; }
-    public GetResult Result() => m_result;
     public Result CommandResult() => m_result switch
     {
       GetResult.Cancel => Commands.Result.Cancel,
@@ -103,14 +76,11 @@ namespace Rhino.Input.Custom
       GetResult.NoResult => Commands.Result.Nothing,
       _ => Commands.Result.Success,
     };
-    public string StringResult() => m_string;
-    public double Number() => m_number;
     public virtual void Dispose() { }
 
     /// <summary>Reads answers until one is not an option: options are applied and reported as GetResult.Option.</summary>
     internal GetResult Ask(string suffix, Func<object, GetResult> interpret)
     {
-      m_option = null;
       var opts = m_options.Count == 0 ? "" : " (" + string.Join(" ", m_options.Select(Describe)) + ")";
       var a = HostScript.Next(Prompt + opts + suffix);
       if (a == HostScript.Cancel) return m_result = GetResult.Cancel;
@@ -119,26 +89,14 @@ namespace Rhino.Input.Custom
       return m_result = interpret(a);
     }
     static string Describe(CommandLineOption o) =>
-      o.Toggle != null ? o.EnglishName + "=" + (o.Toggle.CurrentValue ? o.Toggle.OnValue : o.Toggle.OffValue)
-      : o.Double != null ? o.EnglishName + "=" + o.Double.CurrentValue
-      : o.Integer != null ? o.EnglishName + "=" + o.Integer.CurrentValue
-      : o.List != null && o.CurrentListOptionIndex >= 0 && o.CurrentListOptionIndex < o.List.Length ? o.EnglishName + "=" + o.List[o.CurrentListOptionIndex]
-      : o.EnglishName;
+      o.EnglishName + "=" + (o.Toggle.CurrentValue ? o.Toggle.OnValue : o.Toggle.OffValue);
     bool TryOption(string answer)
     {
       var parts = answer.TrimStart('_').Split(new[] { '=' }, 2);
       var o = m_options.FirstOrDefault(x => string.Equals(x.EnglishName, parts[0], StringComparison.OrdinalIgnoreCase));
       if (o == null) return false;
       var value = parts.Length > 1 ? parts[1].TrimStart('_') : null;
-      if (o.Toggle != null)
-        o.Toggle.CurrentValue = value == null ? !o.Toggle.CurrentValue : string.Equals(value, o.Toggle.OnValue, StringComparison.OrdinalIgnoreCase) || (!string.Equals(value, o.Toggle.OffValue, StringComparison.OrdinalIgnoreCase) && bool.TryParse(value, out var b) && b);
-      else if (o.Double != null && value != null && double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var d))
-        o.Double.CurrentValue = RhinoMath.Clamp(d, o.Double.Min, o.Double.Max);
-      else if (o.Integer != null && value != null && int.TryParse(value, out var i))
-        o.Integer.CurrentValue = RhinoMath.Clamp(i, o.Integer.Min, o.Integer.Max);
-      else if (o.List != null && value != null)
-        o.CurrentListOptionIndex = Array.FindIndex(o.List, v => string.Equals(v, value, StringComparison.OrdinalIgnoreCase));
-      m_option = o;
+      o.Toggle.CurrentValue = value == null ? !o.Toggle.CurrentValue : string.Equals(value, o.Toggle.OnValue, StringComparison.OrdinalIgnoreCase) || (!string.Equals(value, o.Toggle.OffValue, StringComparison.OrdinalIgnoreCase) && bool.TryParse(value, out var b) && b);
       return true;
     }
   }
@@ -146,39 +104,6 @@ namespace Rhino.Input.Custom
   public class GetOption : GetBaseClass
   {
     public GetResult Get() => Ask("", a => GetResult.NoResult);
-  }
-
-  public class GetString : GetBaseClass
-  {
-    string m_default;
-    public void SetDefaultString(string defaultValue) => m_default = defaultValue;
-    public GetResult Get() => GetLiteralString();
-    public GetResult GetLiteralString()
-    {
-      var r = Ask(m_default == null ? "" : " <" + m_default + ">", a => { m_string = Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture); return GetResult.String; });
-      if (r == GetResult.Nothing && m_default != null) { m_string = m_default; return GetResult.String; }
-      return r;
-    }
-  }
-
-  public class GetNumber : GetBaseClass
-  {
-    double m_default = RhinoMath.UnsetValue;
-    public void SetDefaultNumber(double defaultNumber) => m_default = defaultNumber;
-    public GetResult Get()
-    {
-      var r = Ask(m_default == RhinoMath.UnsetValue ? "" : " <" + m_default + ">", a =>
-      {
-        try { m_number = Convert.ToDouble(a, System.Globalization.CultureInfo.InvariantCulture); return GetResult.Number; }
-        catch (FormatException) { return GetResult.NoResult; }
-      });
-      if (r == GetResult.Nothing && m_default != RhinoMath.UnsetValue) { m_number = m_default; return GetResult.Number; }
-      return r;
-    }
-  }
-
-  public class GetInteger : GetNumber
-  {
   }
 
   public class GetPointDrawEventArgs : EventArgs

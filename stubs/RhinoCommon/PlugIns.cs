@@ -29,7 +29,6 @@ namespace Rhino.Commands
     internal Result Execute(RhinoDoc doc, RunMode mode) => LastResult = RunCommand(doc, mode);
     /// <summary>The commands constructed so far (Rhino constructs each of a loaded plug-in's commands once).</summary>
     public static Command[] GetCommands() { lock (s_commands) return s_commands.ToArray(); }
-    public static bool IsCommand(string name) => Find(name) != null;
     internal static Command Find(string name) { lock (s_commands) return s_commands.LastOrDefault(c => string.Equals(c.EnglishName, name, StringComparison.OrdinalIgnoreCase)); }
   }
 }
@@ -37,7 +36,6 @@ namespace Rhino.Commands
 namespace Rhino.PlugIns
 {
   public enum LoadReturnCode { Success = 1 }
-  public enum PlugInLoadTime { WhenNeeded = 2 }
   public enum WriteFileResult { Failure = 0, Success = 1, Cancel = 2 }
   public enum LoadPlugInResult { Success = 0, SuccessAlreadyLoaded = 1, ErrorUnknown = 2 }
 
@@ -51,11 +49,9 @@ namespace Rhino.PlugIns
     protected virtual void OnShutdown() { }
     public Commands.Command[] GetCommands() => m_commands.ToArray();
     public static PlugIn[] GetInstalledPlugIns() { lock (s_plugins) return s_plugins.ToArray(); }
-    public static PlugIn Find(Guid plugInId) { lock (s_plugins) return s_plugins.FirstOrDefault(p => p.Id == plugInId); }
     public static PlugIn Find(Assembly pluginAssembly) { lock (s_plugins) return s_plugins.FirstOrDefault(p => p.Assembly == pluginAssembly); }
 
     /// <summary>Loads a plug-in assembly as Rhino does: its PlugIn class, one instance of each of its commands, then OnLoad.</summary>
-    public static LoadPlugInResult LoadPlugIn(string path, out Guid plugInId) => LoadPlugIn(Assembly.LoadFrom(path), out plugInId, out _);
     public static LoadPlugInResult LoadPlugIn(Assembly assembly, out Guid plugInId, out string errorMessage)
     {
       errorMessage = null; plugInId = Guid.Empty;

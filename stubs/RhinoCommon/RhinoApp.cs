@@ -15,11 +15,8 @@ namespace Rhino
     static readonly object s_lock = new object();
     public static Version Version => new Version(8, 0, 0, 0);
     public static bool InvokeRequired => false;
-    public static System.Windows.Forms.IWin32Window MainApplicationWindow => null;
 
     public static void Write(string message) { lock (s_lock) Console.Out.Write(message); }
-    public static void Write(string format, params object[] args) => Write(string.Format(format, args));
-    public static void WriteLine() => WriteLine(string.Empty);
     public static void WriteLine(string message) { lock (s_lock) Console.Out.WriteLine(message); }
     public static void WriteLine(string format, params object[] args) => WriteLine(string.Format(format, args));
     public static void WriteLine(string format, object arg0) => WriteLine(string.Format(format, arg0));
@@ -51,7 +48,6 @@ namespace Rhino
     public static void RaiseClosing() => Closing?.Invoke(null, EventArgs.Empty);
 
     public static bool RunScript(string script, bool echo) => RunScript(RhinoDoc.ActiveDoc?.RuntimeSerialNumber ?? 0, script, echo);
-    public static bool RunScript(string script, string mruDisplayString, bool echo) => RunScript(script, echo);
     public static bool RunScript(uint documentSerialNumber, string script, bool echo)
     {
       if (echo) WriteLine("Command: " + script);
@@ -86,7 +82,6 @@ namespace Rhino.Runtime
     /// <summary>Answer: press Escape.</summary>
     public static readonly object Cancel = new Marker("Cancel");
     static readonly LinkedList<object> s_answers = new LinkedList<object>();
-    static readonly List<string> s_prompts = new List<string>();
 
     /// <summary>
     /// Queues answers: a Point3d for a point, a Guid/RhinoObject/ObjRef (or an array of them) for objects, a string for
@@ -97,15 +92,12 @@ namespace Rhino.Runtime
     internal static void AnswerFirst(IEnumerable<object> answers) { lock (s_answers) { var node = s_answers.First; foreach (var a in answers) { if (node == null) s_answers.AddLast(a); else s_answers.AddBefore(node, a); } } }
     public static void Clear() { lock (s_answers) s_answers.Clear(); }
     public static int PendingAnswers { get { lock (s_answers) return s_answers.Count; } }
-    /// <summary>The prompts asked so far, in order.</summary>
-    public static IReadOnlyList<string> Prompts { get { lock (s_prompts) return s_prompts.ToArray(); } }
     /// <summary>Answers the scripts no loaded command takes (e.g. Rhino's own -_Export, -_Open); returns the script's success.</summary>
     public static Func<RhinoDoc, string, bool> CommandHandler { get; set; }
 
     /// <summary>Takes the next answer for a prompt (written to the command line as Rhino would show it).</summary>
     internal static object Next(string prompt)
     {
-      lock (s_prompts) s_prompts.Add(prompt);
       object a;
       lock (s_answers) { if (s_answers.Count == 0) a = Enter; else { a = s_answers.First.Value; s_answers.RemoveFirst(); } }
       RhinoApp.WriteLine((prompt ?? "") + ": " + (a is Marker ? a.ToString() : Describe(a)));

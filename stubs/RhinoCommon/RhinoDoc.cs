@@ -18,7 +18,7 @@ namespace Rhino
       RuntimeSerialNumber = (uint)System.Threading.Interlocked.Increment(ref s_serial);
       Name = name;
       Objects = new ObjectTable(this); Layers = new LayerTable(this); Materials = new MaterialTable(this);
-      InstanceDefinitions = new InstanceDefinitionTable(this); Groups = new GroupTable(this); Strings = new StringTable();
+      InstanceDefinitions = new InstanceDefinitionTable(this); Strings = new StringTable();
       Views = new ViewTable(this); RenderMaterials = new Render.RenderMaterialTable(this);
       Layers.Add(Layer.GetDefaultLayerProperties());
     }
@@ -32,7 +32,6 @@ namespace Rhino
     public static RhinoDoc Create(string modelTemplateFileName) { var d = new RhinoDoc("Untitled"); lock (s_docs) s_docs.Add(d); d.FireNew(); return d; }
     public static RhinoDoc CreateHeadless(string modelTemplateFileName) => Create(modelTemplateFileName);
     public static RhinoDoc FromRuntimeSerialNumber(uint serialNumber) { lock (s_docs) return s_docs.FirstOrDefault(d => d.RuntimeSerialNumber == serialNumber); }
-    public static IEnumerable<RhinoDoc> OpenDocuments() { lock (s_docs) return s_docs.ToArray(); }
 
     public uint RuntimeSerialNumber { get; }
     public string Name { get; set; }
@@ -44,7 +43,6 @@ namespace Rhino
     public LayerTable Layers { get; }
     public MaterialTable Materials { get; }
     public InstanceDefinitionTable InstanceDefinitions { get; }
-    public GroupTable Groups { get; }
     public StringTable Strings { get; }
     public ViewTable Views { get; }
     public Render.RenderMaterialTable RenderMaterials { get; }
@@ -164,7 +162,6 @@ namespace Rhino.DocObjects.Tables
     IEnumerable<RhinoObject> Live => m_items.Where(o => !o.IsDeleted);
     public override IEnumerator<RhinoObject> GetEnumerator() => Live.ToList().GetEnumerator();
 
-    public Guid Add(GeometryBase geometry) => Add(geometry, null);
     public Guid Add(GeometryBase geometry, ObjectAttributes attributes) => geometry == null ? Guid.Empty : AddObject(RhinoObject.Create(Document, geometry.Duplicate(), attributes?.Duplicate())).Id;
     internal RhinoObject AddObject(RhinoObject o)
     {
@@ -174,7 +171,6 @@ namespace Rhino.DocObjects.Tables
     }
     public Guid AddPoint(Point3d point) => AddPoint(point, null);
     public Guid AddPoint(Point3d point, ObjectAttributes attributes) => Add(new Geometry.Point(point), attributes);
-    public Guid AddLine(Line line) => AddLine(line, null);
     public Guid AddLine(Line line, ObjectAttributes attributes) => Add(new LineCurve(line), attributes);
     public Guid AddPolyline(IEnumerable<Point3d> points, ObjectAttributes attributes) => Add(new PolylineCurve(points), attributes);
     public Guid AddArc(Arc arc, ObjectAttributes attributes) => Add(new ArcCurve(arc), attributes);
@@ -196,8 +192,6 @@ namespace Rhino.DocObjects.Tables
 
     public RhinoObject FindId(Guid id) => m_items.FirstOrDefault(o => o.Id == id && !o.IsDeleted);
     public RhinoObject Find(Guid id) => FindId(id);
-    public RhinoObject[] FindByLayer(Layer layer) => Live.Where(o => o.Attributes.LayerIndex == layer.Index).ToArray();
-    public RhinoObject[] FindByObjectType(ObjectType filter) => Live.Where(o => (o.ObjectType & filter) != 0).ToArray();
     public RhinoObject[] FindByFilter(ObjectEnumeratorSettings s) => (s.DeletedObjects ? m_items : Live).Where(o =>
       (o.ObjectType & s.ObjectTypeFilter) != 0
       && (!s.SelectedObjectsFilter || o.IsSelected(false))
@@ -209,11 +203,7 @@ namespace Rhino.DocObjects.Tables
     public bool Delete(Guid objectId, bool quiet) { var o = FindId(objectId); return o != null && Delete(o, quiet); }
     public bool Delete(RhinoObject obj, bool quiet) { if (obj == null || obj.IsDeleted) return false; obj.IsDeleted = true; Document.FireDelete(obj); return true; }
     public int Delete(IEnumerable<Guid> objectIds, bool quiet) => objectIds.Count(id => Delete(id, quiet));
-    public bool Replace(Guid objectId, GeometryBase geometry) { var o = FindId(objectId); return o != null && ReplaceGeometry(o, geometry); }
     public bool Replace(ObjRef objref, GeometryBase geometry) => objref.Object() != null && ReplaceGeometry(objref.Object(), geometry);
-    public bool Replace(Guid objectId, Mesh mesh) => Replace(objectId, (GeometryBase)mesh);
-    public bool Replace(Guid objectId, Curve curve) => Replace(objectId, (GeometryBase)curve);
-    public bool Replace(Guid objectId, Brep brep) => Replace(objectId, (GeometryBase)brep);
     bool ReplaceGeometry(RhinoObject old, GeometryBase geometry)
     {
       var replacement = RhinoObject.Create(Document, geometry.Duplicate(), old.Attributes);
@@ -221,7 +211,6 @@ namespace Rhino.DocObjects.Tables
       Document.FireReplace(old, replacement);
       return true;
     }
-    public bool ModifyAttributes(RhinoObject obj, ObjectAttributes newAttributes, bool quiet) { if (obj == null) return false; var a = newAttributes.Duplicate(); a.ObjectId = obj.Id; obj.Attributes = a; return true; }
     public Guid Transform(Guid objectId, Transform xform, bool deleteOriginal)
     {
       var o = FindId(objectId); if (o == null) return Guid.Empty;
@@ -241,7 +230,6 @@ namespace Rhino.DocObjects.Tables
       Document.FireDeselectAll(sel.Length);
       return sel.Length;
     }
-    public void Clear() { foreach (var o in Live.ToList()) Delete(o, true); }
   }
 
   public class LayerTable : RhinoDocCommonTable<Layer>
@@ -271,9 +259,7 @@ namespace Rhino.DocObjects.Tables
   public class MaterialTable : RhinoDocCommonTable<Material>
   {
     internal MaterialTable(RhinoDoc doc) : base(doc) { }
-    public int Add() => Add(new Material());
     public int Add(Material material) { material.Index = m_items.Count; m_items.Add(material); return material.Index; }
-    public int Add(Material material, bool reference) => Add(material);
     public int Find(Guid materialId, bool ignoreDeletedMaterials) => m_items.FindIndex(m => m.Id == materialId && !(ignoreDeletedMaterials && m.IsDeleted));
   }
 
@@ -311,18 +297,6 @@ namespace Rhino.DocObjects.Tables
     }
   }
 
-  public class GroupTable : RhinoDocCommonTable<string>
-  {
-    internal GroupTable(RhinoDoc doc) : base(doc) { }
-    public int Add(string groupName) { m_items.Add(groupName ?? "Group" + (m_items.Count + 1)); return m_items.Count - 1; }
-    public int Add(string groupName, IEnumerable<Guid> objectIds)
-    {
-      var index = Add(groupName);
-      foreach (var id in objectIds) Document.Objects.FindId(id)?.Attributes.AddToGroup(index);
-      return index;
-    }
-  }
-
   public class StringTable
   {
     readonly Dictionary<string, string> m_values = new Dictionary<string, string>();
@@ -330,7 +304,6 @@ namespace Rhino.DocObjects.Tables
     public string SetString(string section, string entry, string value) => SetString(section + "\\" + entry, value);
     public string GetValue(string key) => m_values.TryGetValue(key, out var v) ? v : null;
     public string GetValue(string section, string entry) => GetValue(section + "\\" + entry);
-    public void Delete(string key) => m_values.Remove(key);
   }
 
   public class ViewTable : IEnumerable<Display.RhinoView>

@@ -26,7 +26,6 @@ namespace Rhino.DocObjects
   public class ObjectAttributes : Runtime.CommonObject
   {
     Dictionary<string, string> m_userStrings = new Dictionary<string, string>();
-    List<int> m_groups = new List<int>();
     public Guid ObjectId { get; set; }
     public string Name { get; set; }
     public int LayerIndex { get; set; }
@@ -40,8 +39,6 @@ namespace Rhino.DocObjects
     public ObjectPlotColorSource PlotColorSource { get; set; }
     public ObjectMode Mode { get; set; }
     public bool Visible { get; set; } = true;
-    public int[] GetGroupList() => m_groups.Count == 0 ? null : m_groups.ToArray();
-    public void AddToGroup(int groupIndex) { if (!m_groups.Contains(groupIndex)) m_groups.Add(groupIndex); }
     public bool SetUserString(string key, string value) { if (value == null) m_userStrings.Remove(key); else m_userStrings[key] = value; return true; }
     public string GetUserString(string key) => m_userStrings.TryGetValue(key, out var v) ? v : null;
     public NameValueCollection GetUserStrings() { var c = new NameValueCollection(); foreach (var kv in m_userStrings) c.Add(kv.Key, kv.Value); return c; }
@@ -49,7 +46,6 @@ namespace Rhino.DocObjects
     {
       var a = (ObjectAttributes)MemberwiseClone();
       a.m_userStrings = new Dictionary<string, string>(m_userStrings);
-      a.m_groups = new List<int>(m_groups);
       a.CopyUserDataFrom(this);
       return a;
     }
@@ -156,13 +152,9 @@ namespace Rhino.DocObjects
   /// <summary>A reference to an object of a document (or to a piece of geometry that belongs to it).</summary>
   public class ObjRef : IDisposable
   {
-    readonly RhinoObject m_object; readonly GeometryBase m_geometry;
+    readonly RhinoObject m_object;
     public ObjRef(RhinoObject rhinoObject) { m_object = rhinoObject; }
-    public ObjRef(Guid id) { m_object = RhinoDoc.ActiveDoc?.Objects.FindId(id); }
-    public ObjRef(RhinoDoc doc, Guid id) { m_object = doc.Objects.FindId(id); }
-    internal ObjRef(RhinoObject rhinoObject, GeometryBase geometry) { m_object = rhinoObject; m_geometry = geometry; }
     public RhinoObject Object() => m_object;
-    public GeometryBase Geometry() => m_geometry ?? m_object?.Geometry;
     public void Dispose() { }
   }
 
@@ -193,7 +185,7 @@ namespace Rhino.DocObjects
     public override string ToString() => FullPath;
   }
 
-  public enum TextureType { Bitmap = 1, Bump = 2, Transparency = 3, Emap = 86 }
+  public enum TextureType { Bitmap = 1, Bump = 2, Transparency = 3 }
 
   [Serializable]
   public class Texture
@@ -221,9 +213,7 @@ namespace Rhino.DocObjects
     public static double MaxShine => 255.0;
     public double Transparency { get; set; }
     public bool IsDeleted { get; internal set; }
-    public Texture GetTexture(TextureType which) => m_textures.TryGetValue(which, out var t) ? t : null;
     public Texture[] GetTextures() => m_textures.Values.ToArray();
-    public bool SetTexture(Texture texture, TextureType which) { texture.TextureType = which; m_textures[which] = texture; return true; }
     internal Render.RenderMaterial RenderMaterialCache;
     public Render.RenderMaterial RenderMaterial => Render.RenderMaterial.FromMaterial(this, RhinoDoc.ActiveDoc);
   }

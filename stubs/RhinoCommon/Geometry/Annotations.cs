@@ -47,7 +47,6 @@ namespace Rhino.Geometry
     internal Point2d[] DefPoints = new Point2d[0];
     protected override IEnumerable<Point3d> Points() { var p = Plane; return DefPoints.Select(d => p.PointAt(d.X, d.Y)); }
     protected T CopyDim<T>(T other) where T : Dimension { CopyTo(other); other.DefPoints = (Point2d[])DefPoints.Clone(); return other; }
-    internal static Point2d In(Plane p, Point3d q) { p.ClosestParameter(q, out var s, out var t); return new Point2d(s, t); }
   }
 
   [Serializable]

@@ -23,12 +23,6 @@ namespace Rhino.Geometry
     public Point3d PointAtEnd => PointAt(Domain.T1);
     public virtual bool IsClosed => PointAtStart.DistanceTo(PointAtEnd) <= RhinoMath.ZeroTolerance;
     public virtual bool IsPeriodic => false;
-    public Vector3d TangentAt(double t)
-    {
-      var d = Domain; var h = 1e-6 * System.Math.Max(1.0, System.Math.Abs(d.Length));
-      var t0 = System.Math.Max(d.Min, t - h); var t1 = System.Math.Min(d.Max, t + h);
-      var v = PointAt(t1) - PointAt(t0); v.Unitize(); return v;
-    }
     public virtual bool IsLinear(double tolerance = RhinoMath.ZeroTolerance)
     {
       var l = new Line(PointAtStart, PointAtEnd);
@@ -98,33 +92,11 @@ namespace Rhino.Geometry
       for (int i = 1; i < pts.Count; i++) l += pts[i - 1].DistanceTo(pts[i]);
       return l;
     }
-    public double[] DivideByCount(int segmentCount, bool includeEnds)
-    {
-      if (segmentCount < 1) return null;
-      var t = Enumerable.Range(0, segmentCount + 1).Select(i => NormalizedLengthParameter((double)i / segmentCount)).ToList();
-      if (!includeEnds) { t.RemoveAt(t.Count - 1); t.RemoveAt(0); }
-      else if (IsClosed) t.RemoveAt(t.Count - 1);
-      return t.ToArray();
-    }
-    /// <summary>Parameter at a fraction of the arc length (dense sampling with linear interpolation).</summary>
-    public double NormalizedLengthParameter(double s)
-    {
-      const int n = 512; var d = Domain;
-      var ts = Enumerable.Range(0, n + 1).Select(i => d.ParameterAt((double)i / n)).ToArray();
-      var acc = new double[n + 1];
-      for (int i = 1; i <= n; i++) acc[i] = acc[i - 1] + PointAt(ts[i - 1]).DistanceTo(PointAt(ts[i]));
-      if (acc[n] == 0) return d.ParameterAt(s);
-      var target = RhinoMath.Clamp(s, 0, 1) * acc[n];
-      for (int i = 1; i <= n; i++)
-        if (acc[i] >= target) { var f = acc[i] == acc[i - 1] ? 0 : (target - acc[i - 1]) / (acc[i] - acc[i - 1]); return ts[i - 1] + f * (ts[i] - ts[i - 1]); }
-      return d.T1;
-    }
     internal IEnumerable<Point3d> Samples(int count) { var d = Domain; return Enumerable.Range(0, count + 1).Select(i => PointAt(d.ParameterAt((double)i / count))); }
     public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(Samples(128));
     public Curve DuplicateCurve() => (Curve)Duplicate();
     public virtual bool Reverse() => false;
 
-    public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree) => CreateInterpolatedCurve(points, degree, CurveKnotStyle.Chord);
     public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree, CurveKnotStyle knots)
     {
       // global interpolation (chord-length or uniform parameters, averaged knots), solved densely
@@ -288,7 +260,6 @@ namespace Rhino.Geometry
   {
     public ControlPoint(Point3d location) : this(location, 1.0) { }
     public ControlPoint(Point3d location, double weight) { Location = location; Weight = weight; }
-    public ControlPoint(double x, double y, double z) : this(new Point3d(x, y, z), 1.0) { }
     public ControlPoint(double x, double y, double z, double weight) : this(new Point3d(x, y, z), weight) { }
     public ControlPoint(Point4d point) : this(new Point3d(point.X / point.W, point.Y / point.W, point.Z / point.W), point.W) { }
     public Point3d Location { get; set; }
@@ -302,7 +273,6 @@ namespace Rhino.Geometry
   public class NurbsCurve : Curve
   {
     int m_order; bool m_rational; int m_dimension;
-    public NurbsCurve(int degree, int pointCount) : this(3, false, degree + 1, pointCount) { }
     public NurbsCurve(int dimension, bool rational, int order, int pointCount)
     {
       m_dimension = dimension; m_rational = rational; m_order = order;

@@ -41,11 +41,8 @@ namespace Rhino.Collections
     public bool Set(string key, bool value) => Set(key, (object)value);
     public bool Set(string key, Guid value) => Set(key, (object)value);
     public bool Set(string key, ArchivableDictionary value) => Set(key, (object)value);
-    public bool Set(string key, IEnumerable<string> value) => Set(key, (object)value.ToList());
     public bool TryGetString(string key, out string value) { var ok = m_items.TryGetValue(key, out var v) && v is string; value = ok ? (string)v : null; return ok; }
-    public bool TryGetInteger(string key, out int value) { var ok = m_items.TryGetValue(key, out var v) && v is int; value = ok ? (int)v : 0; return ok; }
     public bool TryGetDouble(string key, out double value) { var ok = m_items.TryGetValue(key, out var v) && v is double; value = ok ? (double)v : 0; return ok; }
-    public bool TryGetBool(string key, out bool value) { var ok = m_items.TryGetValue(key, out var v) && v is bool; value = ok && (bool)v; return ok; }
     public ArchivableDictionary Clone()
     {
       var d = new ArchivableDictionary(Version, Name);
@@ -114,9 +111,6 @@ namespace Rhino.Geometry
   {
     readonly List<PointCloudItem> m_items = new List<PointCloudItem>();
     public PointCloud() { }
-    public PointCloud(IEnumerable<Point3d> points) { AddRange(points); }
-    public void Add(Point3d point) => m_items.Add(new PointCloudItem { Location = point });
-    public void AddRange(IEnumerable<Point3d> points) { foreach (var p in points) Add(p); }
     public Point3d[] GetPoints() => m_items.Select(i => i.Location).ToArray();
     public override ObjectType ObjectType => ObjectType.PointSet;
     public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(GetPoints());

@@ -17,7 +17,6 @@ namespace Rhino.Geometry
     public bool IsQuad => C != D;
     public bool IsValid() => A >= 0 && B >= 0 && C >= 0 && D >= 0 && A != B && B != C && A != C && (IsTriangle || (D != A && D != B));
     public bool IsValid(int vertexCount) => IsValid() && A < vertexCount && B < vertexCount && C < vertexCount && D < vertexCount;
-    public MeshFace Flip() => IsTriangle ? new MeshFace(A, C, B) : new MeshFace(A, D, C, B);
     public bool Equals(MeshFace other) => A == other.A && B == other.B && C == other.C && D == other.D;
     public override bool Equals(object obj) => obj is MeshFace f && Equals(f);
     public override int GetHashCode() => A ^ (B << 8) ^ (C << 16) ^ (D << 24);
@@ -301,7 +300,6 @@ namespace Rhino.Geometry.Collections
     public int AddFace(MeshFace face) { m_mesh.Version++; m_faces.Add(face); return m_faces.Count - 1; }
     public int AddFace(int a, int b, int c) => AddFace(new MeshFace(a, b, c));
     public int AddFace(int a, int b, int c, int d) => AddFace(new MeshFace(a, b, c, d));
-    public bool SetFace(int index, MeshFace face) { m_mesh.Version++; m_faces[index] = face; return true; }
     public void Clear() { m_mesh.Version++; m_faces.Clear(); }
     public int DeleteFaces(IEnumerable<int> faceIndexes) { m_mesh.Version++; var del = new HashSet<int>(faceIndexes); var n = m_faces.Count; var kept = m_faces.Where((f, i) => !del.Contains(i)).ToList(); m_faces.Clear(); m_faces.AddRange(kept); return n - kept.Count; }
     public int[] ToIntArray(bool asTriangles)
@@ -363,7 +361,6 @@ namespace Rhino.Geometry.Collections
     public Vector3f this[int index] { get => m_normals[index]; set => m_normals[index] = value; }
     public int AddFaceNormal(Vector3f normal) { m_normals.Add(normal); return m_normals.Count - 1; }
     public bool ComputeFaceNormals() { m_normals.Clear(); foreach (var f in m_mesh.Faces) m_normals.Add((Vector3f)MeshVertexNormalList.FaceNormal(m_mesh, f, true)); return true; }
-    public void Clear() => m_normals.Clear();
     public IEnumerator<Vector3f> GetEnumerator() => m_normals.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }
@@ -375,7 +372,6 @@ namespace Rhino.Geometry.Collections
     public int Count { get => m_colors.Count; set { while (m_colors.Count > value) m_colors.RemoveAt(m_colors.Count - 1); while (m_colors.Count < value) m_colors.Add(Color.Black); } }
     public Color this[int index] { get => m_colors[index]; set => m_colors[index] = value; }
     public int Add(Color color) { m_colors.Add(color); return m_colors.Count - 1; }
-    public bool SetColor(int index, Color color) { if (index == m_colors.Count) m_colors.Add(color); else m_colors[index] = color; return true; }
     public void Clear() => m_colors.Clear();
     public IEnumerator<Color> GetEnumerator() => m_colors.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();

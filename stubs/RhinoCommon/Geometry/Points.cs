@@ -6,17 +6,12 @@ namespace Rhino
   public static class RhinoMath
   {
     public const double UnsetValue = -1.23432101234321e+308;
-    public const float UnsetSingle = -1.234321e+38f;
     public const int UnsetIntIndex = -2147483647;
     public const double ZeroTolerance = 2.3283064365386963e-10;
     public const double DefaultAngleTolerance = System.Math.PI / 180.0;
     public static double ToRadians(double degrees) => degrees * System.Math.PI / 180.0;
-    public static double ToDegrees(double radians) => radians * 180.0 / System.Math.PI;
     public static bool IsValidDouble(double x) => x != UnsetValue && !double.IsNaN(x) && !double.IsInfinity(x);
-    public static bool IsValidSingle(float x) => x != UnsetSingle && !float.IsNaN(x) && !float.IsInfinity(x);
-    public static bool EpsilonEquals(double x, double y, double epsilon) => System.Math.Abs(x - y) <= epsilon;
     public static double Clamp(double value, double min, double max) => value < min ? min : value > max ? max : value;
-    public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
     /// <summary>The factor that converts lengths in one unit system to another (metric and imperial units).</summary>
     public static double UnitScale(UnitSystem from, UnitSystem to) => MetersPer(from) / MetersPer(to);
     static double MetersPer(UnitSystem u) => u switch
@@ -38,12 +33,10 @@ namespace Rhino.Geometry
     public Point3d(Point3d p) : this(p.X, p.Y, p.Z) { }
     public Point3d(Point3f p) : this(p.X, p.Y, p.Z) { }
     public Point3d(Vector3d v) : this(v.X, v.Y, v.Z) { }
-    public Point3d(Point4d p) : this(p.X / p.W, p.Y / p.W, p.Z / p.W) { }
     public static Point3d Origin => new Point3d(0, 0, 0);
     public static Point3d Unset => new Point3d(RhinoMath.UnsetValue, RhinoMath.UnsetValue, RhinoMath.UnsetValue);
     public bool IsValid => RhinoMath.IsValidDouble(X) && RhinoMath.IsValidDouble(Y) && RhinoMath.IsValidDouble(Z);
     public double DistanceTo(Point3d other) => (this - other).Length;
-    public double DistanceToSquared(Point3d other) => (this - other).SquareLength;
     public void Transform(Transform xform) => this = xform * this;
     public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
     public static Point3d operator +(Point3d p, Point3d q) => new Point3d(p.X + q.X, p.Y + q.Y, p.Z + q.Z);
@@ -96,7 +89,6 @@ namespace Rhino.Geometry
     public float X, Y;
     public Point2f(float x, float y) { X = x; Y = y; }
     public Point2f(double x, double y) { X = (float)x; Y = (float)y; }
-    public static explicit operator Point2f(Point2d p) => new Point2f((float)p.X, (float)p.Y);
     public static bool operator ==(Point2f a, Point2f b) => a.X == b.X && a.Y == b.Y;
     public static bool operator !=(Point2f a, Point2f b) => !(a == b);
     public bool Equals(Point2f other) => this == other;
@@ -126,7 +118,6 @@ namespace Rhino.Geometry
     public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
     public Vector3d(Point3d p) : this(p.X, p.Y, p.Z) { }
     public Vector3d(Vector3f v) : this(v.X, v.Y, v.Z) { }
-    public static Vector3d Zero => new Vector3d(0, 0, 0);
     public static Vector3d XAxis => new Vector3d(1, 0, 0);
     public static Vector3d YAxis => new Vector3d(0, 1, 0);
     public static Vector3d ZAxis => new Vector3d(0, 0, 1);
@@ -138,7 +129,6 @@ namespace Rhino.Geometry
     public bool IsZero => X == 0 && Y == 0 && Z == 0;
     public bool IsTiny(double tolerance = RhinoMath.ZeroTolerance) => System.Math.Abs(X) <= tolerance && System.Math.Abs(Y) <= tolerance && System.Math.Abs(Z) <= tolerance;
     public bool Unitize() { var l = Length; if (l <= 0 || !IsValid) return false; X /= l; Y /= l; Z /= l; return true; }
-    public void Transform(Transform xform) => this = xform * this;
     public bool PerpendicularTo(Vector3d v)
     {
       // a vector perpendicular to v: cross with the axis v is least aligned with
@@ -183,8 +173,6 @@ namespace Rhino.Geometry
     public Vector3f(float x, float y, float z) { X = x; Y = y; Z = z; }
     public static Vector3f Zero => new Vector3f(0, 0, 0);
     public double Length => System.Math.Sqrt(X * X + Y * Y + Z * Z);
-    public bool Unitize() { var l = (float)Length; if (l <= 0) return false; X /= l; Y /= l; Z /= l; return true; }
-    public void Reverse() { X = -X; Y = -Y; Z = -Z; }
     public bool EpsilonEquals(Vector3f o, float epsilon) => Math.Abs(X - o.X) <= epsilon && Math.Abs(Y - o.Y) <= epsilon && Math.Abs(Z - o.Z) <= epsilon;
     public static explicit operator Vector3f(Vector3d v) => new Vector3f((float)v.X, (float)v.Y, (float)v.Z);
     public static bool operator ==(Vector3f a, Vector3f b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;

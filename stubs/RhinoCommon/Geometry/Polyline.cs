@@ -31,7 +31,6 @@ namespace Rhino.Geometry
     public int SegmentCount => System.Math.Max(0, Count - 1);
     public double Length { get { double l = 0; for (int i = 1; i < Count; i++) l += this[i - 1].DistanceTo(this[i]); return l; } }
     public Line SegmentAt(int index) => new Line(this[index], this[index + 1]);
-    public Line[] GetSegments() => Enumerable.Range(0, SegmentCount).Select(SegmentAt).ToArray();
     public Point3d PointAt(double t)
     {
       if (Count == 0) return Point3d.Unset;
@@ -39,13 +38,6 @@ namespace Rhino.Geometry
       if (i < 0) return this[0];
       if (i >= SegmentCount) return this[Count - 1];
       return SegmentAt(i).PointAt(t - i);
-    }
-    public Point3d CenterPoint()
-    {
-      // length-weighted centroid of the segments
-      double l = 0; var c = new Vector3d();
-      foreach (var s in GetSegments()) { var sl = s.Length; c += new Vector3d(s.PointAt(0.5)) * sl; l += sl; }
-      return l > 0 ? new Point3d(c / l) : (Count > 0 ? this[0] : Point3d.Unset);
     }
     public Polyline Duplicate() => new Polyline(this);
     public PolylineCurve ToPolylineCurve() => new PolylineCurve(this);

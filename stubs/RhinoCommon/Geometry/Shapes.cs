@@ -7,7 +7,6 @@ namespace Rhino.Geometry
   {
     public double T0, T1;
     public Interval(double t0, double t1) { T0 = t0; T1 = t1; }
-    public static Interval Unset => new Interval(RhinoMath.UnsetValue, RhinoMath.UnsetValue);
     public double Min => System.Math.Min(T0, T1);
     public double Max => System.Math.Max(T0, T1);
     public double Mid => 0.5 * (T0 + T1);
@@ -17,7 +16,6 @@ namespace Rhino.Geometry
     public bool IsDecreasing => T0 > T1;
     public double ParameterAt(double normalized) => T0 + normalized * (T1 - T0);
     public double NormalizedParameterAt(double value) => T1 == T0 ? 0 : (value - T0) / (T1 - T0);
-    public void Swap() { (T0, T1) = (T1, T0); }
     public static bool operator ==(Interval a, Interval b) => a.T0 == b.T0 && a.T1 == b.T1;
     public static bool operator !=(Interval a, Interval b) => !(a == b);
     public bool Equals(Interval other) => this == other;
@@ -161,10 +159,8 @@ namespace Rhino.Geometry
   [Serializable]
   public struct Circle : IEquatable<Circle>
   {
-    public Circle(double radius) : this(Plane.WorldXY, radius) { }
     public Circle(Plane plane, double radius) { Plane = plane; Radius = radius; }
     public Circle(Point3d center, double radius) : this(new Plane(center, Vector3d.XAxis, Vector3d.YAxis), radius) { }
-    public Circle(Plane plane, Point3d center, double radius) : this(new Plane(center, plane.XAxis, plane.YAxis), radius) { }
     public Circle(Arc arc) : this(arc.Plane, arc.Radius) { }
     public Plane Plane { get; set; }
     public double Radius { get; set; }
@@ -274,7 +270,6 @@ namespace Rhino.Geometry
     }
     public void Union(BoundingBox other) { if (!other.IsValid) return; Union(other.Min); Union(other.Max); }
     public static BoundingBox Union(BoundingBox a, BoundingBox b) { var r = a; r.Union(b); return r; }
-    public static BoundingBox Union(BoundingBox a, Point3d p) { var r = a; r.Union(p); return r; }
     public bool Transform(Transform xform) { if (!IsValid) return false; this = new BoundingBox(GetCorners(), xform); return true; }
     public bool Equals(BoundingBox other) => Min == other.Min && Max == other.Max;
     public override bool Equals(object obj) => obj is BoundingBox b && Equals(b);
@@ -293,7 +288,6 @@ namespace Rhino.Geometry
     public Interval Y { get; set; }
     public Interval Z { get; set; }
     public bool IsValid => Plane.IsValid && X.IsValid && Y.IsValid && Z.IsValid && X.IsIncreasing && Y.IsIncreasing && Z.IsIncreasing;
-    public Point3d PointAt(double x, double y, double z) => Plane.PointAt(X.ParameterAt(x), Y.ParameterAt(y), Z.ParameterAt(z));
     public Point3d[] GetCorners()
     {
       var b = this;

@@ -287,7 +287,6 @@ namespace Rhino.Geometry
   public class MeshingParameters
   {
     public MeshingParameters() { }
-    public MeshingParameters(double density) { GridMinCount = (int)(4 + 28 * RhinoMath.Clamp(density, 0, 1)); }
     public static MeshingParameters Default => new MeshingParameters();
     public static MeshingParameters FastRenderMesh => new MeshingParameters { GridMinCount = 8 };
     public int GridMinCount { get; set; } = 16;

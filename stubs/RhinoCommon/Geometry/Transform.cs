@@ -141,18 +141,6 @@ namespace Rhino.Geometry
 
     double[,] ToArray() { var a = new double[4, 4]; for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) a[i, j] = this[i, j]; return a; }
     static Transform FromArray(double[,] a) { var t = new Transform(); for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) t[i, j] = a[i, j]; return t; }
-    static double Det(double[,] m)
-    {
-      double d = 0;
-      for (int c = 0; c < 4; c++)
-      {
-        var sub = new double[3, 3];
-        for (int i = 1; i < 4; i++) for (int j = 0, k = 0; j < 4; j++) if (j != c) sub[i - 1, k++] = m[i, j];
-        var d3 = sub[0, 0] * (sub[1, 1] * sub[2, 2] - sub[1, 2] * sub[2, 1]) - sub[0, 1] * (sub[1, 0] * sub[2, 2] - sub[1, 2] * sub[2, 0]) + sub[0, 2] * (sub[1, 0] * sub[2, 1] - sub[1, 1] * sub[2, 0]);
-        d += (c % 2 == 0 ? 1 : -1) * m[0, c] * d3;
-      }
-      return d;
-    }
 
     public bool Equals(Transform other) => this == other;
     public override bool Equals(object obj) => obj is Transform t && this == t;
