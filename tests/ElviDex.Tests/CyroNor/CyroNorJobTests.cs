@@ -1,8 +1,10 @@
 using ElviDex.SDK;
 using ElviDex.SDK.GeometryBackend;
+using ElviDex.SDK.GeometryBackend.DTO;
 using ElviDex.SDK.PlatformBackend;
 using ElviDex.SDK.PlatformBackend.DTO;
 using ElviDex.Tests.TalvoNor;
+using Grasshopper.GUI.Base;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
@@ -118,6 +120,19 @@ namespace ElviDex.Tests.CyroNor
             var copy = ((global::CyroNor.Goo.ElviDexModelGoo)model.CreateGoo().Duplicate()).Value;
             Assert.NotSame(model, copy);
             Assert.Equal(("Box", "box", "private"), (copy.Title, copy.Slug, copy.Visibility));
+        }
+
+        /// <summary>A model's integer parameters, placed on the canvas as sliders, take the numbers of their kind.</summary>
+        [Fact]
+        public void IntegerParametersBecomeSlidersOfTheirKind()
+        {
+            GH_SliderAccuracy Accuracy(ParameterTypeEnum type) => ((GH_NumberSlider)Facade.SdGhParamUtilsExt.CreateGhParameter(new GeometryBackendParameterDto
+            {
+                Name = type.ToString(), Type = type, Visualization = ParameterVisualisationEnum.Slider, Min = 0, Max = 10, DecimalPlaces = 0,
+            }, true)).Slider.Type;
+            Assert.Equal(GH_SliderAccuracy.Integer, Accuracy(ParameterTypeEnum.Int));
+            Assert.Equal(GH_SliderAccuracy.Even, Accuracy(ParameterTypeEnum.Even));
+            Assert.Equal(GH_SliderAccuracy.Odd, Accuracy(ParameterTypeEnum.Odd));
         }
 
         [Fact]

@@ -122,7 +122,7 @@ namespace ElviDex.Public.Grasshopper.Utilities
             MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Even, ParameterVisualisationEnum.Slider), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
             MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Float, ParameterVisualisationEnum.Slider), typeof(global::Grasshopper.Kernel.Special.GH_NumberSlider));
             // number visualized as a dial
-            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Even, ParameterVisualisationEnum.Dial), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob));
+            MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Int, ParameterVisualisationEnum.Dial), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob));
             MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.Float, ParameterVisualisationEnum.Dial), typeof(global::Grasshopper.Kernel.Special.GH_DialKnob));
             // string with value list
             MapSdParameterTypeToGhSpecialParamType.Add(new Tuple<ParameterTypeEnum, ParameterVisualisationEnum>(ParameterTypeEnum.String, ParameterVisualisationEnum.Checklist), typeof(global::Grasshopper.Kernel.Special.GH_ValueList));
@@ -278,11 +278,11 @@ namespace ElviDex.Public.Grasshopper.Utilities
                     // set decimal places
                     sld.Slider.DecimalPlaces = param.DecimalPlaces.Value;
                     // set type of slider
-                    if (param.Type == ParameterTypeEnum.Int)
+                    if (param.Type == ParameterTypeEnum.Even)
                         sld.Slider.Type = global::Grasshopper.GUI.Base.GH_SliderAccuracy.Even;
                     else if (param.Type == ParameterTypeEnum.Odd)
                         sld.Slider.Type = global::Grasshopper.GUI.Base.GH_SliderAccuracy.Odd;
-                    else if (param.Type == ParameterTypeEnum.Even)
+                    else if (param.Type == ParameterTypeEnum.Int)
                         sld.Slider.Type = global::Grasshopper.GUI.Base.GH_SliderAccuracy.Integer;
                     else if (param.Type == ParameterTypeEnum.Float)
                         sld.Slider.Type = global::Grasshopper.GUI.Base.GH_SliderAccuracy.Float;
