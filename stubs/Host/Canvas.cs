@@ -83,6 +83,12 @@ namespace Host
 
     public IGH_Param SetInput(IGH_Component component, string input, params object[] values) => SetInput(Input(component, input), values);
 
+    /// <summary>Gives each input the values given for it, in their order (an input given twice gets a list).</summary>
+    public void SetInputs(IEnumerable<(IGH_Param input, object value)> values)
+    {
+      foreach (var g in values.GroupBy(v => v.input)) SetInput(g.Key, g.Select(v => v.value).ToArray());
+    }
+
     /// <summary>Draws a wire from an output (or a floating parameter) to an input (or a floating parameter such as a panel).</summary>
     public void Wire(IGH_Param from, IGH_Param to) => to.AddSource(from);
 

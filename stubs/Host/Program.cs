@@ -26,7 +26,7 @@ Options:
                                               adds objects to the Rhino document (<box>: sx,sy,sz or x0,y0,z0,x1,y1,z1)
   --colour r,g,b                              gives the objects the option before it added their own display colour
   --answer <answer>                           answers the next prompt or dialog: Enter, Cancel, x,y,z, @N (the N-th
-                                              object), @all, a number, an option Name=Value, Yes/No, a text or file
+                                              object), @all, an option Name=Value, Yes/No, a text or file
   --wait <seconds>                            stays open that long after the command (as Rhino stays open while a
                                               plug-in works in the background), then prints the document again
 Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], x,y,z; pt:x,y,z, vec:x,y,z,
@@ -173,17 +173,12 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
     {
       var canvas = new Canvas();
       if (!(canvas.Add(name) is IGH_Component component)) throw new HostException(name + " is not a component");
-      var values = new List<(IGH_Param input, List<object> values)>();
-      foreach (var arg in inputs)
+      canvas.SetInputs(inputs.Select(arg =>
       {
         var eq = arg.IndexOf('=');
         if (eq <= 0) throw new HostException("Inputs are given as name=value: " + arg);
-        var input = Canvas.Input(component, arg.Substring(0, eq));
-        var entry = values.FirstOrDefault(v => v.input == input);
-        if (entry.input == null) values.Add(entry = (input, new List<object>()));
-        entry.values.Add(arg.Substring(eq + 1));
-      }
-      foreach (var (input, v) in values) canvas.SetInput(input, v.ToArray());
+        return (Canvas.Input(component, arg.Substring(0, eq)), (object)arg.Substring(eq + 1));
+      }).ToList());
       canvas.Solve();
       w.WriteLine(component.Name + ":");
       Canvas.WriteOutputs(component, w);

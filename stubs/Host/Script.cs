@@ -46,10 +46,11 @@ namespace Host
       }
       var canvas = new Canvas();
       var objects = new Dictionary<string, IGH_DocumentObject>(StringComparer.OrdinalIgnoreCase);
-      var inputs = new List<(IGH_Param input, List<object> values)>();
+      var inputs = new List<(IGH_Param input, object value)>();
       var prints = new List<string>();
       string last = null;
       int number = 0;
+      void Solve() { canvas.SetInputs(inputs); inputs.Clear(); canvas.Solve(); }
       foreach (var raw in File.ReadAllLines(path))
       {
         number++;
@@ -67,29 +68,17 @@ namespace Host
           else if ((m = Regex.Match(line, @"^mainmenu\s+(.+)$")).Success) Dialogs.Menu(m.Groups[1].Value.Split('>').Select(x => x.Trim()).ToArray());
           else if ((m = Regex.Match(line, @"^click\s+(.+)$")).Success) Dialogs.Click(m.Groups[1].Value.Trim());
           else if ((m = Regex.Match(line, @"^wait\s+(.+)$")).Success) Dialogs.Wait(m.Groups[1].Value.Trim());
-          else if (line == "solve")
-          {
-            foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
-            inputs.Clear();
-            canvas.Solve();
-          }
+          else if (line == "solve") Solve();
           else if ((m = Regex.Match(line, @"^menu\s+(\w+)\s+(.+)$")).Success)
           {
-            foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
-            inputs.Clear();
-            canvas.Solve();
+            Solve();
             Canvas.ClickMenuItem(Object(objects, m.Groups[1].Value), m.Groups[2].Value.Split('>').Select(x => x.Trim()).ToArray());
           }
           else if (line == "preview") canvas.Preview();
           else if ((m = Regex.Match(line, @"^(\w+)(?:\.([^=]+?))?\s*->\s*(\w+)(?:\.([^=]+?))?$")).Success)
             canvas.Wire(Port(objects, m.Groups[1].Value, m.Groups[2].Value, false), Port(objects, m.Groups[3].Value, m.Groups[4].Value, true));
           else if ((m = Regex.Match(line, @"^(\w+)\.(.+?)\s*=\s*(.*)$")).Success)
-          {
-            var input = Port(objects, m.Groups[1].Value, m.Groups[2].Value, true);
-            var entry = inputs.FirstOrDefault(i => i.input == input);
-            if (entry.input == null) inputs.Add(entry = (input, new List<object>()));
-            entry.values.Add(m.Groups[3].Value);
-          }
+            inputs.Add((Port(objects, m.Groups[1].Value, m.Groups[2].Value, true), m.Groups[3].Value));
           else if ((m = Regex.Match(line, @"^(\w+)\s*=\s*(.+)$")).Success)
           {
             var id = m.Groups[1].Value;
@@ -101,8 +90,7 @@ namespace Host
         }
         catch (HostException e) { throw new HostException(path + " line " + number + ": " + e.Message + " (" + line + ")"); }
       }
-      foreach (var (input, values) in inputs) canvas.SetInput(input, values.ToArray());
-      canvas.Solve();
+      Solve();
 
       if (prints.Count == 0 && last != null) prints.Add(last);
       foreach (var p in prints)
