@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ElviDex.Public.Extensions;
 using ElviDex.Public.Sdgtf;
 using Rhino.Geometry;
 
@@ -16,12 +17,7 @@ namespace ElviDex.Public.Rhino.Sdgtf
 
         private static float[] Floats(IEnumerable<Point3d> points)
         {
-            return points.SelectMany(p => new[] { (float)p.X, (float)p.Y, (float)p.Z }).ToArray();
-        }
-
-        private static float[] Floats(Point3d point)
-        {
-            return new[] { (float)point.X, (float)point.Y, (float)point.Z };
+            return points.SelectMany(p => p.ToFloatArray()).ToArray();
         }
 
         private static float[] Floats(Vector3d vector)
@@ -70,28 +66,28 @@ namespace ElviDex.Public.Rhino.Sdgtf
 
         public ISdgtfSphere SdgtfSphere(Sphere sphere)
         {
-            return SdgtfComponentFactory.SdgtfSphere(Floats(sphere.Center), (float)sphere.Radius);
+            return SdgtfComponentFactory.SdgtfSphere(sphere.Center.ToFloatArray(), (float)sphere.Radius);
         }
 
         public ISdgtfCylinder SdgtfCylinder(Cylinder cylinder)
         {
             var plane = cylinder.BasePlane;
             return SdgtfComponentFactory.SdgtfCylinder(
-                Floats(plane.Origin + plane.ZAxis * cylinder.Height1),
-                Floats(plane.Origin + plane.ZAxis * cylinder.Height2),
+                (plane.Origin + plane.ZAxis * cylinder.Height1).ToFloatArray(),
+                (plane.Origin + plane.ZAxis * cylinder.Height2).ToFloatArray(),
                 (float)cylinder.Radius);
         }
 
         public ISdgtfCircle SdgtfCircle(Circle circle)
         {
             var plane = circle.Plane;
-            return SdgtfComponentFactory.SdgtfCircle(Floats(plane.Origin), Floats(plane.XAxis), Floats(plane.YAxis), (float)circle.Radius);
+            return SdgtfComponentFactory.SdgtfCircle(plane.Origin.ToFloatArray(), Floats(plane.XAxis), Floats(plane.YAxis), (float)circle.Radius);
         }
 
         public ISdgtfArc SdgtfArc(Arc arc)
         {
             var plane = arc.Plane;
-            return SdgtfComponentFactory.SdgtfArc(Floats(plane.Origin), Floats(plane.XAxis), Floats(plane.YAxis), (float)arc.Radius,
+            return SdgtfComponentFactory.SdgtfArc(plane.Origin.ToFloatArray(), Floats(plane.XAxis), Floats(plane.YAxis), (float)arc.Radius,
                 (float)arc.AngleDomain.Min, (float)arc.AngleDomain.Max);
         }
     }
