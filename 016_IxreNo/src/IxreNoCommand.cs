@@ -112,14 +112,16 @@ namespace IxreNo
 
             var filter = "Excel workbooks (*.xlsx)|*.xlsx";
             var title = "Open the Excel defining export options per layer";
-            var openFileDialogExportOptionsPerLayer = new Rhino.UI.OpenFileDialog
+            var openFileDialogExportOptionsPerLayer = new System.Windows.Forms.OpenFileDialog
             {
                 FileName = "ExportOptionsPerLayer.xlsx",
                 Filter = filter,
                 Title = title,
+                CheckFileExists = true,
             };
 
-            if (!openFileDialogExportOptionsPerLayer.ShowOpenDialog())
+            var result = openFileDialogExportOptionsPerLayer.ShowDialog();
+            if (result != System.Windows.Forms.DialogResult.OK)
             {
                 return Result.Cancel;
             }
@@ -172,14 +174,16 @@ namespace IxreNo
 
             filter = "Excel workbooks (*.xlsx)|*.xlsx";
             title = "Open the Excel defining conversions to be done";
-            var openFileDialog = new Rhino.UI.OpenFileDialog
+            var openFileDialog = new System.Windows.Forms.OpenFileDialog
             {
                 FileName = "Conversions.xlsx",
                 Filter = filter,
                 Title = title,
+                CheckFileExists = true,
             };
 
-            if (!openFileDialog.ShowOpenDialog())
+            result = openFileDialog.ShowDialog();
+            if (result != System.Windows.Forms.DialogResult.OK)
             {
                 return Result.Cancel;
             }

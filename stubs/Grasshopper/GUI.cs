@@ -1,6 +1,7 @@
 // Stand-in for Grasshopper's editor types (Grasshopper.GUI, Grasshopper.GUI.Canvas): there is no editor window. The
-// canvas holds the document a host shows and runs "invoked" work at once; the editor holds its main menu (a menu strip
-// that nothing draws, see HeadlessDisplay); menu text boxes and custom items keep their values; drawing draws nothing.
+// canvas holds the document a host shows and runs "invoked" work on Rhino's UI thread (at once when on it); the editor
+// holds its main menu (a Windows Forms menu strip); menu text boxes and custom items keep their values; drawing draws
+// nothing.
 using System.Drawing;
 using System.Windows.Forms;
 using Grasshopper.Kernel;
@@ -51,7 +52,7 @@ namespace Grasshopper.GUI.Canvas
     public IAsyncResult BeginInvoke(Delegate method, params object[] args)
     {
       var tcs = new System.Threading.Tasks.TaskCompletionSource<object>();
-      try { tcs.SetResult(method.DynamicInvoke(args)); } catch (Exception e) { tcs.SetException(e); }
+      Rhino.RhinoApp.InvokeOnUiThread((Action)(() => { try { tcs.SetResult(method.DynamicInvoke(args)); } catch (Exception e) { tcs.SetException(e); } }));
       return tcs.Task;
     }
     public event EventHandler<GH_CanvasDocumentChangedEventArgs> DocumentChanged;
@@ -77,20 +78,8 @@ namespace Grasshopper.GUI
   /// <summary>The editor: holds the main menu strip (no window).</summary>
   public class GH_DocumentEditor : IWin32Window
   {
-    /// <summary>The editor with its main menu, when Windows Forms can make one (see HeadlessDisplay).</summary>
-    public GH_DocumentEditor()
-    {
-      try
-      {
-        var menu = new MenuStrip();
-        menu.CreateControl();
-        MainMenuStrip = menu;
-      }
-      catch (Exception e) when (e is TypeInitializationException || e is InvalidOperationException || e is ArgumentException)
-      {
-        MainMenuStrip = null;
-      }
-    }
+    /// <summary>The editor with its main menu.</summary>
+    public GH_DocumentEditor() { MainMenuStrip = new MenuStrip(); MainMenuStrip.CreateControl(); }
     public MenuStrip MainMenuStrip { get; set; }
     public IntPtr Handle => IntPtr.Zero;
     public void FadeIn() { }

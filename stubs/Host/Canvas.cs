@@ -1,7 +1,7 @@
 // Stand-in for Grasshopper's canvas as a user works on it: components placed from the loaded libraries, values given
 // to their inputs through a parameter plugged into each (as a user plugs in a panel or a parameter with set values),
 // wires from outputs to inputs, sliders, panels, toggles and value lists, a solution of the document, and the data
-// trees and runtime messages read back as the canvas shows them.
+// trees and runtime messages read back as the canvas shows them. What the user does runs on the UI thread (UiThread).
 using System.Globalization;
 using System.Windows.Forms;
 using Grasshopper;
@@ -19,8 +19,11 @@ namespace Host
     public Canvas()
     {
       PlugIns.Start();
-      Document = Instances.DocumentServer.AddNewDocument();
-      Instances.ActiveCanvas.Document = Document;
+      UiThread.Run(() =>
+      {
+        Document = Instances.DocumentServer.AddNewDocument();
+        Instances.ActiveCanvas.Document = Document;
+      });
     }
 
     public GH_Document Document { get; private set; }
@@ -28,19 +31,19 @@ namespace Host
     /// <summary>File > Save: the document written to a file (the stand-in's archive), its payloads first (Rhino is idle).</summary>
     public void Save(string path)
     {
-      Rhino.RhinoApp.RaiseIdle();
-      if (!new GH_DocumentIO(Document).SaveQuiet(Path.GetFullPath(path))) throw new HostException("Could not save " + path);
+      UiThread.Idle();
+      if (!UiThread.Run(() => new GH_DocumentIO(Document).SaveQuiet(Path.GetFullPath(path)))) throw new HostException("Could not save " + path);
     }
 
     /// <summary>File > Open: a written document read into a new document on the canvas.</summary>
-    public void Open(string path)
+    public void Open(string path) => UiThread.Run(() =>
     {
       var io = new GH_DocumentIO();
       if (!io.Open(Path.GetFullPath(path))) throw new HostException("Could not open " + path + " (a document the host saved)");
       Document = io.Document;
       Instances.DocumentServer.AddDocument(Document);
       Instances.ActiveCanvas.Document = Document;
-    }
+    });
 
     /// <summary>The loaded object with this component guid, name or nickname (a current one before an obsolete one).</summary>
     public static IGH_ObjectProxy Find(string nameOrGuid)
@@ -54,11 +57,11 @@ namespace Host
     }
 
     /// <summary>Places a loaded object on the canvas, as dragged from its tab.</summary>
-    public IGH_DocumentObject Add(string nameOrGuid) => Add(Instances.ComponentServer.EmitObject(Find(nameOrGuid).Guid));
+    public IGH_DocumentObject Add(string nameOrGuid) => Add(UiThread.Run(() => Instances.ComponentServer.EmitObject(Find(nameOrGuid).Guid)));
 
     public T Add<T>(T obj) where T : IGH_DocumentObject
     {
-      Document.AddObject(obj, false);
+      UiThread.Run(() => Document.AddObject(obj, false));
       return obj;
     }
 
@@ -71,7 +74,7 @@ namespace Host
 
     /// <summary>Gives an input its values through a parameter plugged into it: texts as on the host's command line (Values.Parse), or values.
     /// Like a wire dragged onto an input, it replaces what the input was wired to (e.g. a value list a component placed).</summary>
-    public IGH_Param SetInput(IGH_Param input, params object[] values)
+    public IGH_Param SetInput(IGH_Param input, params object[] values) => UiThread.Run(() =>
     {
       var source = new Param_GenericObject { Name = "Values", NickName = input.NickName };
       source.SetPersistentData(values.SelectMany(v => v is string s ? Values.Parse(s, input) : new[] { v }).ToArray());
@@ -79,7 +82,7 @@ namespace Host
       input.RemoveAllSources();
       input.AddSource(source);
       return source;
-    }
+    });
 
     public IGH_Param SetInput(IGH_Component component, string input, params object[] values) => SetInput(Input(component, input), values);
 
@@ -90,7 +93,7 @@ namespace Host
     }
 
     /// <summary>Draws a wire from an output (or a floating parameter) to an input (or a floating parameter such as a panel).</summary>
-    public void Wire(IGH_Param from, IGH_Param to) => to.AddSource(from);
+    public void Wire(IGH_Param from, IGH_Param to) => UiThread.Run(() => to.AddSource(from));
 
     public GH_NumberSlider Slider(decimal min, decimal max, decimal value, int decimals)
     {
@@ -116,12 +119,17 @@ namespace Host
       return Add(list);
     }
 
-    /// <summary>Solves the document, as Grasshopper does when its inputs change.</summary>
-    public void Solve() => Document.NewSolution(true);
+    /// <summary>Solves the document, as Grasshopper does when its inputs change, and waits until Rhino is idle (what the
+    /// solution handed to the UI thread, e.g. a component's next solution, has run).</summary>
+    public void Solve()
+    {
+      UiThread.Run(() => Document.NewSolution(true));
+      UiThread.Idle();
+    }
 
     /// <summary>Draws the previews of the document's components as Rhino's viewport does after a solution (the stand-in's
     /// pipeline draws nothing, but the components do their preview's work, e.g. make their display materials).</summary>
-    public void Preview()
+    public void Preview() => UiThread.Run(() =>
     {
       var args = new GH_PreviewArgs(Document, new DisplayPipeline(), RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport);
       foreach (var c in Document.Objects.OfType<GH_Component>().Where(c => !c.Hidden && c.IsPreviewCapable))
@@ -129,30 +137,24 @@ namespace Host
         c.DrawViewportMeshes(args);
         c.DrawViewportWires(args);
       }
-    }
+    });
 
     /// <summary>Opens an object's context menu, as a right-click on it does, and clicks the item with this text (a path of
-    /// item texts through sub-menus). As in Grasshopper, this holds the UI thread: what other threads invoke on it
-    /// meanwhile runs afterwards.</summary>
-    public static void ClickMenuItem(IGH_DocumentObject obj, params string[] path)
+    /// item texts through sub-menus), on the UI thread: what other threads invoke on it meanwhile runs afterwards.</summary>
+    public static void ClickMenuItem(IGH_DocumentObject obj, params string[] path) => UiThread.Run(() =>
     {
-      RhinoApp.SetUiThreadBusy(true);
-      try
+      var menu = new ToolStripDropDownMenu();
+      ((GH_DocumentObject)obj).AppendMenuItems(menu);
+      var items = menu.Items;
+      ToolStripItem item = null;
+      foreach (var text in path)
       {
-        var menu = new ToolStripDropDownMenu();
-        ((GH_DocumentObject)obj).AppendMenuItems(menu);
-        var items = menu.Items;
-        ToolStripItem item = null;
-        foreach (var text in path)
-        {
-          item = items?.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text == text)
-            ?? throw new HostException(obj.Name + " has no menu item " + text + (items == null ? "" : " (its items: " + string.Join(", ", items.OfType<ToolStripItem>().Select(i => i.Text).Where(t => t.Length > 0)) + ")"));
-          items = (item as ToolStripDropDownItem)?.DropDownItems;
-        }
-        item?.PerformClick();
+        item = items?.OfType<ToolStripItem>().FirstOrDefault(i => i.Text == text)
+          ?? throw new HostException(obj.Name + " has no menu item " + text + (items == null ? "" : " (its items: " + string.Join(", ", items.OfType<ToolStripItem>().Select(i => i.Text).Where(t => t.Length > 0)) + ")"));
+        items = (item as ToolStripDropDownItem)?.DropDownItems;
       }
-      finally { RhinoApp.SetUiThreadBusy(false); }
-    }
+      item?.PerformClick();
+    });
 
     /// <summary>Writes each output's data tree.</summary>
     public static void WriteOutputs(IGH_Component component, TextWriter w)

@@ -1,10 +1,10 @@
 // Stand-in for a user at Grasshopper's editor: clicks an item of its main menu, clicks a button of a dialog a plug-in
 // shows (Eto windows: their controls hold their texts and run their handlers; nothing is drawn), waits until a dialog or
-// the menu shows a text (Rhino is idle meanwhile), and reads what the dialogs and the document's value table hold.
+// the menu shows a text (Rhino is idle meanwhile), and reads what the dialogs and the document's value table hold. The
+// clicks run on the UI thread, where the Windows Forms dialogs they open are answered (UiThread).
 using Eto.Forms;
 using Grasshopper;
 using Grasshopper.Kernel;
-using Rhino;
 
 namespace Host
 {
@@ -17,7 +17,7 @@ namespace Host
     {
       for (var until = DateTime.Now.AddSeconds(Seconds); DateTime.Now < until; Thread.Sleep(100))
       {
-        RhinoApp.RaiseIdle();
+        UiThread.Idle();
         if (done()) return true;
       }
       return false;
@@ -40,7 +40,7 @@ namespace Host
         return true;
       }
       if (!Until(Find)) throw new HostException("The editor's menu has no item " + string.Join(" > ", path));
-      item.PerformClick();
+      UiThread.Run(item.PerformClick);
     }
 
     static IEnumerable<Control> Shown(Window window) =>
@@ -54,7 +54,7 @@ namespace Host
       Button button = null;
       if (!Until(() => (button = Controls().OfType<Button>().FirstOrDefault(b => b.Enabled && b.Text == text)) != null))
         throw new HostException("No dialog shows a button " + text);
-      button.PerformClick();
+      UiThread.Run(button.PerformClick);
     }
 
     /// <summary>Waits until an open dialog or the editor's menu shows the text, or that many seconds.</summary>
@@ -62,7 +62,7 @@ namespace Host
     {
       if (double.TryParse(what, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds))
       {
-        for (var until = DateTime.Now.AddSeconds(seconds); DateTime.Now < until; Thread.Sleep(100)) RhinoApp.RaiseIdle();
+        for (var until = DateTime.Now.AddSeconds(seconds); DateTime.Now < until; Thread.Sleep(100)) UiThread.Idle();
         return;
       }
       if (!Until(() => Controls().OfType<TextControl>().Any(c => c.Text.Contains(what)) || MenuTexts(Instances.DocumentEditor?.MainMenuStrip?.Items).Contains(what)))

@@ -1,8 +1,9 @@
 // Stand-in for the host programs' start-up and plug-in loading (Rhino's plug-in manager, Grasshopper's component
 // server): a .rhp is loaded with Rhino's PlugIn.LoadPlugIn (its PlugIn class, one instance of each command, OnLoad), a
 // .gha with Grasshopper's ComponentServer.LoadAssembly (GH_AssemblyInfo, GH_AssemblyPriority.PriorityLoad, its
-// objects). Before any plug-in runs, the host sets up what Rhino and Grasshopper have: a Grasshopper canvas with a
-// document, the document editor, and the handler of the Rhino commands the host answers itself (RhinoCommands).
+// objects), on the UI thread. Before any plug-in runs, the host sets up what Rhino and Grasshopper have: the UI thread,
+// a Grasshopper canvas with a document, the document editor, and the handler of the Rhino commands the host answers
+// itself (RhinoCommands).
 using System.Reflection;
 using Grasshopper;
 using Grasshopper.GUI;
@@ -42,9 +43,12 @@ namespace Host
       s_started = true;
       AppDomain.CurrentDomain.AssemblyResolve += Resolve;
       Rhino.Runtime.HostScript.CommandHandler = RhinoCommands.Run;
-      Instances.ActiveCanvas = new GH_Canvas { Document = Instances.DocumentServer.AddNewDocument() };
-      // The editor has its main menu: a Windows Forms menu strip, with no X display one that nothing draws (HeadlessDisplay).
-      Instances.DocumentEditor = new GH_DocumentEditor();
+      UiThread.Run(() =>
+      {
+        Instances.ActiveCanvas = new GH_Canvas { Document = Instances.DocumentServer.AddNewDocument() };
+        // The editor has its main menu: a Windows Forms menu strip.
+        Instances.DocumentEditor = new GH_DocumentEditor();
+      });
     }
 
     /// <summary>Loads a plug-in file: a .gha as Grasshopper does, a .rhp as Rhino does, another assembly by what it holds.</summary>
@@ -58,7 +62,7 @@ namespace Host
       var folder = Path.GetDirectoryName(full);
       if (!s_folders.Contains(folder)) s_folders.Add(folder);
       var ext = Path.GetExtension(full).ToLowerInvariant();
-      return Load(Assembly.LoadFrom(full), ext != ".rhp", ext != ".gha");
+      return UiThread.Run(() => Load(Assembly.LoadFrom(full), ext != ".rhp", ext != ".gha"));
     }
 
     static LoadedPlugIn Load(Assembly assembly, bool asGrasshopper, bool asRhino)

@@ -75,9 +75,9 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
       PlugIns.Start();
       var main = command == "script" ? null : Load(positional[1], w);
       foreach (var l in loads) Load(l, w);
-      RhinoApp.RaiseIdle();
+      UiThread.Idle();
       Guid[] added = new Guid[0];
-      foreach (var (kind, value) in objects) added = kind == "colour" ? RhinoCommands.Colour(RhinoDoc.ActiveDoc, added, value) : RhinoCommands.Add(RhinoDoc.ActiveDoc, kind, value);
+      foreach (var (kind, value) in objects) added = UiThread.Run(() => kind == "colour" ? RhinoCommands.Colour(RhinoDoc.ActiveDoc, added, value) : RhinoCommands.Add(RhinoDoc.ActiveDoc, kind, value));
       Rhino.Runtime.HostScript.Answer(answers.Select(Values.Answer).ToArray());
 
       bool ok;
@@ -89,16 +89,15 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
         case "rhino": ok = RunCommand(string.Join(" ", positional.Skip(2).Select(x => x.Contains(" ") ? "\"" + x + "\"" : x)), w); break;
         default: ok = Export(positional[2], w); break;
       }
-      RhinoApp.RaiseIdle();
+      UiThread.Idle();
       if (wait > 0)
       {
-        for (var until = DateTime.Now.AddSeconds(wait); DateTime.Now < until; Thread.Sleep(100)) RhinoApp.RaiseIdle();
+        for (var until = DateTime.Now.AddSeconds(wait); DateTime.Now < until; Thread.Sleep(100)) UiThread.Idle();
         w.WriteLine("After " + wait + " s:");
         RhinoCommands.Describe(RhinoDoc.ActiveDoc, w);
       }
       if (Rhino.Runtime.HostScript.PendingAnswers > 0) w.WriteLine("Answers left unused: " + Rhino.Runtime.HostScript.PendingAnswers);
-      RhinoApp.RaiseClosing();
-      PlugIn.ShutdownAll();
+      UiThread.Run(() => { RhinoApp.RaiseClosing(); PlugIn.ShutdownAll(); });
       return ok ? 0 : 1;
     }
 
@@ -187,7 +186,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
 
     static bool RunCommand(string script, TextWriter w)
     {
-      var ok = RhinoApp.RunScript(script, true);
+      var ok = UiThread.Run(() => RhinoApp.RunScript(script, true));
       var command = Command.GetCommands().LastOrDefault(c => string.Equals(c.EnglishName, Rhino.Runtime.HostScript.CommandName(Rhino.Runtime.HostScript.Tokenize(script).FirstOrDefault() ?? ""), StringComparison.OrdinalIgnoreCase));
       w.WriteLine("Result: " + (command != null ? command.LastResult.ToString() : ok ? "Success" : "Failure"));
       RhinoCommands.Describe(RhinoDoc.ActiveDoc, w);
@@ -196,7 +195,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
 
     static bool Export(string file, TextWriter w)
     {
-      var result = PlugIn.ExportFile(Path.GetFullPath(file), RhinoDoc.ActiveDoc, new Rhino.FileIO.FileWriteOptions());
+      var result = UiThread.Run(() => PlugIn.ExportFile(Path.GetFullPath(file), RhinoDoc.ActiveDoc, new Rhino.FileIO.FileWriteOptions()));
       w.WriteLine("Export: " + result + (File.Exists(file) ? ", " + file + " (" + new FileInfo(file).Length + " bytes)" : ""));
       return result == WriteFileResult.Success;
     }

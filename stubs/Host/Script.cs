@@ -61,8 +61,8 @@ namespace Host
           Match m;
           if ((m = Regex.Match(line, @"^load\s+(.+)$")).Success) { }
           else if ((m = Regex.Match(line, @"^print\s+(.+)$")).Success) prints.AddRange(m.Groups[1].Value.Split(',').Select(x => x.Trim()));
-          else if ((m = Regex.Match(line, @"^name\s+(\w+)\s+(.+)$")).Success) Object(objects, m.Groups[1].Value).NickName = m.Groups[2].Value.Trim();
-          else if ((m = Regex.Match(line, @"^addinput\s+(\w+)$")).Success) AddInput(Object(objects, m.Groups[1].Value));
+          else if ((m = Regex.Match(line, @"^name\s+(\w+)\s+(.+)$")).Success) UiThread.Run(() => Object(objects, m.Groups[1].Value).NickName = m.Groups[2].Value.Trim());
+          else if ((m = Regex.Match(line, @"^addinput\s+(\w+)$")).Success) UiThread.Run(() => AddInput(Object(objects, m.Groups[1].Value)));
           else if ((m = Regex.Match(line, @"^save\s+(.+)$")).Success) canvas.Save(Path.Combine(folder, m.Groups[1].Value.Trim()));
           else if ((m = Regex.Match(line, @"^open\s+(.+)$")).Success) canvas.Open(Path.Combine(folder, m.Groups[1].Value.Trim()));
           else if ((m = Regex.Match(line, @"^mainmenu\s+(.+)$")).Success) Dialogs.Menu(m.Groups[1].Value.Split('>').Select(x => x.Trim()).ToArray());

@@ -1,8 +1,8 @@
 // Stand-in for RhinoCommon's RhinoApp (Rhino): the command line is standard output; RunScript runs a loaded
 // plug-in's command by name (with the rest of the script as its answers) or hands the script to the host's
-// handler (Rhino.Runtime.HostScript.CommandHandler). Work "invoked on the UI thread" runs at once, but from another
-// thread while a Grasshopper solution holds the UI thread it runs when that solution ends (as Rhino runs it when its
-// UI thread is free again); the host raises Idle.
+// handler (Rhino.Runtime.HostScript.CommandHandler). Work "invoked on the UI thread" from another thread is handed to
+// the thread the host makes Rhino's UI thread, which runs it when it is free (on that thread, it runs at once); the
+// host raises Idle.
 using Rhino.Runtime;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Grasshopper")]
@@ -14,7 +14,10 @@ namespace Rhino
   {
     static readonly object s_lock = new object();
     public static Version Version => new Version(8, 0, 0, 0);
-    public static bool InvokeRequired => false;
+    static System.Threading.Thread s_uiThread;
+    static Action<Action> s_postToUiThread;
+    /// <summary>Whether the calling thread is not Rhino's UI thread.</summary>
+    public static bool InvokeRequired => s_uiThread != null && s_uiThread != System.Threading.Thread.CurrentThread;
 
     public static void Write(string message) { lock (s_lock) Console.Out.Write(message); }
     public static void WriteLine(string message) { lock (s_lock) Console.Out.WriteLine(message); }
@@ -23,23 +26,15 @@ namespace Rhino
 
     public static void InvokeOnUiThread(Delegate method, params object[] args)
     {
-      lock (s_uiQueue)
-        if (s_busyUiThread != null && s_busyUiThread != System.Threading.Thread.CurrentThread) { s_uiQueue.Enqueue((method, args)); return; }
-      method.DynamicInvoke(args);
+      if (!InvokeRequired) { method.DynamicInvoke(args); return; }
+      System.Threading.Interlocked.Increment(ref s_pendingUiWork);
+      s_postToUiThread(() => { try { method.DynamicInvoke(args); } finally { System.Threading.Interlocked.Decrement(ref s_pendingUiWork); } });
     }
-    static readonly Queue<(Delegate method, object[] args)> s_uiQueue = new Queue<(Delegate, object[])>();
-    static System.Threading.Thread s_busyUiThread;
-    /// <summary>Grasshopper holds the UI thread (the calling thread) for a solution, or frees it: then what other threads invoked meanwhile runs.</summary>
-    internal static void SetUiThreadBusy(bool busy)
-    {
-      lock (s_uiQueue) s_busyUiThread = busy ? System.Threading.Thread.CurrentThread : null;
-      while (!busy)
-      {
-        (Delegate method, object[] args) next;
-        lock (s_uiQueue) { if (s_uiQueue.Count == 0 || s_busyUiThread != null) return; next = s_uiQueue.Dequeue(); }
-        next.method.DynamicInvoke(next.args);
-      }
-    }
+    static int s_pendingUiWork;
+    /// <summary>How much of the work handed to the UI thread has not run yet.</summary>
+    internal static int PendingUiWork => s_pendingUiWork;
+    /// <summary>Called by the host on the thread it makes Rhino's UI thread, with what hands work to that thread's message loop.</summary>
+    internal static void SetUiThread(Action<Action> post) { s_uiThread = System.Threading.Thread.CurrentThread; s_postToUiThread = post; }
     public static event EventHandler Idle;
     public static event EventHandler Closing;
     /// <summary>Raised by the host when it is idle (Rhino raises Idle from its message loop).</summary>

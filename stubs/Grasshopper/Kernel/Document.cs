@@ -99,7 +99,6 @@ namespace Grasshopper.Kernel
     {
       if (!Enabled || SolutionState == GH_SolutionState.Busy) return;
       SolutionState = GH_SolutionState.Busy; AbortRequested = false; SolutionDepth++;
-      Rhino.RhinoApp.SetUiThreadBusy(true);
       var watch = System.Diagnostics.Stopwatch.StartNew();
       try
       {
@@ -114,7 +113,6 @@ namespace Grasshopper.Kernel
       finally { SolutionState = GH_SolutionState.Finished; SolutionDepth--; }
       SolutionEnd?.Invoke(this, new GH_SolutionEventArgs(this, watch.Elapsed));
       RunScheduled();
-      Rhino.RhinoApp.SetUiThreadBusy(false);
     }
     public void ExpireSolution() { foreach (var o in ActiveObjects()) o.ClearData(); }
     /// <summary>Runs the callback and a new solution after the delay; scheduled during a solution, it runs when that ends.</summary>

@@ -69,7 +69,7 @@ namespace ElviDex.Tests.IxreNo
             Console.SetOut(output);
             try
             {
-                RhinoApp.RunScript("sdGltfBatchConverter", false);
+                UiThread.Run(() => RhinoApp.RunScript("sdGltfBatchConverter", false));
             }
             finally
             {

@@ -58,6 +58,7 @@ namespace ElviDex.Tests.IxvoNia
             try
             {
                 Assert.Equal(1, pipeline.Bake(got.UntypedDataCollection, bakeContext).NumItems);
+                Host.UiThread.Idle(); // the bake command, handed to Rhino's UI thread, has run
             }
             finally
             {

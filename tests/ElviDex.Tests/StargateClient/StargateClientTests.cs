@@ -170,6 +170,7 @@ namespace ElviDex.Tests.RhinoStargateClient
             try
             {
                 Assert.Equal(2, facade.PlatformPipeline.Bake(collection, context).NumItems);
+                UiThread.Idle(); // the bake command, handed to Rhino's UI thread, has run
             }
             finally
             {
