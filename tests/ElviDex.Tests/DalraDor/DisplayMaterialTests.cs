@@ -1,11 +1,10 @@
 using System.Drawing;
-using System.Reflection;
 using System.Text;
 using ElviDex.Newtonsoft.Json.Linq;
-using ElviDex.Public.Assets;
 using ElviDex.Public.Grasshopper.Goos;
 using Grasshopper.Kernel;
 using Host;
+using Rhino.Runtime;
 using Xunit;
 
 namespace ElviDex.Tests.DalraDor
@@ -23,23 +22,22 @@ namespace ElviDex.Tests.DalraDor
         private static object Item(IGH_Component component, string output) =>
             Canvas.Output(component, output).VolatileData.AllData(false).Single()?.ScriptVariable();
 
-        /// <summary>The glTF the display component makes of its inputs: what its "Save glTF 2.0" menu item writes to a file
-        /// (the item's file dialog needs a display) and what the platform shows under the component's nickname.</summary>
+        /// <summary>The glTF the display component makes of its inputs (what the platform shows under the component's
+        /// nickname), as its "Save glTF 2.0" menu item writes it to the file typed into its file dialog.</summary>
         private static JObject Gltf(IGH_Component display)
         {
-            var create = display.GetType().GetMethod("CreateGltfV2Asset", BindingFlags.Instance | BindingFlags.NonPublic);
-            var asset = (IAssetGeometry)create.Invoke(display, new object[] { display.Params.Input[0], display.Params.Input[1], null });
-            var glb = new MemoryStream();
-            asset.Stream.Seek(0, SeekOrigin.Begin);
-            asset.Stream.CopyTo(glb);
-            var bytes = glb.ToArray();
+            var file = Path.Combine(Path.GetTempPath(), "display-" + Guid.NewGuid().ToString("N") + ".glb");
+            HostScript.Answer(file);
+            Canvas.ClickMenuItem(display, "Save glTF 2.0");
+            var bytes = File.ReadAllBytes(file);
+            File.Delete(file);
             Assert.Equal("glTF", Encoding.ASCII.GetString(bytes, 0, 4));
             Assert.Equal(2u, BitConverter.ToUInt32(bytes, 4));
             return JObject.Parse(Encoding.UTF8.GetString(bytes, 20, BitConverter.ToInt32(bytes, 12)));
         }
 
         [Fact]
-        public void G7_TwoMeshesAndAGltf2MaterialAreDisplayedAndExplodedAndAPresetIsBuilt()
+        public void G7_TwoMeshesAndTwoGltf2MaterialsAreDisplayedAndSavedAndExplodedAndAPresetIsBuilt()
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             using (var server = new TextureServer(Color.FromArgb(200, 30, 30)))
@@ -52,10 +50,16 @@ namespace ElviDex.Tests.DalraDor
                 canvas.SetInput(material, "BaseColorFactor", "200,30,30");
                 canvas.SetInput(material, "RoughnessFactor", 0.4);
                 canvas.SetInput(material, "BaseColorTexture", server.Url(path));
+                var blueMaterial = Add("glTF2Material");
+                canvas.SetInput(blueMaterial, "Name", "blue");
+                canvas.SetInput(blueMaterial, "BaseColorFactor", "30,30,200");
                 var display = Add("2CA4E724-A44F-4345-B9A1-9AAA1EE5E2C6");
                 display.NickName = "Boxes";
+                // a material per box: the boxes grafted, a branch each, as the materials' list items are matched to branches
                 canvas.SetInput(display, "Geometry", "mesh:1,1,1", "mesh:2,0,0,3,2,5");
+                Canvas.Input(display, "Geometry").DataMapping = GH_DataMapping.Graft;
                 canvas.Wire(Canvas.Output(material, "Material"), Canvas.Input(display, "Material"));
+                canvas.Wire(Canvas.Output(blueMaterial, "Material"), Canvas.Input(display, "Material"));
                 var explode = Add("ExglTFMaterial");
                 canvas.Wire(Canvas.Output(material, "Material"), Canvas.Input(explode, "Material"));
                 var preset = Add("PresetMaterial");
@@ -66,13 +70,12 @@ namespace ElviDex.Tests.DalraDor
                 canvas.Solve();
                 canvas.Preview();
 
-                // the glTF: both boxes (24 vertices each) with the material, its texture by its URL
+                // the glTF: both boxes (24 vertices each), each with its material, the red one's texture by its URL
                 var gltf = Gltf(display);
                 var primitives = gltf["meshes"].SelectMany(m => m["primitives"]).ToList();
-                Assert.Equal(48, primitives.Sum(p => (int)gltf["accessors"][(int)p["attributes"]["POSITION"]]["count"]));
-                var red = (JObject)gltf["materials"].Single();
-                Assert.All(primitives, p => Assert.Equal(0, (int)p["material"]));
-                Assert.Equal("red", (string)red["name"]);
+                Assert.Equal(new[] { 24, 24 }, primitives.Select(p => (int)gltf["accessors"][(int)p["attributes"]["POSITION"]]["count"]));
+                Assert.Equal(new[] { "red", "blue" }, primitives.Select(p => (string)gltf["materials"][(int)p["material"]]["name"]));
+                var red = (JObject)gltf["materials"].Single(m => (string)m["name"] == "red");
                 Assert.Equal(0.4, (double)red["pbrMetallicRoughness"]["roughnessFactor"], 6);
                 Assert.Equal(Math.Pow((200 / 255.0 + 0.055) / 1.055, 2.4), (double)red["pbrMetallicRoughness"]["baseColorFactor"][0], 3); // linear
                 var texture = gltf["textures"][(int)red["pbrMetallicRoughness"]["baseColorTexture"]["index"]];

@@ -1,10 +1,14 @@
+using System.Text;
 using DalraDor.Editor;
+using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.Public.Model;
 using GH_IO.Serialization;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Special;
 using Host;
+using Rhino.Runtime;
 using Rhino.Geometry;
 using Xunit;
 using SdForGhIocContainer = DalraDor.SdForGhIocContainer;
@@ -38,15 +42,16 @@ namespace ElviDex.Tests.DalraDor
         private static string[] Names(IEnumerable<ISdParameterRepresentation> parameters) =>
             parameters.OrderBy(p => p.Name).Select(p => $"{p.Name} {p.TypeCode}").ToArray();
 
-        [Fact]
-        public void G2_InputsAndOutputsRegisterAndStayInThePayloadOfAWrittenDocument()
+        /// <summary>An ElviDex Input of the sources Width (a slider at 4) and Label (a panel, "hello") and an ElviDex Output
+        /// of Box (mesh boxes, each between two corners given), solved.</summary>
+        private (GH_NumberSlider width, GH_Panel label, IGH_Component input, IGH_Component output) InputAndOutput(params Point3d[] corners)
         {
             var width = canvas.Slider(1, 10, 4, 0);
             width.NickName = "Width";
             var label = canvas.Panel("hello");
             label.NickName = "Label";
             var box = canvas.Add(new Param_Mesh { NickName = "Box" });
-            box.SetPersistentData(Mesh.CreateFromBox(new Box(new BoundingBox(Point3d.Origin, new Point3d(1, 2, 3))), 1, 1, 1));
+            box.SetPersistentData(Enumerable.Range(0, corners.Length / 2).Select(i => Mesh.CreateFromBox(new Box(new BoundingBox(corners[2 * i], corners[2 * i + 1])), 1, 1, 1)).ToArray());
             var input = (IGH_Component)canvas.Add("ElviDex Input");
             AddInput(input);
             canvas.Wire(width, input.Params.Input[0]);
@@ -54,6 +59,13 @@ namespace ElviDex.Tests.DalraDor
             var output = (IGH_Component)canvas.Add("ElviDex Output");
             canvas.Wire(box, output.Params.Input[0]);
             canvas.Solve();
+            return (width, label, input, output);
+        }
+
+        [Fact]
+        public void G2_InputsAndOutputsRegisterAndStayInThePayloadOfAWrittenDocument()
+        {
+            var (width, label, input, output) = InputAndOutput(Point3d.Origin, new Point3d(1, 2, 3));
 
             var doc = canvas.Document;
             Assert.Same(input, SdForGhIocContainer.SdEditorComponentRegistry.GetInputComponents(doc.DocumentID).Single());
@@ -84,6 +96,40 @@ namespace ElviDex.Tests.DalraDor
             var inputs = SdForGhIocContainer.SdEditorComponentRegistry.GetInputComponents(opened.DocumentID);
             Assert.Equal(input.InstanceGuid, inputs.Single().InstanceGuid);
             Assert.All(reopened.InputParameters, p => Assert.Equal(input.InstanceGuid, p.GroupGuid));
+        }
+
+        /// <summary>What a component's menu item (a button) writes to the file typed into its save dialog.</summary>
+        private static byte[] Saved(IGH_Component component, string item, string extension)
+        {
+            var file = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N") + extension);
+            HostScript.Answer(file);
+            Canvas.ClickMenuItem(component, item);
+            var bytes = File.ReadAllBytes(file);
+            File.Delete(file);
+            return bytes;
+        }
+
+        [Fact]
+        public void G2_SaveSdtfAndGltfWriteTheSourcesAndG1LoadSdtfPlacesThemOnTheCanvas()
+        {
+            var (_, _, input, output) = InputAndOutput(Point3d.Origin, new Point3d(1, 2, 3), new Point3d(5, 0, 0), new Point3d(6, 1, 1));
+
+            // the output's glTF 2.0: a GLB of both meshes (24 vertices each)
+            var glb = Saved(output, "Save glTF 2.0", ".glb");
+            Assert.Equal("glTF", Encoding.ASCII.GetString(glb, 0, 4));
+            var gltf = JObject.Parse(Encoding.UTF8.GetString(glb, 20, BitConverter.ToInt32(glb, 12)));
+            Assert.Equal(new[] { 24, 24 }, gltf["meshes"].SelectMany(m => m["primitives"]).Select(p => (int)gltf["accessors"][(int)p["attributes"]["POSITION"]]["count"]));
+
+            // the input's sdTF, loaded by ElviDex > Load sdTF into a new document: a group named after the file holding a
+            // parameter per source with its value
+            var sdtf = Path.Combine(Path.GetTempPath(), "sources-" + Guid.NewGuid().ToString("N") + ".sdtf");
+            File.WriteAllBytes(sdtf, Saved(input, "Save sdTF", ".sdtf"));
+            var loaded = new Canvas();
+            HostScript.Answer(sdtf);
+            Dialogs.Menu(new[] { "ElviDex", "Load sdTF" });
+            Assert.Equal(Path.GetFileName(sdtf), loaded.Document.Objects.OfType<GH_Group>().Single().NickName);
+            var values = loaded.Document.Objects.OfType<IGH_Param>().ToDictionary(p => p.NickName, p => p.VolatileData.AllData(true).Single().ToString());
+            Assert.Equal(new Dictionary<string, string> { { "Width", "4" }, { "Label", "hello" } }, values);
         }
 
         [Fact]
