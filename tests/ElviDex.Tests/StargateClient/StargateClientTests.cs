@@ -90,6 +90,7 @@ namespace ElviDex.Tests.RhinoStargateClient
         public async Task ElviDexRegistersAndBakeDataComputesTheOutputChunk()
         {
             var plugIn = PlugIn.Instance;
+            Assert.NotEqual(Guid.Empty, plugIn.Id);
             var sdk = backend.Container.Resolve<ITalvoNor>(new[] { new KeyValuePair<string, object>("clientId", plugIn.Facade.PlatformPipeline.ClientId) });
             await sdk.AuthenticationClient.Authenticate(BackendFixture.User, BackendFixture.Password);
             var context = await sdk.GeometryBackendClient.GetSessionContext("box", sdk.PlatformClient);
