@@ -3,6 +3,7 @@ using Rhino.Geometry;
 
 namespace Rhino.Collections
 {
+  [Serializable]
   public class RhinoList<T> : List<T>
   {
     public RhinoList() { }
@@ -10,6 +11,7 @@ namespace Rhino.Collections
     public RhinoList(IEnumerable<T> collection) : base(collection) { }
   }
 
+  [Serializable]
   public class Point3dList : RhinoList<Point3d>
   {
     public Point3dList() { }
@@ -22,6 +24,7 @@ namespace Rhino.Collections
 
 namespace Rhino.Geometry
 {
+  [Serializable]
   public class Polyline : Rhino.Collections.Point3dList
   {
     public Polyline() { }

@@ -6,6 +6,7 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using ElviDex.Public.Model;
 using Host;
+using Rhino.FileIO;
 using Rhino.Geometry;
 using Rhino.Runtime;
 using Xunit;
@@ -50,6 +51,10 @@ namespace ElviDex.Tests.DalraDor
             canvas.Wire(meshes, Canvas.Input(create, "Data"));
             canvas.Wire(Canvas.Output(stl, "Export Options"), Canvas.Input(create, "Options"));
             canvas.Wire(Canvas.Output(obj, "Export Options"), Canvas.Input(create, "Options"));
+            // a polyline curve into a 3dm stream (the stand-in's File3dm serialisation)
+            var create3dm = (IGH_Component)canvas.Add("Create stream");
+            canvas.SetInput(create3dm, "Data", new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(1, 1, 0) }));
+            canvas.Wire(Canvas.Output((IGH_Component)canvas.Add("3dm Export Options"), "Export Options"), Canvas.Input(create3dm, "Options"));
             var zip = (IGH_Component)canvas.Add("Zip streams");
             canvas.Wire(Canvas.Output(create, "Stream"), Canvas.Input(zip, "Streams"));
             canvas.SetInput(zip, "Filenames", "text:meshes.stl", "text:meshes.obj");
@@ -68,6 +73,8 @@ namespace ElviDex.Tests.DalraDor
             int triangles = Meshes.Sum(m => m.Faces.Count * 2), vertices = Meshes.Sum(m => m.Vertices.Count);
             Assert.Equal(("solid", triangles), (stlText.Substring(0, 5), Count(stlText, @"^\s*facet normal")));
             Assert.Equal(vertices, Count(objText, @"^v "));
+            var curve = File3dm.FromByteArray(((MemoryStream)Items(create3dm, "Stream").Single()).ToArray()).Objects.Single().Geometry;
+            Assert.Equal(3, Assert.IsType<PolylineCurve>(curve).PointCount);
 
             using (var archive = new ZipArchive((MemoryStream)Items(zip, "Stream").Single()))
             {
