@@ -71,6 +71,7 @@ namespace ElviDex.Tests.SdPublicLib
         [InlineData("http://host/3f2504e0-4f89-11d3-9a0c-0305e82c3301", false)]
         [InlineData("x/ns/3f2504e0-4f89-11d3-9a0c-0305e82c3301", false)]
         [InlineData("s/n s/3f2504e0-4f89-11d3-9a0c-0305e82c3301", false)]
+        [InlineData("s/my ns/3f2504e0-4f89-11d3-9a0c-0305e82c3301/3f2504e0-4f89-11d3-9a0c-0305e82c3302", false)]
         [InlineData("s/ns/not-a-guid", false)]
         [InlineData("a/b/c/d/3f2504e0-4f89-11d3-9a0c-0305e82c3301", false)]
         public void AssetPathRules(string id, bool isAsset)

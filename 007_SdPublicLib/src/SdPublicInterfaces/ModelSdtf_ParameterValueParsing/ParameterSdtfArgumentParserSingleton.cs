@@ -57,7 +57,7 @@ namespace ElviDex.Public.Model.ParameterValueParsing
             if (segs.Length == 4)
             {
                 // Check for correct format
-                if (segs[0] != "s" || !NamespaceNameAllowedRegex.IsMatch(segs[2]))
+                if (segs[0] != "s" || !NamespaceNameAllowedRegex.IsMatch(segs[1]))
                     return false;
             }
 
