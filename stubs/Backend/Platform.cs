@@ -146,6 +146,22 @@ static class Platform
                 return Reply(c, RenderSavedState(store, state, me, Http.BaseUrl(c)));
             }
         });
+        app.MapMethods(api + "/saved_states/{id}", new[] { "PATCH" }, async (HttpContext c, string id) =>
+        {
+            var me = SignedIn(c, store);
+            var body = await Http.ReadJson(c) as JsonObject ?? new JsonObject();
+            lock (store.Sync)
+            {
+                var state = store.SavedStates.FirstOrDefault(s => (string)s["id"] == id) ?? throw HttpError.Platform(404, "Saved state not found");
+                if ((string)state["owner_id"] != (string)me["id"])
+                    throw HttpError.Platform(403, "Forbidden", "Only the saved state's owner may change it.");
+                foreach (var name in new[] { "name", "description", "visibility", "image_id", "parameters", "settings", "show_iframe" })
+                    if (body[name] != null)
+                        state[name] = body[name]!.DeepClone();
+                state["updated_at"] = Http.Now();
+                return Reply(c, RenderSavedState(store, state, me, Http.BaseUrl(c)), body.Select(kv => kv.Key));
+            }
+        });
         app.MapPost(api + "/saved_states/query", async (HttpContext c) =>
         {
             var me = SignedIn(c, store);

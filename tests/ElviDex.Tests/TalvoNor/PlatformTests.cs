@@ -25,6 +25,7 @@ namespace ElviDex.Tests.TalvoNor
             Assert.Equal("patched", (await platform.ModelApi.Patch(created.Id, new ModelPatchDto { Description = "patched" })).Data.Description);
 
             var state = (await platform.SavedStateApi.Create(new SavedStateCreateDto { Name = "s2 state", ModelId = created.Id, Parameters = new Dictionary<string, string> { ["p"] = "1" } })).Data;
+            Assert.Equal("s2 renamed", (await platform.SavedStateApi.Patch(state.Id, new SavedStatePatchDto { Name = "s2 renamed" })).Data.Name);
             var states = (await platform.SavedStateApi.Query(filters: new[] { Queriable<SavedStateQuery>.Start.Property(s => s.ModelId).EqualTo(created.Id) })).Data.Result;
             Assert.Equal(state.Id, states.Single().Id);
             Assert.Equal("1", states.Single().Parameters["p"]);
