@@ -8,7 +8,8 @@ namespace ElviDex.SDK.GeometryBackend
 {
     /// <summary>
     /// Uploads the sdTF assets that parameter values carry (an <see cref="ISdDtfAsset"/> as their advanced value) to the
-    /// session and replaces those values by a reference to the uploaded asset (and the chunk the value names).
+    /// session and replaces those values by the uploaded asset's id (the value a saved state keeps) and a reference to the
+    /// asset and the chunk the value names.
     /// </summary>
     public class GeometryBackendSdtfUtilSingleton : IGeometryBackendSdtfUtil
     {
@@ -37,7 +38,7 @@ namespace ElviDex.SDK.GeometryBackend
             return all.Select(p =>
             {
                 var index = pending.IndexOf(p);
-                return index < 0 ? p : new ParameterData(p.Id, null, null,
+                return index < 0 ? p : new ParameterData(p.Id, null, results[index].Dto.Id,
                     new ParameterDataAdvanced(null, new ParameterDataAdvancedAsset(results[index].Dto.Id, p.AdvancedValue.Asset?.Chunk)));
             }).ToList();
         }

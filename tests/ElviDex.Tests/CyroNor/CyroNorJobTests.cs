@@ -1,3 +1,4 @@
+using CyroNor.Service.Interfaces;
 using ElviDex.SDK;
 using ElviDex.SDK.GeometryBackend;
 using ElviDex.SDK.GeometryBackend.DTO;
@@ -11,6 +12,7 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
 using Host;
+using Rhino.Geometry;
 using Xunit;
 using static ElviDex.Tests.CyroNor.CyroNorPlugIn;
 
@@ -48,6 +50,17 @@ namespace ElviDex.Tests.CyroNor
             var models = Add(canvas, "List Models");
             canvas.SetInput(models, "Filter", "box");
             return models;
+        }
+
+        /// <summary>A component of the model (by guid: hidden older ones have the same names) with the inputs given,
+        /// inactive, solved once: it has added an input per model parameter.</summary>
+        private static IGH_Component PlacedInactive(Canvas canvas, string guid, params (string input, object value)[] inputs)
+        {
+            var component = Add(canvas, guid);
+            canvas.Wire(Canvas.Output(ListModels(canvas), "Model"), Canvas.Input(component, "Model"));
+            canvas.SetInputs(inputs.Select(i => (Canvas.Input(component, i.input), i.value)).Append((Canvas.Input(component, "Active"), false)));
+            canvas.Solve();
+            return component;
         }
 
         [Fact]
@@ -163,6 +176,28 @@ namespace ElviDex.Tests.CyroNor
             Assert.Equal(new[] { "20", "5", "2000" }, Texts(computation, "Box"));
         }
 
+        /// <summary>Trees given to parameters of sdTF types become an sdTF asset each (one chunk), uploaded before the
+        /// computation: the heights' sum is the box's height; the meshes come back in the output's Objects chunk, read here
+        /// as the component reads it (its output is typed by the chunk's point, so it cannot hold meshes).</summary>
+        [Fact]
+        public async Task C3_TreesOfSdtfParametersAreUploadedAndComputed()
+        {
+            var box = await SignInAndGetBox();
+            var canvas = new Canvas();
+            var computation = PlacedInactive(canvas, "FFF364B9-00C6-4AE9-A302-A0D4D2BD3C87");
+            canvas.SetInput(computation, "Heights", 2, 3.5, 1.25);
+            canvas.SetInput(computation, "Objects", "mesh:1,1,1", "mesh:2,0,0,3,1,1");
+            canvas.SetInput(computation, "Active", true);
+            canvas.Solve();
+            Assert.Equal(new[] { "10", "6.75", "675" }, Texts(computation, "Box"));
+
+            var context = await Facade.GeometryBackendContextCache.GetContextAsync(box.Id, true);
+            var objects = Facade.GeometryBackendUtil.CreateParameterData(context.ModelData.Parameters.Values.Single(p => p.Name == "Objects"), Canvas.Input(computation, "Objects").VolatileData);
+            var chunks = await global::CyroNor.CyroNorContainer.Container.Resolve<ISdGhSavedStateService>().GetOutputChunksAsync(box.Id, new[] { objects });
+            var chunk = Facade.GhStructureToSdtfAssetConverter.ExtractChunkData(chunks.Single(c => c.ChunkDto.Name == "Objects").ChunkWrapper.Chunk);
+            Assert.Equal(new[] { new Point3d(1, 1, 1), new Point3d(3, 1, 1) }, chunk.GH_Structure.AllData(true).OfType<GH_Mesh>().Select(m => m.Value.GetBoundingBox(true).Max));
+        }
+
         [Fact]
         public async Task C4_CreateSavedStateCreatesItOnThePlatform()
         {
@@ -189,6 +224,25 @@ namespace ElviDex.Tests.CyroNor
             canvas.Solve();
             Assert.Empty(Texts(create, "Saved State"));
             Assert.Equal(new[] { "Please provide a name with at least 5 characters." }, ((GH_Component)create).RuntimeMessages(GH_RuntimeMessageLevel.Error));
+        }
+
+        /// <summary>The heights' tree is uploaded as an sdTF asset, which the state's Heights names: computed, their sum is
+        /// the height.</summary>
+        [Fact]
+        public async Task C4_ASavedStateOfHeightsNamesTheirUploadedAsset()
+        {
+            await SignInAndGetBox();
+            var canvas = new Canvas();
+            var create = PlacedInactive(canvas, "C4087C2A-B448-4C71-99B9-D31671AAC630", ("Name", "state of heights"), ("Visibility", "private"));
+            canvas.SetInput(create, "Heights", 2, 3.5, 1.25);
+            canvas.SetInput(create, "Active", true);
+            canvas.Solve();
+
+            Assert.Equal(new[] { "SD Saved State state of heights, private" }, Texts(create, "Saved State"));
+            var state = (await sdk.PlatformClient.SavedStateApi.Query<SavedStateDto>(filters: new[] { Queriable<SavedStateQuery>.Start.Property(s => s.Name).EqualTo("state of heights") })).Data.Result.Single();
+            var context = await sdk.GeometryBackendClient.GetSessionContext("box", sdk.PlatformClient);
+            var result = await sdk.GeometryBackendClient.ComputeOutputs(context, state.Parameters);
+            Assert.Equal(6.75, result.ResultDto.Outputs.Values.Single().BoundingBoxMax[2]);
         }
     }
 }

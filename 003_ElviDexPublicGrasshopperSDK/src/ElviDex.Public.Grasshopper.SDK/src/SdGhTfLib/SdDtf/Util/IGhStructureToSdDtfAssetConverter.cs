@@ -24,5 +24,9 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
     /// The chunk data of a parameter's volatile data, named after the parameter (its instance id when no name is given).
     /// </summary>
     IGhSdDtfChunkData CreateChunkData( IGH_Param param, string chunkName = null );
+
+    IGhSdDtfChunkData CreateChunkData( GH_Structure<IGH_Goo> chunkGhStructure, string chunkName, IDictionary<string, object> chunkAttributes );
+
+    GH_Structure<IGH_Goo> CastGhStructureGoo( IGH_Structure structure );
   }
 }
