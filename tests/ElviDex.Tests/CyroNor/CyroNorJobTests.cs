@@ -97,11 +97,13 @@ namespace ElviDex.Tests.CyroNor
                 heights.AddVolatileData(new GH_Path(0), i, new GH_Number(i + 1));
             var asset = facade.GhStructureToSdtfAssetConverter.CreateAsset(new[] { facade.GhStructureToSdtfAssetConverter.CreateChunkData(heights) });
             var uploaded = (await facade.GeometryBackendClient.UploadSdtfAsset(context, new[] { new ParameterData(Id("Heights"), null, null, new ParameterDataAdvanced(asset, null)) })).Single();
-            await sdk.PlatformClient.SavedStateApi.Create(new SavedStateCreateDto
-            {
-                Name = "state with heights", ModelId = box.Id, Visibility = VisibilityEnum.Private,
-                Parameters = new Dictionary<string, string> { [Id("Width")] = "20", [Id("Heights")] = uploaded.AdvancedValue.Asset.AssetId },
-            });
+            // two states: Saved State Outputs reads each state's sdTF in a task of its own
+            foreach (var width in new[] { "20", "30" })
+                await sdk.PlatformClient.SavedStateApi.Create(new SavedStateCreateDto
+                {
+                    Name = "state with heights " + width, ModelId = box.Id, Visibility = VisibilityEnum.Private,
+                    Parameters = new Dictionary<string, string> { [Id("Width")] = width, [Id("Heights")] = uploaded.AdvancedValue.Asset.AssetId },
+                });
 
             var canvas = new Canvas();
             var models = ListModels(canvas);
@@ -117,11 +119,11 @@ namespace ElviDex.Tests.CyroNor
             Assert.Equal(new[] { "Width", "Height", "Label", "Heights", "Objects" }, inputs.Params.Output.Select(p => p.Name));
             canvas.Solve();
 
-            Assert.Equal(new[] { "20" }, Texts(inputs, "Width"));
-            Assert.Equal(new[] { "5" }, Texts(inputs, "Height"));
-            Assert.Equal(new[] { "Box" }, Texts(inputs, "Label"));
-            Assert.Equal(new[] { "1", "2", "3" }, Texts(inputs, "Heights"));
-            Assert.Equal(new[] { "20", "6", "2400" }, Texts(outputs, "Box"));
+            Assert.Equal(new[] { "20", "30" }, Texts(inputs, "Width"));
+            Assert.Equal(new[] { "5", "5" }, Texts(inputs, "Height"));
+            Assert.Equal(new[] { "Box", "Box" }, Texts(inputs, "Label"));
+            Assert.Equal(new[] { "1", "2", "3", "1", "2", "3" }, Texts(inputs, "Heights"));
+            Assert.Equal(new[] { "20", "6", "2400", "30", "6", "5400" }, Texts(outputs, "Box"));
         }
 
         /// <summary>Grasshopper duplicates data on its way: a model goo's copy maps the model to itself, which no mapping

@@ -32,6 +32,8 @@ namespace ElviDex.Public.SdDtf
       return SystemPrimitiveSdDtfDataItem.TryGetPrimitiveType(typeHint, out type);
     }
     
+    // the type table is built once, before any use (sdTF is read in parallel tasks)
+    static SystemPrimitiveSdDtfDataItem() => _ = DictTypeHintToDotNetType;
     static HashSet<Tuple<string, Type>> _DictTypeHintToDotNetType { get; set; }
     static void RegisterType(string typeHint, Type type)
     {
