@@ -1,9 +1,14 @@
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Windows.Forms;
+using ElviDex.Newtonsoft.Json.Linq;
 using Grasshopper;
+using Grasshopper.Kernel;
 using ElviDex.SDK;
 using ElviDex.Tests.TalvoNor;
 using Host;
+using Rhino.Runtime;
+using Xunit;
 
 namespace ElviDex.Tests.DalraDor
 {
@@ -52,6 +57,26 @@ namespace ElviDex.Tests.DalraDor
                     return item;
                 Thread.Sleep(100);
             }
+        }
+
+        /// <summary>What an item of an object's context menu (a button) writes to the file typed into its save dialog.</summary>
+        internal static byte[] Saved(IGH_DocumentObject obj, string item, string extension)
+        {
+            var file = Path.Combine(Path.GetTempPath(), "saved-" + Guid.NewGuid().ToString("N") + extension);
+            HostScript.Answer(file);
+            Canvas.ClickMenuItem(obj, item);
+            var bytes = File.ReadAllBytes(file);
+            File.Delete(file);
+            return bytes;
+        }
+
+        /// <summary>The glTF 2.0 JSON of the GLB an object's "Save glTF 2.0" menu item writes.</summary>
+        internal static JObject SavedGltf(IGH_DocumentObject obj)
+        {
+            var bytes = Saved(obj, "Save glTF 2.0", ".glb");
+            Assert.Equal("glTF", Encoding.ASCII.GetString(bytes, 0, 4));
+            Assert.Equal(2u, BitConverter.ToUInt32(bytes, 4));
+            return JObject.Parse(Encoding.UTF8.GetString(bytes, 20, BitConverter.ToInt32(bytes, 12)));
         }
 
         /// <summary>Signs in as the plug-in's user would have in a browser: the SDK keeps the refresh token for the

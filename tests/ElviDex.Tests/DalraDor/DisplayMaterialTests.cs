@@ -1,10 +1,8 @@
 using System.Drawing;
-using System.Text;
 using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.Public.Grasshopper.Goos;
 using Grasshopper.Kernel;
 using Host;
-using Rhino.Runtime;
 using Xunit;
 
 namespace ElviDex.Tests.DalraDor
@@ -21,20 +19,6 @@ namespace ElviDex.Tests.DalraDor
 
         private static object Item(IGH_Component component, string output) =>
             Canvas.Output(component, output).VolatileData.AllData(false).Single()?.ScriptVariable();
-
-        /// <summary>The glTF the display component makes of its inputs (what the platform shows under the component's
-        /// nickname), as its "Save glTF 2.0" menu item writes it to the file typed into its file dialog.</summary>
-        private static JObject Gltf(IGH_Component display)
-        {
-            var file = Path.Combine(Path.GetTempPath(), "display-" + Guid.NewGuid().ToString("N") + ".glb");
-            HostScript.Answer(file);
-            Canvas.ClickMenuItem(display, "Save glTF 2.0");
-            var bytes = File.ReadAllBytes(file);
-            File.Delete(file);
-            Assert.Equal("glTF", Encoding.ASCII.GetString(bytes, 0, 4));
-            Assert.Equal(2u, BitConverter.ToUInt32(bytes, 4));
-            return JObject.Parse(Encoding.UTF8.GetString(bytes, 20, BitConverter.ToInt32(bytes, 12)));
-        }
 
         [Fact]
         public void G7_TwoMeshesAndTwoGltf2MaterialsAreDisplayedAndSavedAndExplodedAndAPresetIsBuilt()
@@ -71,7 +55,8 @@ namespace ElviDex.Tests.DalraDor
                 canvas.Preview();
 
                 // the glTF: both boxes (24 vertices each), each with its material, the red one's texture by its URL
-                var gltf = Gltf(display);
+                // (what the platform shows under the component's nickname), written by the display's "Save glTF 2.0"
+                var gltf = DalraDorPlugIn.SavedGltf(display);
                 var primitives = gltf["meshes"].SelectMany(m => m["primitives"]).ToList();
                 Assert.Equal(new[] { 24, 24 }, primitives.Select(p => (int)gltf["accessors"][(int)p["attributes"]["POSITION"]]["count"]));
                 Assert.Equal(new[] { "red", "blue" }, primitives.Select(p => (string)gltf["materials"][(int)p["material"]]["name"]));

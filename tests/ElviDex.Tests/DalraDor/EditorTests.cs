@@ -1,6 +1,4 @@
-using System.Text;
 using DalraDor.Editor;
-using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.Public.Model;
 using GH_IO.Serialization;
 using Grasshopper;
@@ -98,32 +96,19 @@ namespace ElviDex.Tests.DalraDor
             Assert.All(reopened.InputParameters, p => Assert.Equal(input.InstanceGuid, p.GroupGuid));
         }
 
-        /// <summary>What a component's menu item (a button) writes to the file typed into its save dialog.</summary>
-        private static byte[] Saved(IGH_Component component, string item, string extension)
-        {
-            var file = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N") + extension);
-            HostScript.Answer(file);
-            Canvas.ClickMenuItem(component, item);
-            var bytes = File.ReadAllBytes(file);
-            File.Delete(file);
-            return bytes;
-        }
-
         [Fact]
         public void G2_SaveSdtfAndGltfWriteTheSourcesAndG1LoadSdtfPlacesThemOnTheCanvas()
         {
             var (_, _, input, output) = InputAndOutput(Point3d.Origin, new Point3d(1, 2, 3), new Point3d(5, 0, 0), new Point3d(6, 1, 1));
 
             // the output's glTF 2.0: a GLB of both meshes (24 vertices each)
-            var glb = Saved(output, "Save glTF 2.0", ".glb");
-            Assert.Equal("glTF", Encoding.ASCII.GetString(glb, 0, 4));
-            var gltf = JObject.Parse(Encoding.UTF8.GetString(glb, 20, BitConverter.ToInt32(glb, 12)));
+            var gltf = DalraDorPlugIn.SavedGltf(output);
             Assert.Equal(new[] { 24, 24 }, gltf["meshes"].SelectMany(m => m["primitives"]).Select(p => (int)gltf["accessors"][(int)p["attributes"]["POSITION"]]["count"]));
 
             // the input's sdTF, loaded by ElviDex > Load sdTF into a new document: a group named after the file holding a
             // parameter per source with its value
             var sdtf = Path.Combine(Path.GetTempPath(), "sources-" + Guid.NewGuid().ToString("N") + ".sdtf");
-            File.WriteAllBytes(sdtf, Saved(input, "Save sdTF", ".sdtf"));
+            File.WriteAllBytes(sdtf, DalraDorPlugIn.Saved(input, "Save sdTF", ".sdtf"));
             var loaded = new Canvas();
             HostScript.Answer(sdtf);
             Dialogs.Menu(new[] { "ElviDex", "Load sdTF" });
