@@ -52,7 +52,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
       var loads = new List<string>();
       var objects = new List<(string kind, string value)>();
       var answers = new List<string>();
-      double wait = 0;
+      string wait = null;
       for (int i = 0; i < args.Length; i++)
       {
         if (!args[i].StartsWith("--")) { positional.Add(args[i]); continue; }
@@ -64,7 +64,7 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
           case "load": loads.Add(value); break;
           case "answer": answers.Add(value); break;
           case "point": case "polyline": case "box": case "mesh": case "obj": case "colour": objects.Add((option, value)); break;
-          case "wait": wait = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture); break;
+          case "wait": wait = value; break;
           default: throw new HostException("Unknown option --" + option + Environment.NewLine + Usage);
         }
       }
@@ -90,9 +90,9 @@ Input values: numbers, integers, true/false, text, JSON, file paths, r,g,b[,a], 
         default: ok = Export(positional[2], w); break;
       }
       UiThread.Idle();
-      if (wait > 0)
+      if (wait != null)
       {
-        for (var until = DateTime.Now.AddSeconds(wait); DateTime.Now < until; Thread.Sleep(100)) UiThread.Idle();
+        Dialogs.Wait(wait);
         w.WriteLine("After " + wait + " s:");
         RhinoCommands.Describe(RhinoDoc.ActiveDoc, w);
       }

@@ -71,13 +71,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         /// <summary>The glTF 2.0 JSON of the GLB an object's "Save glTF 2.0" menu item writes.</summary>
-        internal static JObject SavedGltf(IGH_DocumentObject obj)
-        {
-            var bytes = Saved(obj, "Save glTF 2.0", ".glb");
-            Assert.Equal("glTF", Encoding.ASCII.GetString(bytes, 0, 4));
-            Assert.Equal(2u, BitConverter.ToUInt32(bytes, 4));
-            return JObject.Parse(Encoding.UTF8.GetString(bytes, 20, BitConverter.ToInt32(bytes, 12)));
-        }
+        internal static JObject SavedGltf(IGH_DocumentObject obj) => Glb.Json(Saved(obj, "Save glTF 2.0", ".glb"), 2);
 
         /// <summary>Signs in as the plug-in's user would have in a browser: the SDK keeps the refresh token for the
         /// plug-in's client id, which the plug-in's SDK signs in with. Sign out of the returned SDK to forget it.</summary>
@@ -86,6 +80,18 @@ namespace ElviDex.Tests.DalraDor
             var sdk = Backend.Container.Resolve<ITalvoNor>(new[] { new KeyValuePair<string, object>("clientId", global::DalraDor.SdForGhIocContainer.TalvoNor.AuthenticationClient.ClientId) });
             await sdk.AuthenticationClient.Authenticate(BackendFixture.User, BackendFixture.Password);
             return sdk;
+        }
+    }
+
+    /// <summary>Binary glTF as the plug-ins write it (apart from the plug-in, so reading one loads nothing).</summary>
+    internal static class Glb
+    {
+        /// <summary>The JSON of a binary glTF of the version given (1.0 and 2.0 both have it after a 20 byte header).</summary>
+        internal static JObject Json(byte[] bytes, int version)
+        {
+            Assert.Equal("glTF", Encoding.ASCII.GetString(bytes, 0, 4));
+            Assert.Equal(version, BitConverter.ToInt32(bytes, 4));
+            return JObject.Parse(Encoding.UTF8.GetString(bytes, 20, BitConverter.ToInt32(bytes, 12)));
         }
     }
 }

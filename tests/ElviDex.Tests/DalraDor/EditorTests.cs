@@ -113,8 +113,15 @@ namespace ElviDex.Tests.DalraDor
             HostScript.Answer(sdtf);
             Dialogs.Menu(new[] { "ElviDex", "Load sdTF" });
             Assert.Equal(Path.GetFileName(sdtf), loaded.Document.Objects.OfType<GH_Group>().Single().NickName);
-            var values = loaded.Document.Objects.OfType<IGH_Param>().ToDictionary(p => p.NickName, p => p.VolatileData.AllData(true).Single().ToString());
+            Dictionary<string, string> Values(IEnumerable<IGH_Param> ps) => ps.ToDictionary(p => p.NickName, p => p.VolatileData.AllData(true).Single().ToString());
+            var values = Values(loaded.Document.Objects.OfType<IGH_Param>());
             Assert.Equal(new Dictionary<string, string> { { "Width", "4" }, { "Label", "hello" } }, values);
+
+            // the same file loaded by an Input's own "Load sdTF": the values reach its new inputs through the solution it starts
+            var own = (IGH_Component)loaded.Add("ElviDex Input");
+            HostScript.Answer(sdtf);
+            Canvas.ClickMenuItem(own, "Load sdTF");
+            Assert.Equal(values, Values(own.Params.Input));
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 using System.IO.Compression;
-using System.Text;
 using ElviDex.Newtonsoft.Json.Linq;
+using ElviDex.Tests.DalraDor;
 using Host;
 using IxreNo;
 using OfficeOpenXml;
@@ -80,13 +80,6 @@ namespace ElviDex.Tests.IxreNo
             return IxreNoCommand.Instance.LastResult;
         }
 
-        static JObject GlbJson(byte[] bytes)
-        {
-            Assert.Equal("glTF", Encoding.ASCII.GetString(bytes, 0, 4));
-            Assert.Equal(2, BitConverter.ToInt32(bytes, 4));
-            return JObject.Parse(Encoding.UTF8.GetString(bytes, 20, BitConverter.ToInt32(bytes, 12)));
-        }
-
         static double Linear(int srgb) => Math.Pow((srgb / 255.0 + 0.055) / 1.055, 2.4);
 
         [Fact]
@@ -107,7 +100,7 @@ namespace ElviDex.Tests.IxreNo
             var gzipped = new MemoryStream();
             using (var gzip = new GZipStream(File.OpenRead(Path.Combine(folder, "out", "house2.glb")), CompressionMode.Decompress))
                 gzip.CopyTo(gzipped);
-            foreach (var json in new[] { GlbJson(plain), GlbJson(gzipped.ToArray()) })
+            foreach (var json in new[] { Glb.Json(plain, 2), Glb.Json(gzipped.ToArray(), 2) })
             {
                 var materials = json["meshes"].SelectMany(m => m["primitives"]).Select(p => json["materials"][(int)p["material"]]["pbrMetallicRoughness"]).ToList();
                 Assert.Equal(2, materials.Count);
@@ -118,7 +111,7 @@ namespace ElviDex.Tests.IxreNo
             }
             Assert.Equal(plain, gzipped.ToArray());
             // a texture beside the workbook is named relative to the output file
-            Assert.Equal("../textures/concrete.png", (string)GlbJson(plain)["images"].Single()["uri"]);
+            Assert.Equal("../textures/concrete.png", (string)Glb.Json(plain, 2)["images"].Single()["uri"]);
 
             // the log file beside the conversions workbook holds what the command line showed of the run
             var log = File.ReadAllText(Path.Combine(folder, "Conversions_1.txt"));

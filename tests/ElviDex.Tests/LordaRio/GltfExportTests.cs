@@ -1,7 +1,7 @@
 using System.Drawing;
-using System.Text;
 using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.Public.Rhino.Assets;
+using ElviDex.Tests.DalraDor;
 using Host;
 using LordaRio;
 using Rhino;
@@ -46,15 +46,8 @@ namespace ElviDex.Tests.LordaRio
 
         internal static Mesh Box(double x0, double x1) => Mesh.CreateFromBox(new Box(new BoundingBox(new Point3d(x0, 0, 0), new Point3d(x1, 1, 1))), 1, 1, 1);
 
-        /// <summary>The JSON of a binary glTF (1.0 or 2.0: both have it after a 20 byte header) and the version in its header.</summary>
-        internal static JObject Json(string file, out int version) => Json(File.ReadAllBytes(file), out version);
-
-        static JObject Json(byte[] bytes, out int version)
-        {
-            Assert.Equal("glTF", Encoding.ASCII.GetString(bytes, 0, 4));
-            version = BitConverter.ToInt32(bytes, 4);
-            return JObject.Parse(Encoding.UTF8.GetString(bytes, 20, BitConverter.ToInt32(bytes, 12)));
-        }
+        /// <summary>The JSON of a binary glTF file of the version given.</summary>
+        internal static JObject Json(string file, int version) => Glb.Json(File.ReadAllBytes(file), version);
 
         static string TempFile(string name)
         {
@@ -76,8 +69,7 @@ namespace ElviDex.Tests.LordaRio
             var glb = TempFile("model.glb");
             Assert.Equal(Result.Success, Run(LordaRioCommand.Instance, Gltf2Options.Concat(new object[] { new[] { box, red }, glb }).ToArray()));
             var gltf2File = Path.ChangeExtension(glb, ".gltf");
-            var json = Json(gltf2File, out var version);
-            Assert.Equal(2, version);
+            var json = Json(gltf2File, 2);
             var primitives = json["meshes"].SelectMany(m => m["primitives"]).ToList();
             Assert.Equal(2, primitives.Count);
             Assert.All(primitives, p => Assert.NotNull(p["attributes"]["NORMAL"]));
@@ -88,8 +80,7 @@ namespace ElviDex.Tests.LordaRio
             // glTF 1.0 with the ElviDex extension: binary glTF 1.0 (KHR_binary_glTF) at the name given
             var gltf1File = TempFile("model.glb");
             Assert.Equal(Result.Success, Run(LordaRioCommand.Instance, "Version=glTF1", "glTFv1Extension=ElviDex", HostScript.Enter, new[] { box, red }, gltf1File));
-            json = Json(gltf1File, out version);
-            Assert.Equal(1, version);
+            json = Json(gltf1File, 1);
             Assert.Contains("KHR_binary_glTF", json["extensionsUsed"].Select(e => (string)e));
             Assert.Equal(2, json["meshes"].Children<JProperty>().SelectMany(m => m.Value["primitives"]).Count());
 
@@ -122,7 +113,7 @@ namespace ElviDex.Tests.LordaRio
             var bytes = new MemoryStream();
             asset.Stream.Seek(0, SeekOrigin.Begin);
             asset.Stream.CopyTo(bytes);
-            return Json(bytes.ToArray(), out _);
+            return Glb.Json(bytes.ToArray(), gltf2 ? 2 : 1);
         }
 
         [Fact]

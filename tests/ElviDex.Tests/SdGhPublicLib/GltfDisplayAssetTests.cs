@@ -1,10 +1,9 @@
 using System.Drawing;
-using System.Text;
-using ElviDex.Newtonsoft.Json.Linq;
 using ElviDex.Public.Grasshopper.Display;
 using ElviDex.Public.Grasshopper.Goos;
 using ElviDex.Public.Grasshopper.Material;
 using ElviDex.Public.Grasshopper.Parameters;
+using ElviDex.Tests.DalraDor;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
@@ -38,10 +37,8 @@ namespace ElviDex.Tests.SdGhPublicLib
             asset.Stream.Seek(0, SeekOrigin.Begin);
             asset.Stream.CopyTo(glb);
             var bytes = glb.ToArray();
-            Assert.Equal("glTF", Encoding.ASCII.GetString(bytes, 0, 4));
-            Assert.Equal(2u, BitConverter.ToUInt32(bytes, 4));
             Assert.Equal((uint)bytes.Length, BitConverter.ToUInt32(bytes, 8));
-            var json = JObject.Parse(Encoding.UTF8.GetString(bytes, 20, BitConverter.ToInt32(bytes, 12)));
+            var json = Glb.Json(bytes, 2);
             Assert.Equal("red", (string)json["materials"].Single()["name"]);
             var primitives = json["meshes"].SelectMany(m => m["primitives"]).ToList();
             Assert.Equal(2, primitives.Count);

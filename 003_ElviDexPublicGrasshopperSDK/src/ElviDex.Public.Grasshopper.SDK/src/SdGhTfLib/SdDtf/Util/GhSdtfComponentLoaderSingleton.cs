@@ -13,16 +13,19 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
 {
   public class GhSdtfComponentLoaderSingleton : IGhSdtfComponentLoader
   {
-    public GhSdtfComponentLoaderSingleton( ISdGhParamUtils paramUtils, ISdDtfReader sdDtfReader, IGhStructureToSdDtfAssetConverter ghStructureToSdDtfAssetConverter )
+    public GhSdtfComponentLoaderSingleton( ISdGhParamUtils paramUtils, ISdDtfReader sdDtfReader, IGhCasting ghCasting, IGhStructureToSdDtfAssetConverter ghStructureToSdDtfAssetConverter )
     {
       ParamUtils = paramUtils;
       SdDtfReader = sdDtfReader;
+      GhCasting = ghCasting;
       GhStructureToSdDtfAssetConverter = ghStructureToSdDtfAssetConverter;
     }
 
     private ISdGhParamUtils ParamUtils { get; set; }
 
     private ISdDtfReader SdDtfReader { get; set; }
+
+    private IGhCasting GhCasting { get; set; }
 
     private IGhStructureToSdDtfAssetConverter GhStructureToSdDtfAssetConverter { get; set; }
 
@@ -143,7 +146,7 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
       param.ExpireSolution( false ); 
 
       // Populate the floating parameter with the extracted SdTF data.
-      param.AddVolatileDataTree( ghStructure );
+      GhCasting.PopulateParamPersistent( param, ghStructure, true );
     }
 
     private PointF CalculateFloatingParamCenter( PointF elvidexInputCompCenter, int inputIndex, int N, int maxChar )
