@@ -71,9 +71,7 @@ namespace ElviDex.Public.SdDtf
 
           if (array.Length == 4)
           {
-            double t = array[0];
-            array[0] = array[3];
-            array[3] = t;
+            array = new double[] { array[1], array[2], array[3], array[0] };
           }
           else if (array.Length == 3)
           {
