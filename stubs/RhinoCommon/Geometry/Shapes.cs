@@ -355,6 +355,7 @@ namespace Rhino.Geometry
     public double Height1 { get; set; }
     public double Height2 { get; set; }
     public double TotalHeight => Height2 - Height1;
+    public Circle CircleAt(double linearParameter) { var plane = BasePlane; plane.Origin += linearParameter * plane.ZAxis; return new Circle(plane, Radius); }
     public Brep ToBrep(bool capBottom, bool capTop) => Brep.FromShape(this);
     public bool Equals(Cylinder other) => BasePlane == other.BasePlane && Radius == other.Radius && Height1 == other.Height1 && Height2 == other.Height2;
     public override bool Equals(object obj) => obj is Cylinder c && Equals(c);

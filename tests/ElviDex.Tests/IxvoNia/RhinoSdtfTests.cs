@@ -40,6 +40,9 @@ namespace ElviDex.Tests.IxvoNia
                 { "geometry.polyline", new Polyline(new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(1, 1, 0) }) },
             };
             var items = values.Select(v => factory.CreateExtendedPrimitiveDataItem(v.Value, factory.CreateTypeHint(v.Key), null)).ToList<ISdDtfDataItem>();
+            // a cylinder whose height starts above its base plane
+            var cylinder = new Cylinder(new Circle(plane, 1), 4) { Height1 = 1 };
+            items.Add(factory.CreateExtendedPrimitiveDataItem(cylinder, factory.CreateTypeHint("geometry.cylinder"), null));
 
             var mesh = new Mesh();
             mesh.Vertices.Add(new Point3d(0, 0, 0));
@@ -56,8 +59,10 @@ namespace ElviDex.Tests.IxvoNia
             var chunk = Container.Resolve<ISdDtfReader>().ReadFromFile(path).Chunks.Single();
 
             var read = chunk.Items.ToList();
-            Assert.Equal(values.Keys.Concat(new[] { "rhino.mesh" }), read.Select(i => i.TypeHint.Name));
+            Assert.Equal(values.Keys.Concat(new[] { "geometry.cylinder", "rhino.mesh" }), read.Select(i => i.TypeHint.Name));
             Assert.Equal(values.Values, read.Take(values.Count).Select(i => i.Value));
+            var readCylinder = Assert.IsType<Cylinder>(read[values.Count].Value);
+            Assert.Equal((cylinder.CircleAt(cylinder.Height1).Center, cylinder.TotalHeight), (readCylinder.CircleAt(readCylinder.Height1).Center, readCylinder.TotalHeight));
             Assert.Equal("model/vnd.3dm", read.Last().Accessor.BufferView.ContentType);
             var readMesh = Assert.IsType<Mesh>(read.Last().Value);
             Assert.Equal(mesh.Vertices.ToPoint3dArray(), readMesh.Vertices.ToPoint3dArray());

@@ -16,7 +16,7 @@ namespace ElviDex.Public.Rhino.SdDtf.PrimitiveConverter
 
             var json = JObject.FromObject(new
             {
-                baseCircle = WriteCircle(new Circle(cylinder.BasePlane, cylinder.Radius)),
+                baseCircle = WriteCircle(cylinder.CircleAt(cylinder.Height1)),
                 height = cylinder.TotalHeight
             });
 
