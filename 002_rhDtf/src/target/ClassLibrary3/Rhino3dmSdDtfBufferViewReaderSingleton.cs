@@ -40,7 +40,7 @@ namespace ElviDex.Public.Rhino.SdDtf.Reader
     /// </summary>
     public bool IsSupported(Newtonsoft.Json.Linq.JToken obj, ISdDtfDeserializationContext context)
     {
-      var contentType = obj.Value<System.String>("contentType").ToLowerInvariant();
+      var contentType = obj.Value<System.String>("contentType")?.ToLowerInvariant();
       if (contentType != "3dm" && contentType != "model/3dm" && contentType != "model/vnd.3dm")
         return false;
 
