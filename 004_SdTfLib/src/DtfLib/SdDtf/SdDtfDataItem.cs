@@ -186,7 +186,7 @@ namespace ElviDex.Public.SdDtf
             hash = ((hash * 7) + TypeHint?.GetHashCode()).GetValueOrDefault();
             if (Accessor == null)
             {
-                hash = (hash * 7) + Value.GetHashCode();
+                hash = (hash * 7) + (Value?.GetHashCode() ?? 0);
             }
             else
             {
@@ -203,7 +203,7 @@ namespace ElviDex.Public.SdDtf
         {
             if (Accessor == null && other.Accessor == null)
             {
-                if (!Value.Equals(other.Value))
+                if (!object.Equals(Value, other.Value))
                 {
                     return false;
                 }
