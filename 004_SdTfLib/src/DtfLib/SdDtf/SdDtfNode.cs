@@ -49,15 +49,15 @@ namespace ElviDex.Public.SdDtf
         public JToken GetJson(ISdDtfSerializationContext context)
         {
             List<int> dataItemList = new List<int>();
-            foreach (var dataItem in Items)
+            foreach (var dataItem in Items ?? Enumerable.Empty<ISdDtfDataItem>())
             {
                 int? serialInt = (dataItem.PropertyId != null && dataItem.PropertyId.Serial >= 0) ? dataItem.PropertyId.Serial : Utils.IndexOf(context.Asset.Items, dataItem);
                 dataItemList.Add(serialInt.Value);
             }
             List<int?> nodeList = new List<int?>();
-            foreach (var node in Nodes)
+            foreach (var node in Nodes ?? Enumerable.Empty<ISdDtfNode>())
             {
-                var serial = node.PropertyId != null ? node.PropertyId.Serial : Utils.IndexOf(context.Asset.Nodes, node);
+                var serial = (node.PropertyId != null && node.PropertyId.Serial >= 0) ? node.PropertyId.Serial : Utils.IndexOf(context.Asset.Nodes, node);
                 nodeList.Add(serial);
             }
             int? typeHintId = TypeHint == null ? -1 : ((TypeHint.PropertyId != null && TypeHint.PropertyId.Serial >= 0) ? TypeHint.PropertyId.Serial : Utils.IndexOf(context.Asset.TypeHints, TypeHint));
