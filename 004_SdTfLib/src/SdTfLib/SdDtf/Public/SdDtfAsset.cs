@@ -204,7 +204,7 @@ namespace ElviDex.Public.SdDtf
                 .Select(c => ((IHasTypeHint)c).TypeHint).Distinct()
                 .Concat(Items.Where(c => ((IHasTypeHint)c).TypeHint != null)
                 .Select(c => ((IHasTypeHint)c).TypeHint).Distinct())
-                .Concat(Attributes.SelectMany(att => att.Items)
+                .Concat(Attributes.Where(a => a.Items != null).SelectMany(att => att.Items)
                 .Where(item => item != null && ((IHasTypeHint)item).TypeHint != null).Select(item => ((IHasTypeHint)item).TypeHint).Distinct()).Distinct().ToList();
 
                 if (CacheToplevelProperties)
@@ -246,6 +246,7 @@ namespace ElviDex.Public.SdDtf
 
         public SdDtfAsset()
         {
+            ToplevelPropertyCache = new Dictionary<string, object>();
         }
 
         public SdDtfAsset(IEnumerable<ISdDtfChunk> chunks)
