@@ -68,6 +68,14 @@ namespace ElviDex.Public.SdDtf.Util
                         return false;
                     }
                 }
+                catch (FormatException)
+                {
+                    return false;
+                }
+                catch (OverflowException)
+                {
+                    return false;
+                }
             }
 
             return true;
