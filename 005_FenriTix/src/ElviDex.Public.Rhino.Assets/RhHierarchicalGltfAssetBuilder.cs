@@ -66,7 +66,7 @@ namespace ElviDex.Public.Rhino.Assets
         /// <summary>
         /// Whole bounding box of all added geometry.
         /// </summary>
-        private BoundingBox RhBoundingBox { get; set; }
+        private BoundingBox RhBoundingBox { get; set; } = global::Rhino.Geometry.BoundingBox.Unset;
 
 
         // IBoundingBoxable
