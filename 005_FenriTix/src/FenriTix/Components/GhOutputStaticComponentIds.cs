@@ -133,7 +133,8 @@ namespace ElviDex.Public.Grasshopper.Components
             return
                 guid == ELVIDEX_IDE_OUTPUT_COMPONENT_ID ||
                 guid == ELVIDEX_OBSOLETE_DISPLAY_GEOMETRY_SINGLE_GLTF2_COMPONENT_ID ||
-                guid == ELVIDEX_OBSOLETE_DISPLAY_GEOMETRY_HIERARCHICAL_GLTF2_COMPONENT_ID;
+                guid == ELVIDEX_OBSOLETE_DISPLAY_GEOMETRY_HIERARCHICAL_GLTF2_COMPONENT_ID ||
+                guid == ELVIDEX_DISPLAY_GEOMETRY_HIERARCHICAL_GLTF2_COMPONENT_ID;
         }
     }
 }
