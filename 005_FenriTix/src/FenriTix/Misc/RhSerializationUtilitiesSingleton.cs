@@ -273,7 +273,7 @@ namespace ElviDex.Public.Rhino.Misc
             new
             {
               type = "interval",
-              data = new[] { intervalVal.Min, intervalVal.Max }
+              data = new[] { intervalVal.T0, intervalVal.T1 }
             });
         case Line lineVal:
         {
