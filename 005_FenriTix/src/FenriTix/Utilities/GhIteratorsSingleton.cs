@@ -114,13 +114,13 @@ public class GhIteratorsSingleton : IGhIterators
     {
       if (param.DataMapping == GH_DataMapping.Flatten)
       {
-        var new_tree = param.VolatileData;
+        var new_tree = CopyStructure(param.VolatileData);
         new_tree.Flatten(null);
         list_of_trees_to_iterate.Add(new_tree);
       }
       else if (param.DataMapping == GH_DataMapping.Graft)
       {
-        IGH_Structure new_tree = param.VolatileData;
+        IGH_Structure new_tree = CopyStructure(param.VolatileData);
         new_tree.Graft(GH_GraftMode.GraftAll);
         list_of_trees_to_iterate.Add(new_tree);
       }
@@ -324,4 +324,14 @@ public class GhIteratorsSingleton : IGhIterators
     }
   }
   #endregion
+
+  private static GH_Structure<IGH_Goo> CopyStructure(IGH_Structure source)
+  {
+    var copy = new GH_Structure<IGH_Goo>();
+    for (int i = 0; i < source.PathCount; i++)
+    {
+      copy.EnsurePath(source.get_Path(i)).AddRange(source.get_Branch(i).Cast<IGH_Goo>());
+    }
+    return copy;
+  }
 }
