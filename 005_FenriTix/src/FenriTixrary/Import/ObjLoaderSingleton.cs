@@ -181,7 +181,7 @@ namespace ElviDex.Public.Rhino.Import {
       for(int i = 4; i < 7; i++) {
         success = int.TryParse(parts[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out int val);
         if(!success) {
-          throw new ArgumentException("Could not parse parameter as color coordinate");
+          return false;
         }
         if(val < 0 || val > 255) {
           throw new ArgumentException("Color coordinate must be between 0 and 255");
