@@ -122,7 +122,7 @@ namespace ElviDex.Public.Grasshopper.Material
                     else
                     {
                         double metalness;
-                        if (double.TryParse(str, NumberStyles.Number, CultureInfoProvider.Default, out metalness))
+                        if (double.TryParse(str, NumberStyles.Number, GetFormatProvider(), out metalness))
                         {
                             if (metalness < 0.0) metalness = 0.0;
                             if (metalness > 1.0) metalness = 1.0;
@@ -190,7 +190,7 @@ namespace ElviDex.Public.Grasshopper.Material
                     else
                     {
                         double roughness;
-                        if (double.TryParse(str, NumberStyles.Number, CultureInfoProvider.Default, out roughness))
+                        if (double.TryParse(str, NumberStyles.Number, GetFormatProvider(), out roughness))
                         {
                             if (roughness < 0.0) roughness = 0.0;
                             if (roughness > 1.0) roughness = 1.0;
@@ -304,7 +304,7 @@ namespace ElviDex.Public.Grasshopper.Material
                     else
                     {
                         double transparency;
-                        if (double.TryParse(str, NumberStyles.Number, CultureInfoProvider.Default, out transparency))
+                        if (double.TryParse(str, NumberStyles.Number, GetFormatProvider(), out transparency))
                         {
                             if (transparency < 0.0) transparency = 0.0;
                             if (transparency > 1.0) transparency = 1.0;
@@ -399,6 +399,13 @@ namespace ElviDex.Public.Grasshopper.Material
         }
 
         private ICultureInfoProvider CultureInfoProvider { get; set; }
+
+        private IFormatProvider GetFormatProvider()
+        {
+            if (CultureInfoProvider != null)
+                return CultureInfoProvider.Default;
+            return CultureInfo.InvariantCulture;
+        }
 
     }
 }
