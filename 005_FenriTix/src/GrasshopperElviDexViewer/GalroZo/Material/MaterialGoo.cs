@@ -48,10 +48,12 @@ namespace ElviDex.Public.Grasshopper.Goos
         {
             // create a deep copy of the material object
             var material = Value?.DeepClone();
+            if (material == null)
+                return true;
 
             // Look for textures with bitmaps and serialize them, and write them with the GH serializer
             Dictionary<string, Bitmap> textureBitmapCache = new Dictionary<string, Bitmap>();
-            List<ITexture> ls = material.Textures?.ToList();
+            List<ITexture> ls = material.Textures?.ToList() ?? new List<ITexture>();
             ITexture texture;
             for (int i = 0; i < ls.Count; i++)
             {
@@ -101,7 +103,7 @@ namespace ElviDex.Public.Grasshopper.Goos
             material.LoadFromElviDexJObject(json);
 
             // Look for textures with bitmaps and restore them from the GH serializer
-            List<ITexture> ls = material.Textures?.ToList();
+            List<ITexture> ls = material.Textures?.ToList() ?? new List<ITexture>();
             ITexture texture;
             for (int i = 0; i < ls.Count; i++)
             {
