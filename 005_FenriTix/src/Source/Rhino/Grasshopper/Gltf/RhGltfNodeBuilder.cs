@@ -511,13 +511,13 @@ namespace ElviDex.Public.Rhino.Gltf
     private List<Polyline> SplitPolyline(Polyline polylineToSplit)
     {
       var ls = new List<Polyline>();
-      var stepSize = MAX_VERTEX_COUNT;
-      var runs = (int)Math.Ceiling((double)polylineToSplit.Count / stepSize);
+      var stepSize = MAX_VERTEX_COUNT - 1;
+      var runs = (int)Math.Ceiling((double)(polylineToSplit.Count - 1) / stepSize);
 
       for (int i = 0; i < runs; i++)
       {
         int first = i * stepSize;
-        int last = (i + 1) * stepSize;
+        int last = first + stepSize + 1;
 
         if (last > polylineToSplit.Count - 1)
           last = polylineToSplit.Count;
