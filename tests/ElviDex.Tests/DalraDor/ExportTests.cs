@@ -55,6 +55,12 @@ namespace ElviDex.Tests.DalraDor
             var create3dm = (IGH_Component)canvas.Add("Create stream");
             canvas.SetInput(create3dm, "Data", new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(1, 1, 0) }));
             canvas.Wire(Canvas.Output((IGH_Component)canvas.Add("3dm Export Options"), "Export Options"), Canvas.Input(create3dm, "Options"));
+            // texts into a text stream, each ending with the line break chosen
+            var text = (IGH_Component)canvas.Add("Text Export Options");
+            canvas.SetInput(text, "End of Line", "text:CR");
+            var createText = (IGH_Component)canvas.Add("Create stream");
+            canvas.SetInput(createText, "Data", "text:a", "text:b");
+            canvas.Wire(Canvas.Output(text, "Export Options"), Canvas.Input(createText, "Options"));
             var zip = (IGH_Component)canvas.Add("Zip streams");
             canvas.Wire(Canvas.Output(create, "Stream"), Canvas.Input(zip, "Streams"));
             canvas.SetInput(zip, "Filenames", "text:meshes.stl", "text:meshes.obj");
@@ -75,6 +81,7 @@ namespace ElviDex.Tests.DalraDor
             Assert.Equal(vertices, Count(objText, @"^v "));
             var curve = File3dm.FromByteArray(((MemoryStream)Items(create3dm, "Stream").Single()).ToArray()).Objects.Single().Geometry;
             Assert.Equal(3, Assert.IsType<PolylineCurve>(curve).PointCount);
+            Assert.Equal("a\rb\r", System.Text.Encoding.ASCII.GetString(((MemoryStream)Items(createText, "Stream").Single()).ToArray()));
 
             using (var archive = new ZipArchive((MemoryStream)Items(zip, "Stream").Single()))
             {

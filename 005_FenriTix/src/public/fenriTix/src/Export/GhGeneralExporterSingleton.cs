@@ -221,8 +221,9 @@ namespace ElviDex.Public.Grasshopper.Export
         {
           // Make sure every string ends with a line break
           var gooValue = gooStrings[i];
-          if (!gooValue.EndsWith(Environment.NewLine))
-            gooValue += Environment.NewLine;
+          var lineBreak = endOfLine == "CR" ? "\r" : endOfLine == "LF" ? "\n" : Environment.NewLine;
+          if (!gooValue.EndsWith(lineBreak))
+            gooValue += lineBreak;
           sw.Write(gooValue);
         }
 
