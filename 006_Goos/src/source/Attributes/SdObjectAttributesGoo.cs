@@ -24,7 +24,8 @@ namespace ElviDex.Public.Grasshopper.Parameters
 
     public SdObjectAttributesGoo(SdObjectAttributesGoo other)
     {
-      Value = other.Value.ShallowClone();
+      if (other.Value != null)
+        Value = other.Value.ShallowClone();
     }
 
     public override bool IsValid
