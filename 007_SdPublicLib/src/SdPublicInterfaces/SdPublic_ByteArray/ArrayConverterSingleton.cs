@@ -4,8 +4,8 @@ namespace ElviDex.Public.Misc
     {
         public IByteArray ConvertToByteArray<T>(T[] array, int bytesPerElement, int srcOffset = 0, int dstOffset = 0)
         {
-            var numBytes    = bytesPerElement * array.Length;
-            var bytes       = new byte[numBytes];
+            var numBytes    = bytesPerElement * array.Length - srcOffset;
+            var bytes       = new byte[numBytes + dstOffset];
 
             System.Buffer.BlockCopy(array, srcOffset, bytes, dstOffset, numBytes);
 
