@@ -47,7 +47,7 @@ namespace ElviDex.Public.Misc
                     return desc.Description;
             }
 
-            return Value.ToString();
+            return Value?.ToString();
         }
 
         public virtual bool CastTo<T>(out T target, CultureInfo cultureInfo = null)
@@ -82,7 +82,7 @@ namespace ElviDex.Public.Misc
             try
             {
                 target = default(T);
-                if (target is string)
+                if (typeof(T) == typeof(string))
                 {
                     int value = (int)Value;
                     target = (T)(object)value.ToString(cultureInfo == null ? CultureInfoDefault : cultureInfo);
@@ -111,7 +111,7 @@ namespace ElviDex.Public.Misc
             try
             {
                 target = default(T);
-                if (target is string)
+                if (typeof(T) == typeof(string))
                 {
                     long value = (long)Value;
                     target = (T)(object)value.ToString(cultureInfo == null ? CultureInfoDefault : cultureInfo);
@@ -142,7 +142,7 @@ namespace ElviDex.Public.Misc
             try
             {
                 target = default(T);
-                if (target is string)
+                if (typeof(T) == typeof(string))
                 {
                     double value = (double)Value;
                     target = (T)(object)value.ToString(cultureInfo == null ? CultureInfoDefault : cultureInfo);
@@ -233,7 +233,7 @@ namespace ElviDex.Public.Misc
             try
             {
                 target = default(T);
-                if (target is string)
+                if (typeof(T) == typeof(string))
                 {
                     var value = (bool)Value;
                     target = (T)(object)(value.ToString(cultureInfo == null ? CultureInfoDefault : cultureInfo).ToLowerInvariant());
