@@ -92,7 +92,7 @@ namespace ElviDex.Public.Misc
                     props.AddProperty(FromJToken(kvp.Key, token, PropertyType.Long));
                 else if (token.Type == JTokenType.Float)
                     props.AddProperty(FromJToken(kvp.Key, token, PropertyType.Double));
-                else if (token.Type == JTokenType.String)
+                else if (token.Type == JTokenType.String || token.Type == JTokenType.Date)
                     props.AddProperty(FromJToken(kvp.Key, token, PropertyType.String));
                 else if (token.Type == JTokenType.Object || token.Type == JTokenType.Array)
                     props.AddProperty(FromJToken(kvp.Key, token, PropertyType.Object));
