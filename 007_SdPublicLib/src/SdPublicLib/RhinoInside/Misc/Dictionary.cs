@@ -53,10 +53,10 @@ namespace ElviDex.Public.Utilities
       {
         foreach (var kvp in dict)
         {
-          hash *= 23;
-          hash += kvp.Key.GetHashCode();
-          hash *= 23;
-          hash += kvp.Value.GetHashCode();
+          int pairHash = 17;
+          pairHash = pairHash * 23 + kvp.Key.GetHashCode();
+          pairHash = pairHash * 23 + kvp.Value.GetHashCode();
+          hash += pairHash;
         }
       }
 
