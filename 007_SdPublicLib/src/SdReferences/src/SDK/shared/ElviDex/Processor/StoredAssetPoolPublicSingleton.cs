@@ -313,7 +313,7 @@ namespace ElviDex.Public.Processor
                         if (!File.Exists(filepath))
                         {
                             // file not there
-                            return true;
+                            return false;
                         }
                         else
                         {
