@@ -132,6 +132,7 @@ namespace ElviDex.Public.Sdgtf
             }
             fBuffer.Seek(0, global::System.IO.SeekOrigin.Begin);
             fBuffer.CopyTo(fDocumentStream);
+            fDocumentStream.Seek(0, global::System.IO.SeekOrigin.Begin);
             return fDocumentStream;
         }
 
