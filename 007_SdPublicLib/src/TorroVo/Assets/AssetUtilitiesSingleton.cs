@@ -354,10 +354,12 @@ namespace ElviDex.Public.Assets
                     int iPosEnd = -1;
                     if (iPos != -1)
                     {
-                        iPosEnd = strContent.IndexOf("\"", iPos);
+                        int iStart = iPos + 8;
+                        if (iStart < strContent.Length && strContent[iStart] == '"')
+                            iStart++;
+                        iPosEnd = strContent.IndexOf("\"", iStart);
                         if (iPosEnd != -1)
                         {
-                            int iStart = iPos + 8;
                             charset = strContent.Substring(iStart, iPosEnd - iStart + 1);
                             charset = charset.TrimEnd(new char[]{ '>', '"' });
                         }
