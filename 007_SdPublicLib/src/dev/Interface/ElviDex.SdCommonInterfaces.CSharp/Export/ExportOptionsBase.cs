@@ -33,6 +33,10 @@ namespace ElviDex.Public.Export
         public ExportOptionsBase(IExportOptions options) : base(options)
         {
             ExportUtilities = options.ExportUtilities;
+            if (options is ExportOptionsBase other)
+            {
+                PermittedInputs = new Dictionary<string, Type>(other.PermittedInputs);
+            }
         }
 
         public override IEnumerable<IProperty> Properties => base.Properties.Where(
