@@ -142,7 +142,7 @@ namespace SdRhinoStargateClient.StargateCommandHandlers
                     if (msg.Length > 0 && msg.Last() != ' ')
                         msg += " ";
                     msg += $"{bakeResult.NumItems} out of {numItemsToBake} items could be baked.";
-                    return Reply(BakeDataResultEnum.Success, 0, msg);
+                    return Reply(BakeDataResultEnum.Success, bakeResult.NumItems, msg);
                 }
 
                 // Reply
