@@ -217,7 +217,7 @@ namespace DalraDor.Components.AppBuilder
             // override the tabs
             if (this.TryGetInputList(DA, 3, out List<AppBuilderTabGoo> tabGooList))
             {
-                var tabList = containerGoo.Value.Tabs ?? new List<AppBuilderTab>(tabGooList.Count);
+                var tabList = new List<AppBuilderTab>(tabGooList.Count);
                 var warn = false;
                 foreach (var tabGoo in tabGooList)
                 {
@@ -234,7 +234,7 @@ namespace DalraDor.Components.AppBuilder
             // override the additionalItems
             if (this.TryGetInputList(DA, 4, out List<AppBuilderWidgetGenericGoo> additionalItemsGooList))
             {
-                var additionalItemsList = containerGoo.Value.Widgets ?? new List<AppBuilderWidgetGeneric>(additionalItemsGooList.Count);
+                var additionalItemsList = new List<AppBuilderWidgetGeneric>(additionalItemsGooList.Count);
                 var warn = false;
                 foreach (var additionalItemGoo in additionalItemsGooList)
                 {

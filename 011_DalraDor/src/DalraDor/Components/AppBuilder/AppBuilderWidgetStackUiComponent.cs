@@ -95,7 +95,7 @@ namespace DalraDor.Components.AppBuilder
 
       if (TryGetInputList(DA, 4, out List<AppBuilderWidgetGenericGoo> ghWidgetGoos))
       {
-        var widgets = model.Value.Properties.Widgets ?? new List<AppBuilderWidgetGeneric>(ghWidgetGoos.Count);
+        var widgets = new List<AppBuilderWidgetGeneric>(ghWidgetGoos.Count);
         bool foundInvalidWidgets = false;
         foreach (var w in ghWidgetGoos)
         {

@@ -86,7 +86,7 @@ namespace DalraDor.Components.AppBuilder
         tabGoo.Value.Tooltip = tooltip.Value;
       if (TryGetInputList<AppBuilderWidgetGenericGoo>(DA, 4, out var widgets))
       {
-        var widgetValues = tabGoo.Value.Widgets ?? new List<AppBuilderWidgetGeneric>(widgets.Count);
+        var widgetValues = new List<AppBuilderWidgetGeneric>(widgets.Count);
         bool invalid = false;
         foreach (var parameter in widgets)
           if (parameter != null && parameter.IsValid)
