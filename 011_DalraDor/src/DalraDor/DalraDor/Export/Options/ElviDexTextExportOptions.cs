@@ -59,7 +59,7 @@ namespace DalraDor.Export.Option
 
       options.SetExportFormat(ExportFormat.FormatTxt);
 
-      string stExt = null;
+      string stExt = "txt";
       DA.GetData(_idx_inp_extension, ref stExt);
 
       if (stExt.ToLower() == "txt")
