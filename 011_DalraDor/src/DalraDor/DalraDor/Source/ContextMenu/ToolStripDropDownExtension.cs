@@ -268,7 +268,7 @@ namespace DalraDor.ContextMenu
           var deci_seperator_index = sender.Text.IndexOf(culture_number_format.NumberDecimalSeparator);
           if (deci_seperator_index > 0)
           {
-            var text_decimals = sender.Text.Length - deci_seperator_index;
+            var text_decimals = sender.Text.Length - deci_seperator_index - 1;
 
             if (text_decimals > decimals)
             {
@@ -305,8 +305,9 @@ namespace DalraDor.ContextMenu
           {
             if (prevent_invalid_result)
             {
-              sender.TextBoxItem.Text = max_value.ToString();
-              sender.TextBoxItem.SelectionStart = max_value.ToString().Length;
+              var clamped_value = max_value.HasValue && val > max_value ? max_value : min_value;
+              sender.TextBoxItem.Text = clamped_value.ToString();
+              sender.TextBoxItem.SelectionStart = clamped_value.ToString().Length;
 
               if (btn_commit != null)
                 btn_commit.Enabled = true;
