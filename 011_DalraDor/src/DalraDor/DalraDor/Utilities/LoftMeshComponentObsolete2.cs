@@ -241,7 +241,7 @@ namespace DalraDor.Utilities
 						}
 					}
 					//Add new face
-					if (j > 0)
+					if (j > 0 && i < polylines.Count - 1)
 					{
 						var id0 = poly1 + j - 1;
 						var id1 = poly1 + j;
