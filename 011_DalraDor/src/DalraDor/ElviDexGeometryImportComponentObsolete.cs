@@ -128,7 +128,7 @@ namespace DalraDor
 				{
 					this.AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, "File URIs are not supported when running your model on ElviDex.");
 
-					string path = uri.AbsolutePath;
+					string path = uri.LocalPath;
 					// replace dir separator chars
 					path = path.Replace("/", "\\");
 
