@@ -111,7 +111,7 @@ namespace DalraDor
         protected override bool HasGlobalDuplicate(IGH_Param source)
         {
             foreach (var c in SdForGhIocContainer.SdEditorComponentRegistry.GetInputs(Document.DocumentID))
-                if (c != this && c.HasSourceParamRecord(source)) return false;
+                if (c != this && c.HasSourceParamRecord(source)) return true;
             return false;
         }
 
