@@ -269,7 +269,12 @@ namespace DalraDor
                         json_object = lastObj;
                     }
                     else
+                    {
+                        bool isRoot = lastObj.Parent == null;
                         convertBranch(ref dataList, ref lastObj);
+                        if (isRoot)
+                            json_object = lastObj;
+                    }
                 }
 
                 DA.SetData(this._idx_outp_object, json_object);
