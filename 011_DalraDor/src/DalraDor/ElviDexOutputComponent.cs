@@ -94,7 +94,7 @@ namespace DalraDor
         protected override bool HasGlobalDuplicate(IGH_Param source)
         {
             foreach (var c in SdForGhIocContainer.SdEditorComponentRegistry.GetOutputs(Document.DocumentID))
-                if (c != this && c.HasSourceParamRecord(source)) return false;
+                if (c != this && c.HasSourceParamRecord(source)) return true;
             return false;
         }
 
