@@ -234,7 +234,7 @@ namespace DalraDor.Utilities
 
 
                     // Add Faces
-                    if (i > 0)
+                    if (i > 0 && j < polylines.Count - 1)
                     {
                         // The points are arranged as follows:
                         //  3 ----  4
