@@ -19,6 +19,7 @@ namespace DalraDor.Service
 	{
 		readonly ITalvoNor sdk;
 		readonly IGHInputParametersService service;
+		bool savedStateImported;
 
 		public LoadSavedStatesHandler(ITalvoNor sdk, IGHInputParametersService service)
 		{
@@ -54,7 +55,8 @@ namespace DalraDor.Service
 
 			_ = LoadSavedStates(uri).ContinueWith(x =>
 			{
-				DisplayMessage($"Saved state successfully imported.\n\nStructured geometry and data inputs are not yet supported and were ignored in the process.\n\nFile import components are not yet supported and were ignored in the process.");
+				if (savedStateImported)
+					DisplayMessage($"Saved state successfully imported.\n\nStructured geometry and data inputs are not yet supported and were ignored in the process.\n\nFile import components are not yet supported and were ignored in the process.");
 			});
 		}
 
@@ -65,6 +67,7 @@ namespace DalraDor.Service
 
 		async Task LoadSavedStates(Uri uri)
 		{
+			savedStateImported = false;
 			try
 			{
 				// authenticate with ElviDex platform
@@ -130,6 +133,7 @@ namespace DalraDor.Service
 					DisplayMessage("Some of the parameters could not be set.");
 					return;
 				}
+				savedStateImported = true;
 			}
 			catch (Exception ex)
 			{
