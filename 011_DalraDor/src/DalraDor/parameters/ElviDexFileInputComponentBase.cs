@@ -126,6 +126,20 @@ namespace DalraDor
       }
     }
 
+    private static void CopyWithLimit( Stream source, Stream destination, long limit )
+    {
+      var buffer = new byte[ 81920 ];
+      long total = 0;
+      int read;
+      while ( ( read = source.Read( buffer, 0, buffer.Length ) ) > 0 )
+      {
+        total += read;
+        if ( total > limit )
+          throw new InvalidDataException( "Decoded content exceeds maximum file size." );
+        destination.Write( buffer, 0, read );
+      }
+    }
+
     protected string ParseFileNameFromContentDisposition( string contentDisposition )
     {
       if ( string.IsNullOrWhiteSpace( contentDisposition ) )
@@ -422,14 +436,14 @@ namespace DalraDor
           {
             using ( GZipStream gzip_stream = new GZipStream( stream, CompressionMode.Decompress ) )
             {
-              gzip_stream.CopyTo( decoded_stream );
+              CopyWithLimit( gzip_stream, decoded_stream, MaximumFileSize );
             }
           }
           else if ( content_encoding == "deflate" )
           {
             using ( DeflateStream gzip_stream = new DeflateStream( stream, CompressionMode.Decompress ) )
             {
-              gzip_stream.CopyTo( decoded_stream );
+              CopyWithLimit( gzip_stream, decoded_stream, MaximumFileSize );
             }
           }
           else
