@@ -897,7 +897,6 @@ namespace DalraDor
             if (uri.Scheme == Uri.UriSchemeHttp)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "We recommend using https URLs");
-                return null;
             }
 
             // Get filename from URI
@@ -1025,6 +1024,8 @@ namespace DalraDor
             catch (Exception e)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, e.Message);
+                if (System.IO.File.Exists(localFilename))
+                    System.IO.File.Delete(localFilename);
                 return null;
             }
             finally
