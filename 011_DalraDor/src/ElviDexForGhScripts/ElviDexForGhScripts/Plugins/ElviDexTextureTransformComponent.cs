@@ -89,6 +89,7 @@ namespace DalraDor
         rand_stepY *= _r.Next(steps);
       }
       
+      mesh = mesh.DuplicateMesh();
       texture = mesh.TextureCoordinates;
       for (int i = 0; i < texture.Count; i++)
       {
