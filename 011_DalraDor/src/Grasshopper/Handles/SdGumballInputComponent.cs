@@ -152,6 +152,8 @@ namespace DalraDor
             LocalTestData.Write(writer.CreateChunk("LocalTestData"));
             LocalTestTransforms.Write(writer.CreateChunk("LocalTestTransforms"));
 
+            writer.SetBoolean("Hover", Hover);
+
             return base.Write(writer);
         }
 
@@ -170,6 +172,9 @@ namespace DalraDor
 
             if (reader.ChunkExists("NameFilters"))
                 NameFilters.Read(reader.FindChunk("NameFilters"));
+
+            if (reader.ItemExists("Hover"))
+                Hover = reader.GetBoolean("Hover");
 
             if (reader.ItemExists("EnableScaling"))
                 EnableScalingAxes.X = EnableScalingAxes.Y = EnableScalingAxes.Z = reader.GetBoolean("EnableScaling");
