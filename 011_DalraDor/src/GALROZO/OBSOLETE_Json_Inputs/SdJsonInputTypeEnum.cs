@@ -7,5 +7,6 @@ namespace DalraDor
     {
         Number,
         interaction,
+        Drawing,
     }
 }

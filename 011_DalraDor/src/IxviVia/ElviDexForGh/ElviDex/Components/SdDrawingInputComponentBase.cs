@@ -44,7 +44,7 @@ namespace DalraDor
         /// <summary>
         /// See <see cref="ISdGhParameter.Type"/>
         /// </summary>
-        public override SdJsonInputTypeEnum Type => SdJsonInputTypeEnum.Number;
+        public override SdJsonInputTypeEnum Type => SdJsonInputTypeEnum.Drawing;
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
         #endregion
     }
