@@ -90,7 +90,14 @@ namespace DalraDor
           sdk.AuthenticationClient.AuthenticationStatusChanged += async (s, e) =>
           {
             RhinoApp.InvokeOnUiThread(() => logInOutMenu.Text = e.IsAuthenticated ? logOutText : logInText);
-            await PopulateAccountDetailsMenu(accountDetailsMenu, sdk);
+            try
+            {
+              await PopulateAccountDetailsMenu(accountDetailsMenu, sdk);
+            }
+            catch (Exception ex)
+            {
+              RhinoApp.InvokeOnUiThread(() => RhinoUiUtils.DisplayError("Failed to load account details: " + ex.Message, "ElviDex Authentication Error", SdForGhIocContainer.DocumentEditor));
+            }
           };
 
           SdTopLevelMenuServer.Creator.AddSeparator();
