@@ -89,7 +89,7 @@ namespace DalraDor.Components.AppBuilder
         goo.Value.Value = gh_value.Value;
       if (TryGetInputList<AppBuilderWidgetGenericGoo>(DA, 5, out var gh_widgets))
       {
-        var widgets = goo.Value.Widgets ?? new List<AppBuilderWidgetGeneric>(gh_widgets.Count);
+        var widgets = new List<AppBuilderWidgetGeneric>(gh_widgets.Count);
         bool invalid = false;
         foreach (var widget in gh_widgets)
         {
