@@ -11,7 +11,7 @@ namespace DalraDor.Components.AppBuilder
 
     protected string ToRgbaColor(System.Drawing.Color color)
     {
-      return $"rgba({color.R}, {color.G}, {color.B}, {color.A / 255.0})";
+      return $"rgba({color.R}, {color.G}, {color.B}, {(color.A / 255.0).ToString(System.Globalization.CultureInfo.InvariantCulture)})";
     }
   }
 }
