@@ -64,7 +64,7 @@ namespace DalraDor.Components
     {
       base.Render(canvas, graphics, channel);
 
-      if (channel == GH_CanvasChannel.Wires)
+      if (channel == GH_CanvasChannel.Objects)
       {
         var capsule = GH_Capsule.CreateTextCapsule(_buttonBounds,
                                                     _buttonBounds,
