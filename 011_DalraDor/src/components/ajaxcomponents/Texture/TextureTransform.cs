@@ -93,6 +93,7 @@ namespace DalraDor
                 ry = ry * _r.Next(n);
             }
 
+            m = m.DuplicateMesh();
             MeshTextureCoordinateList texvs = m.TextureCoordinates;
 
             for (int i = 0; i < texvs.Count; i++)
