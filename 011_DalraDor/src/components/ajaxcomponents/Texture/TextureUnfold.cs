@@ -88,7 +88,7 @@ namespace DalraDor
 
             if (g is Mesh)
             {
-                m = g as Mesh;
+                m = (g as Mesh).DuplicateMesh();
             }
             else if (g is Brep)
             {
