@@ -386,7 +386,7 @@ namespace NetDxfExtensions
 
         RH.CurveKnotStyle knotStyle = RH.CurveKnotStyle.Chord;
         if ( _s.KnotParameterization == SplineKnotParameterization.Centripetale )
-          knotStyle = RH.CurveKnotStyle.Chord;
+          knotStyle = RH.CurveKnotStyle.ChordSquareRoot;
         else if ( _s.KnotParameterization == SplineKnotParameterization.ChordalAndSqrtChord )
           knotStyle = RH.CurveKnotStyle.ChordSquareRoot;
         else if ( (int)_s.KnotParameterization == 128 )
@@ -612,7 +612,7 @@ namespace NetDxfExtensions
     /// <returns></returns>
     public static GH_Material ToGhMaterial( this EntityObject _e )
     {
-      GH_Material material = new GH_Material( new Rhino.Display.DisplayMaterial( Color.FromArgb( _e.Color.R, _e.Color.G, _e.Color.B ) ) );
+      GH_Material material = new GH_Material( new Rhino.Display.DisplayMaterial( _e.ToGhColour().Value ) );
       return material;
     }
 
