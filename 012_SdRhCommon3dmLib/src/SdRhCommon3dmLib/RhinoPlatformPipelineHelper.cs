@@ -154,7 +154,7 @@ namespace SdRhCommon3dmLib
 
             if (((Rhino.Geometry.Curve) geometry).TryGetPolyline(out var polyline))
                 obj = polyline;
-            return true;
+            return obj != null;
         }
 
         private PlatformPipelineGetResultEnum ConvertGetResult(Rhino.Commands.Result result)
@@ -492,7 +492,9 @@ namespace SdRhCommon3dmLib
             if (context.Structure == ParamDataStructure.ITEM)
             {
                 var o = GetOneVector(out resultRhino);
-                return CreateGetResultFromSingleGenericObject(o, null, PlatformPipelineGetResultEnum.SUCCESS);
+                if (resultRhino == Rhino.Commands.Result.Success)
+                    return CreateGetResultFromSingleGenericObject(o, null, PlatformPipelineGetResultEnum.SUCCESS);
+                return CreateGetResultFromCollection(objects, ConvertGetResult(resultRhino));
             }
 
             while (resultRhino != Rhino.Commands.Result.Cancel &&
