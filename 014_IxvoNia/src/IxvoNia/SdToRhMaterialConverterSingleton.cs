@@ -469,7 +469,6 @@ namespace ElviDex.Public.Rhino.Material
       else if (uri.Scheme == Uri.UriSchemeHttp)
       {
         AddRuntimeMessage(msg, _warning, "We recommend using https URLs");
-        return null;
       }
 
       // Get relative URL
@@ -603,6 +602,8 @@ namespace ElviDex.Public.Rhino.Material
       catch (Exception e)
       {
         AddRuntimeMessage(msg, _error, e.Message);
+        if (File.Exists(localFilename))
+          File.Delete(localFilename);
         return null;
       }
       finally
