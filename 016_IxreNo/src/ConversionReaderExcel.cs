@@ -155,7 +155,7 @@ namespace IxreNo
                         c.ZipOutputFile = val;
                     else if (columnType == ColumnType.MoveToOrigin && cell.TryGetValue(c.MoveToOrigin, out val))
                         c.MoveToOrigin = val;
-                    else if (columnType == ColumnType.UseBlockReplacements && cell.TryGetValue(c.MoveToOrigin, out val))
+                    else if (columnType == ColumnType.UseBlockReplacements && cell.TryGetValue(c.UseBlockReplacements, out val))
                         c.UseBlockReplacements = val;
                     else if (columnType == ColumnType.ShiftX && cell.TryGetValue<double>(out var doubleValue))
                         c.ShiftX = doubleValue;
