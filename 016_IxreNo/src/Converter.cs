@@ -90,7 +90,7 @@ namespace IxreNo
             var translation = new Vector3d();
             if (conversion.MoveToOrigin)
             {
-                var boundingBox = new BoundingBox();
+                var boundingBox = BoundingBox.Empty;
                 foreach (var rhinoObject in rhinoObjects)
                 {
                     boundingBox.Union(rhinoObject.Geometry.GetBoundingBox(true));
@@ -172,7 +172,10 @@ namespace IxreNo
             // Create the output directory, if it doesn't exist yet.
             try
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(outputFileName));
+                if (!string.IsNullOrEmpty(Path.GetDirectoryName(outputFileName)))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(outputFileName));
+                }
             }
             catch (Exception exception)
             {
