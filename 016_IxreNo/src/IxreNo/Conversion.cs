@@ -22,7 +22,7 @@ namespace IxreNo
         public Conversion()
         {
             OptionsNameForLayerName = new Dictionary<string, string>();
-            UseBlockReplacements = true;
+            _UseBlockReplacements = null;
         }
 
         public string InputFileName { get; set; }
