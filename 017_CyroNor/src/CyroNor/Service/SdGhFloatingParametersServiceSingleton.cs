@@ -64,7 +64,8 @@ namespace CyroNor.Service
         if (createFloatingParamComponentResult.Success)
         {
           i++;
-          components.Add(createFloatingParamComponentResult.ResultData!);
+          if (createFloatingParamComponentResult.ResultData != null)
+            components.Add(createFloatingParamComponentResult.ResultData);
         }
         else
         {
