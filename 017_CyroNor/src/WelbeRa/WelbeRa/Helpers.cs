@@ -76,6 +76,7 @@ namespace CyroNor
             }
 
             private System.Collections.Generic.Dictionary<CacheKey, IGeometryBackendContext> contextMap = new System.Collections.Generic.Dictionary<CacheKey, IGeometryBackendContext>();
+            private readonly object contextLock = new object();
 
             public GeometryBackendContextServiceSingleton(ElviDex.SDK.ITalvoNor sdk)
             {
@@ -84,12 +85,15 @@ namespace CyroNor
 
             public void Flush()
             {
-                foreach (var context in contextMap.Values)
+                lock (this.contextLock)
                 {
-                    context.Dispose();
-                }
+                    foreach (var context in contextMap.Values)
+                    {
+                        context.Dispose();
+                    }
 
-                contextMap.Clear();
+                    contextMap.Clear();
+                }
             }
 
             private void OnAuthenticationStatusChanged(object s, EventArgs e)
@@ -112,14 +116,30 @@ namespace CyroNor
             {
                 var key = CacheKey.Create(platformModelId,tryGetOwnerScope);
 
-                if (!this.contextMap.ContainsKey(key))
+                IGeometryBackendContext cached;
+                lock (this.contextLock)
                 {
-                    contextMap[key] = await this.sdk.GeometryBackendClient.GetSessionContext(platformModelId,
-                        this.sdk.PlatformClient, new[] { ModelTokenScopeEnum.GroupView },
-                        tryGetOwnerScope);
+                    if (this.contextMap.TryGetValue(key, out cached))
+                    {
+                        return cached;
+                    }
                 }
 
-                return contextMap[key];
+                var created = await this.sdk.GeometryBackendClient.GetSessionContext(platformModelId,
+                        this.sdk.PlatformClient, new[] { ModelTokenScopeEnum.GroupView },
+                        tryGetOwnerScope);
+
+                lock (this.contextLock)
+                {
+                    if (this.contextMap.TryGetValue(key, out cached))
+                    {
+                        created.Dispose();
+                        return cached;
+                    }
+
+                    contextMap[key] = created;
+                    return created;
+                }
             }
         }
     }
