@@ -226,6 +226,12 @@ namespace ElviDex.Tests.CyroNor
             canvas.Solve();
             Assert.Empty(Texts(create, "Saved State"));
             Assert.Equal(new[] { "Please provide a name with at least 5 characters." }, ((GH_Component)create).RuntimeMessages(GH_RuntimeMessageLevel.Error));
+
+            // Visibility unwired: its default, public
+            UiThread.Run(() => Canvas.Input(create, "Visibility").RemoveAllSources());
+            canvas.SetInput(create, "Name", "state two");
+            canvas.Solve();
+            Assert.Equal(new[] { "SD Saved State state two, public" }, Texts(create, "Saved State"));
         }
 
         /// <summary>The heights' tree is uploaded as an sdTF asset, which the state's Heights names: computed, their sum is

@@ -226,7 +226,7 @@ namespace CyroNor.Component.TaskCapable
             idxCategoryVisibilityInput = pManager.AddTextParameter(
                 "Visibility", "V",
                 "Visibility of the Saved State to create. One of “Public”, “Organization”, “Private”.",
-                GH_ParamAccess.item, visibilityItems.First().Expression);
+                GH_ParamAccess.item, "public");
 
             idxDescriptionInput = pManager.AddTextParameter(
                 "Description", "D",
