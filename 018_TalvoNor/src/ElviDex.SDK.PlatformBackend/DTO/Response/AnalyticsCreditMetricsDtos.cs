@@ -148,7 +148,7 @@ namespace ElviDex.SDK.PlatformBackend.DTO.Response
         [JsonProperty("ar")]
         public AnalyticsCreditMetricsArDto Ar { get; set; }
         [JsonProperty("loading")]
-        public AnalyticsCreditMetricsDefaultDto Loading { get; set; }
+        public AnalyticsCreditMetricsLoadingDto Loading { get; set; }
         [JsonProperty("limited")]
         public AnalyticsCreditMetricsRateLimitedDto Limited { get; set; }
         [JsonProperty("default")]
