@@ -112,11 +112,32 @@ public class WebSocketClient : IWebSocketClient, IDisposable
     {
         var wsMessage = WebSocketMessage<TParam>.From(message, GenerateRequestId());
         var serializedMessage = JsonConvert.SerializeObject(wsMessage, JsonSerializerSettings);
-        stargateWebSocket.SendAsync(serializedMessage);
+        var tcs = new TaskCompletionSource<object>(TaskCreationOptions.RunContinuationsAsynchronously);
+        openRequests[wsMessage.RequestId] = tcs;
+        Task sendTask;
+        try
+        {
+            sendTask = stargateWebSocket.SendAsync(serializedMessage);
+        }
+        catch
+        {
+            openRequests.TryRemove(wsMessage.RequestId, out _);
+            throw;
+        }
+        _ = sendTask.ContinueWith(t =>
+        {
+            if (!t.IsFaulted && !t.IsCanceled)
+                return;
+            if (!openRequests.TryRemove(wsMessage.RequestId, out _))
+                return;
+            if (t.IsFaulted)
+                tcs.TrySetException(t.Exception.InnerException ?? t.Exception);
+            else
+                tcs.TrySetCanceled();
+        }, TaskContinuationOptions.ExecuteSynchronously);
         UpdateKeepAlive();
 
-        openRequests[wsMessage.RequestId] = new TaskCompletionSource<object>(TaskCreationOptions.RunContinuationsAsynchronously);
-        return openRequests[wsMessage.RequestId].Task;
+        return tcs.Task;
     }
 
     /// <inheritdoc />
