@@ -71,5 +71,5 @@ public class GeometryBackendSystemMinionsDto
     /// List of tasks.
     /// </summary>
     [JsonProperty("tasks")]
-    private IDictionary<string, GeometryBackendSystemMinionTaskDto> Tasks { get; set; } = default!;
+    public IDictionary<string, GeometryBackendSystemMinionTaskDto> Tasks { get; set; } = default!;
 }
