@@ -97,7 +97,7 @@ namespace ElviDex.SDK.Stargate.Client.Interfaces
 
         public bool TryGetArrayAtIndexValue(int index, string name, out string out_value)
         {
-            var token = this.JsonArray?[index];
+            var token = (this.JsonArray != null && index >= 0 && index < this.JsonArray.Count) ? this.JsonArray[index] as JObject : null;
             out_value = null;
             if (token == null)
             {
