@@ -125,7 +125,7 @@ namespace ElviDex.SDK.Stargate.Client
                     catch (InvalidOperationException ex)
                     {
                         OnErrorExceptionsHandled(new StargateErrorEvent("Exception receiving data from websocket.", ex));
-                        continue;
+                        break;
                     }
 
                     if (result.MessageType == WebSocketMessageType.Close)
