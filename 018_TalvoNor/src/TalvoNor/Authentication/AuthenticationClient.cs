@@ -224,7 +224,7 @@ namespace ElviDex.SDK.Authentication
         /// <returns>Value of the specific claim.</returns>
         public T GetTokenClaim<T>(string token, string claim)
         {
-            String base64EncodedClaims = token.Split('.')[1];
+            String base64EncodedClaims = token.Split('.')[1].Replace('-', '+').Replace('_', '/');
             // Pad base64 string to correct length
             int missingPadding = (4 - base64EncodedClaims.Length % 4) % 4;
             for (int i = 0; i < missingPadding; i++)
@@ -495,13 +495,14 @@ namespace ElviDex.SDK.Authentication
 
             // Start local HTTP listener for redirect
             PlatformAuthResponseTcs = new();
+            var tcs = PlatformAuthResponseTcs;
 
             try
             {
                 using (LocalHttpAuthListener = new LocalHttpAuthListener(oauthState.RedirectUri,
                      TimeSpan.FromSeconds(timeoutSeconds),
-                     cancelCallback: () => { PlatformAuthResponseTcs.TrySetCanceled(); },
-                     errorCallback: (ex) => { PlatformAuthResponseTcs.TrySetException(ex); }
+                     cancelCallback: () => { tcs.TrySetCanceled(); },
+                     errorCallback: (ex) => { tcs.TrySetException(ex); }
                      ))
                 {
                     await LocalHttpAuthListener.ListenAsync(async context =>
@@ -514,7 +515,7 @@ namespace ElviDex.SDK.Authentication
                         {
                             // error
                             context.OutputHtmlContent($"<h1>{HttpUtility.HtmlEncode(error)}</h1><h2>{HttpUtility.HtmlEncode(error_desc)}</h2>");
-                            PlatformAuthResponseTcs.TrySetException(new AuthenticationViaPlatformError(error, error_desc));
+                            tcs.TrySetException(new AuthenticationViaPlatformError(error, error_desc));
                             return;
                         }
                         else if (state != null)
@@ -525,7 +526,7 @@ namespace ElviDex.SDK.Authentication
                                 error = "Invalid 'state' parameter.";
                                 error_desc = "Invalid 'state' parameter provided.";
                                 context.OutputHtmlContent($"<h1>{error}</h1><h2>{error_desc}</h2>");
-                                PlatformAuthResponseTcs.TrySetException(new AuthenticationViaPlatformError(error, error_desc));
+                                tcs.TrySetException(new AuthenticationViaPlatformError(error, error_desc));
                                 return;
                             }
 
@@ -536,19 +537,19 @@ namespace ElviDex.SDK.Authentication
                             {
                                 var response = await AuthenticateUsingCodeAuthorization(code, oauthState.RedirectUri, oauthState.SecretCodeVerifier);
                                 context.OutputHtmlContent("<h1>Success</h1><h2>Please return to the ElviDex client application. You may close this browser window.</h2>");
-                                PlatformAuthResponseTcs.TrySetResult(response);
+                                tcs.TrySetResult(response);
                             }
                             catch (AuthenticationClientError ace)
                             {
                                 error = ace.ErrorResponse.Error;
                                 error_desc = ace.ErrorResponse.ErrorDescription;
                                 context.OutputHtmlContent($"<h1>{HttpUtility.HtmlEncode(error)}</h1><h2>{HttpUtility.HtmlEncode(error_desc)}</h2>");
-                                PlatformAuthResponseTcs.TrySetException(new AuthenticationViaPlatformError(error, error_desc));
+                                tcs.TrySetException(new AuthenticationViaPlatformError(error, error_desc));
                             }
                             catch (Exception ex)
                             {
                                 context.OutputHtmlContent($"<h1>Generic error</h1><h2>{HttpUtility.HtmlEncode(ex.Message)}</h2>");
-                                PlatformAuthResponseTcs.TrySetException(new AuthenticationViaPlatformError(ex.Message));
+                                tcs.TrySetException(new AuthenticationViaPlatformError(ex.Message));
                             }
                                 return;
                         }
@@ -557,10 +558,11 @@ namespace ElviDex.SDK.Authentication
             }
             catch(Exception ex)
             {
-                PlatformAuthResponseTcs.TrySetException(ex);
+                tcs.TrySetException(ex);
             }
 
-            var  tmpTcs= PlatformAuthResponseTcs.Task;
+            var  tmpTcs= tcs.Task;
+            if (PlatformAuthResponseTcs == tcs)
             {
                 PlatformAuthResponseTcs= null;
                 LocalHttpAuthListener = null;
