@@ -45,7 +45,7 @@ public class GeometryBackendModelApi : IGeometryBackendModelApi
 
     /// <inheritdoc />
     public Task<GeometryBackendResultDto> Patch(string modelId, RequestModelDto body)
-        => api.Put<GeometryBackendResultDto, RequestModelDto>($"model/{modelId}", null, body);
+        => api.Patch<GeometryBackendResultDto, RequestModelDto>($"model/{modelId}", null, body);
 
     /// <inheritdoc />
     public Task<GeometryBackendResultDto> Delete(string modelId)
