@@ -53,6 +53,14 @@ namespace ElviDex.Tests.TalvoNor
             var export = await gb.ComputeExport(context, exportId, new Dictionary<string, string> { [ParameterId(context, "Label")] = "Hello" });
             var file = await Bytes(gb.GetAllExportAssets(context, export).Single());
             Assert.Contains("Hello", Encoding.UTF8.GetString(file));
+
+            // the low-level API's customization by parameter and value pairs
+            using (var api = gb.CreateLowLevelApi(context))
+            {
+                var width = context.ModelData.Parameters.Values.Single(p => p.Name == "Width");
+                var customized = await api.Output.Customize(context.SessionId, Tuple.Create(width, "12"));
+                Assert.Equal(12, customized.Outputs.Values.Single().BoundingBoxMax[0]);
+            }
         }
 
         [Fact]

@@ -30,8 +30,9 @@ public class GeometryBackendOutputApi : IGeometryBackendOutputApi
     /// <inheritdoc />
     public Task<GeometryBackendResultDto> Customize(string sessionId, params Tuple<GeometryBackendParameterDto, string>[] parametersToCustomize)
     {
-        var data = (object)parametersToCustomize
-            .ToDictionary(x => x.Item1.Id, x => x.Item2) as RequestCustomizationDto;
+        var data = new RequestCustomizationDto();
+        foreach (var x in parametersToCustomize)
+            data.Add(x.Item1.Id, x.Item2);
 
         return Customize(sessionId, data!);
     }
@@ -67,7 +68,9 @@ public class GeometryBackendOutputApi : IGeometryBackendOutputApi
                 Tooltip = x.Tooltip
             });
 
-        RequestOutputDefinitionDto dto = ((object)outputChanges as RequestOutputDefinitionDto)!;
+        RequestOutputDefinitionDto dto = new RequestOutputDefinitionDto();
+        foreach (var change in outputChanges)
+            dto.Add(change.Key, change.Value);
 
         return UpdateDefinitions(modelId, dto);
     }
