@@ -10,7 +10,8 @@ namespace ElviDex.SDK.GeometryBackend
         private static ModelTokenScopeEnum[] defaultScopes = new ModelTokenScopeEnum[] { ModelTokenScopeEnum.GroupView };
 
         private ITalvoNor? sdk;
-        private Dictionary<CacheKey, IGeometryBackendContext> contextMap = new();
+        private Dictionary<CacheKey, IGeometryBackendContext> contextMap = new(new CacheKey());
+        private readonly object contextLock = new();
 
         public GeometryBackendContextCache(ITalvoNor? sdk)
         {
@@ -19,12 +20,15 @@ namespace ElviDex.SDK.GeometryBackend
 
         public void Flush()
         {
-            var contexts = contextMap.Values;
-            foreach (IGeometryBackendContext context in contexts)
+            lock (contextLock)
             {
-                context.Dispose();
+                var contexts = contextMap.Values;
+                foreach (IGeometryBackendContext context in contexts)
+                {
+                    context.Dispose();
+                }
+                contextMap.Clear();
             }
-            contextMap.Clear();
         }
 
         public void SetSDK(ITalvoNor? sdk)
@@ -48,11 +52,23 @@ namespace ElviDex.SDK.GeometryBackend
         {
             var scopesToResolve = scopes ?? defaultScopes;
             CacheKey key = CacheKey.Create(platformModelId, tryGetOwnerScope, scopesToResolve);
-            if (!contextMap.ContainsKey(key))
+            IGeometryBackendContext? cached;
+            lock (contextLock)
             {
-                contextMap[key] = await sdk!.GeometryBackendClient.GetSessionContext(platformModelId, sdk.PlatformClient, scopes ?? defaultScopes, tryGetOwnerScope);
+                if (contextMap.TryGetValue(key, out cached))
+                    return cached;
             }
-            return contextMap[key];
+            var created = await sdk!.GeometryBackendClient.GetSessionContext(platformModelId, sdk.PlatformClient, scopes ?? defaultScopes, tryGetOwnerScope);
+            lock (contextLock)
+            {
+                if (contextMap.TryGetValue(key, out cached))
+                {
+                    created.Dispose();
+                    return cached;
+                }
+                contextMap[key] = created;
+                return created;
+            }
         }
 
         internal struct CacheKey : IEqualityComparer<CacheKey>
@@ -81,11 +97,11 @@ namespace ElviDex.SDK.GeometryBackend
             public int GetHashCode(CacheKey obj)
             {
                 int hash = 17;
-                foreach (var scope in Scopes)
+                foreach (var scope in obj.Scopes)
                 {
                     hash = hash * 23 + scope.GetHashCode();
                 }
-                return hash * 23 + ModelId.GetHashCode() ^ OwnerScope.GetHashCode();
+                return hash * 23 + obj.ModelId.GetHashCode() ^ obj.OwnerScope.GetHashCode();
             }
         }
     }
