@@ -174,7 +174,7 @@ namespace ElviDex.SDK.Client
         {
             var streamContent = new StreamContent(Data);
             if (ContentType != null) streamContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(ContentType);
-            if (ContentEncoding != null) streamContent.Headers.Add("ContentEncoding", ContentEncoding);
+            if (ContentEncoding != null) streamContent.Headers.Add("Content-Encoding", ContentEncoding);
             return streamContent;
         }
     }
