@@ -58,7 +58,7 @@ namespace ElviDex.SDK.PlatformBackend.Client.Resources
 		{
 			using (var hmacsha256 = new HMACSHA256(Encoding.UTF8.GetBytes(secret)))
 			{
-				var jsonString = JsonConvert.SerializeObject(jsonData);
+				var jsonString = JsonConvert.SerializeObject(jsonData, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
 				var h = hmacsha256.ComputeHash(Encoding.UTF8.GetBytes(jsonString));
 				return BitConverter.ToString(h).Replace("-", "").ToLower();
 			}
