@@ -46,16 +46,16 @@ namespace ElviDex.SDK.PlatformBackend.DTO.Request
 		public string AuthGroupUser { get; set; }
 
 		[JsonProperty("jwk_endpoint")]
-		public string JwkEndpoint { get; internal set; }
+		public string JwkEndpoint { get; set; }
 
 		[JsonProperty("use_identity_provider")]
-		public bool UseIdentityProvider { get; internal set; }
+		public bool UseIdentityProvider { get; set; }
 
 		[JsonProperty("nonce")]
-		public bool Nonce { get; internal set; }
+		public bool Nonce { get; set; }
 
 		[JsonProperty("additional_parameters")]
-		public OpenIdProviderAdditionalParametersDto AdditionalParameters { get; internal set; }
+		public OpenIdProviderAdditionalParametersDto AdditionalParameters { get; set; }
 
 	}
 }
