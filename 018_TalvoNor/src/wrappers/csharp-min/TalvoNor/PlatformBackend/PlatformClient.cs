@@ -118,8 +118,9 @@ namespace ElviDex.SDK.PlatformBackend
                     if (response.IsSuccessStatusCode)
                     {
                         using (var stream = await response.Content.ReadAsStreamAsync())
+                        using (var source = new Bitmap(stream))
                         {
-                            return new Bitmap(stream);
+                            return new Bitmap(source);
                         }
                     }
                 }
