@@ -225,9 +225,9 @@ namespace LordaRio
             else
             {
                 // Convert color to grid indices (0-255 to 0-31 for R/B, 0-255 to 0-63 for G)
-                float fR = (meshColor.R * 31f) / 255f;
-                float fG = ((255 - meshColor.G) * 63f) / 255f;
-                float fB = (meshColor.B * 31f) / 255f;
+                float fR = (float)Math.Round((meshColor.R * 31f) / 255f);
+                float fG = (float)Math.Round(((255 - meshColor.G) * 63f) / 255f);
+                float fB = (float)Math.Round((meshColor.B * 31f) / 255f);
 
                 // Direct mapping without dithering (5-bit R/B, 6-bit G)
 		        textureCoordinates.X = (0.5f + fB + ((3 - (fR % 8)) * 32)) / 256;
