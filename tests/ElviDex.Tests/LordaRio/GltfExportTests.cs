@@ -65,10 +65,10 @@ namespace ElviDex.Tests.LordaRio
             var box = AddMesh(doc, Box(0, 1), Color.White);
             var red = AddMesh(doc, Box(2, 3), Color.Red);
 
-            // glTF 2.0: written as GLB under the name with the ending .gltf, as the exporter says on the command line
-            var glb = TempFile("model.glb");
-            Assert.Equal(Result.Success, Run(LordaRioCommand.Instance, Gltf2Options.Concat(new object[] { new[] { box, red }, glb }).ToArray()));
-            var gltf2File = Path.ChangeExtension(glb, ".gltf");
+            // glTF 2.0: written as GLB under the name with the ending .glb, as the exporter says on the command line
+            var gltf = TempFile("model.gltf");
+            Assert.Equal(Result.Success, Run(LordaRioCommand.Instance, Gltf2Options.Concat(new object[] { new[] { box, red }, gltf }).ToArray()));
+            var gltf2File = Path.ChangeExtension(gltf, ".glb");
             var json = Json(gltf2File, 2);
             var primitives = json["meshes"].SelectMany(m => m["primitives"]).ToList();
             Assert.Equal(2, primitives.Count);
@@ -88,7 +88,7 @@ namespace ElviDex.Tests.LordaRio
             var exported = TempFile("document.glb");
             HostScript.Answer(Gltf2Options);
             Assert.Equal(WriteFileResult.Success, PlugIn.ExportFile(exported, doc, new FileWriteOptions()));
-            Assert.Equal(File.ReadAllBytes(gltf2File), File.ReadAllBytes(Path.ChangeExtension(exported, ".gltf")));
+            Assert.Equal(File.ReadAllBytes(gltf2File), File.ReadAllBytes(exported));
         }
 
         [Fact]

@@ -23,9 +23,9 @@ namespace LordaRio
         public static Result ExportObjects(List<RhinoObject> rhinoObjects, string filepath, ElviDexGltfExportOptions opts)
         {
             // Fix file name before proceeding
-            if (opts.UseGltfv2 && Path.GetExtension(filepath).ToLowerInvariant() != ".gltf")
+            if (opts.UseGltfv2 && Path.GetExtension(filepath).ToLowerInvariant() != ".glb")
             {
-                var fixedFilepath = Path.Combine(Path.GetDirectoryName(filepath), Path.GetFileNameWithoutExtension(filepath) + ".gltf");
+                var fixedFilepath = Path.Combine(Path.GetDirectoryName(filepath), Path.GetFileNameWithoutExtension(filepath) + ".glb");
                 Rhino.RhinoApp.WriteLine("##### glTF {0} binary export: using filename {1} instead of {2}", opts.UseGltfv2 ? "2.0" : "1.0", fixedFilepath, filepath);
                 filepath = fixedFilepath;
             }
