@@ -64,7 +64,7 @@ namespace ElviDex.Tests.CyroNor
         }
 
         [Fact]
-        public async Task C1_ModelsModelPropertiesAndSavedStatesAreListed()
+        public async Task ModelsModelPropertiesAndSavedStatesAreListed()
         {
             var box = await SignInAndGetBox();
             await sdk.PlatformClient.SavedStateApi.Create(new SavedStateCreateDto { Name = "listed state", ModelId = box.Id, Visibility = VisibilityEnum.Private });
@@ -86,7 +86,7 @@ namespace ElviDex.Tests.CyroNor
         /// <summary>The state's Heights are an sdTF asset (a tree, as the plug-in writes one): read back through the asset
         /// pool's download, and computed (their sum is the height).</summary>
         [Fact]
-        public async Task C2_SavedStateInputsAndOutputs()
+        public async Task SavedStateInputsAndOutputs()
         {
             var box = await SignInAndGetBox();
             var facade = Facade;
@@ -151,7 +151,7 @@ namespace ElviDex.Tests.CyroNor
         }
 
         [Fact]
-        public async Task C3_ComputationAddsInputsAndOutputsComputesAndKeepsItsResultsWhenInactive()
+        public async Task ComputationAddsInputsAndOutputsComputesAndKeepsItsResultsWhenInactive()
         {
             await SignInAndGetBox();
             var canvas = new Canvas();
@@ -182,7 +182,7 @@ namespace ElviDex.Tests.CyroNor
         /// computation: the heights' sum is the box's height; the meshes come back in the output's Objects chunk, read here
         /// as the component reads it (its output is typed by the chunk's point, so it cannot hold meshes).</summary>
         [Fact]
-        public async Task C3_TreesOfSdtfParametersAreUploadedAndComputed()
+        public async Task TreesOfSdtfParametersAreUploadedAndComputed()
         {
             var box = await SignInAndGetBox();
             var canvas = new Canvas();
@@ -201,7 +201,7 @@ namespace ElviDex.Tests.CyroNor
         }
 
         [Fact]
-        public async Task C4_CreateSavedStateCreatesItOnThePlatform()
+        public async Task CreateSavedStateCreatesItOnThePlatform()
         {
             var box = await SignInAndGetBox();
             var canvas = new Canvas();
@@ -237,7 +237,7 @@ namespace ElviDex.Tests.CyroNor
         /// <summary>The heights' tree is uploaded as an sdTF asset, which the state's Heights names: computed, their sum is
         /// the height.</summary>
         [Fact]
-        public async Task C4_ASavedStateOfHeightsNamesTheirUploadedAsset()
+        public async Task ASavedStateOfHeightsNamesTheirUploadedAsset()
         {
             await SignInAndGetBox();
             var canvas = new Canvas();

@@ -20,7 +20,7 @@ namespace ElviDex.Tests.DalraDor
         private static IEnumerable<double> Xyz(JToken vector) => vector.Children<JProperty>().Select(p => (double)p.Value);
 
         [Fact]
-        public void G9_MoveAndRotateAnimationsMakeAnAnimationEvent()
+        public void MoveAndRotateAnimationsMakeAnAnimationEvent()
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             var move = Add("Move Animation");

@@ -33,7 +33,7 @@ namespace ElviDex.Tests.DalraDor
             canvas.Wire(Canvas.Output(from, output), Canvas.Input(to, input));
 
         [Fact]
-        public void G6_AppJsonHoldsContainersTabsWidgetsAndControls()
+        public void AppJsonHoldsContainersTabsWidgetsAndControls()
         {
             var parameter = Add("Parameter Control", ("Name", "Width"));
             var browser = Add("Set Browser Location Action", ("URI", "https://example.com/next"));
@@ -96,7 +96,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public void G6_AnInvalidCssUnitGivesTheParametersMessage()
+        public void AnInvalidCssUnitGivesTheParametersMessage()
         {
             var props = Add("Container Properties", ("Width", "12 parsecs"), ("Height", "calc(100% - 20px)"));
             canvas.Solve();

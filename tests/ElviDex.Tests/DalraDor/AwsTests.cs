@@ -41,7 +41,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public void G14_DynamoDbOutputAndInputAndS3FileInput()
+        public void DynamoDbOutputAndInputAndS3FileInput()
         {
             var output = DynamoDb("ElviDexDynamoDbOutput", "{\"id\":\"42\",\"w\":3}");
             canvas.Solve();

@@ -21,7 +21,7 @@ namespace ElviDex.Tests.DalraDor
             Canvas.Output(component, output).VolatileData.AllData(false).Single()?.ScriptVariable();
 
         [Fact]
-        public void G7_TwoMeshesAndTwoGltf2MaterialsAreDisplayedAndSavedAndExplodedAndAPresetIsBuilt()
+        public void TwoMeshesAndTwoGltf2MaterialsAreDisplayedAndSavedAndExplodedAndAPresetIsBuilt()
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             using (var server = new TextureServer(Color.FromArgb(200, 30, 30)))

@@ -61,7 +61,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public void G2_InputsAndOutputsRegisterAndStayInThePayloadOfAWrittenDocument()
+        public void InputsAndOutputsRegisterAndStayInThePayloadOfAWrittenDocument()
         {
             var (width, label, input, output) = InputAndOutput(Point3d.Origin, new Point3d(1, 2, 3));
 
@@ -97,7 +97,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public void G2_SaveSdtfAndGltfWriteTheSourcesAndG1LoadSdtfPlacesThemOnTheCanvas()
+        public void SaveSdtfAndGltfWriteTheSourcesAndLoadSdtfPlacesThemOnTheCanvas()
         {
             var (_, _, input, output) = InputAndOutput(Point3d.Origin, new Point3d(1, 2, 3), new Point3d(5, 0, 0), new Point3d(6, 1, 1));
 
@@ -125,7 +125,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public void G2_ASecondSourceWithTheSameNameGivesTheComponentsWarning()
+        public void ASecondSourceWithTheSameNameGivesTheComponentsWarning()
         {
             var first = canvas.Slider(1, 10, 4, 0);
             var second = canvas.Slider(1, 10, 5, 0);

@@ -36,7 +36,7 @@ namespace ElviDex.Tests.DalraDor
         private static int Count(string text, string pattern) => Regex.Matches(text, pattern, RegexOptions.Multiline).Count;
 
         [Fact]
-        public void G5_OptionsStreamsZipEmailAndLocalExport()
+        public void OptionsStreamsZipEmailAndLocalExport()
         {
             var stl = (IGH_Component)canvas.Add("Stl Export Options");
             canvas.SetInput(stl, "File Format", "text:ASCII");

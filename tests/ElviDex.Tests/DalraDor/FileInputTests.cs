@@ -55,7 +55,7 @@ namespace ElviDex.Tests.DalraDor
             "0\nSECTION\n2\nENTITIES\n" + string.Concat(entities) + "0\nENDSEC\n0\nEOF\n";
 
         [Fact]
-        public void G3_FileInputsReadBitmapTextGeometryAndStream()
+        public void FileInputsReadBitmapTextGeometryAndStream()
         {
             var bitmapFile = Path.Combine(folder, "small.png");
             File.WriteAllBytes(bitmapFile, Png(2, 5));

@@ -38,7 +38,7 @@ namespace ElviDex.Tests.DalraDor
             Canvas.Output(component, output).VolatileData.AllData(true).Select(g => g.ScriptVariable()).ToList();
 
         [Fact]
-        public async Task G11_SecretFromThePlatformAndPointsAndGumballFromTheirDefaultsAndServerValues()
+        public async Task SecretFromThePlatformAndPointsAndGumballFromTheirDefaultsAndServerValues()
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             sdk = await DalraDorPlugIn.SignIn();

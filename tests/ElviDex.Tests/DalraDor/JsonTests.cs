@@ -41,7 +41,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public void G4_JsonParsedAccessedConvertedAndConstructed()
+        public void JsonParsedAccessedConvertedAndConstructed()
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             var parse = Parse("{'points':[[0,0,0],[1,2,3]],'name':'a','shapes':[{'type':'circle','data':{'center':[1,0,0],'radius':2}},{'type':'color','data':[255,0,0]}]}");

@@ -60,7 +60,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public void G13_LoadFromJsonSetsASliderAndAValueListAndReportsAnUnknownParameter()
+        public void LoadFromJsonSetsASliderAndAValueListAndReportsAnUnknownParameter()
         {
             var file = Path.Combine(Path.GetTempPath(), "elvidex-parameters-" + Guid.NewGuid() + ".json");
             File.WriteAllText(file, new JObject
@@ -85,7 +85,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public async Task G13_LoadFromStateSetsThemFromASavedStateOnTheStandIn()
+        public async Task LoadFromStateSetsThemFromASavedStateOnTheStandIn()
         {
             sdk = await DalraDorPlugIn.SignIn();
             var box = (await sdk.PlatformClient.ModelApi.Get("box")).Data;

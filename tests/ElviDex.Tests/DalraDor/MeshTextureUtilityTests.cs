@@ -38,7 +38,7 @@ namespace ElviDex.Tests.DalraDor
             (mesh.Vertices.Point3dAt(f.A) + mesh.Vertices.Point3dAt(f.B) + mesh.Vertices.Point3dAt(f.C) + mesh.Vertices.Point3dAt(f.D)) / 4);
 
         [Fact]
-        public void G10_MeshesAreSplitLoftedAndSortedAndTheirTextureCoordinatesTransformedAndExtracted()
+        public void MeshesAreSplitLoftedAndSortedAndTheirTextureCoordinatesTransformedAndExtracted()
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             var grid = Grid(200);

@@ -23,7 +23,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public void G1_LoadingThePlugInBuildsTheElviDexMenu()
+        public void LoadingThePlugInBuildsTheElviDexMenu()
         {
             Assert.Empty(DalraDorPlugIn.Loaded.Messages);
             var items = ElviDexMenuItems();

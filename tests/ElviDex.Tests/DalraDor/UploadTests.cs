@@ -68,7 +68,7 @@ namespace ElviDex.Tests.DalraDor
         }
 
         [Fact]
-        public void G12_UploadCreatesAConfirmedModelAndANewVersionCopiesTheSettings()
+        public void UploadCreatesAConfirmedModelAndANewVersionCopiesTheSettings()
         {
             sdk = Sync(DalraDorPlugIn.SignIn);
             var doc = canvas.Document;

@@ -79,7 +79,7 @@ namespace ElviDex.Tests.Gltf
         private static uint U32(byte[] bytes, long offset) => BitConverter.ToUInt32(bytes, (int)offset);
 
         [Fact]
-        public void L2_MeshesWithMaterialsToGlb2AndBinaryGltf1()
+        public void MeshesWithMaterialsToGlb2AndBinaryGltf1()
         {
             // GLB 2: 12-byte header, a JSON chunk padded with spaces, a BIN chunk padded to 4 bytes
             var glb = ToArray(CreateAsset().CreateBinaryGltfV2());

@@ -9,7 +9,7 @@ namespace ElviDex.Tests.Gltf
     public class SdgtfTests
     {
         [Fact]
-        public void L3_CurvesSurfacesAndPrimitivesToSdgtfBlob()
+        public void CurvesSurfacesAndPrimitivesToSdgtfBlob()
         {
             var f = SdPublicLib.SdtfTests.Container.Resolve<ISdgtfComponentFactory>();
             var move = f.SdgtfTransform(new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 5, 0, 0, 1 });

@@ -25,7 +25,7 @@ namespace ElviDex.Tests.IxvoNia
             AppDomain.CurrentDomain.BaseDirectory);
 
         [Fact]
-        public void L1_RhinoGeometryWrittenToSdtfReadsBackEqual()
+        public void RhinoGeometryWrittenToSdtfReadsBackEqual()
         {
             var factory = Container.Resolve<ISdDtfRhComponentFactory>();
             var plane = new Plane(new Point3d(1, 2, 3), Vector3d.YAxis, Vector3d.ZAxis);

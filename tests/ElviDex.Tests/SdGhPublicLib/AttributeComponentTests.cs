@@ -32,7 +32,7 @@ namespace ElviDex.Tests.SdGhPublicLib
         }
 
         [Fact]
-        public void G8_AttributesConstructedInjectedChangedAndReadBack()
+        public void AttributesConstructedInjectedChangedAndReadBack()
         {
             var canvas = new Canvas();
             var construct = Add(canvas, "0702DA11-96B3-4601-90ED-A01BBD934571");

@@ -38,7 +38,7 @@ namespace ElviDex.Tests.SdPublicLib
         }
 
         [Fact]
-        public async Task L4_ParameterStringsAndAssetPool()
+        public async Task ParameterStringsAndAssetPool()
         {
             var asset = Parse("{\"asset\":{\"id\":\"" + AssetId + "\",\"chunk\":{\"name\":\"X\"}}}");
             Assert.True(asset.HasAssetIdOrUrl);

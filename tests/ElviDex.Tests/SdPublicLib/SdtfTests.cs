@@ -57,7 +57,7 @@ namespace ElviDex.Tests.SdPublicLib
         }
 
         [Fact]
-        public void L1_AssetWrittenToFileReadsBack()
+        public void AssetWrittenToFileReadsBack()
         {
             var path = WriteSampleAsset();
 

@@ -386,7 +386,7 @@ namespace DalraDor
         if ( content_type != null )
           content_type = content_type.ToLower();
 
-        // S3 uploads from external geometry operator will return "application/binary" -> see issue #175 for more info
+        // S3 uploads from external geometry operator will return "application/binary"
 
         if ( !uri.Scheme.Equals( "s3", StringComparison.OrdinalIgnoreCase ) )
         {

@@ -561,14 +561,13 @@ namespace ElviDex.SDK.Authentication
                 tcs.TrySetException(ex);
             }
 
-            var  tmpTcs= tcs.Task;
             if (PlatformAuthResponseTcs == tcs)
             {
                 PlatformAuthResponseTcs= null;
                 LocalHttpAuthListener = null;
             }
 
-            return await tmpTcs;
+            return await tcs.Task;
         }
 
         /// <summary>

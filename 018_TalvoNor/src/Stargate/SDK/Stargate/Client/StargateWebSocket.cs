@@ -187,8 +187,8 @@ namespace ElviDex.SDK.Stargate.Client
 
         public virtual Task SendAsync(string message)
         {
-            var asd = System.Text.Encoding.UTF8.GetBytes(message);
-            return this.ws.SendAsync(new ArraySegment<byte>(asd), WebSocketMessageType.Text, true, this.cts.Token);
+            var bytes = System.Text.Encoding.UTF8.GetBytes(message);
+            return this.ws.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, this.cts.Token);
         }
 
         public void Dispose()
