@@ -45,6 +45,11 @@ namespace ElviDex.Tests.SdGhPublicLib
             Assert.Empty(doc.Objects);
             Assert.True(container.Resolve<IObjLoader>().LoadMultiple(new StreamReader(obj.Stream).ReadToEnd(), out var meshes, out _));
             Assert.Equal(box.GetBoundingBox(true), meshes.Single().GetBoundingBox(true));
+            // vertices listed first, then groups of faces only: each group's mesh takes the vertices its faces use
+            Assert.True(container.Resolve<IObjLoader>().LoadMultiple("v 0 0 0\nv 1 0 0\nv 0 1 0\nv 5 5 5\nv 6 5 5\nv 5 6 5\ng a\nf 1 2 3\ng b\nf 4 5 6", out meshes, out var names));
+            Assert.Equal(new[] { "a", "b" }, names);
+            Assert.All(meshes, m => Assert.True(m.IsValid));
+            Assert.Equal(new BoundingBox(new Point3d(5, 5, 5), new Point3d(6, 6, 5)), meshes[1].GetBoundingBox(true));
 
             // 3dm of a mesh with attributes, imported into a headless document
             var keys = container.Resolve<IReservedAttributeKeys>();

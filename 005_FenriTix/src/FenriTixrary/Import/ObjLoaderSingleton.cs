@@ -35,9 +35,20 @@ namespace ElviDex.Public.Rhino.Import {
       meshes = new List<Mesh>();
       names = new List<string>();
       Mesh mesh = new Mesh();
+      // OBJ numbers the vertices across the whole file, so a group's faces may use vertices listed before or outside it:
+      // they are read into fileVertices, and each mesh takes the ones its faces use
+      Mesh fileVertices = new Mesh();
+      var meshIndices = new Dictionary<int, int>();
+      int MeshIndex(int fileIndex) {
+        if(!meshIndices.TryGetValue(fileIndex, out int index)) {
+          index = meshIndices[fileIndex] = mesh.Vertices.Add(fileVertices.Vertices.Point3dAt(fileIndex));
+          if(fileIndex < fileVertices.VertexColors.Count) mesh.VertexColors.Add(fileVertices.VertexColors[fileIndex]);
+          if(fileIndex < fileVertices.Normals.Count) mesh.Normals.Add(fileVertices.Normals[fileIndex]);
+          if(fileIndex < fileVertices.TextureCoordinates.Count) mesh.TextureCoordinates.Add(fileVertices.TextureCoordinates[fileIndex]);
+        }
+        return index;
+      }
       string name = "";
-      int vCount = 0;
-      int lastG = 0;
       foreach(string line in lineData) {
         var parts = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         bool useColors = true; // RHINO decides to destroy colors if it happens once
@@ -52,12 +63,12 @@ namespace ElviDex.Public.Rhino.Import {
           case "mtllib":
             break;
           case "g":
-            if(lastG < vCount) {
+            if(mesh.Vertices.Count > 0) {
               meshes.Add(mesh);
               names.Add(name);
               mesh = new Mesh();
+              meshIndices.Clear();
               name = "";
-              lastG = vCount;
             }
             if(parts.Length > 1) {
               name = parts[1];
@@ -76,19 +87,18 @@ namespace ElviDex.Public.Rhino.Import {
             if(!Double.TryParse(parts[3], NumberStyles.Any, CultureInfo.InvariantCulture, out double z)) {
               throw new ArgumentException("Could not parse Z parameter as double");
             }
-            mesh.Vertices.Add(new Point3d(x, y, z));
+            fileVertices.Vertices.Add(new Point3d(x, y, z));
             if(parts.Length >= 7 && useColors) { //COLOR
               if(ParseColor(parts, out Color color)) {
-                mesh.VertexColors.Add(color);
+                fileVertices.VertexColors.Add(color);
               } else {
-                mesh.VertexColors.Clear();
+                fileVertices.VertexColors.Clear();
                 useColors = false;
               }
             } else {
-              mesh.VertexColors.Clear();
+              fileVertices.VertexColors.Clear();
               useColors = false;
             }
-            vCount++;
             break;
 
           case "vn":
@@ -104,7 +114,7 @@ namespace ElviDex.Public.Rhino.Import {
             if(!Double.TryParse(parts[3], NumberStyles.Any, CultureInfo.InvariantCulture, out z)) {
               throw new ArgumentException("Could not parse Z parameter as double");
             }
-            mesh.Normals.Add(new Vector3d(x, y, z));
+            fileVertices.Normals.Add(new Vector3d(x, y, z));
             break;
 
           case "f":
@@ -120,14 +130,14 @@ namespace ElviDex.Public.Rhino.Import {
               if(!Int32.TryParse(partData[0], NumberStyles.Any, CultureInfo.InvariantCulture, out int value)) {
                 throw new ArgumentException("Could not parse parameter as int");
               }
-              v[i] = value - 1 - lastG;
+              v[i] = MeshIndex(value - 1);
               if(partData.Count() > 1) {
                 if(Int32.TryParse(partData[1], NumberStyles.Any, CultureInfo.InvariantCulture, out value)) {
-                  vt[i] = value - 1 - lastG;
+                  vt[i] = value - 1;
                 }
                 if(partData.Count() > 2) {
                   if(Int32.TryParse(partData[2], NumberStyles.Any, CultureInfo.InvariantCulture, out value)) {
-                    vn[i] = value - 1 - lastG;
+                    vn[i] = value - 1;
                   }
                 }
               }
@@ -150,12 +160,12 @@ namespace ElviDex.Public.Rhino.Import {
               throw new ArgumentException("Could not parse V parameter as double");
             }
 
-            mesh.TextureCoordinates.Add(u, vCoord);
+            fileVertices.TextureCoordinates.Add(u, vCoord);
 
             break;
         }
       }
-      if(lastG < vCount) {
+      if(mesh.Vertices.Count > 0) {
         meshes.Add(mesh);
         names.Add(name);
       }
