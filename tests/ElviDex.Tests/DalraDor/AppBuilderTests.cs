@@ -63,8 +63,13 @@ namespace ElviDex.Tests.DalraDor
             var floating = Add("Floating Container", ("Location", "pt:1,2,3"));
             Wire(chart, "Widget", floating, "AppBuilder Widgets");
 
+            // a container passed through another, whose location is left empty, keeps its name
+            var passed = Add("Container");
+            Canvas.ClickMenuItem(passed, "Show more parameters");
+            Wire(container, "AppBuilder Container", passed, "AppBuilder Container");
+
             var app = Add("App");
-            Wire(container, "AppBuilder Container", app, "Containers");
+            Wire(passed, "AppBuilder Container", app, "Containers");
             Wire(floating, "AppBuilder Container", app, "Containers");
             canvas.Solve();
 

@@ -145,10 +145,10 @@ namespace DalraDor.Components.AppBuilder
         if (string.IsNullOrEmpty(container.Value.Name))
         {
           AddRuntimeMessage(hasWidgetsOrTabs ? GH_RuntimeMessageLevel.Error : GH_RuntimeMessageLevel.Warning, "Provide a location.");
-        }
 
-        // Return early if there is no input, name etc is empty anyway and we don't want to spam warnings
-        return;
+          // Return early if there is no input, name etc is empty anyway and we don't want to spam warnings
+          return;
+        }
       }
 
       if (!hasWidgetsOrTabs)
