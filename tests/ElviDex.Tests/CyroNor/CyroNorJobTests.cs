@@ -79,6 +79,8 @@ namespace ElviDex.Tests.CyroNor
             // the category is the value list the component placed (My Models), the limit its default (10)
             Assert.Equal("mymodels", ((GH_ValueList)Canvas.Input(models, "Category").Sources.Single()).FirstSelectedItem.Value.ToString());
             Assert.Equal(new[] { "SD Model Box (box), private" }, Texts(models, "Model"));
+            Assert.True(((global::CyroNor.Goo.ElviDexModelGoo)Canvas.Output(models, "Model").VolatileData.AllData(true).Single()).CastTo(out global::CyroNor.Models.ElviDexModel listed));
+            Assert.Equal("box", listed.Slug);
             Assert.Equal(new[] { "Box", "box", box.Id, box.GeometryBackendId }, new[] { "Name", "Slug", "ID", "GUID" }.Select(o => Texts(properties, o).Single()));
             Assert.Contains("SD Saved State listed state, private", Texts(states, "Saved State"));
         }

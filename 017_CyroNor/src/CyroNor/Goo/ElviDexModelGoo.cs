@@ -67,7 +67,7 @@ namespace CyroNor.Goo
             return false;
         }
 
-        public bool CastTo(ElviDexModelModel target)
+        public bool CastTo(out ElviDexModelModel target)
         {
             target = m_value;
             return target != null;
