@@ -36,6 +36,7 @@ namespace ElviDex.Tests.IxvoNia
                 { "geometry.line", new Line(new Point3d(0, 0, 0), new Point3d(3, 4, 5)) },
                 { "geometry.circle", new Circle(plane, 2.5) },
                 { "geometry.box", new Box(plane, new Interval(0, 1), new Interval(-2, 2), new Interval(0.5, 3)) },
+                { "geometry.rectangle", new Rectangle3d(plane, new Interval(2, 0), new Interval(0, 1)) },
                 { "geometry.transform", Transform.Translation(1, 2, 3) * Transform.Scale(Point3d.Origin, 2) },
                 { "geometry.polyline", new Polyline(new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(1, 1, 0) }) },
             };

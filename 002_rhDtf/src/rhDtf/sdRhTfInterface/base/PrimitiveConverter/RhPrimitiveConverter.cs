@@ -50,7 +50,7 @@ namespace ElviDex.Public.Rhino.SdDtf.PrimitiveConverter
         /// </summary>
         protected JToken WriteInterval(Interval intv)
         {
-            return new JArray(intv.Min, intv.Max);
+            return new JArray(intv.T0, intv.T1);
         }
 
         /// <summary>
