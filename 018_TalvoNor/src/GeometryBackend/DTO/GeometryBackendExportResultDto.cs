@@ -20,8 +20,8 @@ public class GeometryBackendExportResultDto
     public string? Err { get; set; }
 
     /// <summary>
-    /// HTTP status code. Defaults to 200 OK on succes.
+    /// Link to the file resulting from the export.
     /// </summary>
     [JsonProperty("href")]
-    public int Href { get; set; }
+    public string? Href { get; set; }
 }
