@@ -25,7 +25,7 @@ namespace ElviDex.SDK.PlatformBackend.DTO.Request
 		public string OrganizationId { get; set; }
 
 		[JsonProperty("pkce")]
-		public bool Pkce { get; set; }
+		public bool? Pkce { get; set; }
 
 		[JsonProperty("json_web_keys")]
 		public List<JsonWebKeyRequestDto> JsonWebKeys { get; set; }
@@ -49,10 +49,10 @@ namespace ElviDex.SDK.PlatformBackend.DTO.Request
 		public string JwkEndpoint { get; set; }
 
 		[JsonProperty("use_identity_provider")]
-		public bool UseIdentityProvider { get; set; }
+		public bool? UseIdentityProvider { get; set; }
 
 		[JsonProperty("nonce")]
-		public bool Nonce { get; set; }
+		public bool? Nonce { get; set; }
 
 		[JsonProperty("additional_parameters")]
 		public OpenIdProviderAdditionalParametersDto AdditionalParameters { get; set; }
